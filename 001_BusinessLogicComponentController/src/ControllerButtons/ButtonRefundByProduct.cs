@@ -1,0 +1,48 @@
+using Entities.Enums;
+using Brarovo.Front.Api.TordeNo.Common;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
+
+namespace BusinessLogicComponent.Controller.ControllerButtons
+{
+    /// <summary>
+    /// Switches to storno mode for refunding single products.
+    /// </summary>
+    public class ButtonRefundByProduct : ButtonBase
+    {
+        public ButtonRefundByProduct(BusinessLogicControllerComponent controller)
+            : base(controller)
+        {
+        }
+
+        public override void Action()
+        {
+            if (!this.Controller.IsSalesAllowed())
+            {
+                this.Controller.ShowError(InternalMessage.ProductRefundNotPossible);
+            }
+            else
+            {
+                // Screens are reset even when the order state below blocks the switch.
+                this.Controller.ResetScreens();
+                // The switch happens only for a new sale or new return; in any other state nothing
+                // else happens.
+                if (this.Controller.OrderNew.State == OrderState.ReturnNew
+                    || this.Controller.OrderNew.State == OrderState.SaleNew)
+                {
+                    this.Controller.CashWorkingMode = CashWorkingModes.Stornо;
+                    this.Controller.OrderNew.SetIsStornoProduct(true);
+                    // Because of the state check above, the first argument is always false here.
+                    this.Controller.OrderNew.UpdateReceiptLines(
+                        this.Controller.OrderNew.State == OrderState.SaleOpen,
+                        false,
+                        null,
+                        ref this.Controller.OrderNew.ComboSelected,
+                        ref this.Controller.OrderNew.Selected);
+                    this.Controller.Function = this.Controller.SetSalesStateNewAndGetFunc(false, true, true, false);
+                    this.Controller.GoSubTotalIfNoErrors = string.Empty;
+                    this.Controller.ComponentState = ControllerStates.CallModel;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using Entities.Enums;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
+using Brarovo.Front.Api.TordeNo.Common.Windows;
+
+namespace BusinessLogicComponent.Controller.ControllerButtons
+{
+  public class ButtonTotal : ButtonBase
+  {
+    public ButtonTotal(BusinessLogicControllerComponent controller) : base(controller)
+    {
+    }
+
+    /// <summary>
+    /// In product refund mode this picks the order type from the button id; otherwise it starts the
+    /// normal subtotal.
+    /// </summary>
+    public override void Action()
+    {
+      if (Controller.IsRefundByProductMode)
+      {
+        // Any action other than the Ufsu refund type falls back to ServSpot.
+        if (Controller.ControllerUserAction == Id.StornoProductTypeUfsu.ToString())
+        {
+          Controller.OrderNew.OrderType = OrderTypes.ClientOutside;
+        }
+        else
+        {
+          Controller.OrderNew.OrderType = OrderTypes.ServSpot;
+        }
+        Controller.ChangeScreen(Controller.Screen, WindowState.StornoProductSelectPayment);
+      }
+      else
+      {
+        Controller.SetPrepareSubTotalState(Controller.ControllerUserAction);
+      }
+    }
+  }
+}

@@ -1,0 +1,180 @@
+using Entities.Enums;
+using InterComponentContracts.Dto;
+using InterComponentContracts.Dto.Order;
+using Brarovo.Front.Api.TordeNo.Common;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
+using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Common.Windows;
+using System;
+
+namespace BusinessLogicComponent.Controller.ControllerCommands
+{
+    /// <summary>
+    /// Applies the result of ending an order edit session. On success it runs follow-up steps for
+    /// the triggering user action; on failure it restores the previous order and shows an error.
+    /// </summary>
+    public class CommandStopEditSession : CommandBase
+    {
+        public CommandStopEditSession(BusinessLogicControllerComponent controller): base(controller) { }
+
+        private void StopEditSessionOk(CommandResult commandResult)
+        {
+            // Если был запрос на удаление заказа, то удаляем активный заказ
+            if (Controller.ControllerUserAction == Id.TransactionsClearActionConfirmed.ToString())
+            {
+                // Orders that are PrePrinted or Unknown are not deleted; only their receipt lines
+                // are redrawn.
+                if (Controller.OrderNew.State != OrderState.PrePrinted && Controller.OrderNew.State != OrderState.Unknown)
+                {
+                    Controller.FinishOrder();
+                    Controller.Function = Controller.OrderNew.DeleteOrder();
+                    Controller.ComponentState = ControllerStates.CallModel;
+                }
+                else
+                {
+                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                    Controller.ComponentState = ControllerStates.UpdateView;
+                }
+                // Delivery mode is exited in both branches.
+                Controller.ExitDeliveryMode();
+            }
+
+            if (Controller.ControllerUserAction == Id.BankOrder.ToString())
+            {
+                Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Main);
+            }
+            if (Controller.IsEmployeeFoodModeExitAfterEditSession)
+            {
+                Controller.IsEmployeeFoodModeExitAfterEditSession = false;
+            }
+
+            // The deletion count is finished only on success; the failure path aborts it.
+            DeletionCountHelper.FinishDeletion();
+            Controller.BeforeAuthFunction = String.Empty;
+            // The returned order is applied at the end only if the steps below leave this state
+            // unchanged.
+            Controller.ComponentState = ControllerStates.WaitForOrderUpdate;
+
+            // Особые действия в зависимости от действия пользователя
+            if (Controller.ControllerUserAction.StartsWith(Id.PaymentOrderUnprocessingProcessed.ToString()))
+            {
+                Controller.ShowPreviousScreen(true);
+                Controller.SaveOrderIdForMultiOrder();
+                Controller.FinishOrder();
+                Controller.MultiOrder = false;
+            }
+            else if (Controller.ControllerUserAction.StartsWith(Id.MobileOrder.ToString()))
+            {
+                Controller.ShowPreviousScreen(false);
+                Controller.ShowPreviousScreen(false);
+            }
+            else if (Controller.ControllerUserAction == Id.PrintCheck.ToString())
+            {
+                Controller.ShowPreviousScreen(false);
+                Controller.SaveOrderIdForMultiOrder();
+            }
+            else if (Controller.ControllerUserAction.StartsWith("DeliveryNumberEntered"))
+            {
+                Controller.ProcessDeliveryOrderPrePayCommandResult(commandResult);
+            }
+            else if (Controller.ControllerUserAction == Id.DriveThruCancelOrder.ToString() || Controller.ControllerUserAction == Id.DriveThruUnprocessingCancelOrder.ToString())
+            {
+                // A drive-thru cancel replaces the current order with a fresh, empty one.
+                Controller.OrderNew = new OrderNew(Controller);
+                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                Controller.AdditionalScreen = string.Empty;
+                Controller.ShowPreviousScreen(false);
+            }
+
+            // Обработка в зависимости от результата выполнения команды
+            if (Controller.ComponentState == ControllerStates.WaitForOrderUpdate)
+            {
+                if (!string.IsNullOrWhiteSpace(commandResult.Value))
+                {
+                    var newOrderDto = XmlSerializerHelper.Deserialize<OrderDto>(commandResult.Value);
+                    Controller.ProcessOrderChanged(newOrderDto);
+                }
+
+                else Controller.Log.Error("Данные о заказе отсутствуют.");
+            }
+        }
+
+        private void StopEditSessionFailed(CommandResult commandResult)
+        {
+            // This is an exact match here, unlike the StartsWith check on the success path.
+            if (Controller.ControllerUserAction.Equals(Id.PaymentOrderUnprocessingProcessed.ToString()))
+            {
+                if (commandResult.IsMessageNeedToShowInUi)
+                {
+                    Controller.ShowError(commandResult.ErrorMessage);
+                }
+                else
+                {
+                    Controller.ChangeScreen(string.Empty, WindowState.MobileOrderPayingError);
+                    Controller.ComponentState = ControllerStates.UpdateView;
+                }
+                return;
+            }
+
+            // On drive-thru actions the payment-unprocessing state is reset, the order is
+            // finished, and the screens are reset.
+            if (Controller.ControllerUserAction.StartsWith("DriveThru") ||
+                Controller.ControllerUserAction == Id.PaymentDriveThruUnprocessingProcessed.ToString())
+            {
+                Controller.NeedUnprocessPaymentBeforeOpenOrder = false;
+                Controller.UnprocessPaymentAttempt = 1;
+                Controller.WorkingTimestampService.ResetPaymentBeginningTime();
+                Controller.FinishOrder();
+                Controller.ResetScreens();
+                Controller.ShowError(InternalMessage.OrderOpenedOnAnotherCashRegister);
+            }
+            else
+            {
+                Controller.OrderNew.IsMakeComboOnProcess = false;
+                Controller.OrderNew.MakeComboStep = 0;
+                // Если нам прислали неверные данные тот возвращаем то, что было раньше
+                Controller.ProcessOrderLoad(Controller.RestorePreviousOrder());
+                Controller.EditingError = true;
+                // Checks run in order. "Closed" is matched case-insensitively anywhere in the
+                // text, and anything unmatched gets a generic message.
+                if (commandResult.ErrorMessage == InternalMessage.ProductInStopListSaleImpossible)
+                {
+                    Controller.ErrorMsg = commandResult.ErrorMessage;
+                }
+                else if ((commandResult.ErrorMessage != null &&
+                          commandResult.ErrorMessage.StartsWith(Controller.Settings.Exceptions.ErrorChangeClosedOrder)) ||
+                         (commandResult.ErrorMessage != null && commandResult.ErrorMessage.ToUpper().Contains("Closed".ToUpper())))
+                {
+                    Controller.ErrorMsg = InternalMessage.NoCurrentOrderForButton;
+                }
+                else if (commandResult.ErrorMessage != null && (commandResult.ErrorMessage.StartsWith(InternalMessage.IngredientsInStopListSaleImpossible)
+                                                             || commandResult.ErrorMessage.StartsWith(InternalMessage.ProductNotFoundNotSold)))
+                {
+                    Controller.ErrorMsg = commandResult.ErrorMessage;
+                }
+                else if (commandResult.ErrorMessage != null && commandResult.ErrorMessage.StartsWith("НЕТ СВЯЗИ"))
+                {
+                    Controller.ErrorMsg = commandResult.ErrorMessage;
+                }
+                else
+                    Controller.ErrorMsg = "Не удалось добавить продукт или изменить заказ.";
+
+                DeletionCountHelper.AbortDeletion();
+                Controller.BeforeAuthFunction = String.Empty;
+                Controller.ShowError(Controller.ErrorMsg);
+                // Runs after the error is shown, so an order left empty is removed.
+                Controller.DeleteOrderIfEmpty();
+            }
+        }
+
+        public override void CallResult(CommandResult commandResult)
+        {
+            // Order state is handled first, for both outcomes.
+            OrderStateHandler(commandResult);
+            if (commandResult.CommandResultType != Brarovo.Front.Api.TordeNo.Common.Enums.CommandResultTypes.Success)
+                StopEditSessionFailed(commandResult);
+            else
+                StopEditSessionOk(commandResult);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Brarovo.Front.Api.TordeNo.Common;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
+
+namespace BusinessLogicComponent.Controller.ControllerCommands
+{
+    public class CommandTimeRecorderUpdateEmployees : CommandBase
+    {
+        public CommandTimeRecorderUpdateEmployees(BusinessLogicControllerComponent controller)
+            : base(controller)
+        {
+        }
+
+        /// <summary>
+        /// Returns to the previous screen first, then shows either a fixed success text or the
+        /// server's error message unchanged.
+        /// </summary>
+        public override void CallResult(InterComponentContracts.Dto.CommandResult commandResult)
+        {
+            Controller.ShowPreviousScreen(false);
+            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            {
+                Controller.ShowError(InternalMessage.OperationCompletedSuccessfully, true);
+            }
+            else
+            {
+                Controller.ShowError(commandResult.ErrorMessage, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using CommandProcessorComponent.Interfaces;
+using CommandProcessorComponent.Services;
+using InterComponentContracts.Commands;
+using InterComponentContracts.Dto;
+using NLog;
+using Brarovo.Front.Api.Exceptions;
+using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
+
+namespace CommandProcessorComponent.CommandHandlers
+{
+	public class AddProductToStopListHandler : IPluginCommandHandler
+	{
+		private readonly ILogger logger;
+		private readonly StopListService stopListService;
+
+		public AddProductToStopListHandler(
+			StopListService stopListService,
+			ILogger logger)
+		{
+			this.stopListService = stopListService ?? throw new ArgumentNullException(nameof(stopListService));
+			this.logger = logger ?? throw new ArgumentNullException(nameof(logger));
+		}
+
+		public CommandResult Handle(
+			CommandExecutionContext ctx,
+			string serializedCommandWithArguments)
+		{
+			var command = CreateCommand(serializedCommandWithArguments);
+			var result = new CommandResult(nameof(AddProductToStopList));
+			try
+			{
+				stopListService.AddProducts(ctx.ScopedOperationService, command.Data);
+				result.Ok();
+			}
+			catch (PermissionDeniedException permissionDeniedException)
+			{
+				logger.Error(permissionDeniedException);
+				result.Error($"{result.CommandName} Error PermissionDenied");
+			}
+			catch (Exception ex)
+			{
+				logger.Error(ex);
+				result.Error($"{result.CommandName} Error");
+			}
+
+			return result;
+		}
+
+		private static AddProductToStopList CreateCommand(string command)
+		{
+			return new AddProductToStopList(command.Split(' ')[1]
+				.Split(';').Select(StopListArgument.CreateFromCommandArgument).ToList());
+		}
+	}
+}

@@ -1,0 +1,106 @@
+using CommandProcessorComponent.Interfaces;
+using CommandProcessorComponent.Services;
+using InterComponentContracts.Commands;
+using InterComponentContracts.Dto;
+using InterComponentServices;
+using NLog;
+using Brarovo.Front.Api;
+using Brarovo.Front.Api.Editors;
+using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
+using System;
+using InterComponentContracts;
+
+namespace CommandProcessorComponent.CommandHandlers
+{
+	/// <summary>
+	/// Обработчик команды "ChangeOrderItemSize".
+	/// </summary>
+	public class ChangeOrderItemSizeHandler : IPluginCommandHandler
+	{
+		#region Data / Properties
+
+		private readonly CashierService cashierService;
+
+		private readonly OrderProductItemService orderProductItemService;
+
+		#endregion
+
+
+		#region Constructor
+
+		/// <summary>
+		/// Создает новый экземпляр <see cref="ChangeOrderItemSizeHandler"/>.
+		/// </summary>
+		/// <param name="cashierService">Сервис кассира.</param>
+		/// <param name="orderProductItemService">Сервис позиции в заказе.</param>
+		/// <exception cref="ArgumentNullException">
+		/// Аргументы <paramref name="cashierService"/> или <paramref name="orderProductItemService"/>
+		/// имеют пустые ссылочные значения.
+		/// </exception>
+		public ChangeOrderItemSizeHandler(CashierService cashierService, OrderProductItemService orderProductItemService)
+		{
+			#region Argument checks
+
+			if(cashierService == null)
+				throw new ArgumentNullException(nameof(cashierService));
+			if (orderProductItemService == null)
+				throw new ArgumentNullException(nameof(orderProductItemService));
+
+			#endregion
+
+			this.cashierService = cashierService;
+			this.orderProductItemService = orderProductItemService;
+		}
+
+		#endregion
+
+
+		#region Implementation of IPluginCommandHandler
+
+		/// <summary>
+		/// Обработчик команды "ChangeOrderItemSize".
+		/// </summary>
+		/// <param name="ctx">Контекст с необходимыми данными для обработки команды.</param>
+		/// <param name="serializedCommandWithArguments">Десериализованная строка команды вместе с аргументами.</param>
+		/// <returns>Возвращает результат с кодом команды, который был передан в запросе и сообщением об исполнении.</returns>
+		public CommandResult Handle(CommandExecutionContext ctx, string serializedCommandWithArguments)
+		{
+			var command = CreateCommand(serializedCommandWithArguments);
+
+			var result = new CommandResult("ChangeOrderItemSize");
+
+			var editSession = ctx.GlobalEditSession ?? ctx.ScopedOperationService.CreateEditSession();
+
+			var cashierCredentials = command.AsManager
+										? ManagerCredentialsWorker.GetManagerCredentials()
+										: cashierService.GetRegisteredCashierCredentials();
+
+			orderProductItemService.ChangeOrderItemSize(editSession, command.OrderId, command.OrderItemId, command.ProductSizeName);
+
+			if (!ctx.SessionOpened)
+				ctx.ScopedOperationService.SubmitChanges(editSession, cashierCredentials); // Сохраняем изменения на сервере
+
+			result.Ok();
+			return result;
+		}
+
+		/// <summary>
+		/// Метод, инициализирующий экземпляр команды.
+		/// </summary>
+		/// <param name="command">Команда вместе с аргументами.</param>
+		/// <returns>Экземпляр <see cref="ChangeOrderItemSize"/>.</returns>
+		private static ChangeOrderItemSize CreateCommand(string command)
+		{
+			var commandParts = command.Split(' ');
+			var num = int.Parse(commandParts[1]);
+			var arg1 = OrderId.CreateFromCommandArgument(commandParts[2]);
+			var arg2 = OrderItemId.CreateFromCommandArgument(commandParts[4]);
+			var arg3 = commandParts[5];
+			var arg5 = bool.Parse(commandParts[6]);
+
+			return new ChangeOrderItemSize(num, arg1, arg2, arg3, arg5);
+		}
+
+		#endregion
+	}
+}

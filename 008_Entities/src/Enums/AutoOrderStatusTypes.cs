@@ -1,0 +1,11 @@
+namespace Entities.Enums
+{
+    /// <summary>
+    /// Undefined is 0, the default value.
+    /// </summary>
+    public enum AutoOrderStatusTypes
+    {
+        Undefined,
+        Saved
+    }
+}

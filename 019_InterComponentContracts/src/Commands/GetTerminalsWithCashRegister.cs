@@ -1,0 +1,8 @@
+using InterComponentContracts.Interfaces;
+
+namespace InterComponentContracts.Commands
+{
+    public class GetTerminalsWithCashRegister : IPluginCommand
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace InterComponentContracts.Commands
+{
+    /// <summary>
+    /// Command with no payload; the type alone carries the request.
+    /// </summary>
+    public class StartConfigUpdate : Interfaces.IPluginCommand
+    {
+    }
+}

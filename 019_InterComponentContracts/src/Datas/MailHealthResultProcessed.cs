@@ -1,0 +1,13 @@
+namespace InterComponentContracts.Datas
+{
+    /// <summary>
+    /// Empty Copy, because the processed acknowledgement has no payload.
+    /// </summary>
+    public class MailHealthResultProcessed : ComponentBase.Data
+    {
+        public override void Copy(ComponentBase.Data data)
+        {
+        }
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace InterComponentContracts.Datas
+{
+    /// <summary>
+    /// Данные старта классификатора ввода 
+    /// </summary>
+    public class StartInputReceiverData : ComponentBase.Data
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace InterComponentContracts.Datas
+{
+    /// <summary>
+    /// Обновить кеш продукта
+    /// </summary>
+    public class UpdateProductCacheData : ComponentBase.Data
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using InterComponentContracts.Dto.Promo.InternalDto;
+using Integration.MopLoyaltyPlugin.Common;
+
+namespace InterComponentServices.Interfaces
+{
+    public interface IPromoMapper
+    {
+        /// <summary>
+        /// Turns external promo data into the order loyalty transfer object.
+        /// </summary>
+        OrderLoyaltyDataDto MapToDto(PromosExternalDto promoExternal);
+    }
+}

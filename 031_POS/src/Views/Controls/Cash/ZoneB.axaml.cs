@@ -1,0 +1,39 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics.CodeAnalysis;
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using POS.Models.Extensions;
+using POS.Views.Controls.Cash.ZoneControls;
+
+namespace POS.Views.Controls.Cash;
+
+public class ZoneB : UserControl
+{
+    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.3.6.0")]
+    internal AdditionalBtnsControl adtBtns;
+    
+    public ZoneB()
+    {
+        InitializeComponent();
+    }
+
+    public sealed override void Render(Avalonia.Media.DrawingContext context)
+    {
+        base.Render(context);
+        RenderingMeasureExtension.AddStamp();
+    }
+
+#pragma warning disable AVN:GEN2001 // Unused namescope
+    [GeneratedCode("Avalonia.Generators.NameGenerator.InitializeComponentCodeGenerator", "11.3.6.0")]
+    [ExcludeFromCodeCoverage]
+    public void InitializeComponent(bool loadXaml = true)
+    {
+        if (loadXaml)
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
+        var nameScope = this.FindNameScope();
+        adtBtns = nameScope?.Find<POS.Views.Controls.Cash.ZoneControls.AdditionalBtnsControl>("adtBtns");
+    }
+#pragma warning restore AVN:GEN2001 // Unused namescope
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace ViewComponent.Input.SimpleNonState
+{
+	internal class ProcessWriteOffSelectPaymentTypeInput
+	{
+		public void Process(List<string> writeOffPaymentTypes, string input, out bool confirmed, out bool cancelled, out string selectedPaymentType)
+		{
+			selectedPaymentType = string.Empty;
+			confirmed = false;
+			cancelled = false;
+
+			if (input == "ОК")
+				confirmed = true;
+			else if (input == "Отмена")
+				cancelled = true;
+
+
+			if (int.TryParse(input, out var userInputIndex))
+			{
+				// Any integer input indexes the list directly, so an out-of-range number throws.
+				selectedPaymentType = writeOffPaymentTypes[userInputIndex];
+			}
+		}
+	}
+}
