@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.IO.MemoryMappedFiles;
+using Brarovo.Front.Api.TordeNo.Common.Services;
 
 namespace InterProcessCommunication
 {
@@ -10,7 +11,7 @@ namespace InterProcessCommunication
     /// written, fullSemaphore while it holds an unread message. Layout is a 4-byte character count
     /// at offset 0, then the UTF-16 characters from offset 4.
     /// </summary>
-    public class MailBox : IDisposable
+    public class MailBox : IMailBox
     {
 
         internal MailBox(Semaphore emptySemaphore, Semaphore fullSemaphore, MemoryMappedFile file, MemoryMappedViewAccessor view)
@@ -26,6 +27,39 @@ namespace InterProcessCommunication
             get
             {
                 fullSemaphore.WaitOne();
+                return ReadAfterWait();
+            }
+            set
+            {
+                // Blocks with no timeout until the reader has consumed the previous message.
+                emptySemaphore.WaitOne();
+                WriteAfterWait(value);
+            }
+        }
+
+        public string WaitContent(CancellationToken cancellationToken)
+        {
+            WaitOrCancel(fullSemaphore, cancellationToken);
+            return ReadAfterWait();
+        }
+
+        public void SendContent(string value, CancellationToken cancellationToken)
+        {
+            WaitOrCancel(emptySemaphore, cancellationToken);
+            WriteAfterWait(value);
+        }
+
+        /// <summary>
+        /// Waits for the semaphore; a cancelled token ends the wait with OperationCanceledException.
+        /// </summary>
+        private static void WaitOrCancel(Semaphore semaphore, CancellationToken cancellationToken)
+        {
+            if (WaitHandle.WaitAny(new[] { semaphore, cancellationToken.WaitHandle }) != 0)
+                throw new OperationCanceledException(cancellationToken);
+        }
+
+        private string ReadAfterWait()
+        {
                 char[] array;
                 try
                 {
@@ -53,11 +87,10 @@ namespace InterProcessCommunication
                 {
                 }
                 return new string(array);
-            }
-            set
-            {
-                // Blocks with no timeout until the reader has consumed the previous message.
-                emptySemaphore.WaitOne();
+        }
+
+        private void WriteAfterWait(string value)
+        {
                 try
                 {
                     var charArray = value.ToCharArray();
@@ -78,7 +111,6 @@ namespace InterProcessCommunication
                 catch (Exception)
                 {
                 }
-            }
         }
 
 

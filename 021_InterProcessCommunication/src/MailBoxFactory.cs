@@ -40,15 +40,15 @@ namespace InterProcessCommunication
             MemoryMappedViewAccessor view = null;
             try
             {
-                var emptySemaphoreName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.EmptySemaphoreName);
+                var emptySemaphoreName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.EmptySemaphore);
                 // Each wait gets its own full timeout, so the total wait can reach three times
                 // defaultTimeout.
                 emptySemaphore = WaitForOpenSemaphore(emptySemaphoreName);
 
-                var fullSemaphoreName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.FullSemaphoreName);
+                var fullSemaphoreName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.FullSemaphore);
                 fullSemaphore = WaitForOpenSemaphore(fullSemaphoreName);
 
-                var memoryMappedFileName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.MemoryMappedFileName);
+                var memoryMappedFileName = NamedObjectsConstants.CreateName(name, isAgentModeEnabled, NamedObjects.MemoryMappedFile);
                 file = WaitForOpenMemoryMappedFile(memoryMappedFileName);
                 // The view is taken only after both semaphores are open, so a returned mailbox
                 // always has all four handles.

@@ -8,22 +8,50 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         /// <summary>
         /// УОЗ
         /// </summary>
-        COUNTER,
+        Counter,
         /// <summary>
         /// ДТ
         /// </summary>
-        DT,
+        Dt,
         /// <summary>
         /// Каффе
         /// </summary>
-        CAFE,
+        Cafe,
         /// <summary>
         /// ЗоЗ
         /// </summary>
-        WUW,
+        Wuw,
         /// <summary>
         /// ХолодныйКиоск
         /// </summary>
-        COLDKIOSK,
+        ColdKiosk,
+        /// <summary>
+        /// Касса
+        /// </summary>
+        Pos,
+        /// <summary>
+        /// Мобильное приложение
+        /// </summary>
+        Mobile,
+        /// <summary>
+        /// Доставка
+        /// </summary>
+        Delivery,
+        /// <summary>
+        /// Самовывоз
+        /// </summary>
+        Pickup,
+        /// <summary>
+        /// Служба доставки: доставка
+        /// </summary>
+        DeliveryServiceDelivery,
+        /// <summary>
+        /// Служба доставки: самовывоз
+        /// </summary>
+        DeliveryServicePickup,
+        /// <summary>
+        /// Служба доставки: экспресс
+        /// </summary>
+        DeliveryServiceExpress,
     }
 }
