@@ -1,7 +1,7 @@
 // Stand-in for the cash-register host's API: the notifications the host raises to a plugin.
 namespace Brarovo.Front.Api
 {
-    public interface INotificationService
+    public partial interface INotificationService
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the cash-register host's API: the operations a plugin calls on the host.
 namespace Brarovo.Front.Api
 {
-    public interface IOperationService
+    public partial interface IOperationService
     {
     }
 }

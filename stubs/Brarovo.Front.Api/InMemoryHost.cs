@@ -4,7 +4,7 @@ namespace Brarovo.Front.Api
     /// <summary>
     /// The host's side of the plugin API, kept in memory.
     /// </summary>
-    public sealed class InMemoryHost : IOperationService, INotificationService
+    public sealed partial class InMemoryHost : IOperationService, INotificationService
     {
         /// <summary>
         /// Sets PluginContext to this host, as the host does before it creates a plugin.
