@@ -60,7 +60,7 @@ namespace Brarovo.Front.Api.DevicesService
         private static void NotifySucrubers(MsrEventData obj, IMailBox mailBox)
         {
             var json = JsonConvert.SerializeObject(obj, Formatting.Indented);
-            mailBox.Content = json;
+            mailBox.SendContent(json, CancellationToken.None);
             logger.Info("Send MSR data to subscriber.");
         }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
@@ -6,6 +8,7 @@ using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
+using Entities;
 using NLog;
 
 namespace Brarovo.Front.Api.TordeNo
@@ -21,6 +24,7 @@ namespace Brarovo.Front.Api.TordeNo
         private readonly Scheduler scheduler = new Scheduler();
         private readonly CancellationTokenSource cts = new CancellationTokenSource();
         private readonly Task schedulerTask = Task.CompletedTask;
+        private readonly Process devicesService;
 
         public Settings Settings { get; }
 
@@ -46,6 +50,7 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
+            devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
 
             schedulerTask = Task.Run(() =>
             {
@@ -55,8 +60,40 @@ namespace Brarovo.Front.Api.TordeNo
             Logger.Info("Scheduler started.");
         }
 
+        /// <summary>
+        /// Starts the magnetic-stripe reader's service, which writes each swipe into the mailbox the
+        /// Notifier reads; without it the plugin goes on.
+        /// </summary>
+        private static Process StartDevicesService(string msrDeviceLogicalName)
+        {
+            var path = ConfigurationHelper.GetMsrDeviceServiceFilePath();
+            if (!File.Exists(path))
+            {
+                Logger.Warn("Devices service not found: {0}.", path);
+                return null;
+            }
+            try
+            {
+                var startInfo = new ProcessStartInfo(path, new[] { "-l", msrDeviceLogicalName, "-m", Constants.CalvaraMsrSharedMemoryPrefix })
+                {
+                    WorkingDirectory = Path.GetDirectoryName(path),
+                    UseShellExecute = false
+                };
+                var process = Process.Start(startInfo);
+                Logger.Info("Devices service started: reader {0}, mailbox {1}.", msrDeviceLogicalName, Constants.CalvaraMsrSharedMemoryPrefix);
+                return process;
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "Devices service could not start.");
+                return null;
+            }
+        }
+
         public void Dispose()
         {
+            if (devicesService != null && !devicesService.HasExited)
+                devicesService.Kill();
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();

@@ -11,7 +11,7 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
     public static class ConfigurationHelper
     {
         private const string SettingsFileName = "Settings.xml";
-        private const string MsrDevicesServiceFileName = "Brarovo.Front.Api.DevicesService.exe";
+        private static readonly string MsrDevicesServiceFileName = "Brarovo.Front.Api.DevicesService" + (OperatingSystem.IsWindows() ? ".exe" : "");
         private const string LightningFrontFileName = "LightningFront.exe";
 
         private const string LightningFrontApplicationDirectoryName = "LightningFront";
