@@ -269,12 +269,12 @@ public class InternalItem
             Sizes = productsAndCombos.GetAvailableSizes(itemDto.Article);
         }
 
-        PackageTray = PackageTrayType.Plate;
+        PackageTray = PackageTrayType.None;
         foreach (var prop in itemDto.Properties)
         {
             if (prop.Id == settings.Common.PackageTrayOptionName)
             {
-                PackageTray = PackageTrayType.PackageAndTray;
+                PackageTray = PackageTrayType.Undefined;
             }
         }
 
@@ -363,12 +363,12 @@ public class InternalItem
         Size = size;
         InitialSize = string.Empty;
 
-        PackageTray = PackageTrayType.Plate;
+        PackageTray = PackageTrayType.None;
         foreach (var prop in productDto.Properties)
         {
             if (prop.Id == settings.Common.PackageTrayOptionName)
             {
-                PackageTray = PackageTrayType.PackageAndTray;
+                PackageTray = PackageTrayType.Undefined;
             }
         }
 

@@ -248,7 +248,7 @@ namespace InterComponentContracts.Models
 		{
 			Products = initialDataProductsAndCombosData.Products;
 			// ToDictionary throws on a duplicate dish article, so dish articles have to be unique.
-			dishes = Products.Where(ax => (ProductTypes)ax.ProductTypes == ProductTypes.Dish).ToDictionary(ax => ax.Number);
+			dishes = Products.Where(ax => ax.ProductTypes == Entities.Enums.InternalProductTypes.Dish).ToDictionary(ax => ax.Number);
 
 			// The index tables have to be rebuilt each time Products is replaced, or sequence
 			// indexes would point at the old list.
@@ -284,7 +284,7 @@ namespace InterComponentContracts.Models
                 combosCategory = new Dictionary<PriceCategory, ComboDto[]>
                 {
                     {PriceCategory.Default, XmlSerializerHelper.Deserialize<ComboDto[]>(serializedCombo)},
-                    {PriceCategory.Outsource, XmlSerializerHelper.Deserialize<ComboDto[]>(serializedCombo)},
+                    {PriceCategory.OutsourceDiscount, XmlSerializerHelper.Deserialize<ComboDto[]>(serializedCombo)},
                     {PriceCategory.Delivery, XmlSerializerHelper.Deserialize<ComboDto[]>(serializedCombo)}
                 };
                 
@@ -334,7 +334,7 @@ namespace InterComponentContracts.Models
 
                 // One entry is made for each size of each dish that is inactive in the category;
                 // any category not handled by IsActiveForPriceCategory makes every size inactive.
-                foreach (var product in Products.Where(a => (ProductTypes)a.ProductTypes == ProductTypes.Dish))
+                foreach (var product in Products.Where(a => a.ProductTypes == Entities.Enums.InternalProductTypes.Dish))
                 {
                     foreach (var sizePrice in product.SizeWithPrices.Where(x => !IsActiveForPriceCategory(x, cat)))
                     {
@@ -356,7 +356,7 @@ namespace InterComponentContracts.Models
 			{
 				case PriceCategory.Default: return sizePrice.ActiveInDefault;
 				case PriceCategory.HappyHour: return sizePrice.ActiveInHappy;
-				case PriceCategory.Outsource: return sizePrice.ActiveInOutsource;
+				case PriceCategory.OutsourceDiscount: return sizePrice.ActiveInOutsource;
 				case PriceCategory.Delivery: return sizePrice.ActiveInDelivery;
 				// Categories not listed here count as inactive.
 				default: return false;

@@ -1,0 +1,6 @@
+namespace InterComponentContracts.Dto.Tables;
+
+public sealed record RestaurantSectionDto
+{
+    public string Name { get; init; }
+}
