@@ -17,7 +17,7 @@ namespace Brarovo.Front.Api.TordeNo
     /// The class the host loads: reads and validates the configuration, builds the components,
     /// adds them to one scheduler and runs it until the host unloads the plugin.
     /// </summary>
-    public sealed class TordeNoPlugin : IFrontPlugin
+    public sealed partial class TordeNoPlugin : IFrontPlugin
     {
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
@@ -51,6 +51,7 @@ namespace Brarovo.Front.Api.TordeNo
 
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
+            AddDevToolsButtons();
 
             schedulerTask = Task.Run(() =>
             {
@@ -94,6 +95,7 @@ namespace Brarovo.Front.Api.TordeNo
         {
             if (devicesService != null && !devicesService.HasExited)
                 devicesService.Kill();
+            devTools.Dispose();
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
