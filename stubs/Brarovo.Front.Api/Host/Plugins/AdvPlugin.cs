@@ -1,0 +1,177 @@
+// Stand-in for the host's adv (promotion QR) plugin: applies the QR codes of its promotions to orders
+// and keeps what it applied on the order under "Brarovo.Front.Api.AdvPlugin.AdvData", as the plugin does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+namespace Brarovo.Front.Api.Host.Plugins
+{
+    public sealed class AdvPlugin
+    {
+        public const string Name = "Brarovo.Front.Api.AdvPlugin";
+        public const string AdvDataKey = "Brarovo.Front.Api.AdvPlugin.AdvData";
+
+        private readonly InMemoryHost host;
+        private readonly Options options;
+        private readonly object sync = new object();
+        private readonly Dictionary<Guid, OrderPromos> applied = new Dictionary<Guid, OrderPromos>();
+
+        public AdvPlugin(InMemoryHost host, Options options)
+        {
+            this.host = host;
+            this.options = options ?? new Options();
+            host.PublishOperation<string, string>(Name, "ScanQr", json => Handle<QrRequest>(json, (order, r) =>
+            {
+                if (!r.Qr.StartsWith(this.options.QrPrefix))
+                    return Fail($"{this.options.PrefixError}: {r.Qr}");
+                var promotion = this.options.Promotions.FirstOrDefault(p => p.Qr == r.Qr);
+                if (promotion == null)
+                    return Fail($"No promotion for QR {r.Qr}.");
+                if (order.ResultSum < promotion.MinSum)
+                    return Fail($"The order sum is under {promotion.MinSum}.");
+                var promos = Promos(order.Id);
+                if (promos.Applied.Any(p => p.Promotion.Qr == r.Qr))
+                    return Fail($"QR {r.Qr} is already applied.");
+                promos.Applied.Add(new AppliedPromo { Promotion = promotion });
+                return Save(order.Id);
+            }));
+            host.PublishOperation<string, string>(Name, "AddItems", json => Handle<QrRequest>(json, (order, r) =>
+            {
+                var promo = Promos(order.Id).Applied.FirstOrDefault(p => p.Promotion.Qr == r.Qr);
+                if (promo == null)
+                    return Fail($"QR {r.Qr} is not applied to the order.");
+                promo.OrderItems = r.OrderItems;
+                return Save(order.Id);
+            }));
+            host.PublishOperation<string, string>(Name, "DeleteQr", json => Handle<QrRequest>(json, (order, r) =>
+                Promos(order.Id).Applied.RemoveAll(p => p.Promotion.Qr == r.Qr) == 0
+                    ? Fail($"QR {r.Qr} is not applied to the order.")
+                    : Save(order.Id)));
+            host.PublishOperation<string, string>(Name, "ApplyLoyaltyPoints", json =>
+            {
+                var request = JsonSerializer.Deserialize<LoyaltyRequest>(json);
+                var order = host.TryGetOrderById(request.orderId);
+                if (order == null)
+                    return JsonSerializer.Serialize(new { Code = "error", Description = $"No order {request.orderId}." });
+                lock (sync)
+                {
+                    var promos = Promos(order.Id);
+                    promos.LoyaltyPointsUsed = request.useLoyaltyPoints ? Math.Min(this.options.LoyaltyPointsBalance, (int)order.ResultSum) : 0;
+                    Save(order.Id);
+                    return JsonSerializer.Serialize(new { Code = "ok", Description = $"Loyalty points used: {promos.LoyaltyPointsUsed}", promos.LoyaltyPointsUsed });
+                }
+            });
+        }
+
+        private string Handle<T>(string json, Func<Data.Orders.IOrder, T, string> operation) where T : QrRequest
+        {
+            var request = JsonSerializer.Deserialize<T>(json);
+            var order = host.TryGetOrderById(request.OrderId);
+            if (order == null)
+                return Fail($"No order {request.OrderId}.");
+            lock (sync) return operation(order, request);
+        }
+
+        private OrderPromos Promos(Guid orderId)
+        {
+            if (!applied.TryGetValue(orderId, out var promos))
+                applied[orderId] = promos = new OrderPromos();
+            return promos;
+        }
+
+        private string Save(Guid orderId)
+        {
+            var promos = applied[orderId];
+            host.SetOrderExternalData(orderId, AdvDataKey, JsonSerializer.Serialize(new
+            {
+                Data = promos.Applied.Select(p => new
+                {
+                    p.Promotion.Earn,
+                    p.Promotion.Qr,
+                    p.OrderItems,
+                    Promotion = new
+                    {
+                        Languages = new { Language = new { p.Promotion.Name, p.Promotion.ShortDescription, p.Promotion.LongDescription } },
+                        Conditions = new { SaleAmount = new { Minimum = p.Promotion.MinSum } }
+                    },
+                    Products = p.Promotion.Products
+                }),
+                LoyaltyPointsBalance = options.LoyaltyPointsBalance - (promos.LoyaltyPointsUsed ?? 0),
+                CanBurnLoyaltyPoints = options.LoyaltyPointsBalance > 0,
+                promos.LoyaltyPointsUsed,
+                LoyaltyPointsDescription = $"Баланс: {options.LoyaltyPointsBalance}"
+            }));
+            return JsonSerializer.Serialize(new { Success = true, Error = string.Empty });
+        }
+
+        private static string Fail(string error) => JsonSerializer.Serialize(new { Success = false, Error = error });
+
+        public sealed class Options
+        {
+            public string QrPrefix { get; set; } = string.Empty;
+
+            public string PrefixError { get; set; } = string.Empty;
+
+            public int LoyaltyPointsBalance { get; set; }
+
+            public List<Promotion> Promotions { get; set; } = new List<Promotion>();
+        }
+
+        public sealed class Promotion
+        {
+            public string Qr { get; set; }
+
+            public string Name { get; set; }
+
+            public string ShortDescription { get; set; }
+
+            public string LongDescription { get; set; }
+
+            public bool Earn { get; set; }
+
+            public decimal MinSum { get; set; }
+
+            public List<PromotionProduct> Products { get; set; } = new List<PromotionProduct>();
+        }
+
+        public sealed class PromotionProduct
+        {
+            public string ProductId { get; set; }
+
+            public string SizeId { get; set; }
+
+            public int Price { get; set; }
+        }
+
+        private sealed class AppliedPromo
+        {
+            public Promotion Promotion { get; init; }
+
+            public string[] OrderItems { get; set; } = Array.Empty<string>();
+        }
+
+        private sealed class OrderPromos
+        {
+            public List<AppliedPromo> Applied { get; } = new List<AppliedPromo>();
+
+            public int? LoyaltyPointsUsed { get; set; }
+        }
+
+        private class QrRequest
+        {
+            public Guid OrderId { get; set; }
+
+            public string Qr { get; set; } = string.Empty;
+
+            public string[] OrderItems { get; set; } = Array.Empty<string>();
+        }
+
+        private sealed class LoyaltyRequest
+        {
+            public Guid orderId { get; set; }
+
+            public bool useLoyaltyPoints { get; set; }
+        }
+    }
+}
