@@ -7,7 +7,7 @@ using InterComponentContracts.Dto.Combo;
 using InterComponentContracts.Dto.Order;
 using InterComponentContracts.Dto.Promo.InternalDto;
 using InterComponentServices.Interfaces;
-using Integration.MopLoyaltyPlugin.Common;
+using Integration.AdvPlugin.Common;
 using Newtonsoft.Json;
 using NLog;
 using Brarovo.Front.Api;
@@ -89,32 +89,35 @@ namespace InterComponentServices
                 GroupOrderData = order.GroupOrderId is null ? null : groupOrderDataMapper.MapToDto(order.GroupOrderId.Value)
             };
 
-            // Items are split by PrintTime: an item with no print time goes to Items, a printed
-            // one to PrintedItems. Only product items survive OfType, and a null Items collection
-            // passes null to the item mapper.
-            orderToReturn.Items = itemMapService.Create(order.Items?.Where(ax=>!ax.PrintTime.HasValue).OfType<IOrderProductItem>().ToArray());
-            orderToReturn.PrintedItems = itemMapService.Create(order.Items?.Where(ax => ax.PrintTime.HasValue).OfType<IOrderProductItem>().ToArray());
+            orderToReturn = orderToReturn with
+            {
+                // Items are split by PrintTime: an item with no print time goes to Items, a printed
+                // one to PrintedItems. Only product items survive OfType, and a null Items collection
+                // passes null to the item mapper.
+                Items = itemMapService.Create(order.Items?.Where(ax=>!ax.PrintTime.HasValue).OfType<IOrderProductItem>().ToArray()),
+                PrintedItems = itemMapService.Create(order.Items?.Where(ax => ax.PrintTime.HasValue).OfType<IOrderProductItem>().ToArray()),
 
-            // Removed items and combos are not on the order itself, so they are rebuilt from JSON
-            // kept in external data.
-            orderToReturn.RemovedItems = TryGetRemovedItems(orderExternalData);
-            orderToReturn.Combos = orderComboMapper.MapToDto(order.Combos);
-            orderToReturn.RemovedCombos = TryGetRemovedCombos(orderExternalData);
+                // Removed items and combos are not on the order itself, so they are rebuilt from JSON
+                // kept in external data.
+                RemovedItems = TryGetRemovedItems(orderExternalData),
+                Combos = orderComboMapper.MapToDto(order.Combos),
+                RemovedCombos = TryGetRemovedCombos(orderExternalData),
 
-            orderToReturn.LoyaltyData = TryGetPromos(orderExternalData);
-            // A missing POS_STATE becomes an empty string, while the other optional keys below
-            // become null.
-            orderToReturn.PosState = orderExternalData.TryGetValue("POS_STATE", out var posState) ? posState : string.Empty;
-            orderToReturn.TotalTimeStamp = orderExternalData.TryGetValue("TotalTimeStamp", out var orderTotalTimeStamp) ? orderTotalTimeStamp : null;
-            orderToReturn.IsTotalScreenLast = orderExternalData.TryGetValue("ORDER_TOTAL_SCREEN", out var isTotalScreenLast) ? isTotalScreenLast : null;
-            orderToReturn.ReceiptPhone = orderExternalData.TryGetValue("ReceiptPhone", out var receiptPhone) ? receiptPhone : null;
-            orderToReturn.ReceiptEmail = orderExternalData.TryGetValue("ReceiptEmail", out var receiptEmail) ? receiptEmail : null;
-            orderToReturn.SkipCar = orderExternalData.TryGetValue("IsSkipCarKey", out var isSkipCar) ? isSkipCar : null;
-            // A missing key or any text bool.TryParse rejects makes this false.
-            orderToReturn.IsCancelledMobileOrderByTimeOut = IsCancelledMobileOrderByTimeOut(orderExternalData);
-            orderToReturn.AutoOrderStatus = TryGetAutoOrderStatus(orderExternalData);
-            orderToReturn.SaveTime = TryGetDateTimeValue(orderExternalData, "SaveTime");
-            orderToReturn.NonFiscalReceiptPrintTime = TryGetDateTimeValue(orderExternalData, "NonFiscalReceiptPrintTime");
+                LoyaltyData = TryGetPromos(orderExternalData),
+                // A missing POS_STATE becomes an empty string, while the other optional keys below
+                // become null.
+                PosState = orderExternalData.TryGetValue("POS_STATE", out var posState) ? posState : string.Empty,
+                TotalTimeStamp = orderExternalData.TryGetValue("TotalTimeStamp", out var orderTotalTimeStamp) ? orderTotalTimeStamp : null,
+                IsTotalScreenLast = orderExternalData.TryGetValue("ORDER_TOTAL_SCREEN", out var isTotalScreenLast) ? isTotalScreenLast : null,
+                ReceiptPhone = orderExternalData.TryGetValue("ReceiptPhone", out var receiptPhone) ? receiptPhone : null,
+                ReceiptEmail = orderExternalData.TryGetValue("ReceiptEmail", out var receiptEmail) ? receiptEmail : null,
+                SkipCar = orderExternalData.TryGetValue("IsSkipCarKey", out var isSkipCar) ? isSkipCar : null,
+                // A missing key or any text bool.TryParse rejects makes this false.
+                IsCancelledMobileOrderByTimeOut = IsCancelledMobileOrderByTimeOut(orderExternalData),
+                AutoOrderStatus = TryGetAutoOrderStatus(orderExternalData),
+                SaveTime = TryGetDateTimeValue(orderExternalData, "SaveTime"),
+                NonFiscalReceiptPrintTime = TryGetDateTimeValue(orderExternalData, "NonFiscalReceiptPrintTime"),
+            };
             return orderToReturn;
         }
 
@@ -159,8 +162,8 @@ namespace InterComponentServices
                     {
                         Name = "Виртуальные наличные. Отсутствующие в системе iiko.",
                         Status = order.Status == OrderStatus.New 
-                            ? InternalPaymentStatus.ExpectsToBePaid
-                            : InternalPaymentStatus.Paid,
+                            ? InternalPaymentStatus.New
+                            : InternalPaymentStatus.Processed,
                         Type = PaymentTypes.Cash,
                         Value = (int)(virtualSum * 100)
                     });
@@ -197,8 +200,8 @@ namespace InterComponentServices
         }
 
         /// <summary>
-        /// Text that Enum.TryParse rejects leaves the default value of the enum, not necessarily
-        /// None. Only a missing or blank value returns None explicitly.
+        /// Text that Enum.TryParse rejects leaves the default value of the enum, Undefined, which a
+        /// missing or blank value also returns.
         /// </summary>
         private AutoOrderStatusTypes TryGetAutoOrderStatus(IReadOnlyDictionary<string, string> allOrderExternalData)
         {
@@ -214,7 +217,7 @@ namespace InterComponentServices
             {
                 log.Warn(e);
             }
-            return AutoOrderStatusTypes.None;
+            return AutoOrderStatusTypes.Undefined;
         }
 
         /// <summary>

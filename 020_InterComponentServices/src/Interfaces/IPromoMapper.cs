@@ -1,5 +1,5 @@
 using InterComponentContracts.Dto.Promo.InternalDto;
-using Integration.MopLoyaltyPlugin.Common;
+using Integration.AdvPlugin.Common;
 
 namespace InterComponentServices.Interfaces
 {

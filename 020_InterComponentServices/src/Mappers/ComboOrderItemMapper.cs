@@ -13,7 +13,7 @@ namespace InterComponentServices.Mappers;
 /// </summary>
 public class ComboOrderItemMapper : IComboOrderItemMapper
 {
-    public List<ComboOrderItem> MapToComboOrderItems(IProduct product, int productAmount, List<(IProduct? modifier, int modifierAmount)> modifierList, string? size, decimal? price)
+    public List<ComboOrderItem> MapToComboOrderItems(IProduct product, int productAmount, List<(IProduct? product, int amount)> modifierList, string? size, decimal? price)
     {
         // The product line id is the ParentId of every modifier line, which ties the modifiers to
         // the product.

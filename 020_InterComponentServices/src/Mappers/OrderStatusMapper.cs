@@ -9,18 +9,17 @@ namespace InterComponentServices.Mappers
     {
         public OrderStatusTypes MapToDto(OrderStatus orderStatus)
         {
-            // The names on the two sides do not line up one to one: Closed maps to Bill and
-            // Deleted maps to Closed. Any status not listed throws.
+            // Each status maps to the one of the same name. Any status not listed throws.
             switch (orderStatus)
             {
                 case OrderStatus.New:
-                    return OrderStatusTypes.None;
+                    return OrderStatusTypes.New;
                 case OrderStatus.Bill:
-                    return OrderStatusTypes.Preliminary;
-                case OrderStatus.Closed:
                     return OrderStatusTypes.Bill;
-                case OrderStatus.Deleted:
+                case OrderStatus.Closed:
                     return OrderStatusTypes.Closed;
+                case OrderStatus.Deleted:
+                    return OrderStatusTypes.Deleted;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(orderStatus), orderStatus, null);
             }

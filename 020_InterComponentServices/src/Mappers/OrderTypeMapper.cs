@@ -25,36 +25,36 @@ namespace InterComponentServices.Mappers
         /// </summary>
         public OrderTypes MapToDto(IOrderType orderType)
         {
-            // A null order type or an untracked name both fall back to HallOrder after a warning,
+            // A null order type or an untracked name both fall back to TakeIn after a warning,
             // so this method never fails on unknown input.
             if (orderType == null)
             {
                 log.Warn("Order type was null.");
-                return OrderTypes.HallOrder;
+                return OrderTypes.TakeIn;
             }
 
             string orderTypeName = orderType.Name;
 
-            // The configured InName maps to Takeaway and OutName maps to Delivery. The order of
+            // The configured InName maps to TakeIn and OutName maps to TakeOut. The order of
             // these checks decides the result when two configured names are equal.
             if (orderTypeName == trackableOrderTypes.InName)
-                return OrderTypes.Takeaway;
+                return OrderTypes.TakeIn;
 
             if (orderTypeName == trackableOrderTypes.OutName)
-                return OrderTypes.Delivery;
+                return OrderTypes.TakeOut;
 
             if (orderTypeName == trackableOrderTypes.DeliveryByCourierName)
-                return OrderTypes.DeliveryByClient;
+                return OrderTypes.DeliveryCourier;
 
             if (orderTypeName == trackableOrderTypes.DeliveryPickupName)
                 return OrderTypes.DeliveryPickup;
 
             if (orderTypeName == trackableOrderTypes.AutoOrderName)
-                return OrderTypes.Subscription;
+                return OrderTypes.AutoOrder;
 
             log.Warn("This: {@OrderTypeName} order type is not tracked by the system.", orderTypeName);
 
-            return OrderTypes.HallOrder;
+            return OrderTypes.TakeIn;
         }
     }
 }

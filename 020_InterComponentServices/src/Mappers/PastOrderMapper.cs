@@ -93,7 +93,7 @@ namespace InterComponentServices.Mappers
         {
             var paymentDtos = new List<PaymentDto>();
 
-            // The key is matched exactly. The payment has value 0 and type Declaration so it adds
+            // The key is matched exactly. The payment has value 0 and type WriteOff so it adds
             // nothing to the totals.
             if (publicExternalData != null && publicExternalData.TryGetValue("WriteOffReason", out var writeOffReason))
             {
@@ -101,8 +101,8 @@ namespace InterComponentServices.Mappers
                 {
                     Name = writeOffReason,
                     Value = 0,
-                    Type = PaymentTypes.Declaration,
-                    Status = InternalPaymentStatus.Voided
+                    Type = PaymentTypes.WriteOff,
+                    Status = InternalPaymentStatus.Storned
                 });
             }
 

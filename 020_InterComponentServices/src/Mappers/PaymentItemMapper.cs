@@ -7,6 +7,7 @@ using Brarovo.Front.Api.Data.Payments;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Dto;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 using Brarovo.Front.Api.Data.Orders;
 
 namespace InterComponentServices.Mappers
@@ -69,9 +70,9 @@ namespace InterComponentServices.Mappers
                 case PaymentStatus.Processed:
                     return InternalPaymentStatus.Processed;
                 case PaymentStatus.Voided:
-                    return InternalPaymentStatus.Voided;
+                    return InternalPaymentStatus.Storned;
                 case PaymentStatus.Expected:
-                    return InternalPaymentStatus.Expected;
+                    return InternalPaymentStatus.New;
             }
 
             return InternalPaymentStatus.Error;
@@ -90,13 +91,13 @@ namespace InterComponentServices.Mappers
                 case PaymentTypeKind.Card:
                     return PaymentTypes.Card;
                 case PaymentTypeKind.Writeoff:
-                    return PaymentTypes.Declaration;
+                    return PaymentTypes.WriteOff;
                 case PaymentTypeKind.External:
                     PaymentTypes paymentType = PaymentTypes.Unknown;
 
                     if (paymentTypeName == settings.PaymentTypes.SBPPaymentTypeName)
                     {
-                        paymentType = PaymentTypes.SBP;
+                        paymentType = PaymentTypes.Sbp;
                     }
 
                     if (paymentTypeName == settings.PaymentTypes.CardPaymentTypeName)

@@ -7,19 +7,19 @@ namespace InterComponentServices.Mappers
     public class ProductTypeMapper : IProductTypeMapper
     {
         /// <summary>
-        /// Only Lab and Material have their own types; every other product type, including new
-        /// ones, becomes Service.
+        /// Dishes and modifiers have their own types; every other product type, including new
+        /// ones, becomes None.
         /// </summary>
         public InternalProductTypes MapToDto(ProductType productsType)
         {
             switch (productsType)
             {
-                case ProductType.Lab:
+                case ProductType.Dish:
                     return InternalProductTypes.Dish;
-                case ProductType.Material:
-                    return InternalProductTypes.Resource;
+                case ProductType.Modifier:
+                    return InternalProductTypes.Modifier;
                 default:
-                    return InternalProductTypes.Service;
+                    return InternalProductTypes.None;
             }
         }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using InterComponentContracts.Dto.Promo.InternalDto;
 using InterComponentServices.Interfaces;
-using Integration.MopLoyaltyPlugin.Common;
+using Integration.AdvPlugin.Common;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Assortment;

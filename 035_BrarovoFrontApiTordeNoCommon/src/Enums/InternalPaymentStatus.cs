@@ -21,5 +21,9 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         /// Платеж проведен. Сторнирован.
         /// </summary>
         Storned = 3,
+        /// <summary>
+        /// Состояние оплаты не распознано.
+        /// </summary>
+        Error = 4,
     }
 }
