@@ -1,5 +1,4 @@
 using ComponentBase;
-using InterComponentContracts.Predicates;
 using System.Threading;
 
 namespace PluginTickerComponent

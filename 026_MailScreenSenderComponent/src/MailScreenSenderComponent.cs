@@ -53,7 +53,7 @@ namespace MailScreenSenderComponent
         public MailScreenSenderComponent(ILogger logger, bool isAgentEnabled)
         {
             // The mailbox is created once per component and owned by it; Dispose releases it.
-            mail = PluginMailBoxFactory.CreateInstance(logger, "GalnoMex", 10000000, isAgentEnabled, false);
+            mail = PluginMailBoxFactory.CreateInstance(logger, "CalvaraScreen", 10000000, isAgentEnabled, false);
 
             var actionMessage = new InputActionFromBufferMessage(this);
             Messages.Add(actionMessage);

@@ -12,7 +12,7 @@ namespace MediatorComponent.Messages
         public OutputMailContentMessage(Component component)
             : base(component)
         {
-	        Data = new PluginMailContent();
+	        Data = new NotificationData();
         }
 
         public override bool CalculateCondition()
@@ -23,8 +23,12 @@ namespace MediatorComponent.Messages
         public override void Write()
         {
 	        // A wrong payload type yields null here and the next assignment would throw.
-	        var obj = Data as PluginMailContent;
-            obj.SerializedNotificationData = ((MediatorComponent) Component).MailContent;
+	        var obj = Data as NotificationData;
+            // MailContent is "<type> <payload>": the type and the payload go out apart.
+            var mailContent = ((MediatorComponent) Component).MailContent;
+            var indexOfSeparator = mailContent.IndexOf(' ');
+            obj.NotificationType = mailContent.Substring(0, indexOfSeparator);
+            obj.NotificationContent = mailContent.Substring(indexOfSeparator + 1);
             // Sent together with the serialized content, so both must come from the same
             // notification.
             obj.NotificationOrderData = ((MediatorComponent)Component).NotificationOrderData;

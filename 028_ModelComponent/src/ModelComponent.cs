@@ -91,6 +91,8 @@ namespace ModelComponent
         private bool commandSent;
         /// <summary>Надо ли отправить команду инициализации модели.</summary>
         private bool initCommand;
+        /// <summary>Передано ли уведомление контроллеру и не отправлено ли ещё об этом подтверждение.</summary>
+        private bool notificationProcessed;
 
         /// <summary>Идентификатор действия для логов производительности.</summary>
         public Guid ActionGuid = Guid.Empty;
@@ -110,6 +112,7 @@ namespace ModelComponent
             Messages.Add(new Messages.InputStartInitModelMessage(this));
             Messages.Add(new Messages.OutputMailCommandMessage(this));
             Messages.Add(new Messages.InputMailResultContentMessage(this));
+            Messages.Add(new Messages.OutputNotificationProcessedMessage(this));
             // Throws if PhotoServiceUrl is null or not an absolute URI, so a bad setting fails
             // construction.
             photoServiceApiClient = new PhotoServiceApiClient(new Uri(this.settings.Common.PhotoServiceUrl));
@@ -244,6 +247,20 @@ namespace ModelComponent
         {
             Log.Trace("ModelComponent:OutputControllerNotificationMessage message with notification type '" + NotificationType + "' sent");
             ComponentState = States.WaitForNotificationOrCall;
+            notificationProcessed = true;
+        }
+
+        /// <summary>Проверка условия отправки подтверждения обработки уведомления.</summary>
+        /// <returns>Выполнено ли условие.</returns>
+        public bool OutputNotificationProcessedCondition()
+        {
+            return notificationProcessed;
+        }
+
+        /// <summary>Действия после отправки подтверждения обработки уведомления.</summary>
+        public void OutputNotificationProcessedAction()
+        {
+            notificationProcessed = false;
         }
 
         /// <summary>Проверка условия получения команд.</summary>
@@ -362,7 +379,7 @@ namespace ModelComponent
                 {
                     case PhotoServiceConstants.TakePhotoCommandName:
                         // Blocks on the async call; any HTTP or timeout exception is turned into
-                        // an Unexpected error result below.
+                        // a PhotoserviceUnavailable error result below.
                         callRes = XmlSerializerHelper.Serialize(photoServiceApiClient.TakePhotoAsync(orderGuid, settings.Common.CameraName).GetAwaiter().GetResult());
                         break;
                     case PhotoServiceConstants.GetPhotoCommandName:
@@ -378,7 +395,7 @@ namespace ModelComponent
                 Log.Error(ex);
                 CommandResult cr = new CommandResult(funName);
                 cr.Error("Непредвиденная ошибка.");
-                cr.ErrorCode = CommandResultErrorCodes.Unexpected;
+                cr.ErrorCode = CommandResultErrorCodes.PhotoserviceUnavailable;
                 callRes = XmlSerializerHelper.Serialize(cr);
             }
             return callRes;

@@ -16,8 +16,8 @@ namespace ModelComponent
         {
             // One HttpClient per component, reused for every photo call.
             httpClient = new HttpClient() { BaseAddress = baseUrl };
-            // Calls longer than 10 seconds throw, and ProcessPhoto reports that as an Unexpected
-            // error.
+            // Calls longer than 10 seconds throw, and ProcessPhoto reports that as a
+            // PhotoserviceUnavailable error.
             httpClient.Timeout = TimeSpan.FromSeconds(10);
         }
 
@@ -54,16 +54,16 @@ namespace ModelComponent
             }
             else if (response.StatusCode == HttpStatusCode.InternalServerError)
             {
-                // A 500 response hides the body; other failures pass the body on as a Business
+                // A 500 response hides the body; other failures pass the body on as a PhotoNotFound
                 // error.
                 cr.Error("Uexpected error");
-                cr.ErrorCode = CommandResultErrorCodes.Unexpected;
+                cr.ErrorCode = CommandResultErrorCodes.PhotoserviceUnavailable;
             }
             else
             {
                 var content = await response.Content.ReadAsStringAsync();
                 cr.Error(content);
-                cr.ErrorCode = CommandResultErrorCodes.Business;
+                cr.ErrorCode = CommandResultErrorCodes.PhotoNotFound;
             }
             return cr;
         }
@@ -78,13 +78,13 @@ namespace ModelComponent
             else if (response.StatusCode == HttpStatusCode.InternalServerError)
             {
                 cr.Error("Uexpected error");
-                cr.ErrorCode = CommandResultErrorCodes.Unexpected;
+                cr.ErrorCode = CommandResultErrorCodes.PhotoserviceUnavailable;
             }
             else
             {
                 var content = await response.Content.ReadAsStringAsync();
                 cr.Error(content);
-                cr.ErrorCode = CommandResultErrorCodes.Business;
+                cr.ErrorCode = CommandResultErrorCodes.PhotoNotFound;
             }
             return cr;
         }

@@ -55,36 +55,36 @@ namespace MediatorComponent
             foreach (InitializableStageId stageId in Enum.GetValues(typeof(InitializableStageId)))
             {
                 // ***Excluded***
-                if (configuration.IsMainCashTerminal && stageId == InitializableStageId.LoginBindingSystemUser)
+                if (configuration.IsMainCashTerminal && stageId == InitializableStageId.WaitingForTheMainTerminal)
                 {
                     logger.Info("Stage {@StageId} was excluded from tracker by configuration.",
-                        InitializableStageId.LoginBindingSystemUser);
+                        InitializableStageId.WaitingForTheMainTerminal);
                     continue;
                 }
 
                 // ***Excluded***
-                if (!configuration.IsConfigWithCashRegister && stageId == InitializableStageId.InitSessionCash)
+                if (!configuration.IsConfigWithCashRegister && stageId == InitializableStageId.WaitingCashRegister)
                 {
                     logger.Info("Stage {@StageId} was excluded from tracker by configuration.",
-                        InitializableStageId.InitSessionCash);
+                        InitializableStageId.WaitingCashRegister);
                     continue;
                 }
 
                 // ***Excluded***
                 if (!settings.PluginSettings.LightningConfigManagerFeatureEnabled
-                    && stageId == InitializableStageId.InitSharingFromLightningConfig)
+                    && stageId == InitializableStageId.WaitForInitialConfigurationData)
                 {
                     logger.Info("Stage {@StageId} was excluded from tracker by configuration.",
-                        InitializableStageId.InitSharingFromLightningConfig);
+                        InitializableStageId.WaitForInitialConfigurationData);
                     continue;
                 }
 
                 // ***Excluded***
                 if (!settings.PluginSettings.MultiKitchenEnabled
-                    && stageId == InitializableStageId.Kitchens)
+                    && stageId == InitializableStageId.WaitKdsBalancer)
                 {
                     logger.Info("Stage {@StageId} was excluded from tracker by configuration.",
-                        InitializableStageId.Kitchens);
+                        InitializableStageId.WaitKdsBalancer);
                     continue;
                 }
 
@@ -128,7 +128,7 @@ namespace MediatorComponent
             logger.Warn("Marking component {@StageId} as Failed: {@ErrorMsg}", stageId, errorMessage);
             // A repeated failure of the same stage is logged but neither rewritten to the event
             // log nor allowed to replace the first error message.
-            if (components[stageId].Status == InitializationStageStatus.Failed) return;
+            if (components[stageId].Status == InitializationStageStatus.Error) return;
             
             // *Logging to standard event viewer messages*
             earlyEventViewer?.WriteError(errorMessage);
@@ -143,11 +143,11 @@ namespace MediatorComponent
         {
             // Passes on an empty set, since All returns true with no stages left.
             var allCompleted = components.Values.All(c =>
-                c.Status is InitializationStageStatus.Completed or InitializationStageStatus.CompletedWithWarning);
+                c.Status is InitializationStageStatus.Completed or InitializationStageStatus.CompletedWithWarnings);
 
             // NotStarted stages count against allCompleted but are not listed as waiting here.
             var waitStages = components.Values
-                .Where(c => c.Status is InitializationStageStatus.InProgress or InitializationStageStatus.Failed)
+                .Where(c => c.Status is InitializationStageStatus.InProgress or InitializationStageStatus.Error)
                 .Select(x => x.StageName)
                 .ToList();
 

@@ -18,7 +18,7 @@ namespace MediatorComponent
                     nameof(stageName));
 
             StageName = stageName;
-            Status = InitializationStageStatus.NotStarted;
+            Status = InitializationStageStatus.NotRunning;
             ResultMessage = null;
         }
 
@@ -36,12 +36,12 @@ namespace MediatorComponent
         {
             switch (Status)
             {
-                    case InitializationStageStatus.NotStarted:
+                    case InitializationStageStatus.NotRunning:
                     Status = InitializationStageStatus.InProgress;
                     break;
                     // A failed stage stays Failed on a retry start, so its error remains visible
                     // until completion.
-                    case InitializationStageStatus.Failed:
+                    case InitializationStageStatus.Error:
                     break;
                     default:
                     throw new InvalidOperationException($"Stage transition error. Current status: {Status}");
@@ -52,7 +52,7 @@ namespace MediatorComponent
         {
             // Completing directly from Failed is allowed so a retried stage can recover without
             // passing through InProgress again; the old error message is cleared.
-            if (Status is InitializationStageStatus.InProgress or InitializationStageStatus.Failed)
+            if (Status is InitializationStageStatus.InProgress or InitializationStageStatus.Error)
             {
                 Status = InitializationStageStatus.Completed;
                 ResultMessage = null;
@@ -69,7 +69,7 @@ namespace MediatorComponent
             // stage cannot end with a warning.
             if (Status is InitializationStageStatus.InProgress)
             {
-                Status = InitializationStageStatus.CompletedWithWarning;
+                Status = InitializationStageStatus.CompletedWithWarnings;
                 ResultMessage = warningMessage;
             }
             else
@@ -82,7 +82,7 @@ namespace MediatorComponent
         {
             // Allowed from any status, including after completion, and the message replaces any
             // earlier warning.
-            Status = InitializationStageStatus.Failed;
+            Status = InitializationStageStatus.Error;
             ResultMessage = errorMessage;
         }
     }

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using ComponentBase;
 using Entities.Models;
 using InterComponentContracts.Datas;
-using InterComponentContracts.Datas.Messages.Input;
-using InterComponentContracts.Datas.Messages.Output;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Order;
 using MediatorComponent.Messages;
@@ -531,8 +529,8 @@ namespace MediatorComponent
             }
             else
             {
-                var componentState = this.initTracker.GetComponentState(InitializableStageId.StopListCache);
-                return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.Waiting;
+                var componentState = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialStopListCache);
+                return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.NotRunning;
             }
         }
 
@@ -545,9 +543,9 @@ namespace MediatorComponent
             this.CacheStopListState = CacheStates.Updating;
             if (!this.isAllDependencyReady)
             {
-                if (this.initTracker.GetComponentState(InitializableStageId.StopListCache) == InitializationStageStatus.Waiting)
+                if (this.initTracker.GetComponentState(InitializableStageId.WaitForInitialStopListCache) == InitializationStageStatus.NotRunning)
                 {
-                    this.initTracker.MarkAsInProgress(InitializableStageId.StopListCache);
+                    this.initTracker.MarkAsInProgress(InitializableStageId.WaitForInitialStopListCache);
                 }
             }
         }
@@ -569,7 +567,7 @@ namespace MediatorComponent
             }
             else
             {
-                var componentState = this.initTracker.GetComponentState(InitializableStageId.StopListCache);
+                var componentState = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialStopListCache);
                 return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.InProgress;
             }
         }
@@ -583,7 +581,7 @@ namespace MediatorComponent
         {
             if (this.ComponentState == States.WaitForStartInitDependency)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.StopListCache);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitForInitialStopListCache);
                 if (this.initTracker.IsAllStagesCompleted())
                 {
                     this.SetNextComponentState();
@@ -642,8 +640,8 @@ namespace MediatorComponent
             }
             else
             {
-                var componentState = this.initTracker.GetComponentState(InitializableStageId.ProductCache);
-                return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.Waiting;
+                var componentState = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialProductCache);
+                return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.NotRunning;
             }
         }
 
@@ -652,9 +650,9 @@ namespace MediatorComponent
             this.CacheProductState = CacheStates.Updating;
             if (!this.isAllDependencyReady)
             {
-                if (this.initTracker.GetComponentState(InitializableStageId.ProductCache) == InitializationStageStatus.Waiting)
+                if (this.initTracker.GetComponentState(InitializableStageId.WaitForInitialProductCache) == InitializationStageStatus.NotRunning)
                 {
-                    this.initTracker.MarkAsInProgress(InitializableStageId.ProductCache);
+                    this.initTracker.MarkAsInProgress(InitializableStageId.WaitForInitialProductCache);
                 }
             }
         }
@@ -671,7 +669,7 @@ namespace MediatorComponent
             }
             else
             {
-                var componentState = this.initTracker.GetComponentState(InitializableStageId.ProductCache);
+                var componentState = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialProductCache);
                 return this.ComponentState == States.WaitForStartInitDependency && componentState == InitializationStageStatus.InProgress;
             }
         }
@@ -684,7 +682,7 @@ namespace MediatorComponent
         {
             if (this.ComponentState == States.WaitForStartInitDependency)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.ProductCache);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitForInitialProductCache);
                 if (this.initTracker.IsAllStagesCompleted())
                 {
                     this.SetNextComponentState();
@@ -821,9 +819,9 @@ namespace MediatorComponent
         {
             if (!this.isAllDependencyReady)
             {
-                if (this.initTracker.GetComponentState(InitializableStageId.MainTerminalStatus) == InitializationStageStatus.Waiting)
+                if (this.initTracker.GetComponentState(InitializableStageId.WaitingForTheMainTerminal) == InitializationStageStatus.NotRunning)
                 {
-                    this.initTracker.MarkAsInProgress(InitializableStageId.MainTerminalStatus);
+                    this.initTracker.MarkAsInProgress(InitializableStageId.WaitingForTheMainTerminal);
                 }
             }
         }
@@ -849,14 +847,14 @@ namespace MediatorComponent
         /// </summary>
         public void ProcessMainTerminalWaitIsOverResult()
         {
-            var result = this.initTracker.GetComponentState(InitializableStageId.MainTerminalStatus);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitingForTheMainTerminal);
             Logger.Trace("The current status of the main terminal is {0}, with the last component in state {1}.",
                 this.IsMainTerminalAvailable.ToString(), result.ToString("G"));
 
             if (this.IsMainTerminalAvailable
                 && (result == InitializationStageStatus.InProgress || result == InitializationStageStatus.ProcessingTimeout))
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.MainTerminalStatus);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitingForTheMainTerminal);
                 this.ComponentState = States.WaitForStartInitDependency;
 
                 Logger.Trace("We need to start the initialization process for the other application dependencies.");
@@ -884,7 +882,7 @@ namespace MediatorComponent
             }
             else
             {
-                this.initTracker.MarkAsFailed(InitializableStageId.MainTerminalStatus, CriticalMessages.MainCashRegisterTimeout);
+                this.initTracker.MarkAsFailed(InitializableStageId.WaitingForTheMainTerminal, CriticalMessages.MainCashRegisterTimeout);
                 
                 Logger.Warn("The main terminal state is indeterminate, making processing impossible!");
             }
@@ -907,11 +905,11 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.FrInit);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitingCashRegister);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.Waiting || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
             }
 
             return nextState;
@@ -919,7 +917,7 @@ namespace MediatorComponent
 
         public void InitCashRegisterComponentMsgAction()
         {
-            this.initTracker.MarkAsInProgress(InitializableStageId.FrInit);
+            this.initTracker.MarkAsInProgress(InitializableStageId.WaitingCashRegister);
         }
 
         #endregion
@@ -936,7 +934,7 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.FrInit);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitingCashRegister);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
@@ -950,7 +948,7 @@ namespace MediatorComponent
         {
             if (this.IsCashRegisterAvailable)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.FrInit);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitingCashRegister);
                 if (this.initTracker.IsAllStagesCompleted())
                 {
                     this.SetNextComponentState();
@@ -958,7 +956,7 @@ namespace MediatorComponent
             }
             else
             {
-                this.initTracker.MarkAsFailed(InitializableStageId.FrInit, CriticalMessages.FiscalRegistrarNotResponding);
+                this.initTracker.MarkAsFailed(InitializableStageId.WaitingCashRegister, CriticalMessages.FiscalRegistrarNotResponding);
             }
             this.LogNextState();
         }
@@ -978,16 +976,16 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.CommandControllerInit);
-            var resultCustomDataWaiting = this.initTracker.GetComponentState(InitializableStageId.CustomDataWaiting);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialCommandProcessor);
+            var resultCustomDataWaiting = this.initTracker.GetComponentState(InitializableStageId.WaitingCustomDataService);
             return this.ComponentState == States.WaitForStartInitDependency &&
-                    result == InitializationStageStatus.Waiting &&
+                    result == InitializationStageStatus.NotRunning &&
                     resultCustomDataWaiting == InitializationStageStatus.Completed;
         }
 
         public void InitCommandProcessorComponentMsgAction()
         {
-            this.initTracker.MarkAsInProgress(InitializableStageId.CommandControllerInit);
+            this.initTracker.MarkAsInProgress(InitializableStageId.WaitForInitialCommandProcessor);
         }
 
         #endregion
@@ -1000,7 +998,7 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.CommandControllerInit);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialCommandProcessor);
             return this.ComponentState == States.WaitForStartInitDependency && result == InitializationStageStatus.InProgress;
         }
 
@@ -1012,7 +1010,7 @@ namespace MediatorComponent
         {
             if (this.IsCommandProcessorInitializedSuccess)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.CommandControllerInit);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitForInitialCommandProcessor);
                 if (this.initTracker.IsAllStagesCompleted())
                 {
                     this.SetNextComponentState();
@@ -1020,7 +1018,7 @@ namespace MediatorComponent
             }
             else
             {
-                this.initTracker.MarkAsFailed(InitializableStageId.CommandControllerInit, CriticalMessages.CommandControllerNotInitialized);
+                this.initTracker.MarkAsFailed(InitializableStageId.WaitForInitialCommandProcessor, CriticalMessages.CommandControllerNotInitialized);
                 this.SetWaitingState();
             }
             this.LogNextState();
@@ -1036,14 +1034,14 @@ namespace MediatorComponent
             {
                 return false;
             }
-            var result = this.initTracker.GetComponentState(InitializableStageId.LightningConfigurationManagerWaiting);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialConfigurationData);
             return this.ComponentState == States.WaitForStartInitDependency &&
-                   result == InitializationStageStatus.Waiting;
+                   result == InitializationStageStatus.NotRunning;
         }
 
         public void WaitLightningConfigurationManagerAction()
         {
-            this.initTracker.MarkAsInProgress(InitializableStageId.LightningConfigurationManagerWaiting);
+            this.initTracker.MarkAsInProgress(InitializableStageId.WaitForInitialConfigurationData);
         }
 
         #endregion
@@ -1055,7 +1053,7 @@ namespace MediatorComponent
             {
                 return false;
             }
-            var result = this.initTracker.GetComponentState(InitializableStageId.LightningConfigurationManagerWaiting);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitForInitialConfigurationData);
             return this.ComponentState == States.WaitForStartInitDependency &&
                    result == InitializationStageStatus.InProgress;
         }
@@ -1068,12 +1066,12 @@ namespace MediatorComponent
         {
             if (this.IsConfigurationDataComponentInitializedSuccess)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.LightningConfigurationManagerWaiting);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitForInitialConfigurationData);
             }
             else
             {
                 var message = CriticalMessages.LcmPluginTimeout;
-                this.initTracker.MarkAsCompletedWithWarning(InitializableStageId.LightningConfigurationManagerWaiting, message);
+                this.initTracker.MarkAsCompletedWithWarning(InitializableStageId.WaitForInitialConfigurationData, message);
             }
 
             if (this.initTracker.IsAllStagesCompleted())
@@ -1097,11 +1095,11 @@ namespace MediatorComponent
             {
                 return false;
             }
-            var result = this.initTracker.GetComponentState(InitializableStageId.CustomDataWaiting);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitingCustomDataService);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.Waiting || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
             }
 
             return nextState;
@@ -1114,11 +1112,11 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.KdsBalancer);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitKdsBalancer);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.Waiting || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
             }
 
             return nextState;
@@ -1126,12 +1124,12 @@ namespace MediatorComponent
 
         public void WaitCustomDataServiceMsgAction()
         {
-            this.initTracker.MarkAsInProgress(InitializableStageId.CustomDataWaiting);
+            this.initTracker.MarkAsInProgress(InitializableStageId.WaitingCustomDataService);
         }
 
         public void WaitKdsBalancerMsgAction()
         {
-            this.initTracker.MarkAsInProgress(InitializableStageId.KdsBalancer);
+            this.initTracker.MarkAsInProgress(InitializableStageId.WaitKdsBalancer);
         }
 
         #endregion
@@ -1144,7 +1142,7 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.CustomDataWaiting);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitingCustomDataService);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
@@ -1161,7 +1159,7 @@ namespace MediatorComponent
                 return false;
             }
             
-            var result = this.initTracker.GetComponentState(InitializableStageId.KdsBalancer);
+            var result = this.initTracker.GetComponentState(InitializableStageId.WaitKdsBalancer);
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
@@ -1174,7 +1172,7 @@ namespace MediatorComponent
         {
             if (this.IsCustomDataServiceAvailable)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.CustomDataWaiting);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitingCustomDataService);
                 if (this.initTracker.IsAllStagesCompleted())
                 {
                     this.SetNextComponentState();
@@ -1182,7 +1180,7 @@ namespace MediatorComponent
             }
             else
             {
-                this.initTracker.MarkAsFailed(InitializableStageId.CustomDataWaiting, CriticalMessages.UserDataStorageUnavailable);
+                this.initTracker.MarkAsFailed(InitializableStageId.WaitingCustomDataService, CriticalMessages.UserDataStorageUnavailable);
             }
             this.LogNextState();
         }
@@ -1195,11 +1193,11 @@ namespace MediatorComponent
         {
             if (this.IsKdsBalancerServiceAvailable)
             {
-                this.initTracker.MarkAsCompleted(InitializableStageId.KdsBalancer);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitKdsBalancer);
             }
             else
             {
-                this.initTracker.MarkAsCompletedWithWarning(InitializableStageId.KdsBalancer, InternalMessage.KdsBalancerWaitTimeoutError);
+                this.initTracker.MarkAsCompletedWithWarning(InitializableStageId.WaitKdsBalancer, InternalMessage.KdsBalancerWaitTimeoutError);
             }
 
             if (this.initTracker.IsAllStagesCompleted())
@@ -1220,12 +1218,12 @@ namespace MediatorComponent
         {
             if (result.HasErrors)
             {
-                this.initTracker.MarkAsFailed(InitializableStageId.Config, result.GetErrorMessages());
+                this.initTracker.MarkAsFailed(InitializableStageId.WaitForConfigCheck, result.GetErrorMessages());
             }
             else
             {
-                this.initTracker.MarkAsInProgress(InitializableStageId.Config);
-                this.initTracker.MarkAsCompleted(InitializableStageId.Config);
+                this.initTracker.MarkAsInProgress(InitializableStageId.WaitForConfigCheck);
+                this.initTracker.MarkAsCompleted(InitializableStageId.WaitForConfigCheck);
             }
         }
     }

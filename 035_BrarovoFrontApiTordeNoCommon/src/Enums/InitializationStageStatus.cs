@@ -29,5 +29,10 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         /// Этап завершился ошибкой
         /// </summary>
         Error,
+
+        /// <summary>
+        /// Время ожидания этапа истекло, этап можно запустить снова
+        /// </summary>
+        ProcessingTimeout,
     }
 }
