@@ -44,7 +44,7 @@ namespace CashConfigurationComponent
                 TimeSpan.FromMinutes(cashRegisterGetStatusTimeoutInMinutes));
 
             if (!cashRegisterIsInit)
-                logger.Warn("Could not get cash register status. From: {0}, with id: {1}", cashRegister.Name,
+                logger.Warn("Could not get cash register status. From: {0}, with id: {1}", cashRegister.FriendlyName,
                     cashRegister.Id);
 
             return cashRegisterIsInit;
