@@ -34,6 +34,7 @@ namespace Brarovo.Front.Api
                     order.Revision++;
             }
 
+            RaiseOrderChanged(result.Orders.Values);
             return result;
         }
 

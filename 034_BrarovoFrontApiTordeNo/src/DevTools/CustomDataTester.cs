@@ -1,7 +1,6 @@
 using System.Reactive.Disposables;
 using InterComponentServices;
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.Common.Domain.Entities.Output;
 using Brarovo.Front.Api.UI;
 
 #nullable enable

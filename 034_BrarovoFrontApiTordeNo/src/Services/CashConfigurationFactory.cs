@@ -93,29 +93,29 @@ namespace Brarovo.Front.Api.TordeNo.Services
         {
             switch (orderOrigin)
             {
-                case OrderOriginTypes.Delivery:
+                case OrderOriginTypes.Counter:
                 {
-                    return withCash ? CashTypes.CalvaraDeliveryWithCash : CashTypes.CalvaraDeliveryCard;
+                    return withCash ? CashTypes.Counter_WithCashRegister : CashTypes.Counter_WithoutCashRegister;
                 }
 
-                case OrderOriginTypes.Pickup:
+                case OrderOriginTypes.Dt:
                 {
-                    return withCash ? CashTypes.CalvaraPickupWithCash : CashTypes.CalvaraPickupCard;
+                    return withCash ? CashTypes.DT_WithCashRegister : CashTypes.DT_WithoutCashRegister;
                 }
 
-                case OrderOriginTypes.DeliveryServiceDelivery:
+                case OrderOriginTypes.Cafe:
                 {
-                    return withCash ? CashTypes.CalvaraDeliveryServiceDeliveryWithCash : CashTypes.CalvaraDeliveryServiceDeliveryCard;
+                    return withCash ? CashTypes.Cafe_WithCashRegister : CashTypes.Cafe_WithoutCashRegister;
                 }
 
-                case OrderOriginTypes.DeliveryServicePickup:
+                case OrderOriginTypes.Wuw:
                 {
-                    return withCash ? CashTypes.CalvaraDeliveryServicePickupWithCash : CashTypes.CalvaraDeliveryServicePickupCard;
+                    return withCash ? CashTypes.WUW_WithCashRegister : CashTypes.WUW_WithoutCashRegister;
                 }
 
-                case OrderOriginTypes.DeliveryServiceExpress:
+                case OrderOriginTypes.ColdKiosk:
                 {
-                    return withCash ? CashTypes.CalvaraDeliveryServiceExpressWithCash : CashTypes.CalvaraDeliveryServiceExpressCard;
+                    return withCash ? CashTypes.COLDKIOSK_WithCashRegister : CashTypes.COLDKIOSK_WithoutCashRegister;
                 }
 
                 // Origins without a mapping produce Unknown rather than throwing, so callers must

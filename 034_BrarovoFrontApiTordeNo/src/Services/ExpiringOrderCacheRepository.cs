@@ -5,9 +5,7 @@ using System.Linq;
 using InterComponentContracts.Dto.Order;
 using InterComponentServices.Interfaces;
 using NLog;
-using Brarovo.Front.Api.TordeNo.Common.Extensions;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Brarovo.Front.Api.TordeNo.Common.CalvaraLogger;
 using System.Reactive.Subjects;
 
 namespace Brarovo.Front.Api.TordeNo.Services

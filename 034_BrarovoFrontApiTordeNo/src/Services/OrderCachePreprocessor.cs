@@ -4,8 +4,6 @@ using System.Diagnostics;
 using Brarovo.Front.Api.Data.Common;
 using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.Common.CalvaraLogger;
-using Brarovo.Front.Api.TordeNo.Common.Extensions;
 using NLog;
 
 namespace Brarovo.Front.Api.TordeNo.Services

@@ -6,7 +6,6 @@ using Entities.Models;
 using Brarovo.Front.Api.Data.Organization;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
-using Brarovo.Front.Api.TordeNo.Common.Extensions;
 using OrderOriginMapper = Entities.OrderOriginMapper;
 
 namespace Brarovo.Front.Api.TordeNo.Services
