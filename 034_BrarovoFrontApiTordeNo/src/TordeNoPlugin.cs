@@ -28,6 +28,8 @@ namespace Brarovo.Front.Api.TordeNo
 
         public Settings Settings { get; }
 
+        public PluginServices Services { get; }
+
         public TordeNoPlugin()
         {
             Logger.Info("TordeNo plugin is starting.");
@@ -50,6 +52,17 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
+            try
+            {
+                Services = new PluginServices(Settings, PluginContext.Operations, Logger);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "TordeNo plugin could not start: its services could not be built from the host's data.");
+                PluginContext.Log.Error($"TordeNo: {ex.Message}");
+                return;
+            }
+
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
 
             schedulerTask = Task.Run(() =>
@@ -97,6 +110,7 @@ namespace Brarovo.Front.Api.TordeNo
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
+            Services?.Dispose();
             cts.Dispose();
             Logger.Info("TordeNo plugin is stopped.");
         }
