@@ -20,6 +20,8 @@ namespace Brarovo.Front.Api.TordeNo
                 devTools.Add(DevTools.DevTools.AddRebalancingCompleteTestButton());
             if (devParams.CashRegisterExceedShiftButtonEnabled)
                 devTools.Add(DevTools.DevTools.AddCashRegisterSwitcherButton(Settings));
+            if (devParams.ShowCustomDataTester)
+                devTools.Add(new CustomDataTester());
             Logger.Info("DevTools buttons added to the plugins menu: {0}.", devTools.Count);
         }
     }
