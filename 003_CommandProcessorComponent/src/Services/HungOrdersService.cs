@@ -14,6 +14,8 @@ namespace CommandProcessorComponent.Services
     using Brarovo.Front.Api.Data.Security;
     using Brarovo.Front.Api.Editors;
     using Brarovo.Front.Api.TordeNo.Common;
+    using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
+    using Entities.Exceptions;
 
     /// <summary>
     /// Finds unpaid open orders and deliveries created by this terminal and removes them, skipping
@@ -30,6 +32,28 @@ namespace CommandProcessorComponent.Services
         private readonly OrderMapService orderMapService;
         private readonly OrderStorageManager orderStorageManager;
         private readonly DeliveryStatus[] deliveryDeletableStatus = { DeliveryStatus.New, DeliveryStatus.WaitCooking, DeliveryStatus.Ready, DeliveryStatus.Cooking };
+
+        /// <summary>
+        /// The removal type and the delivery cancel cause are found once, as the other services
+        /// here do: the configured removal type, and the first cancel cause the host returns.
+        /// </summary>
+        public HungOrdersService(IOperationService operationService, ILogger log, CashConfiguration cashConfiguration, Settings settings, OrderMapService orderMapService, OrderStorageManager orderStorageManager)
+        {
+            if (operationService == null)
+                throw new ArgumentNullException(nameof(operationService));
+            if (settings == null)
+                throw new ArgumentNullException(nameof(settings));
+            this.log = log ?? throw new ArgumentNullException(nameof(log));
+            this.cashConfiguration = cashConfiguration ?? throw new ArgumentNullException(nameof(cashConfiguration));
+            this.orderMapService = orderMapService ?? throw new ArgumentNullException(nameof(orderMapService));
+            this.orderStorageManager = orderStorageManager ?? throw new ArgumentNullException(nameof(orderStorageManager));
+            this.mobileOrderOriginName = settings.Common.MobileOrderOriginName;
+            this.autoOrderName = settings.OrderTypeNames.AutoOrderName;
+            this.removalType = operationService.GetActiveRemovalTypes().FirstOrDefault(ax => ax.Name == settings.ItemRemovalOptions.RemovalAfterPrintingWithoutWriteOffName)
+                ?? throw new CalvaraConfigurationException($"Could not found removal type by name : '{settings.ItemRemovalOptions.RemovalAfterPrintingWithoutWriteOffName}'. Check iiko office.");
+            this.deliveryCancelCause = operationService.GetDeliveryCancelCauses().FirstOrDefault()
+                ?? throw new CalvaraConfigurationException("Could not found cancel cause for delivery order. Check in iiko office.");
+        }
 
         /// <summary>
         /// Never throws: failures of one order are logged and the rest continue, and any other
