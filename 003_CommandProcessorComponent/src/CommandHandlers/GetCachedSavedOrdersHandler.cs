@@ -4,7 +4,7 @@ using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Order;
 using InterComponentServices.Interfaces;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {

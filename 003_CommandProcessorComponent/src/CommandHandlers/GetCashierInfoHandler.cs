@@ -7,7 +7,7 @@ using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {

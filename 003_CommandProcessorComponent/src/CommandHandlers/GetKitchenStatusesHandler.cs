@@ -6,7 +6,7 @@ using InterComponentContracts.Dto.Kitchen;
 using Integration.KdsBalancerPlugin;
 using Integration.KdsBalancerPlugin.CallModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {

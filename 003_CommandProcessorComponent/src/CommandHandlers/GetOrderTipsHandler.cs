@@ -8,7 +8,7 @@ using Integration.MopLoyaltyPlugin;
 using Integration.MopLoyaltyPlugin.RequestResponse;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {

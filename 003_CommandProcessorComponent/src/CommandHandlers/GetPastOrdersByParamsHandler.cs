@@ -8,7 +8,7 @@ using InterComponentServices.Interfaces;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {

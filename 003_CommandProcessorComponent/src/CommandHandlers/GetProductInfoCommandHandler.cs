@@ -5,7 +5,7 @@ using InterComponentContracts.Dto;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
+using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
