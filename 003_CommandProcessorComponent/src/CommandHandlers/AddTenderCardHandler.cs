@@ -66,8 +66,8 @@ namespace CommandProcessorComponent.CommandHandlers
             order = ctx.ScopedOperationService.GetOrderById(order.Id);
             // Payments of other kinds are removed only when the order has no card payment ready to
             // pay.
-            if (!paymentService.IsOrderHasPaymentsForPay(PaymentTypes.PaymentCard, order))
-                paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.PaymentCard, order);
+            if (!paymentService.IsOrderHasPaymentsForPay(PaymentTypes.Card, order))
+                paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.Card, order);
 
             var cashRegisterSessionState = ctx.ScopedOperationService.TryGetCashRegisterStatus(cashierId, logger);
             // A developer setting forces the exceeded-shift state so that error path can be

@@ -68,7 +68,7 @@ namespace CommandProcessorComponent.CommandHandlers
             logger.Info("Total sum to be paid: {@OrderResultSum}", order.ResultSum);
             // Checked before any cash is added, so the later cleanup decision reflects the order
             // as it was when the command arrived.
-            var isOrderHasPaymentsForPay = paymentService.IsOrderHasPaymentsForPay(PaymentTypes.PaymentCash, order);
+            var isOrderHasPaymentsForPay = paymentService.IsOrderHasPaymentsForPay(PaymentTypes.Cash, order);
             var virtualCash = paymentService.GetVirtualCashSum(order);
             // When existing virtual cash already covers the total, no more is added and the
             // handler goes straight to payment.
@@ -103,7 +103,7 @@ namespace CommandProcessorComponent.CommandHandlers
             if (isFullyPaid && isrealCashAdded || tenderValue >= order.ResultSum)
             {
                 if (!isOrderHasPaymentsForPay) 
-                    paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.PaymentCash, ctx.ScopedOperationService.GetOrderById(order.Id));
+                    paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.Cash, ctx.ScopedOperationService.GetOrderById(order.Id));
 
                 var cashRegisterSessionState = ctx.ScopedOperationService.TryGetCashRegisterStatus(cashierId, logger);
                 if (settings.DevParams.CashRegisterExceededStatusEnabled)

@@ -62,8 +62,8 @@ namespace CommandProcessorComponent.CommandHandlers
             order = ctx.ScopedOperationService.GetOrderById(order.Id);
             // Payments of other kinds are removed only when no fast transfer payment is ready to
             // pay.
-            if (!paymentService.IsOrderHasPaymentsForPay(PaymentTypes.PaymentSbp, order))
-                paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.PaymentSbp, order);
+            if (!paymentService.IsOrderHasPaymentsForPay(PaymentTypes.Sbp, order))
+                paymentService.DeleteUnnecessaryPaymentsBeforePayOrder(ctx.ScopedOperationService, PaymentTypes.Sbp, order);
 
             var cashRegisterSessionState = ctx.ScopedOperationService.TryGetCashRegisterStatus(cashierId, logger);
             if (settings.DevParams.CashRegisterExceededStatusEnabled)

@@ -3,7 +3,7 @@ using System.Linq;
 using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using InterComponentContracts.Dto.OrderHistory;
+using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
 using InterComponentServices.Interfaces;
 using NLog;
 using Brarovo.Front.Api;

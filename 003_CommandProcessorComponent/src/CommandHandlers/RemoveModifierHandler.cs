@@ -3,7 +3,6 @@ using CommandProcessorComponent.Interfaces;
 using CommandProcessorComponent.Services;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using InterComponentContracts.Exceptions;
 using InterComponentServices;
 using NLog;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;

@@ -4,7 +4,6 @@ using CommandProcessorComponent.Interfaces;
 using CommandProcessorComponent.Services;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using InterComponentContracts.Exceptions;
 using NLog;
 using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;

@@ -15,7 +15,7 @@ using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Brarovo.Front.Api.Integration.Combo.Rest.ComboCheckAndPrice;
+using Brarovo.Front.Api.Integration.Combo.Rest.ComboCheckAndPrice;
 
 namespace CommandProcessorComponent.Services
 {
