@@ -1,4 +1,3 @@
-using Entities.Model;
 using InterComponentContracts.Dto.Combo;
 using InterComponentContracts.Models;
 using Brarovo.Front.Api.TordeNo.Common;

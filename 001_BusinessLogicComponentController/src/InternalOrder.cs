@@ -2,26 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using BusinessLogicComponent.DeletionSystem;
-using BusinessLogicComponent.Localization;
-using BusinessLogicComponent.UserSettings.Settings;
 using Entities.Enums;
 using InterComponentContracts;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Combo;
 using InterComponentContracts.Dto.Order;
 using InterComponentContracts.Dto.Promo.InternalDto;
-using InterComponentContracts.Dto.QrCode;
 using InterComponentContracts.Dto.Tables;
-using InterComponentContracts.Dto.User;
 using InterComponentContracts.Models;
 using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
-using Brarovo.Front.Api.TordeNo.Common.Data.OutputOrder;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
-using Integration.AlfabankSBPPlugin.IntercomponentMessages;
-using InterComponentContracts.Modifiers;
 
 namespace BusinessLogicComponent.Controller
 {

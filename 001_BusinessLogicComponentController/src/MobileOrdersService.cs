@@ -2,9 +2,7 @@ using System;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Entities.Enums;
-using BusinessLogicComponent.Model;
 using InterComponentContracts.Dto.Order;
-using InterComponentContracts.ServiceModel;
 using InterComponentContracts.Models;
 
 namespace BusinessLogicComponent.Controller

@@ -1,5 +1,3 @@
-using BusinessLogicComponent.Controller.ControllerTypes;
-using BusinessLogicComponent.Controller.ExtensionMethods;
 using BusinessLogicComponent.Controller.ReceiptLinesService;
 using Entities;
 using Entities.DirtyModels;
@@ -14,11 +12,9 @@ using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
-using Brarovo.Front.Api.TordeNo.Common.Extensions;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Services;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
-using Brarovo.Front.Api.TordeNo.Communication;
 using System;
 using System.Collections.Generic;
 using System.Linq;

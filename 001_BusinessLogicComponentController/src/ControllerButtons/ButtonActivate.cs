@@ -1,6 +1,5 @@
 using Entities.DirtyModels;
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.UI;
 using System;
 using Entities.Models;
 

@@ -1,7 +1,6 @@
 using Entities.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
-using Brarovo.Front.Api.TordeNo.UI;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.UI;
 using Entities.Enums;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons

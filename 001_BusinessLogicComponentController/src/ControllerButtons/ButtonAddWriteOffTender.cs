@@ -42,7 +42,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     + (this.Controller.OrderNew.ReceiptTotal / 100.0m).ToPriceText()
                     + " "
                     + "Ожидание списания",
-                    WindowState.WriteOffMode,
+                    WindowState.WriteOffWait,
                     true);
                 // The write-off runs after the waiting screen is drawn.
                 this.Controller.ComponentState = ControllerStates.CallModelAfterViewUpdate;

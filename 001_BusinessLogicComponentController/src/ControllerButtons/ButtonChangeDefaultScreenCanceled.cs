@@ -1,7 +1,7 @@
 using BusinessLogicComponent.Controller;
 using Brarovo.Front.Api.TordeNo.Common;
 using System;
-using static Entities.Enums;
+using Entities.Enums;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons
 {

@@ -269,6 +269,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows.UserActions
             actionByCommand["Актив"] = new ButtonActivate(controller);
             actionByCommand["ChangeDefaultScreen"] = new ButtonChangeDefaultScreen(controller);
             operationalCommands.Add("ChangeDefaultScreen");
+            actionByCommand["ChangeDefaultScreenCanceled"] = new ButtonChangeDefaultScreenCanceled(controller);
             actionByCommand["ConfigurationDataWasRead"] = new ButtonConfigurationDataWasRead(controller);
             operationalCommands.Add("ConfigurationDataWasRead");
             // Switching cash-drawer checking on and off goes through one shared handler.
