@@ -77,7 +77,7 @@ namespace BusinessLogicComponent.Controller
         {
             // All three conditions must hold; the first one that fails returns false.
             if (controller.Settings.Common.OrderOrigin != OrderOriginTypes.Pos) return false;
-            if (controller.CashTerminalData.CashType != Entities.Enums.CashTypes.None) return false;
+            if (controller.CashTerminalData.CashType != Entities.Enums.CashTypes.Unknown) return false;
             if (!controller.Settings.CVMService.RequestForCashierHintsEnabled) return false;
 
             return true;

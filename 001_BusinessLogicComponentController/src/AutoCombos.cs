@@ -266,7 +266,7 @@ namespace BusinessLogicComponent.Controller
         {
             // Variants are always built from the default price category, whatever category the
             // order uses.
-            var combos = productsAndCombos.GetCombosByPriceCategory(PriceCategory.Dafault);
+            var combos = productsAndCombos.GetCombosByPriceCategory(PriceCategory.Default);
 
             // Only the valid list is cleared; chooses is rebuilt at the end so both stay the same
             // length.

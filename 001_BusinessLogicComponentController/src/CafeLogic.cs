@@ -17,10 +17,10 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public CafeLogic(CashTypes cashType)
         {
-            isActive = cashType == CashTypes.CafePaymentTerminal
-                       || cashType == CashTypes.CafeCashTerminal;
+            isActive = cashType == CashTypes.Cafe_WithCashRegister
+                       || cashType == CashTypes.Cafe_WithoutCashRegister;
 
-            isPaymentTerminal = cashType == CashTypes.CafePaymentTerminal;
+            isPaymentTerminal = cashType == CashTypes.Cafe_WithCashRegister;
         }
 
         /// <summary>

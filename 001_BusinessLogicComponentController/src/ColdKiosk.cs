@@ -17,10 +17,10 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public ColdKiosk(CashTypes cashType)
         {
-            isActive = cashType == CashTypes.ColdKioskPaymentTerminal
-                       || cashType == CashTypes.ColdKioskCashTerminal;
+            isActive = cashType == CashTypes.COLDKIOSK_WithCashRegister
+                       || cashType == CashTypes.COLDKIOSK_WithoutCashRegister;
 
-            isPaymentTerminal = cashType == CashTypes.ColdKioskPaymentTerminal;
+            isPaymentTerminal = cashType == CashTypes.COLDKIOSK_WithCashRegister;
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace BusinessLogicComponent.Controller
     public bool IsAdditionalScreen(string name)
     {
       // Screen names are compared case-sensitively, and only AdditionalPanel elements count.
-      return loadedScreens.Elements(ScreenSystemId.AdditionalPanel.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == name) != null;
+      return loadedScreens.Elements(ScreenSystemId.additional.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == name) != null;
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ namespace BusinessLogicComponent.Controller
     private void MarkProductsFromSubScreen(string[] productsArray, bool[] productsFound, string subScreenName)
     {
       //Найдем нужный экран
-      XElement subScreen = loadedScreens.Elements(ScreenSystemId.AdditionalPanel.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == subScreenName);
+      XElement subScreen = loadedScreens.Elements(ScreenSystemId.additional.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == subScreenName);
       if (subScreen != null)
       {
         //Обходим все кнопки (товары на экране)
@@ -257,7 +257,7 @@ namespace BusinessLogicComponent.Controller
       //Индекс - товара, который будет выбран, потом перенесем в класс
       int additionalProduct = 0;
       //Найдем нужный экран
-      XElement screen = loadedScreens.Elements(ScreenSystemId.AdditionalPanel.ToString())
+      XElement screen = loadedScreens.Elements(ScreenSystemId.additional.ToString())
         .FirstOrDefault(x => x.Attribute("name")?.Value == screenName);
       // An unknown screen name returns null, not an empty string.
       if (screen != null)
@@ -305,7 +305,7 @@ namespace BusinessLogicComponent.Controller
       //Разделим товары по ,
       string[] productsArray = products.Split(',');
       //Найдем нужный экран
-      XElement subScreen = loadedScreens.Elements(ScreenSystemId.AdditionalPanel.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == subScreenName);
+      XElement subScreen = loadedScreens.Elements(ScreenSystemId.additional.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == subScreenName);
       if (subScreen != null)
       {
         var buttonsElements = subScreen.Elements("btn");
@@ -337,7 +337,7 @@ namespace BusinessLogicComponent.Controller
     public bool IsAdditionalSubScreen(string additionalScreenName, string subScreenName)
     {
       bool result = false;
-      XElement additionalScreen = loadedScreens.Elements(ScreenSystemId.AdditionalPanel.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == additionalScreenName);
+      XElement additionalScreen = loadedScreens.Elements(ScreenSystemId.additional.ToString()).FirstOrDefault(x => x.Attribute("name")?.Value == additionalScreenName);
       if (additionalScreen != null)
       {
         var buttonsElements = additionalScreen.Elements("btn");
@@ -360,7 +360,7 @@ namespace BusinessLogicComponent.Controller
     /// <returns>true, если доп.экран вызывается через основные/функциональные кнопки. false - если кнопка вызывается через другие допэкраны</returns>
     internal bool IsAccessibleViaMainButtons(string additionalScreenName)
     {
-      var mainScreenButtons = loadedScreens.Elements(ScreenSystemId.Main.ToString());
+      var mainScreenButtons = loadedScreens.Elements(ScreenSystemId.screen.ToString());
       // True if any Main element has a button labelled exactly with the screen name.
       return mainScreenButtons
         .Where(x => x.Elements("btn").Any(b => b.Value == additionalScreenName)).ToList().Count > 0;

@@ -14,8 +14,8 @@ namespace BusinessLogicComponent.Controller
     {
       // Both bakery cash types enable counter mode; only the one with payment EC also enables the
       // payment terminal.
-      isActive = (cashType == CashTypes.FrontOfficeBakeryWithPaymentEC) || (cashType == CashTypes.FrontOfficeBakeryWithoutPaymentEC);
-      isPaymentTerminal = (cashType == CashTypes.FrontOfficeBakeryWithPaymentEC);
+      isActive = (cashType == CashTypes.Counter_WithCashRegister) || (cashType == CashTypes.Counter_WithoutCashRegister);
+      isPaymentTerminal = (cashType == CashTypes.Counter_WithCashRegister);
     }
 
     /// <summary>

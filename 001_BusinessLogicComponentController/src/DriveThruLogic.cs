@@ -14,8 +14,8 @@ namespace BusinessLogicComponent.Controller
     {
       // Both drive-through cash types enable the mode; only HolesIsInDriveThru also counts as a
       // payment terminal.
-      isActive = (cashType == CashTypes.HolesIsInDriveThru) || (cashType == CashTypes.HolesWithoutPaymentEC);
-      isPaymentTerminal = (cashType == CashTypes.HolesIsInDriveThru);
+      isActive = (cashType == CashTypes.DT_WithCashRegister) || (cashType == CashTypes.DT_WithoutCashRegister);
+      isPaymentTerminal = (cashType == CashTypes.DT_WithCashRegister);
     }
 
     /// <summary>

@@ -139,13 +139,13 @@ namespace BusinessLogicComponent.Controller
 		{
 			if (IsDeliveryOrder)
 			{
-				return PriceCategory.DeliveryDiscount;
+				return PriceCategory.Delivery;
 			}
 			else if (IsOutsourceDiscountMode)
 			{
 				return PriceCategory.OutsourceDiscount;
 			}
-			return PriceCategory.CommonPrice;
+			return PriceCategory.Default;
 		}
 
 		/// <summary>
@@ -1460,7 +1460,7 @@ namespace BusinessLogicComponent.Controller
 		{
 			var item = GetItem(itemId);
 			var result = item.CurrentSauces == 0 && // No sauces 
-				item.PackageTray != PackageTrayType.PackageTrue && item.PackageTray != PackageTrayType.PackageTray &&
+				item.PackageTray != PackageTrayType.Package && item.PackageTray != PackageTrayType.Tray &&
 				IsAllDefault(item.Sauces) && IsAllDefault(item.Components) && // All modifiers are default
 				((item.Size == string.Empty || item.Size == settings.Size.Middle) && (sizeType == string.Empty || sizeType == settings.Size.Middle) || item.Size == sizeType);
 			if (result)
@@ -2990,24 +2990,24 @@ namespace BusinessLogicComponent.Controller
 		{
 			if (name == settings.Common.PackageName)
 			{
-			    if (item.PackageTray != PackageTrayType.PackageTrue)
+			    if (item.PackageTray != PackageTrayType.Package)
 			    {
-			        item.PackageTray = PackageTrayType.PackageTrue;
+			        item.PackageTray = PackageTrayType.Package;
 			    }
 			    else
 			    {
-			        item.PackageTray = PackageTrayType.PackageName;
+			        item.PackageTray = PackageTrayType.None;
 			    }
 			}
 			else if (name == settings.Common.TrayName)
 			{
-			    if (item.PackageTray != PackageTrayType.PackageTray)
+			    if (item.PackageTray != PackageTrayType.Tray)
 			    {
-			        item.PackageTray = PackageTrayType.PackageTray;
+			        item.PackageTray = PackageTrayType.Tray;
 			    }
 			    else
 			    {
-			        item.PackageTray = PackageTrayType.PackageName;
+			        item.PackageTray = PackageTrayType.None;
 			    }
 			}
 			else
@@ -3787,11 +3787,11 @@ namespace BusinessLogicComponent.Controller
 				result = result + "Соусы=" + item.MinSauces + "/" + item.CurrentSauces + "/" + item.MaxSauces + ";";
 			}
 			result = result + "Позиция=" + item.Position + ";";
-			if (item.PackageTray == PackageTrayType.PackageTrue)
+			if (item.PackageTray == PackageTrayType.Package)
 			{
 				result += "Место=Пакет;";
 			}
-			else if (item.PackageTray == PackageTrayType.PackageTray)
+			else if (item.PackageTray == PackageTrayType.Tray)
 			{
 				result += "Место=Поднос;";
 			}
@@ -4386,7 +4386,7 @@ namespace BusinessLogicComponent.Controller
 		/// </summary>
 		public bool IsOnFly()
 		{
-            return !IsStornoOrWriteOff && (settings.Common.PrintType == PrintType.Asap || settings.Common.PrintType == PrintType.Timeout && !string.IsNullOrEmpty(TotalTimeStamp));
+            return !IsStornoOrWriteOff && (settings.Common.PrintType == PrintType.OnFly || settings.Common.PrintType == PrintType.FirstOnTotalAfterOnFly && !string.IsNullOrEmpty(TotalTimeStamp));
 		}
 
 		/// <summary>
@@ -4742,7 +4742,7 @@ namespace BusinessLogicComponent.Controller
 		{
 			var result = true;
 			var item = GetItem(pos);
-			if (item.PackageTray == PackageTrayType.PackageTrue || item.PackageTray == PackageTrayType.PackageTray)
+			if (item.PackageTray == PackageTrayType.Package || item.PackageTray == PackageTrayType.Tray)
 			{
 				result = false;
 			}
@@ -4790,9 +4790,9 @@ namespace BusinessLogicComponent.Controller
 					    item.Amount = item.DefaultAmount;
 					}
 				}
-				if (newItem.PackageTray == PackageTrayType.PackageTrue || newItem.PackageTray == PackageTrayType.PackageTray)
+				if (newItem.PackageTray == PackageTrayType.Package || newItem.PackageTray == PackageTrayType.Tray)
 				{
-					newItem.PackageTray = PackageTrayType.PackageName;
+					newItem.PackageTray = PackageTrayType.None;
 				}
 				Items.Add(newItem);
 				GetItem(pos).Delete = true;
@@ -4842,9 +4842,9 @@ namespace BusinessLogicComponent.Controller
 							    oth.Amount = oth.DefaultAmount;
 							}
 						}
-						if (item.PackageTray == PackageTrayType.PackageTrue || item.PackageTray == PackageTrayType.PackageTray)
+						if (item.PackageTray == PackageTrayType.Package || item.PackageTray == PackageTrayType.Tray)
 						{
-							item.PackageTray = PackageTrayType.PackageName;
+							item.PackageTray = PackageTrayType.None;
 						}
 					}
 					var productDto = newCombo.ComboGroups
@@ -5112,16 +5112,16 @@ namespace BusinessLogicComponent.Controller
 			var command = string.Format("ChangeOrderType {0} {1} ", OrderNum, Guid);
 			switch (newOrderType)
 			{
-				case OrderTypes.DineIn:
+				case OrderTypes.TakeIn:
 					command += settings.OrderTypeNames.InName;
 					break;
 				case OrderTypes.TakeOut:
 					command += settings.OrderTypeNames.OutName;
 					break;
-				case OrderTypes.Delivery:
+				case OrderTypes.DeliveryCourier:
 					command += settings.OrderTypeNames.DeliveryByCourierName;
 					break;
-				case OrderTypes.Pickup:
+				case OrderTypes.DeliveryPickup:
 					command += settings.OrderTypeNames.DeliveryPickupName;
 					break;
 				default:

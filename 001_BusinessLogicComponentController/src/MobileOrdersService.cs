@@ -79,7 +79,7 @@ namespace BusinessLogicComponent.Controller
 			controller.WorkingTimestampService.MarkPaymentBeginningTime();
 			// A non-empty function string goes to print first; an empty one calls the model
 			// directly.
-			controller.ComponentState = (!string.IsNullOrEmpty(controller.Function) ? ControllerStates.Print : ControllerStates.CallModel);
+			controller.ComponentState = (!string.IsNullOrEmpty(controller.Function) ? ControllerStates.CallModelAfterViewUpdate : ControllerStates.CallModel);
 		}
 
 		public void MobileOrderToReceiptLines()
@@ -93,7 +93,7 @@ namespace BusinessLogicComponent.Controller
 				InternalOrder io = orderNew.InternalOrder;
 				io.Guid = order.Id.ToString();
 				orderNew.InternalOrder.OrderNum = order.OrderNumber;
-				orderNew.OrderType = OrderTypes.Delivery;
+				orderNew.OrderType = OrderTypes.DeliveryCourier;
 				orderNew.State = OrderState.Closed;
 				orderNew.Load(controller.ProductsAndCombos, order, true, false, ref displayName, ref controller.AdditionalScreen, out _, out _);
 				StopListChecks sCheck = new StopListChecks(controller.StopListService.StoppedButAvailableProducts);

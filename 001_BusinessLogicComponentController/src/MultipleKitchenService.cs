@@ -57,8 +57,8 @@ namespace BusinessLogicComponent.Controller
             // throwing.
             var terminalGroupGuid = kitchenNumber switch
             {
-                KitchenNumber.KitchenFirst => kitchens?.FirstKitchen.Id ?? Guid.Empty,
-                KitchenNumber.KitchenSecond => kitchens?.SecondKitchen.Id ?? Guid.Empty,
+                KitchenNumber.First => kitchens?.FirstKitchen.Id ?? Guid.Empty,
+                KitchenNumber.Second => kitchens?.SecondKitchen.Id ?? Guid.Empty,
                 _ => throw new ArgumentOutOfRangeException(nameof(kitchenNumber), kitchenNumber, null)
             };
             return $"GetKitchenTerminals {terminalGroupGuid}";
@@ -71,8 +71,8 @@ namespace BusinessLogicComponent.Controller
         {
             return kitchenNumber switch
             {
-                KitchenNumber.KitchenFirst => kitchens?.FirstKitchen.IsActive ?? false,
-                KitchenNumber.KitchenSecond => kitchens?.SecondKitchen.IsActive ?? false,
+                KitchenNumber.First => kitchens?.FirstKitchen.IsActive ?? false,
+                KitchenNumber.Second => kitchens?.SecondKitchen.IsActive ?? false,
                 _ => throw new ArgumentOutOfRangeException(nameof(kitchenNumber), kitchenNumber, null)
             };
         }
@@ -128,7 +128,7 @@ namespace BusinessLogicComponent.Controller
                 Monitors = kitchenTerminalDto
                     .Where(m => !m.IsActive)
                     .Select(MapTo)
-                    .OrderBy(km => km.Type == KitchenMonitorsType.Kitchen)
+                    .OrderBy(km => km.Type == KitchenMonitorsType.Mfy)
                     .ThenBy(km => km.Type)
                     .ThenBy(km => km.Name)
                     .ToArray()
@@ -139,7 +139,7 @@ namespace BusinessLogicComponent.Controller
                 Monitors = kitchenTerminalDto
                     .Where(m => m.IsActive)
                     .Select(MapTo)
-                    .OrderBy(km => km.Type == KitchenMonitorsType.Kitchen)
+                    .OrderBy(km => km.Type == KitchenMonitorsType.Mfy)
                     .ThenBy(km => km.Type)
                     .ThenBy(km => km.Name)
                     .ToArray()
@@ -166,7 +166,7 @@ namespace BusinessLogicComponent.Controller
             // Merges both lists into the selected list and re-sorts it, leaving the available list
             // empty.
             var newSelected = current.AvailableMonitors.Monitors.Concat(current.SelectedMonitors.Monitors)
-                .OrderBy(x => x.Type == KitchenMonitorsType.Kitchen)
+                .OrderBy(x => x.Type == KitchenMonitorsType.Mfy)
                 .ThenBy(x => x.Type)
                 .ThenBy(x => x.Name)
                 .ToArray();
@@ -205,7 +205,7 @@ namespace BusinessLogicComponent.Controller
                 // Every entry sharing the moved monitor's Id leaves the available list, but only
                 // one copy is added to the selected list.
                 var newLeft = current.AvailableMonitors.Monitors.Where(m => m.Id != monitorToMove.Id).ToArray();
-                var newRight = current.SelectedMonitors.Monitors.Concat(new[] { monitorToMove }).OrderBy(x => x.Type == KitchenMonitorsType.Kitchen)
+                var newRight = current.SelectedMonitors.Monitors.Concat(new[] { monitorToMove }).OrderBy(x => x.Type == KitchenMonitorsType.Mfy)
                     .ThenBy(x => x.Type)
                     .ThenBy(x => x.Name)
                     .ToArray();
@@ -239,7 +239,7 @@ namespace BusinessLogicComponent.Controller
             var current = KitchenMonitorSelectionData;
             // Moves every monitor back to the available list, leaving the selected list empty.
             var monitors = current.AvailableMonitors.Monitors.Concat(current.SelectedMonitors.Monitors)
-                .OrderBy(x => x.Type == KitchenMonitorsType.Kitchen)
+                .OrderBy(x => x.Type == KitchenMonitorsType.Mfy)
                 .ThenBy(x => x.Type)
                 .ThenBy(x => x.Name)
                 .ToArray();
@@ -278,7 +278,7 @@ namespace BusinessLogicComponent.Controller
                     .Monitors[KitchenMonitorSelectionData.SelectedMonitors.SelectedMonitorIndex];
                 var newRight = current.SelectedMonitors.Monitors.Where(m => m.Id != monitorToRemove.Id).ToArray();
                 var newLeft = current.AvailableMonitors.Monitors.Concat(new[] { monitorToRemove })
-                    .OrderBy(x => x.Type == KitchenMonitorsType.Kitchen)
+                    .OrderBy(x => x.Type == KitchenMonitorsType.Mfy)
                     .ThenBy(x => x.Type)
                     .ThenBy(x => x.Name)
                     .ToArray();
@@ -435,8 +435,8 @@ namespace BusinessLogicComponent.Controller
 
             var kitchenId = kitchenNumber switch
             {
-                KitchenNumber.KitchenFirst => kitchens.FirstKitchen.Id,
-                KitchenNumber.KitchenSecond => kitchens.SecondKitchen.Id,
+                KitchenNumber.First => kitchens.FirstKitchen.Id,
+                KitchenNumber.Second => kitchens.SecondKitchen.Id,
                 _ => throw new ArgumentOutOfRangeException(nameof(kitchenNumber), kitchenNumber, null)
             };
             var isActive = false.ToString(CultureInfo.InvariantCulture);

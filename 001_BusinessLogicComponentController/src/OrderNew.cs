@@ -224,7 +224,7 @@ namespace BusinessLogicComponent.Controller
             int result = 0; // количество QR кодов акций обычных акций (не лояльности)
             for (int i = 0; i < QrCodes.Count; i++)
             {
-                if (QrCodes[i].State != QrInfo.QrState.Error && !QrCodes[i].IsLoyalty)
+                if (QrCodes[i].State != QrInfo.QrState.Deleted && !QrCodes[i].IsLoyalty)
                 {
                     result++;
                 }
@@ -239,7 +239,7 @@ namespace BusinessLogicComponent.Controller
             QrInfo info = SearchQr(qrCode);
             // A code that is already known and not in Error gives an empty command and no error
             // message, so scanning the same code twice does nothing.
-            if ((info == null) || (info.State == QrInfo.QrState.Error))
+            if ((info == null) || (info.State == QrInfo.QrState.Deleted))
             {
                 // At most 4 ordinary promo QR codes may be counted at once. Codes in Error state
                 // and loyalty codes do not count toward the limit; see CountPromos.
@@ -997,7 +997,7 @@ namespace BusinessLogicComponent.Controller
                 for (int i = 0; i < InternalOrder.Promos.Count; i++)
                 {
                     QrInfo info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Active) && info.Wait)
+                    if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
                     {
                         int j = 0;
                         while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1025,7 +1025,7 @@ namespace BusinessLogicComponent.Controller
             int result = 0; // количество QR кодов акций
             for (int i = 0; i < QrCodes.Count; i++)
             {
-                if (QrCodes[i].State != QrInfo.QrState.Error)
+                if (QrCodes[i].State != QrInfo.QrState.Deleted)
                 {
                     result++;
                 }
@@ -1254,7 +1254,7 @@ namespace BusinessLogicComponent.Controller
                     QrInfo info = SearchQr(InternalOrder.Promos[i].Code);
                     if (info != null)
                     {
-                        info.State = QrInfo.QrState.Error;
+                        info.State = QrInfo.QrState.Deleted;
                     }
                 }
             }
@@ -1322,10 +1322,10 @@ namespace BusinessLogicComponent.Controller
                 }
                 else if (controlUserAction == Id.Delivery.ToString())
                 {
-                    if (OrderType != OrderTypes.Delivery)
+                    if (OrderType != OrderTypes.DeliveryCourier)
                     {
-                        command += InternalOrder.ChangeOrderType(OrderTypes.Delivery);
-                        OrderType = OrderTypes.Delivery;
+                        command += InternalOrder.ChangeOrderType(OrderTypes.DeliveryCourier);
+                        OrderType = OrderTypes.DeliveryCourier;
                     }
                 }
             }
@@ -1337,7 +1337,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             // A locator is kept for delivery orders, and for take-out only when the setting allows
             // it; in every other case it is removed at subtotal.
-            if ((OrderType != OrderTypes.Delivery) && !settings.Common.LocatorForTakeOutEnabled &&
+            if ((OrderType != OrderTypes.DeliveryCourier) && !settings.Common.LocatorForTakeOutEnabled &&
                 !string.IsNullOrEmpty(InternalOrder.LocatorNum))
             {
                 command += DeleteLocator();
@@ -1367,7 +1367,7 @@ namespace BusinessLogicComponent.Controller
                 bool isTerminal = IsTillTypeWithPaymentTerminal();
                 // Orders already available on the front keep the payment-terminal flag they were
                 // given.
-                if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.AvailableOnFront)
+                if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved)
                 {
                     command += InternalOrder.SetOrderExternalData("IsPaymentTerminal", isTerminal.ToString());
                 }
@@ -1451,7 +1451,7 @@ namespace BusinessLogicComponent.Controller
                 command += InternalOrder.SetOrderExternalData("TotalTimeStamp", DateTime.Now.ToString("O"));
             }
             command += InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", true.ToString(), false);
-            if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.AvailableOnFront)
+            if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved)
             {
                 command += InternalOrder.SetOrderExternalData("IsPaymentTerminal",
                     (DriveThruLogic.IsPaymentTerminal() || WalkUpWindowLogic.IsPaymentTerminal() ||
@@ -1500,7 +1500,7 @@ namespace BusinessLogicComponent.Controller
                 isDeliveryOrder, isPosInWriteOffMode);
 
             // Delivery is used when drive-thru is not active, and TakeOut when it is.
-            OrderType = ((!DriveThruLogic.IsActive()) ? OrderTypes.Delivery : OrderTypes.TakeOut);
+            OrderType = ((!DriveThruLogic.IsActive()) ? OrderTypes.DeliveryCourier : OrderTypes.TakeOut);
             currentModificators = new List<InternalItem>();
             currentModificatorsItemPos = -1;
             currentModificatorsComboPos = -1;
@@ -1531,7 +1531,7 @@ namespace BusinessLogicComponent.Controller
             FinishedOutsourceDiscount = false;
             IsOutsourceDiscountMode = isOutsourceDiscountMode;
             InternalOrder.IsOutsourceDiscountMode = IsOutsourceDiscountMode;
-            LoyaltyPointsStatus = LoyaltyPointsStatus.NotAvailable;
+            LoyaltyPointsStatus = LoyaltyPointsStatus.WriteOffNotAvailable;
             LoyaltyPointsBalance = null;
             CanBurnLoyaltyPoints = false;
             LoyaltyPointsUsed = null;
@@ -1845,7 +1845,7 @@ namespace BusinessLogicComponent.Controller
             while (i < InternalOrder.Promos.Count)
             {
                 info = SearchQr(InternalOrder.Promos[i].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Active) && info.Wait)
+                if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
                 {
                     int j = 0;
                     while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1909,7 +1909,7 @@ namespace BusinessLogicComponent.Controller
                 info = SearchQr(InternalOrder.Promos[i].Code);
                 if ((info != null) && (info.State == QrInfo.QrState.Added))
                 {
-                    info.State = QrInfo.QrState.Active;
+                    info.State = QrInfo.QrState.Adding;
                     result = ProcessAddedPromo(info, i, total, out command);
                 }
                 i++;
@@ -1931,7 +1931,7 @@ namespace BusinessLogicComponent.Controller
                     (InternalOrder.Promos[i].PromoItems[0] == -1))
                 {
                     info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Active))
+                    if ((info != null) && (info.State == QrInfo.QrState.Adding))
                     {
                         SplitOrAddProducts(i, false, out command);
                         if (!string.IsNullOrEmpty(command))
@@ -1955,7 +1955,7 @@ namespace BusinessLogicComponent.Controller
             while ((promoId < InternalOrder.Promos.Count) && !result)
             {
                 info = SearchQr(InternalOrder.Promos[promoId].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Active) && (InternalOrder.Promos[promoId].MinSum > 0)
+                if ((info != null) && (info.State == QrInfo.QrState.Adding) && (InternalOrder.Promos[promoId].MinSum > 0)
                      && (InternalOrder.Promos[promoId].PromoGroups.Count > 0))
                 {
                     result = true;
@@ -2066,7 +2066,7 @@ namespace BusinessLogicComponent.Controller
                             foreach (var orderPromo in orderDto.LoyaltyData.OrderPromos)
                             {
                                 var qr = new QrInfo(orderPromo.QrCode);
-                                qr.State = QrInfo.QrState.Active;
+                                qr.State = QrInfo.QrState.Adding;
                                 qr.SetInfo(orderPromo, false);
                                 QrCodes.Add(qr);
                             }
@@ -2084,7 +2084,7 @@ namespace BusinessLogicComponent.Controller
 
                     // Состояние заказов автомобильной кассы: производится автоматическое закрытие заказа,
                     // если не хотим видеть страницу подтвержденного заказа
-                    if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) &&
+                    if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) &&
                         !(DriveThruLogic.IsPaymentTerminal() ||
                          CounterLogic.IsPaymentTerminal() ||
                          WalkUpWindowLogic.IsPaymentTerminal() ||
@@ -2209,7 +2209,7 @@ namespace BusinessLogicComponent.Controller
             {
                 // The payment lock is removed only for front-available or mobile orders that have
                 // not been fiscalised.
-                if (InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront || InternalOrder.IsMobile)
+                if (InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved || InternalOrder.IsMobile)
                 {
                     if(!InternalOrder.IsFiscalized)
                     {
@@ -2226,7 +2226,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             if (!string.IsNullOrEmpty(InternalOrder.Guid) && !Deleted)
             {
-                if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) || InternalOrder.IsMobile)
+                if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) || InternalOrder.IsMobile)
                 {
                     command = InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", true.ToString(), false);
                 }
@@ -2237,7 +2237,7 @@ namespace BusinessLogicComponent.Controller
         public string AddPaymentLock(string cashNumber)
         {
             string command = string.Empty;
-            if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) || InternalOrder.IsMobile)
+            if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) || InternalOrder.IsMobile)
             {
                 command = InternalOrder.CheckIfOpenPossible(cashNumber);
             }
@@ -2396,7 +2396,7 @@ namespace BusinessLogicComponent.Controller
                 screen = "Выбор";
                 chooseNames = GetChooseSauceNames(itm);
             }
-            else if (!string.IsNullOrEmpty(itm.Size) || itm.PackageTray != PackageTrayType.NotApplicable || IsModificatorExist(itm))
+            else if (!string.IsNullOrEmpty(itm.Size) || itm.PackageTray != PackageTrayType.None || IsModificatorExist(itm))
             {
                 if (!IsModificatorScreenClosed)
                 {
@@ -2610,7 +2610,7 @@ namespace BusinessLogicComponent.Controller
             {
                 for (int i = 0; i < QrCodes.Count; i++)
                 {
-                    if (QrCodes[i].State == QrInfo.QrState.Active)
+                    if (QrCodes[i].State == QrInfo.QrState.Adding)
                     {
                         promoDto.Add(XmlSerializerHelper.Serialize<QrInfo>(QrCodes[i]));
                     }
@@ -2718,7 +2718,7 @@ namespace BusinessLogicComponent.Controller
                     QrInfo info = SearchQr(InternalOrder.Promos[promoId].Code);
                     if (info != null)
                     {
-                        info.State = QrInfo.QrState.Error;
+                        info.State = QrInfo.QrState.Deleted;
                     }
                 }
             }

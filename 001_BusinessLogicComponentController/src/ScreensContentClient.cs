@@ -71,7 +71,7 @@ namespace BusinessLogicComponent.Controller
         {
             if (btn != null && !string.IsNullOrEmpty(btn.Value))
             {
-                var screen = loadedScreens.Elements(ScreenSystemId.Screen.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == btn.Value);
+                var screen = loadedScreens.Elements(ScreenSystemId.screen.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == btn.Value);
                 if (screen != null)
                 {
                     var buttons = screen.Elements("btn");
@@ -96,7 +96,7 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         private void ProcessRootScreen(string name, List<string> comboCodes, List<string> comboSizes)
         {
-            var sc = loadedScreens.Elements(ScreenSystemId.Root.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == name);
+            var sc = loadedScreens.Elements(ScreenSystemId.screen.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == name);
             if (sc != null)
             {
                 var buttons = sc.Elements("btn");
@@ -139,7 +139,7 @@ namespace BusinessLogicComponent.Controller
 
         private void ProcessAdditionalScreen(string name, List<string> productCodes, List<string> productSizes)
         {
-            var ss = loadedScreens.Elements(ScreenSystemId.Screen.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == name);
+            var ss = loadedScreens.Elements(ScreenSystemId.screen.ToString()).FirstOrDefault(a => a.Attribute("name")?.Value == name);
             if (ss != null)
             {
                 var buttons = ss.Elements("btn");

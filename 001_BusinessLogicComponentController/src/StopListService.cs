@@ -81,7 +81,7 @@ namespace BusinessLogicComponent.Controller {
         /// <summary>
         /// Stopped is the starting filter, so the first view shows only blocked lines.
         /// </summary>
-        public StopListFilterTypes SelectedStopListFilterType { get; private set; } = StopListFilterTypes.Stopped;
+        public StopListFilterTypes SelectedStopListFilterType { get; private set; } = StopListFilterTypes.Stop;
 
         public StopListService( ILogger log, StopListItemFactory factory, Settings settings,
             ProductsAndCombos productsAndCombos, HashSet<string> stopListRestriction ) {
@@ -564,13 +564,13 @@ namespace BusinessLogicComponent.Controller {
 
         private IEnumerable<StopListItem> GetStopListItemsByFilterType( StopListFilterTypes type ) {
             switch ( type ) {
-                case StopListFilterTypes.AllPositions:
+                case StopListFilterTypes.All:
                     return allProducts.Values;
 
-                case StopListFilterTypes.ActivePositions:
+                case StopListFilterTypes.Active:
                     return activeProducts.Values;
 
-                case StopListFilterTypes.Stopped:
+                case StopListFilterTypes.Stop:
                     return stoppedProducts;
             }
 

@@ -8,9 +8,9 @@ namespace BusinessLogicComponent.Controller {
         private readonly bool isPaymentTerminal;
 
         public WalkUpWindowLogic(Entities.Enums.CashTypes cashType) {
-            isActive = cashType == Entities.Enums.CashTypes.CustomerDrivenKioskFrontPanel ||
-                       cashType == Entities.Enums.CashTypes.CustomerDrivenWindowFrontPanel;
-            isPaymentTerminal = cashType == Entities.Enums.CashTypes.CustomerDrivenKioskFrontPanel;
+            isActive = cashType == Entities.Enums.CashTypes.WUW_WithCashRegister ||
+                       cashType == Entities.Enums.CashTypes.WUW_WithoutCashRegister;
+            isPaymentTerminal = cashType == Entities.Enums.CashTypes.WUW_WithCashRegister;
         }
 
         public bool IsActive() {

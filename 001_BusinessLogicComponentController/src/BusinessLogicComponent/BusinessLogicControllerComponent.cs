@@ -240,13 +240,13 @@ namespace BusinessLogicComponent
 
         public bool IsDeliveryMode => CashWorkingMode == CashWorkingModes.Delivery;
 
-        public bool IsWriteOffMode => CashWorkingMode == CashWorkingModes.Writeoff;
+        public bool IsWriteOffMode => CashWorkingMode == CashWorkingModes.WriteOff;
 
         public bool IsNonFiscalPaymentMode => CashWorkingMode == CashWorkingModes.NonFiscalPayment;
 
         public bool IsEmployeeFoodMode => CashWorkingMode == CashWorkingModes.EmployeeFood;
 
-        public bool IsRefundByProductMode => CashWorkingMode == CashWorkingModes.RefundByProduct;
+        public bool IsRefundByProductMode => CashWorkingMode == CashWorkingModes.Refund;
 
         public string BumpLoadStatusSerialized { get; internal set; }
 
@@ -414,7 +414,7 @@ namespace BusinessLogicComponent
 				checkComboService.CheckCombos(false, out string list, priceCategory);
 				this.AllowedPriceCategoriesCombosLists[priceCategory] = list;
 
-				if (priceCategory == PriceCategory.None)
+				if (priceCategory == PriceCategory.Default)
 				{
 					checkComboService.CheckCombos(false, out list, priceCategory, checkOrderInStopList: true);
 					this.AllowedStopListCombosList = list;
@@ -436,7 +436,7 @@ namespace BusinessLogicComponent
 				CommandResult commandResult = XmlSerializerHelper.Deserialize<CommandResult>(CallResult);
 				if (commandResult.CommandName == "GetInitialData")
 				{
-					if (commandResult.CommandResultType == CommandResultTypes.Success)
+					if (commandResult.CommandResultType == CommandResultTypes.Ok)
 					{
 						GetInitialDataCommandResult getInitialDataCommandResult = XmlSerializerHelper.Deserialize<GetInitialDataCommandResult>(commandResult.Value);
 						CashTerminalData.CashierName = getInitialDataCommandResult.CashierName;
@@ -587,7 +587,7 @@ namespace BusinessLogicComponent
 			// it; the view first shows the wait screen.
 			if (ConfigUpdater.CheckConfigUpdate(ComponentState, OrderNew, Screen, ScreenNames))
 			{
-				ChangeScreen(string.Empty, WindowState.WaitForConfigUpdate, true);
+				ChangeScreen(string.Empty, WindowState.WaitForUpdate, true);
 				Function = @"StartConfigUpdate ";
 				ComponentState = ControllerStates.CallModelAfterViewUpdate;
 			}
@@ -692,8 +692,8 @@ namespace BusinessLogicComponent
 			var loyaltyPointsEnabled = Settings.Common.LoyaltyPointsEnabled;
 			var userActionIsNotCancelReturnPointsWhileWriteOff = ControllerUserAction != "ЛояльностьОтменитьСписание";
 			var screenIsDeliveryConfirm = Screen == "ЭкранПередачи";
-			var windowStateConfirm = WindowState == WindowState.Preparation;
-			var windowStateCash = WindowState == WindowState.Cash;
+			var windowStateConfirm = WindowState == WindowState.Function;
+			var windowStateCash = WindowState == WindowState.Tender;
 			if (loyaltyPointsEnabled && (screenIsDeliveryConfirm && windowStateConfirm || windowStateCash && userActionIsNotCancelReturnPointsWhileWriteOff))
 			{
 				TenderWindowTitle = OrderNew.GetTenderWindowTitle();
@@ -788,8 +788,8 @@ namespace BusinessLogicComponent
 
 		private void ProcessMsrCardDataReaded()
 		{
-			if (WindowState == WindowState.ManagerPasswordConfirm
-			    && Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.MsrCardReader)
+			if (WindowState == WindowState.ManagerApprove
+			    && Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.CardOposMode)
 			{
 				var cardData = XmlSerializerHelper.Deserialize<MsrEventData>(NotificationContent);
 				// Both tracks must be longer than 4 characters; the first 4 characters of each are
@@ -810,7 +810,7 @@ namespace BusinessLogicComponent
 			StopListService.ProcessStopList(stopListDto);
 			ProcessProductsAndCombos();
 			AdditionalStopProducts(this.ProductsAndCombos.Products);
-			if (WindowState == WindowState.MobileOrderAuthorized || WindowState == WindowState.MobileOrderPaymentKitchenConnected)
+			if (WindowState == WindowState.MobileOrder || WindowState == WindowState.CancelledMobileOrder)
 			{
 				MobileOrdersService.MobileOrderToReceiptLines();
 			}
@@ -900,7 +900,7 @@ namespace BusinessLogicComponent
 		public bool InputControllerUserActionCondition()
 		{
 			return ComponentState == ControllerStates.WaitForNotificationOrUserAction
-			       || ComponentState == ControllerStates.WaitForCallResult && WindowState == WindowState.SbpQr;
+			       || ComponentState == ControllerStates.WaitForCallResult && WindowState == WindowState.PaymentWait;
 		}
 
 		public void ChangeScreen(string screenName, WindowState newState, bool saveState)
@@ -913,12 +913,12 @@ namespace BusinessLogicComponent
 
 			// The auth and cashier number windows are reset on entry so earlier input does not
 			// carry over.
-			if (newState == WindowState.ManagerPasswordConfirm)
+			if (newState == WindowState.ManagerApprove)
 			{
 				WindowAuth.Reset();
 			}
 
-			if (newState == WindowState.CashierPersonalNumber)
+			if (newState == WindowState.GetCashierNumber)
 			{
 				WindowCashierNumber.Reset();
 			}
@@ -934,7 +934,7 @@ namespace BusinessLogicComponent
 			WindowState = newState;
 			// The quantity multiplier survives only on the normal window and the manager password
 			// prompt; any other screen clears it.
-			if (Multiplier != -1 && newState != WindowState.NormalWindow && newState != WindowState.ManagerPasswordConfirm)
+			if (Multiplier != -1 && newState != WindowState.Products && newState != WindowState.ManagerApprove)
 			{
 				Multiplier = -1;
 			}
@@ -958,7 +958,7 @@ namespace BusinessLogicComponent
 
 		public void ShowPreviousScreen(bool setDefault = false)
 		{
-			if (WindowState == WindowState.Preparation && Screen == "МенюСбросЗак")
+			if (WindowState == WindowState.Function && Screen == "МенюСбросЗак")
 			{
 				ActiveBumpTerminal = null;
 			}
@@ -985,24 +985,24 @@ namespace BusinessLogicComponent
 
 				// When the stack empties on a normal window and the caller asked for it, the
 				// default screen replaces whatever screen was saved.
-				if (ScreenNames.Count == 0 && setDefault && WindowState == WindowState.NormalWindow)
+				if (ScreenNames.Count == 0 && setDefault && WindowState == WindowState.Products)
 				{
 					Screen = DefaultScreen;
 				}
 				LastScreenChangeTime = DateTime.Now;
 
-				if (WindowState == WindowState.MobileOrderTimeSetup)
+				if (WindowState == WindowState.StornoSelectOrderMinSum)
 				{
 					SetManagerAuthText(InternalMessage.EnterMinimalChequeSum);
 				}
-				else if (WindowState == WindowState.MobileOrderDiscountSetup)
+				else if (WindowState == WindowState.StornoSelectOrderMaxSum)
 				{
 					SetManagerAuthText(InternalMessage.EnterMaximalChequeSum);
 				}
 			}
 			else
 			{
-				ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+				ChangeScreen(DefaultScreen, WindowState.Products, false);
 				Log.Warn("Предыдущее окно не найдено.");
 			}
 			ComponentState = ControllerStates.UpdateView;
@@ -1010,10 +1010,10 @@ namespace BusinessLogicComponent
 
 		private bool IsCurrentWindowModal() =>
 			WindowState == WindowState.Error ||
-			WindowState == WindowState.MessageForUser ||
-			WindowState == WindowState.Confirmation ||
-			WindowState == WindowState.Payment ||
-			WindowState == WindowState.SbpQr ||
+			WindowState == WindowState.Message ||
+			WindowState == WindowState.Confirm ||
+			WindowState == WindowState.PaymentWait ||
+			WindowState == WindowState.PaymentWait ||
 			WindowState == WindowState.TimeDisconnected;
 
 		public void RemoveModalWindow()
@@ -1036,7 +1036,7 @@ namespace BusinessLogicComponent
 			ScreenNames.Clear();
 			ScreenStates.Clear();
 			ScreenErrors.Clear();
-			ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+			ChangeScreen(DefaultScreen, WindowState.Products, false);
 		}
 
 		public void ResetScreensExceptError()
@@ -1073,7 +1073,7 @@ namespace BusinessLogicComponent
 				ScreenStates.Add(WindowState);
 				ScreenErrors.Add(ErrorMsg);
 			}
-			WindowState = WindowState.MessageForUser;
+			WindowState = WindowState.Message;
 			ErrorMsg = text;
 			ComponentState = ControllerStates.UpdateView;
 			LastScreenChangeTime = DateTime.Now;
@@ -1082,7 +1082,7 @@ namespace BusinessLogicComponent
 		public void ShowConfirmMessage(string message, bool saveState = true)
 		{
 			ConfirmMsg = message;
-			ChangeScreen(string.Empty, WindowState.Confirmation, saveState);
+			ChangeScreen(string.Empty, WindowState.Confirm, saveState);
 		}
 
 		private void ShowSubtotalScreen()
@@ -1090,15 +1090,15 @@ namespace BusinessLogicComponent
 			AdditionalScreen = string.Empty;
 			if (IsWriteOffMode)
 			{
-				ChangeScreen(string.Empty, WindowState.WriteOff, true);
+				ChangeScreen(string.Empty, WindowState.WriteOffSelectType, true);
 			}
 			else if (IsEmployeeFoodMode)
 			{
-				ChangeScreen(string.Empty, WindowState.EmployeeFoodPayment, true);
+				ChangeScreen(string.Empty, WindowState.EmployeeTabNumber, true);
 			}
 			else if (IsNonFiscalPaymentMode)
 			{
-				ChangeScreen(string.Empty, WindowState.NonFiscalPayment, true);
+				ChangeScreen(string.Empty, WindowState.Tender, true);
 			}
 			else
 			{
@@ -1107,11 +1107,11 @@ namespace BusinessLogicComponent
 				{
 					if (OrderNew.DriveThruLogic.IsPaymentTerminal())
 					{
-						ChangeScreen(@"ЭкранОплМоб", WindowState.Preparation, true);
+						ChangeScreen(@"ЭкранОплМоб", WindowState.Function, true);
 					}
 					else
 					{
-						ChangeScreen(@"ЭкранСохранМоб", WindowState.Preparation, true);
+						ChangeScreen(@"ЭкранСохранМоб", WindowState.Function, true);
 					}
 				}
 				else if (OrderNew.DriveThruLogic.IsActive() && !OrderNew.DriveThruLogic.IsPaymentTerminal() ||
@@ -1120,15 +1120,15 @@ namespace BusinessLogicComponent
 				        (OrderNew.CafeLogic.IsActive() && !OrderNew.CafeLogic.IsPaymentTerminal()) ||
 				        (OrderNew.ColdKiosk.IsActive() && !OrderNew.ColdKiosk.IsPaymentTerminal()))
 				{
-					ChangeScreen(@"ЭкранПередачи", WindowState.Preparation, true);
+					ChangeScreen(@"ЭкранПередачи", WindowState.Function, true);
 				}
 				else
 				{
-					ChangeScreen(@"Фискализация", WindowState.Cash, true);
+					ChangeScreen(@"Фискализация", WindowState.Tender, true);
 					// With cash already taken, the cash screen is pushed on top of fiscalization.
 					if (OrderNew.CashPaid > 0)
 					{
-						ChangeScreen(@"Наличные", WindowState.Cash, true);
+						ChangeScreen(@"Наличные", WindowState.Tender, true);
 					}
 				}
 			}
@@ -1212,7 +1212,7 @@ namespace BusinessLogicComponent
 				}
 				if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
 				{
-					if (OrderNew.InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Auto || OrderNew.InternalOrder.Items.Count > 0 || OrderNew.InternalOrder.OrderStatus == OrderStatusTypes.Unprocessed)
+					if (OrderNew.InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved || OrderNew.InternalOrder.Items.Count > 0 || OrderNew.InternalOrder.OrderStatus == OrderStatusTypes.Unprocessed)
 					{
 						ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
 						return;
@@ -1228,18 +1228,18 @@ namespace BusinessLogicComponent
 					ComponentState = ControllerStates.UpdateView;
 					return;
 				}
-				if (WindowState == WindowState.Cash && OrderNew.CashPaid > 0)
+				if (WindowState == WindowState.Tender && OrderNew.CashPaid > 0)
 				{
 					ConfirmOrderList = true;
 					ShowConfirmMessage(InternalMessage.ReturnToOrderListClearPaymentsConfirmation);
 				}
-				else if (WindowState == WindowState.NormalWindow && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.ReOpen)
+				else if (WindowState == WindowState.Products && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.ReOpen)
 				{
 					ShowError(InternalMessage.ZeroSumOrderNotAllowed);
 				}
 				else
 				{
-					if (this.IsEditLoyaltyAllowedState(OrderNew.State) && OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.PointsApplied)
+					if (this.IsEditLoyaltyAllowedState(OrderNew.State) && OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.WriteOffCompleted)
 					{
 						ChangeToPreloaderBeforeCallModel(saveState: true);
 						NeedReturnToDriveThruAfterCancelLoyalty = true;
@@ -1265,7 +1265,7 @@ namespace BusinessLogicComponent
 			{
 				// Clearing the zero flag lets the empty-queue error show again after a manual
 				// refresh.
-				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 				Function = OrderNew.GetSavedAutoOrders(false);
 				ComponentState = ControllerStates.CallModel;
 			}
@@ -1281,7 +1281,7 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "АвтЗакВых")
 			{
-				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 				ShowPreviousScreen(true);
 				if (OrderNew.State != OrderState.Start)
 				{
@@ -1320,7 +1320,7 @@ namespace BusinessLogicComponent
 						OrderNew.NewOrder(false, false, false, false, false, string.Empty, false, false);
 						OrderDto orderDto = DriveThruScreen.orders[DriveThruScreen.offset + num];
 						ShowRestoredOrder(orderDto);
-						if (OrderNew.SkipCar && WindowState == WindowState.Cash)
+						if (OrderNew.SkipCar && WindowState == WindowState.Tender)
 						{
 							ShowPreviousScreen(false);
 							Function += OrderNew.DeleteOrder(false);
@@ -1398,11 +1398,11 @@ namespace BusinessLogicComponent
 
 		public void ReturnToDriveThru()
 		{
-			if (WindowState == WindowState.Cash)
+			if (WindowState == WindowState.Tender)
 			{
 				ShowPreviousScreen(true);
 			}
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				ChangeScreen(string.Empty, WindowState.DriveThru, true);
 			}
@@ -1428,11 +1428,11 @@ namespace BusinessLogicComponent
 			if (action == "МенюСбросЗак")
 			{
 				ActiveBumpTerminal = null;
-				ChangeScreen("МенюСбросЗак", WindowState.Preparation, true);
+				ChangeScreen("МенюСбросЗак", WindowState.Function, true);
 			}
 			else if (action == "МенюСбрВыбрТерм")
 			{
-				if (WindowState == WindowState.KitchenOrdersNum)
+				if (WindowState == WindowState.BumpSelectTerminal)
 				{
 					ShowPreviousScreen();
 				}
@@ -1477,29 +1477,29 @@ namespace BusinessLogicComponent
 			// The last word of the action is the button id.
 			var action = controllerUserAction.Split(' ').Last();
 
-			if (action == "Отмена" && WindowState != WindowState.PrintChequeSearch)
+			if (action == "Отмена" && WindowState != WindowState.PrintChequeSearchChoice)
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 				return;
 			}
 
 			switch (WindowState)
 			{
-				case WindowState.PrintChequeSearch:
+				case WindowState.PrintChequeSearchChoice:
 					HandlePrintChequeSearchChoice(action);
 					break;
 				case WindowState.PrintChequeSelectDate:
 				case WindowState.PrintChequeSelectOrderNum:
 					HandleSelectDateOrOrderNum(action);
 					break;
-				case WindowState.PrintChequeSelectOrderForChoice:
+				case WindowState.PrintChequeOrderSelection:
 					HandleOrderSelection(action);
 					break;
-				case WindowState.SelectArea:
+				case WindowState.PrintChequeSelectPointOfSale:
 					HandleSelectPointOfSale(action);
 					break;
-				case WindowState.SelectOrderNum:
-				case WindowState.SelectOrderSum:
+				case WindowState.PrintChequeSelectOrderMinSum:
+				case WindowState.PrintChequeSelectOrderMaxSum:
 					HandleSelectOrderSum(action, WindowState);
 					break;
 			}
@@ -1528,7 +1528,7 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "Отмена")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 		}
 
@@ -1536,7 +1536,7 @@ namespace BusinessLogicComponent
 		{
 			if (action == "ПинНазад")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "НазадВозм")
 			{
@@ -1560,11 +1560,11 @@ namespace BusinessLogicComponent
 		{
 			if (action == "Печать")
 			{
-				ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderSum, true);
+				ChangeScreen(string.Empty, WindowState.PrintChequeYesNoOrderNum, true);
 			}
 			else if (action == "Выход")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "Назад")
 			{
@@ -1580,7 +1580,7 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "ОК")
 			{
-				ChangeScreen(string.Empty, WindowState.SelectOrderNum, true);
+				ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderMinSum, true);
 			}
 		}
 
@@ -1588,16 +1588,16 @@ namespace BusinessLogicComponent
 		{
 			if (action == Windows.Id.DTRunner_Commmand_List.ToString("G"))
 			{
-				ChangeScreen(Windows.ScreenSystemId.DTRunner.ToString("G"), WindowState.ManageDTRunner, true);
+				ChangeScreen(Windows.ScreenSystemId.dtrunnercommandchoicepopup.ToString("G"), WindowState.Function, true);
 			}
 			else if (action == Windows.Id.DTRunner_Commmand_Rebalancing.ToString("G"))
 			{
-				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.Rebalancing.ToString();
+				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOn.ToString();
 				ComponentState = ControllerStates.CallModel;
 			}
 			else if (action == Windows.Id.DTRunner_Commmand_CompleteRebalancing.ToString("G"))
 			{
-				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.CompleteRebalancing.ToString();
+				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOff.ToString();
 				ComponentState = ControllerStates.CallModel;
 			}
 		}
@@ -1606,17 +1606,17 @@ namespace BusinessLogicComponent
 		{
 			if (action == "ПинНазад")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "ПинВВОД")
 			{
-				if (state == WindowState.SelectOrderNum)
+				if (state == WindowState.PrintChequeSelectOrderMinSum)
 				{
-					ChangeScreen(string.Empty, WindowState.SelectOrderSum, true);
+					ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderMaxSum, true);
 				}
 				else
 				{
-					ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderForChoice, true);
+					ChangeScreen(string.Empty, WindowState.PrintChequeOrderSelection, true);
 				}
 			}
 		}
@@ -1765,7 +1765,7 @@ namespace BusinessLogicComponent
 			if (itemCount == 0)
 			{
 				SetManagerAuthText(InternalMessage.DeleteLastItemManagerAuthRequired);
-				ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+				ChangeScreen(Screen, WindowState.ManagerApprove, true);
 				return true;
 			}
 
@@ -1774,7 +1774,7 @@ namespace BusinessLogicComponent
 			{
 				SetManagerAuthText(message);
 				SaveSelectOrderProduct();
-				ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+				ChangeScreen(Screen, WindowState.ManagerApprove, true);
 				return true;
 			}
 			return false;
@@ -1783,13 +1783,13 @@ namespace BusinessLogicComponent
 		private void AuthManager()
 		{
 			ActionWithManagerPermissions = ControllerUserAction;
-			ChangeScreen(string.Empty, WindowState.ManagerPasswordConfirm, true);
+			ChangeScreen(string.Empty, WindowState.ManagerApprove, true);
 		}
 
 		private void CheckManagerPermissionsForAction()
 		{
 			ActionWithManagerPermissions = ControllerUserAction;
-			ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+			ChangeScreen(Screen, WindowState.ManagerApprove, true);
 		}
 
 		private void InputControllerUserActionInWaitState()
@@ -1866,7 +1866,7 @@ namespace BusinessLogicComponent
 			{
 				// While waiting for an SBP QR payment only cancel is accepted; it is passed to the
 				// SBP plugin.
-				if (this.WindowState == WindowState.SbpQr && ControllerUserAction == "Отмена")
+				if (this.WindowState == WindowState.PaymentWait && ControllerUserAction == "Отмена")
 				{
 					this.sbpClient.CancelSBPPayment();
 				}
@@ -1982,7 +1982,7 @@ namespace BusinessLogicComponent
 						{
 							if (s[1] == "True")
 							{
-								CashWorkingMode = CashWorkingModes.Writeoff;
+								CashWorkingMode = CashWorkingModes.WriteOff;
 								OrderNew.SetIsWriteOff(true);
 							}
 						}
@@ -2006,7 +2006,7 @@ namespace BusinessLogicComponent
 						{
 							if (s[1] == "True")
 							{
-								CashWorkingMode = CashWorkingModes.RefundByProduct;
+								CashWorkingMode = CashWorkingModes.Refund;
 								OrderNew.SetIsStornoProduct(true);
 							}
 						}
@@ -2018,7 +2018,7 @@ namespace BusinessLogicComponent
 		public void ShowWriteOffScreen()
 		{
 			var writeOffScreen = GetWriteoffScreenForWriteoffType();
-			ChangeScreen("FindScreen " + writeOffScreen + " " + DefaultScreen, WindowState.NormalWindow, false);
+			ChangeScreen("FindScreen " + writeOffScreen + " " + DefaultScreen, WindowState.Products, false);
 		}
 
 		private void ProcessOrderPayments(List<PaymentDto> payments, List<PaymentDto> fiscalizedPayments)
@@ -2105,7 +2105,7 @@ namespace BusinessLogicComponent
 			// the view is shown; ViewUpdateAction turns this flag into the prompt.
 			IsManagerAuthPromptShown = IsWriteOffMode || IsRefundByProductMode || IsNonFiscalPaymentMode;
 
-			if (o.OrderType == OrderTypes.Delivery || o.OrderType == OrderTypes.DeliveryByClient)
+			if (o.OrderType == OrderTypes.DeliveryCourier || o.OrderType == OrderTypes.DeliveryPickup)
 			{
 				CashWorkingMode = CashWorkingModes.Delivery;
 				OrderNew.IsDeliveryOrder = true;
@@ -2126,7 +2126,7 @@ namespace BusinessLogicComponent
 
 			if (OrderNew.IsEmployeeFood)
 			{
-				ChangeScreen(@"ЕдаДляСотр", WindowState.NormalWindow, false);
+				ChangeScreen(@"ЕдаДляСотр", WindowState.Products, false);
 			}
 			else if (IsWriteOffMode)
 			{
@@ -2136,22 +2136,22 @@ namespace BusinessLogicComponent
 			{
 				var selectedNonFiscalPayment = Settings.NonFiscalPayments.PaymentsOption.FirstOrDefault(a => a.PaymentType == OrderNew.WriteOffReason);
 				var screen = selectedNonFiscalPayment?.AssociatedScreen ?? string.Empty;
-				ChangeScreen(screen, WindowState.NormalWindow, false);
+				ChangeScreen(screen, WindowState.Products, false);
 			}
 			else if (OrderNew.IsDeliveryOrder)
 			{
 				if (OrderNew.State == OrderState.Prepared)
 				{
-					ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Preparation, true);
+					ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Function, true);
 				}
 				else
 				{
-					ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+					ChangeScreen(DefaultScreen, WindowState.Products, false);
 				}
 			}
 			else if (OrderNew.IsOutsourceDiscountMode)
 			{
-				ChangeScreen(@"ОбедСоСкидкой", WindowState.NormalWindow, false);
+				ChangeScreen(@"ОбедСоСкидкой", WindowState.Products, false);
 			}
 
 			ProcessOrderLoad(o, true);
@@ -2215,7 +2215,7 @@ namespace BusinessLogicComponent
 				}
 				else
 				{
-					if (WindowState != WindowState.NormalWindow)
+					if (WindowState != WindowState.Products)
 					{
 						ShowPreviousScreen();
 					}
@@ -2246,7 +2246,7 @@ namespace BusinessLogicComponent
 				ShowPreviousScreen(true);
 			}
 			OrderNew.GetSauceOrModificators(out AdditionalScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				this.WorkingTimestampService.ResetPaymentBeginningTime();
 			}
@@ -2254,7 +2254,7 @@ namespace BusinessLogicComponent
 
 		public void GetLastOrderResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				OrderDto savedOrder = XmlSerializerHelper.Deserialize<OrderDto>(commandResult.Value);
 				// Unfiscalized orders are not reopened; they are only shown again to retry a
@@ -2290,7 +2290,7 @@ namespace BusinessLogicComponent
 
 		public void FindLastOrderResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				// Merging is refused when the last order found is this very order or its own
 				// group; otherwise the back end is asked whether the multi order is allowed.
@@ -2337,7 +2337,7 @@ namespace BusinessLogicComponent
 
 		public void GetAvailableComboResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				ComboDto[] combos = XmlSerializerHelper.Deserialize<ComboDto[]>(commandResult.Value);
 				bool processCombos = this.ProductsAndCombos.LoadNewComboData(combos);
@@ -2367,15 +2367,15 @@ namespace BusinessLogicComponent
 		{
 			return windowState switch
 			{
-				WindowState.MultiComponent => true,
-				WindowState.ManagerPasswordConfirm => true,
-				WindowState.CashierPersonalNumber => true,
-				WindowState.DiscountsProgram => true,
-				WindowState.MobileOrderTimeSetup => true,
-				WindowState.MobileOrderDiscountSetup => true,
+				WindowState.LocatorNum => true,
+				WindowState.ManagerApprove => true,
+				WindowState.GetCashierNumber => true,
+				WindowState.UnBlockedCheckout => true,
+				WindowState.StornoSelectOrderMinSum => true,
+				WindowState.StornoSelectOrderMaxSum => true,
 				WindowState.PrintChequeSelectOrderNum => true,
-				WindowState.SelectOrderNum => true,
-				WindowState.SelectOrderSum => true,
+				WindowState.PrintChequeSelectOrderMinSum => true,
+				WindowState.PrintChequeSelectOrderMaxSum => true,
 				_ => false,
 			};
 		}
@@ -2412,7 +2412,7 @@ namespace BusinessLogicComponent
 			{
 				DriveThruScreen.offset = 0;
 			}
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				OrderDto[] autoOrders = XmlSerializerHelper.Deserialize<OrderDto[]>(commandResult.Value);
 				int skipped = 0;
@@ -2427,7 +2427,7 @@ namespace BusinessLogicComponent
 							OrderNew orderNew = new OrderNew(this);
 							orderNew.InternalOrder.Guid = autoOrder.Id.ToString();
 							orderNew.InternalOrder.OrderNum = autoOrder.OrderNumber;
-							orderNew.OrderType = OrderTypes.TakeAway;
+							orderNew.OrderType = OrderTypes.TakeOut;
 							// Each auto order is loaded into a throwaway OrderNew only to render
 							// its receipt lines; a failure skips that order instead of aborting
 							// the whole list.
@@ -2469,14 +2469,14 @@ namespace BusinessLogicComponent
 				ComponentState = ControllerStates.UpdateView;
 				// The empty-queue error is shown once until the flag is cleared by a refresh or
 				// exit.
-				if (DriveThruScreen.orders.Count == 0 && DriveThruScreen.ZeroCount == DriveThruScreen.ZeroShow.None)
+				if (DriveThruScreen.orders.Count == 0 && DriveThruScreen.ZeroCount == DriveThruScreen.ZeroShow.NonZero)
 				{
 					ShowError(InternalMessage.NoOrdersInPaymentQueue);
-					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.Start;
+					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.Zero;
 				}
 				else
 				{
-					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 					// Photos are reused from the previous load in order and stop at the first
 					// order without one; getPhotoIndex is left at that order so a single GetPhoto
 					// request is made for it.
@@ -2510,7 +2510,7 @@ namespace BusinessLogicComponent
 			OrderNew orderNew = new OrderNew(this);
 			orderNew.InternalOrder.Guid = orderDto.Id.ToString();
 			orderNew.InternalOrder.OrderNum = orderDto.OrderNumber;
-			orderNew.OrderType = OrderTypes.TakeAway;
+			orderNew.OrderType = OrderTypes.TakeOut;
 			orderNew.State = OrderState.Finished;
 			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out _);
 			orderNew.UpdateReceiptLines(orderNew.State == OrderState.ReOpen, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
@@ -2659,7 +2659,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessAuthResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				if (commandResult.Value == "True")
 				{
@@ -2690,19 +2690,19 @@ namespace BusinessLogicComponent
 			}
 			else
 			{
-				if (IsDeliveryMode && OrderNew.DeliveryInfo.State == DeliveryOrderStates.EnteringOrderNumber)
+				if (IsDeliveryMode && OrderNew.DeliveryInfo.State == DeliveryOrderStates.ExternalNumberEntered)
 				{
 					OrderNew.DeliveryInfo.IsManagerAuthError = true;
 				}
 				ActionWithManagerPermissions = string.Empty;
-				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.ManagerCredentials ? InternalMessage.InvalidUserIdOrPin : InternalMessage.InvalidCard;
+				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login ? InternalMessage.InvalidUserIdOrPin : InternalMessage.InvalidCard;
 				ShowError(message, false);
 			}
 		}
 
 		public void ProcessDeletionAuthResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				if (commandResult.Value == "True")
 				{
@@ -2719,7 +2719,7 @@ namespace BusinessLogicComponent
 				ProcessOrderLoad(RestorePreviousOrder(), false);
 				DeletionCountHelper.AbortDeletion();
 				BeforeAuthFunction = string.Empty;
-				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.ManagerCredentials ? InternalMessage.InvalidUserIdOrPin : "Некорректная карта";
+				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login ? InternalMessage.InvalidUserIdOrPin : "Некорректная карта";
 				ShowError(message, false);
 			}
 		}
@@ -3044,7 +3044,7 @@ namespace BusinessLogicComponent
 			}
 			else
 			{
-				ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Preparation, true);
+				ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Function, true);
 				ComponentState = ControllerStates.UpdateView;
 			}
 			this.WorkingTimestampService.MarkPaymentBeginningTime();
@@ -3072,7 +3072,7 @@ namespace BusinessLogicComponent
 					FinishOrder();
 					ComponentState = ControllerStates.CallModel;
 				}
-				OrderNew.DeliveryInfo.State = DeliveryOrderStates.Empty;
+				OrderNew.DeliveryInfo.State = DeliveryOrderStates.None;
 			}
 			else
 			{
@@ -3104,7 +3104,7 @@ namespace BusinessLogicComponent
 			else
 			{
 				OrderNew.DeliveryInfo.ExternalNumber = commandWithArg[1];
-				OrderNew.DeliveryInfo.State = DeliveryOrderStates.EnteringOrderNumber;
+				OrderNew.DeliveryInfo.State = DeliveryOrderStates.ExternalNumberEntered;
 				OrderNew.DeliveryInfo.IsManagerAuthError = false;
 				SetManagerAuthText(InternalMessage.EnterManagerId);
 				AuthManager();
@@ -3115,20 +3115,20 @@ namespace BusinessLogicComponent
 		{
 			if (ControllerUserAction == "ДостТипКурьер")
 			{
-				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.Delivery;
+				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryCourier;
 			}
 			else if (ControllerUserAction == "ДостТипСамовывоз")
 			{
-				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryByClient;
+				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryPickup;
 			}
 
-			ChangeScreen(@"ДостВводНомераЗаказа", WindowState.DeliveryOrderNumberEntering, true);
+			ChangeScreen(@"ДостВводНомераЗаказа", WindowState.DeliveryOrderNumber, true);
 			ComponentState = ControllerStates.UpdateView;
 		}
 
 		public void ProcessCancelNewDeliveryCommand(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 				if (Screen != DefaultScreen)
@@ -3153,7 +3153,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessPayDeliveryOrderCommand(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				MultiOrder = false;
 				AdditionalScreen = string.Empty;
@@ -3167,7 +3167,7 @@ namespace BusinessLogicComponent
 				}
 				ComponentState = ControllerStates.UpdateView;
 			}
-			else if (commandResult.CommandResultType == CommandResultTypes.WarningPromptToUser)
+			else if (commandResult.CommandResultType == CommandResultTypes.Warning)
 			{
 				ShowConfirmMessage(commandResult.WarningMessage);
 			}
@@ -3180,12 +3180,12 @@ namespace BusinessLogicComponent
 
 		public void ProcessDeliveryOrderPrePayCommandResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				Function = OrderNew.PayDeliveryOrder(OrderNew.DeliveryInfo.DeliveryOperator.Name);
 				ComponentState = ControllerStates.CallModel;
 			}
-			else if (commandResult.CommandResultType == CommandResultTypes.WarningPromptToUser)
+			else if (commandResult.CommandResultType == CommandResultTypes.Warning)
 			{
 				ShowConfirmMessage(commandResult.WarningMessage);
 			}
@@ -3225,7 +3225,7 @@ namespace BusinessLogicComponent
 			// The first pop closes the confirmation; if the cash screen follows, two more pops
 			// leave the payment screens before payments are removed.
 			ShowPreviousScreen();
-			if (WindowState == WindowState.Cash)
+			if (WindowState == WindowState.Tender)
 			{
 				ShowPreviousScreen();
 				ShowPreviousScreen();
@@ -3245,7 +3245,7 @@ namespace BusinessLogicComponent
 				ShowPreviousScreen(true);
 			}
 			OrderNew.GetSauceOrModificators(out AdditionalScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				this.WorkingTimestampService.ResetPaymentBeginningTime();
 			}
@@ -3263,7 +3263,7 @@ namespace BusinessLogicComponent
 
 		private static bool IsInTimeoutableMenu(string screen, WindowState windowState)
 		{
-			if (windowState == WindowState.Preparation)
+			if (windowState == WindowState.Function)
 			{
 				// Only the work, manager and support menus time out; the report screen never does.
 				return screen switch
@@ -3291,7 +3291,7 @@ namespace BusinessLogicComponent
 				Function += " " + Settings.PaymentTypes.EmployeeMealsPaymentTypeName.Replace(" ", "&") + " " + EmployeeTabNumberData.TabNumber;
 				this.WorkingTimestampService.ResetAll();
 				// Tender is in minor units; 12345 is shown as 123.45.
-				ChangeScreen("WriteOffWait " + ((decimal)EmployeeTabNumberData.Tender / 100.0m).ToPriceText() + " Ожидание списания", WindowState.Payment, true);
+				ChangeScreen("WriteOffWait " + ((decimal)EmployeeTabNumberData.Tender / 100.0m).ToPriceText() + " Ожидание списания", WindowState.WriteOffWait, true);
 				ComponentState = ControllerStates.CallModelAfterViewUpdate;
 
 			}
@@ -3308,7 +3308,7 @@ namespace BusinessLogicComponent
 			ShowPreviousScreen();
 			Function = OrderNew.AddNonFiscalTender(WriteOffPaymentTypeSelected);
 			this.WorkingTimestampService.ResetAll();
-			ChangeScreen("WriteOffWait " + ((decimal)OrderNew.ReceiptTotal / 100.0m).ToPriceText() + " Ожидание оплаты", WindowState.Payment, true);
+			ChangeScreen("WriteOffWait " + ((decimal)OrderNew.ReceiptTotal / 100.0m).ToPriceText() + " Ожидание оплаты", WindowState.WriteOffWait, true);
 			ComponentState = ControllerStates.CallModelAfterViewUpdate;
 		}
 

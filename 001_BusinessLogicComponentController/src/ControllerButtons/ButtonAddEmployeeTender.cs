@@ -41,7 +41,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (!CheckLimits(countsByCatList, foodLimits, out var overLimits))
             {
                 Controller.EmployeeTabNumberData.LimitsMessage = MakeMessage(overLimits);
-                Controller.ChangeScreen(string.Empty, WindowState.Code1C70, true);
+                Controller.ChangeScreen(string.Empty, WindowState.EmployeeLimitsYesNo, true);
                 return;
             }
             Controller.PayEmployeeFoodTender();

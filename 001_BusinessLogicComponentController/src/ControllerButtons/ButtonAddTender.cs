@@ -65,7 +65,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                         + ((amount - (this.Controller.OrderNew.ReceiptTotal - this.Controller.OrderNew.CashPaid)) / 100.0m).ToPriceText()
                         + " "
                         + "Ожидание оплаты",
-                        WindowState.TransportMode,
+                        WindowState.PaymentWait,
                         true);
                     // Delays the model call until the waiting screen is shown.
                     this.Controller.ComponentState = ControllerStates.CallModelAfterViewUpdate;

@@ -46,7 +46,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                       + decimal.Zero.ToPriceText()
                       + " "
                       + "Ожидание ответа банка",
-                      WindowState.TransportMode,
+                      WindowState.PaymentWait,
                       true);
                 this.Controller.ComponentState = ControllerStates.CallModelAfterViewUpdate;
                 // Payment timing is reset once the bank request is queued.

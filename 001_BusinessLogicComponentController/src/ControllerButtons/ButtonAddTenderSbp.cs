@@ -45,7 +45,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                       + (this.Controller.OrderNew.ReceiptTotal / 100.0m).ToPriceText()
                       + " "
                       + "Ожидание ответа банка",
-                      WindowState.sbpRequestAcknowledgement,
+                      WindowState.PaymentWait,
                       true);
                 // The bank request runs after the waiting screen is drawn.
                 this.Controller.ComponentState = ControllerStates.CallModelAfterViewUpdate;

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            this.Controller.ChangeScreen(this.Controller.Screen, WindowState.AlwaysOnTopProperty, true);
+            this.Controller.ChangeScreen(this.Controller.Screen, WindowState.SelectAlwaysOnTop, true);
         }
     }
 }

@@ -20,39 +20,39 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Cash already taken needs confirmation first, because going back clears the payments.
-            if (this.Controller.WindowState == WindowState.SelectCashPayment && this.Controller.OrderNew.CashPaid > 0)
+            if (this.Controller.WindowState == WindowState.Tender && this.Controller.OrderNew.CashPaid > 0)
             {
                 this.Controller.ShowConfirmMessage(InternalMessage.ReturnToOrderClearPaymentsConfirmation, true);
                 return;
             }
 
-            if ((this.Controller.WindowState == WindowState.SelectCashPayment && this.Controller.OrderNew.CashPaid == 0)
-                || this.Controller.WindowState == WindowState.NonFiscalPaymentMode
-                || this.Controller.WindowState == WindowState.OrderMode
-                || this.Controller.WindowState == WindowState.OrderModePayment
-                || this.Controller.WindowState == WindowState.OrderTypeMode
-                || this.Controller.WindowState == WindowState.NonFiscalPaymentModeOrderSelection
-                || this.Controller.WindowState == WindowState.NonFiscalPaymentModeSubtotal
-                || (this.Controller.WindowState == WindowState.OrderMode && this.Controller.Screen == "ЭкранПередачи")
+            if ((this.Controller.WindowState == WindowState.Tender && this.Controller.OrderNew.CashPaid == 0)
+                || this.Controller.WindowState == WindowState.Tender
+                || this.Controller.WindowState == WindowState.Function
+                || this.Controller.WindowState == WindowState.Tender
+                || this.Controller.WindowState == WindowState.Function
+                || this.Controller.WindowState == WindowState.ChooseNonFiscalPayment
+                || this.Controller.WindowState == WindowState.Tender
+                || (this.Controller.WindowState == WindowState.Function && this.Controller.Screen == "ЭкранПередачи")
                 || this.Controller.WindowState == WindowState.TobaccoMarkingMode)
             {
                 // Leaving the cash screen drops all payments.
-                if (this.Controller.WindowState == WindowState.SelectCashPayment && this.Controller.Screen == "Наличные")
+                if (this.Controller.WindowState == WindowState.Tender && this.Controller.Screen == "Наличные")
                 {
                     this.Controller.Function = this.Controller.OrderNew.RemoveAllPayments();
                 }
 
                 // From Subtotal, these windows return the order to Sales. Delivery mode only does
                 // so from the delivery-service choice screen.
-                if (((this.Controller.WindowState == WindowState.OrderMode && !this.Controller.IsDeliveryMode)
-                    || (this.Controller.WindowState == WindowState.OrderMode && this.Controller.IsDeliveryMode
+                if (((this.Controller.WindowState == WindowState.Function && !this.Controller.IsDeliveryMode)
+                    || (this.Controller.WindowState == WindowState.Function && this.Controller.IsDeliveryMode
                         && this.Controller.Screen == "ВыборСлужбыДоставки")
-                    || this.Controller.WindowState == WindowState.NonFiscalPaymentMode
-                    || this.Controller.WindowState == WindowState.NonFiscalPaymentModeSubtotal
-                    || this.Controller.WindowState == WindowState.OrderModePayment)
+                    || this.Controller.WindowState == WindowState.Tender
+                    || this.Controller.WindowState == WindowState.Tender
+                    || this.Controller.WindowState == WindowState.Tender)
                     && this.Controller.OrderNew.State == OrderState.Subtotal)
                 {
-                    if (this.Controller.WindowState == WindowState.OrderMode && !this.Controller.IsDeliveryMode)
+                    if (this.Controller.WindowState == WindowState.Function && !this.Controller.IsDeliveryMode)
                     {
                         // Outside delivery, OrderMode rebuilds the sales state and does not step
                         // back a screen here.
@@ -92,13 +92,13 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     this.Controller.ComponentState = ControllerStates.UpdateView;
                 }
             }
-            else if (this.Controller.WindowState == WindowState.OrderModePayment)
+            else if (this.Controller.WindowState == WindowState.Tender)
             {
                 // Not reached for this state, since OrderModePayment is handled above.
                 this.Controller.ShowPreviousScreen(true);
                 this.Controller.Function = this.Controller.OrderNew.SetSalesStateBack();
             }
-            else if (this.Controller.WindowState == WindowState.QRParamTableMode)
+            else if (this.Controller.WindowState == WindowState.QRCode)
             {
                 this.Controller.ShowPreviousScreen(false);
             }
@@ -118,11 +118,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (this.Controller.Screen == Id.SelectLunchLabel.ToString()
                 || this.Controller.Screen == Id.SelectWorkLunchLabel.ToString())
             {
-                this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.Lunch, string.Empty);
+                this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.Stop, string.Empty);
             }
 
             // Returning to the main window restarts payment timing.
-            if (this.Controller.WindowState == WindowState.Main)
+            if (this.Controller.WindowState == WindowState.Products)
             {
                 this.Controller.WorkingTimestampService.ResetPaymentBeginningTime();
             }

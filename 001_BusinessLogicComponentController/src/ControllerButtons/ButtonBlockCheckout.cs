@@ -24,7 +24,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (this.Controller.OrderNew.State == OrderState.NonInitialized
                 || this.Controller.OrderNew.State == OrderState.StornoProductsInNotPaid)
             {
-                this.Controller.WindowState = WindowState.ProceedingToCheckout;
+                this.Controller.WindowState = WindowState.BlockedCheckout;
                 this.Controller.ComponentState = ControllerStates.UpdateView;
             }
             else

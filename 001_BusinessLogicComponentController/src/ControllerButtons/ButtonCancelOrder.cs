@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 switch (this.Controller.OrderNew.InternalOrder.OrderStatus)
                 {
-                    case OrderStatusTypes.Open:
+                    case OrderStatusTypes.New:
                         // Goes back a screen before clearing the items; the model is called only
                         // if there is a command to run.
                         this.Controller.ShowPreviousScreen(false);

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             this.Controller.WriteOffPaymentTypeSelected = string.Empty;
-            this.Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscal;
+            this.Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscalPayment;
             this.Controller.ResetScreens();
             this.Controller.OrderNew.DeleteAllItems(out this.Controller.Function);
             if (string.IsNullOrEmpty(this.Controller.Function))

@@ -29,7 +29,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // The last Main entry in the history is renamed so that going back lands on the new
             // default.
-            int i = this.Controller.ScreenStates.LastIndexOf(WindowState.Main);
+            int i = this.Controller.ScreenStates.LastIndexOf(WindowState.Products);
             // Guards against the name list being shorter than the state list.
             if (i != -1 && i < this.Controller.ScreenNames.Count)
             {

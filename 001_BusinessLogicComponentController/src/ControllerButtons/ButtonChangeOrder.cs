@@ -26,10 +26,10 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 switch (this.Controller.OrderNew.InternalOrder.OrderStatus)
                 {
-                    case OrderStatusTypes.Open:
+                    case OrderStatusTypes.New:
                         // Applied loyalty points are cancelled first; returning to Sales follows
                         // once the cancellation completes.
-                        if (this.Controller.OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.WithdrawApplied_PointToMoney)
+                        if (this.Controller.OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.WriteOffCompleted)
                         {
                             // The preloader is shown, so ComponentState is not set here.
                             this.Controller.ChangeToPreloaderBeforeCallModel(true);

@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // otherwise the current one is reused.
                 Controller.ShowConfirmMessage(
                     InternalMessage.ConfirmCashierUnregistration + Controller.CashTerminalData.CashierName,
-                    Controller.WindowState != WindowState.ConfirmMessage);
+                    Controller.WindowState != WindowState.Confirm);
             }
         }
         //-------------------------------------------------------------------

@@ -24,7 +24,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // Marks the pending confirmation as a day closing, so that the confirm handler
                 // knows what to run.
                 Controller.CloseDayFr = true;
-                Controller.ShowConfirmMessage(InternalMessage.ConfirmCloseDay, Controller.WindowState != WindowState.ConfirmMessage);
+                Controller.ShowConfirmMessage(InternalMessage.ConfirmCloseDay, Controller.WindowState != WindowState.Confirm);
             }
         }
         //---------------------------------------------------------------------------

@@ -36,10 +36,10 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // The state, the service name and the operator are set together, so the next screen
             // sees a consistent selection.
-            Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.SelectedService;
+            Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.ServiceSelected;
             Controller.OrderNew.DeliveryInfo.SelectedServiceName = Controller.ControllerUserAction;
             Controller.OrderNew.DeliveryInfo.DeliveryOperator = deliveryOperator;
-            Controller.ChangeScreen("ДостВыборТипаЗаказаДоставки", WindowState.Action);
+            Controller.ChangeScreen("ДостВыборТипаЗаказаДоставки", WindowState.Products);
             Controller.ComponentState = ControllerStates.UpdateView;
         }
         //---------------------------------------------------------------------------

@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // is shown as when an order is still open.
                 if (!Controller.IsDeliveryMode)
                 {
-                    Controller.CashWorkingMode = CashWorkingModes.EatForEmployee;
+                    Controller.CashWorkingMode = CashWorkingModes.EmployeeFood;
                     if (Controller.OrderNew.State == OrderState.Ended)
                     {
                         // An ended order is replaced so the staff meal starts with an empty order.
@@ -31,9 +31,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     Controller.ResetScreens();
                     // The main order window is only switched to from the initialization state; in
                     // any other state the change is only logged.
-                    if (Controller.WindowState == WindowState.Initialization)
+                    if (Controller.WindowState == WindowState.Products)
                     {
-                        Controller.ChangeScreen(Id.WINDOW_ORDERNE_MAIN_WINDOW_ID.ToString(), WindowState.Initialization, false);
+                        Controller.ChangeScreen(Id.WINDOW_ORDERNE_MAIN_WINDOW_ID.ToString(), WindowState.Products, false);
                     }
                     else
                     {

@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             else
             {
                 // The action text itself is passed on as the target screen for the scan.
-                Controller.ChangeScreen(Controller.ControllerUserAction, WindowState.QrCodeReading);
+                Controller.ChangeScreen(Controller.ControllerUserAction, WindowState.QRCode);
             }
         }
         //---------------------------------------------------------------------------

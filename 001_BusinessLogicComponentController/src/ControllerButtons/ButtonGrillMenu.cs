@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             else
             {
                 Controller.GrillMultiplier = amount;
-                Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.GrillAction);
+                Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.GrillMenu);
 
                 var itemQty = Controller.OrderNew.GetAmount();
                 // A quantity larger than the current item count is capped: for example, 5 entered

@@ -8,7 +8,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Opens the UI state screen without naming a screen.
-            Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.UIState);
+            Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.LoadStateUI);
         }
         //---------------------------------------------------------------------------
     }

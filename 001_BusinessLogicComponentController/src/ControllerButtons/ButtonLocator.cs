@@ -8,7 +8,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Opens the locator screen without naming a screen.
-            Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.LocatorAction);
+            Controller.ChangeScreen(string.Empty, Entities.Enums.WindowState.LocatorNum);
         }
         //---------------------------------------------------------------------------
     }

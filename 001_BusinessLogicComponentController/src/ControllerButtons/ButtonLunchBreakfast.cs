@@ -31,7 +31,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (Controller.WindowState == WindowState.Assortment)
+            if (Controller.WindowState == WindowState.Products)
             {
                 // Переключается на меню для противоположного приёма пищи
                 var state = DetermineNextScreen();

@@ -88,7 +88,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     // The found combos are kept in the field so that the later
                     // "MakeComboFromSelected <code>" press can pick one of them by code.
                     Controller.ChooseComboData = XmlSerializerHelper.Serialize(foundedCombos.Select(ComboChooseDto.CreateFrom).ToArray());
-                    Controller.ChangeScreen(Controller.Screen, WindowState.ChooseComboWindow, true);
+                    Controller.ChangeScreen(Controller.Screen, WindowState.ChooseCombo, true);
                 }
                 else if (foundedCombos.Length == 1)
                 {
@@ -151,7 +151,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         private ComboDto[] FindCombosByFirstStepProduct(InterComponentContracts.Models.InternalItem internalItem, string comboSizeName)
         {
             var result = new List<ComboDto>();
-            foreach (var combo in Controller.ProductsAndCombos.GetCombosByPriceCategory(PriceCategory.None))
+            foreach (var combo in Controller.ProductsAndCombos.GetCombosByPriceCategory(PriceCategory.Default))
             {
                 if (combo.VariableGroups.Count <= 0)
                 {

@@ -63,7 +63,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     // and the local function stays empty, so the view is just updated.
                     Controller.Function = multipleKitchenService.CreateTurnOffKitchenCommand(kitchenNumber);
                     Controller.ConfirmMsg = string.Format(InternalMessage.KitchenToSwitchOff, kitchenNumber.ToString("D"));
-                    Controller.ChangeScreen(string.Empty, WindowState.ConfirmMessageExtendedReceiptWindow, true);
+                    Controller.ChangeScreen(string.Empty, WindowState.KitchenTurnOffConfirmation, true);
                     break;
                 default:
                     Controller.Log.Warn("Unsupported controller user action.");
@@ -87,11 +87,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 case "ВклКухнОдин":
                 case "ВыклКухнОдин":
-                    return KitchenNumber.KitchenOne;
+                    return KitchenNumber.First;
 
                 case "ВклКухнДва":
                 case "ВыклКухнДва":
-                    return KitchenNumber.KitchenTwo;
+                    return KitchenNumber.Second;
 
                 default:
                     throw new ArgumentException("It is not possible to convert the value: " + action + " to the kitchen number");

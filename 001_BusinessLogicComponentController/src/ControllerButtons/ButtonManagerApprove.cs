@@ -26,7 +26,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 string.IsNullOrEmpty(Controller.ManagerCode))
             {
                 // The message depends on the authorization method: user id and pin, or a card.
-                string errorMessage = Controller.Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.UserIdPass
+                string errorMessage = Controller.Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login
                     ? InternalMessage.InvalidUserIdOrPin
                     : "Некорректная карта";
 

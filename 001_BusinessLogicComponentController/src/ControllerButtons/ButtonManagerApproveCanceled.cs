@@ -40,12 +40,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             // && binds tighter than ||, so an OrderIsReady delivery state takes this branch even
             // outside delivery mode.
             if (Controller.IsDeliveryMode &&
-                Controller.OrderNew.DeliveryInfo.State == DeliveryOrderStates.OrderWaitPackage ||
-                Controller.OrderNew.DeliveryInfo.State == DeliveryOrderStates.OrderIsReady)
+                Controller.OrderNew.DeliveryInfo.State == DeliveryOrderStates.ManagerAuthRequested ||
+                Controller.OrderNew.DeliveryInfo.State == DeliveryOrderStates.ManagerAuthRequested)
             {
-                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.OrderIsReady;
+                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.ManagerAuthRequested;
                 Controller.OrderNew.DeliveryInfo.IsManagerAuthError = false;
-                Controller.WindowState = WindowState.Delivery;
+                Controller.WindowState = WindowState.Function;
                 Controller.ComponentState = ControllerStates.UpdateView;
                 return;
             }

@@ -42,7 +42,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 }
                 
                 Controller.ChooseNonFiscalPaymentData = XmlSerializerHelper.Serialize(payments);
-                Controller.ChangeScreen(Controller.Screen, WindowState.ChooseNonFiscalPaymentWindow, self: true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.ChooseNonFiscalPayment, self: true);
             }
             else
             {

@@ -24,7 +24,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (Controller.ControllerUserAction == "НефискальныйРежимОтмена" 
                 || Controller.ControllerUserAction == "НефискальныйРежимВыход")
             {
-                Controller.ChangeScreen(Controller.Screen, WindowState.ChooseNonFiscalPaymentCloseWindow, true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.NonFiscalPaymentModeCancellation, true);
             }
         }
     }

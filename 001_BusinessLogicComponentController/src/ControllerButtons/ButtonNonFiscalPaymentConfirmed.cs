@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             if (Controller.OrderNew.State == OrderState.None)
             {
-                Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscalMode;
+                Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscalPayment;
                 Controller.Function = Controller.SetSalesStateNewAndGetFunc(skipLoyaltysDiscounts: false, skipItemsWithRestrictionsCheck: false, isNonFiscalReceipt: true);
                 Controller.ComponentState = ControllerStates.CallModel;
             }

@@ -44,7 +44,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 Controller.ActionWithManagerPermissions = "needManagerAuthAfterRestorePos";
                 Controller.SetManagerAuthText(InternalMessage.EnterManagerId);
-                Controller.ChangeScreen(Controller.Screen, WindowState.ManagerIdWindow, true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.ManagerApprove, true);
             }
             else
             {

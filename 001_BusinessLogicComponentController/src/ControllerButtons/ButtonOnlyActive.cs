@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             var parsedParameters = Controller.ControllerUserAction.Split(' ');
 
-            Controller.StopListService.SetStopListFilter(StopListFilterTypes.StopItemsViewer, parsedParameters[1]);
+            Controller.StopListService.SetStopListFilter(StopListFilterTypes.Active, parsedParameters[1]);
             Controller.ComponentState = ControllerStates.UpdateView;
         }
         #endregion

@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             // The action must hold at least two words, or indexing the second part throws.
             var actionParts = this.Controller.ControllerUserAction.Split(' ');
-            this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.OnlyStop, actionParts[1]);
+            this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.Stop, actionParts[1]);
             this.Controller.ComponentState = ControllerStates.UpdateView;
         }
     }

@@ -20,7 +20,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // The badge is cleared first so a badge left from an earlier attempt is never
                 // reused for this session.
                 this.Controller.CashierBadgeId = string.Empty;
-                this.Controller.ChangeScreen(string.Empty, WindowState.CashierOpenSessionBadgeWait);
+                this.Controller.ChangeScreen(string.Empty, WindowState.GetCashierNumber);
             }
             else
             {

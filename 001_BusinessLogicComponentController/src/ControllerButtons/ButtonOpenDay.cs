@@ -21,7 +21,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // The flag tells the confirm handler that this confirmation is for opening the
                 // day.
                 this.Controller.OpenDayFr = true;
-                this.Controller.ShowConfirmMessage(InternalMessage.ConfirmOpenDay, this.Controller.WindowState != WindowState.OrderePaymentInputCurrentDialog);
+                this.Controller.ShowConfirmMessage(InternalMessage.ConfirmOpenDay, this.Controller.WindowState != WindowState.Confirm);
             }
         }
     }

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            this.Controller.ChangeScreen(string.Empty, WindowState.OrderСhequePrintingSearchChoice);
+            this.Controller.ChangeScreen(string.Empty, WindowState.PrintChequeSearchChoice);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                         this.Controller.ProcessPosUserAction();
                         break;
                     case "Cash":
-                        this.Controller.ChangeScreen("Наличные", WindowState.OrderInput);
+                        this.Controller.ChangeScreen("Наличные", WindowState.Tender);
                         break;
                     default:
                         break;

@@ -50,7 +50,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     {
                         // The screen changes before the model call so the list can be filled in
                         // once the model replies.
-                        this.Controller.ChangeScreen(string.Empty, WindowState.MobileOrdersList);
+                        this.Controller.ChangeScreen(string.Empty, WindowState.MobileOrder);
                         this.Controller.Function = orderNew.GetMobileOrdersCommand();
                         this.Controller.ComponentState = ControllerStates.CallModel;
                     }
@@ -88,7 +88,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
                     break;
                 case "МобЗакПоискЗак":
-                    this.Controller.ChangeScreen(string.Empty, WindowState.MobileOrdersSearch);
+                    this.Controller.ChangeScreen(string.Empty, WindowState.SearchMobileOrder);
                     break;
                 case "ОтменМобЗак":
                     this.Controller.Function = orderNew.InternalOrder.DeleteMobileOrderCallLock();

@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             if (this.Controller.IsSalesAllowed())
             {
-                this.Controller.ChangeScreen(string.Empty, WindowState.OrderReturnCheckNumber);
+                this.Controller.ChangeScreen(string.Empty, WindowState.StornoSearchChoice);
             }
             else
             {

@@ -29,7 +29,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 if (this.Controller.OrderNew.State == OrderState.ReturnNew
                     || this.Controller.OrderNew.State == OrderState.SaleNew)
                 {
-                    this.Controller.CashWorkingMode = CashWorkingModes.Stornо;
+                    this.Controller.CashWorkingMode = CashWorkingModes.Refund;
                     this.Controller.OrderNew.SetIsStornoProduct(true);
                     // Because of the state check above, the first argument is always false here.
                     this.Controller.OrderNew.UpdateReceiptLines(

@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             this.Controller.Function = string.Empty;
-            this.Controller.WindowState = WindowState.OrderSelectedStateButtons;
+            this.Controller.WindowState = WindowState.Function;
             this.Controller.ComponentState = ControllerStates.UpdateView;
         }
     }

@@ -21,7 +21,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             var actionParts = this.Controller.ControllerUserAction.Split('|');
             if (this.Controller.Reports.SaveToFile(actionParts[1], actionParts[2]))
             {
-                this.Controller.WindowState = WindowState.OrderSelectedStateButtons;
+                this.Controller.WindowState = WindowState.Function;
                 this.Controller.ComponentState = ControllerStates.UpdateView;
             }
             else

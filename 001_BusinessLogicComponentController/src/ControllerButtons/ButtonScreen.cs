@@ -78,20 +78,20 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // states the button does nothing.
                 if (this.Controller.OrderNew.State == OrderState.SaleNew || this.Controller.OrderNew.State == OrderState.ReturnNew)
                 {
-                    this.Controller.ChangeScreen(Id.OrderInputPayDefineCustomer.ToString(), WindowState.OrderSelectedStateButtons);
+                    this.Controller.ChangeScreen(Id.OrderInputPayDefineCustomer.ToString(), WindowState.Function);
                 }
             }
             else if (this.IsDescriptionWindow(screenName))
             {
-                this.Controller.ChangeScreen(screenName, WindowState.SelectedOrderDescription);
+                this.Controller.ChangeScreen(screenName, WindowState.Description);
             }
             else if (screenName == Id.StopListWindow.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.OrderSelectedStopList);
+                this.Controller.ChangeScreen(screenName, WindowState.Products);
             }
             else if (screenName == Id.CodeWindow.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.OrderProductCoding);
+                this.Controller.ChangeScreen(screenName, WindowState.Keyboard);
             }
             else if (isFunction)
             {
@@ -102,7 +102,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     this.Controller.PastOrders = System.Array.Empty<Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory.PastOrderDto>();
                 }
 
-                this.Controller.ChangeScreen(screenName, WindowState.OrderSelectedStateButtons, isBackExist);
+                this.Controller.ChangeScreen(screenName, WindowState.Function, isBackExist);
             }
             else
             {
@@ -114,7 +114,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 }
                 else
                 {
-                    this.Controller.ChangeScreen(screenName, WindowState.Neutral, isBackExist);
+                    this.Controller.ChangeScreen(screenName, WindowState.Products, isBackExist);
                 }
             }
         }

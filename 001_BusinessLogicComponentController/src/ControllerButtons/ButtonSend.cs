@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             this.Controller.Function = this.Controller.OrderNew.InternalOrder.SetOrderExternalData(
                 "AUTO_ORDER_STATUS",
-                AutoOrderStatusTypes.None.ToString());
+                AutoOrderStatusTypes.Undefined.ToString());
             this.Controller.Function += this.Controller.OrderNew.InternalOrder.SetOrderExternalData(
                 "SaveTime",
                 DateTime.Now.ToString("O"));

@@ -34,7 +34,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 return;
             }
 
-            this.Controller.ChangeScreen(string.Empty, WindowState.SetOrderOrigin);
+            this.Controller.ChangeScreen(string.Empty, WindowState.ChooseOrderOrigin);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 return;
             }
 
-            this.Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.OrderSelectedStateButtons);
+            this.Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.Function);
             this.Controller.ComponentState = ControllerStates.UpdateView;
         }
     }

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.OnlyStop, string.Empty);
+            this.Controller.StopListService.SetStopListFilter(StopListFilterTypes.Stop, string.Empty);
             this.Controller.ComponentState = ControllerStates.UpdateView;
         }
     }

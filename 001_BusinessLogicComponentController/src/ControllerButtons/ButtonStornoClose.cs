@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            while ((this.Controller.Screen != "МенюМенедж" || this.Controller.WindowState != WindowState.OrderSelectedStateButtons)
+            while ((this.Controller.Screen != "МенюМенедж" || this.Controller.WindowState != WindowState.Function)
                 && this.Controller.ScreenNames.Count > 0)
             {
                 this.Controller.ShowPreviousScreen();

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     {
       // Needs a boolean second word in the user action, otherwise Parse throws.
       Controller.StornoProductIsWriteoff = Boolean.Parse(Controller.ControllerUserAction.Split(' ')[1]);
-      Controller.ChangeScreen(Controller.Screen, WindowState.StornoProductSelectResponsible);
+      Controller.ChangeScreen(Controller.Screen, WindowState.StornoProductSelectWriteoff);
       Controller.ComponentState = ControllerStates.UpdateView;
     }
   }

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
     public override void Action()
     {
-      Controller.ChangeScreen(String.Empty, WindowState.StornoMenu);
+      Controller.ChangeScreen(String.Empty, WindowState.StornoProductsCancel);
     }
   }
 }

@@ -12,7 +12,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     {
       // Clears any typed order number so the order list is not filtered by a stale value.
       Controller.StornoOrderNum = string.Empty;
-      Controller.ChangeScreen(string.Empty, WindowState.StornoGetAllOrders);
+      Controller.ChangeScreen(string.Empty, WindowState.StornoSelectDate);
     }
   }
 }

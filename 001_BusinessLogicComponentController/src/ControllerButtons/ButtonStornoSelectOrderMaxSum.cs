@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     {
       // The prompt text must be set before the screen changes so the new screen shows it.
       Controller.SetManagerAuthText(InternalMessage.EnterMaximalChequeSum);
-      Controller.ChangeScreen(String.Empty, WindowState.StornoEnterSumMax);
+      Controller.ChangeScreen(String.Empty, WindowState.StornoSelectOrderMaxSum);
     }
   }
 }

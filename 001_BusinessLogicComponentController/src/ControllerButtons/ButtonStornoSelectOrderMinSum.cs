@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     public override void Action()
     {
       Controller.SetManagerAuthText(InternalMessage.EnterMinimalChequeSum);
-      Controller.ChangeScreen(String.Empty, WindowState.StornoEnterSumMin);
+      Controller.ChangeScreen(String.Empty, WindowState.StornoSelectOrderMinSum);
     }
   }
 }

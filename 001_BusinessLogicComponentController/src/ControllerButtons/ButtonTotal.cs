@@ -21,11 +21,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         // Any action other than the Ufsu refund type falls back to ServSpot.
         if (Controller.ControllerUserAction == Id.StornoProductTypeUfsu.ToString())
         {
-          Controller.OrderNew.OrderType = OrderTypes.ClientOutside;
+          Controller.OrderNew.OrderType = OrderTypes.TakeOut;
         }
         else
         {
-          Controller.OrderNew.OrderType = OrderTypes.ServSpot;
+          Controller.OrderNew.OrderType = OrderTypes.TakeIn;
         }
         Controller.ChangeScreen(Controller.Screen, WindowState.StornoProductSelectPayment);
       }

@@ -16,11 +16,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     /// </summary>
     public override void Action()
     {
-      if (Controller.WindowState == WindowState.Authorization)
+      if (Controller.WindowState == WindowState.ManagerApprove)
       {
         Controller.WindowAuth.ProcessPosUserAction();
       }
-      else if (Controller.WindowState == WindowState.AddSecondCashierNumber)
+      else if (Controller.WindowState == WindowState.GetCashierNumber)
       {
         Controller.WindowCashierNumber.ProcessPosUserAction();
       }

@@ -10,7 +10,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
     public override void Action()
     {
-      Controller.ChangeScreen(string.Empty, WindowState.WriteoffMenu);
+      Controller.ChangeScreen(string.Empty, WindowState.WriteOffCancel);
     }
   }
 }

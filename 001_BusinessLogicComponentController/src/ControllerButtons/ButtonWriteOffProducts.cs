@@ -31,7 +31,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       if (Controller.OrderNew.State == OrderState.TotalNoOrder)
       {
         Controller.OrderNew.IsEmployeeFood = false;
-        Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.Writeoff;
+        Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.WriteOff;
         Controller.Function = Controller.SetSalesStateNewAndGetFunc(false, false, true, false);
         Controller.GoSubTotalIfNoErrors = string.Empty;
         Controller.ComponentState = ControllerStates.CallModel;

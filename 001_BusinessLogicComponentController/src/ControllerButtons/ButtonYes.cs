@@ -114,7 +114,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
           // A preparing payment screen needs one more step back before the sale state is reverted.
           Controller.ShowPreviousScreen();
-          if (Controller.WindowState == WindowState.PreparingPayment)
+          if (Controller.WindowState == WindowState.Tender)
           {
             Controller.ShowPreviousScreen(true);
           }
@@ -134,7 +134,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     {
       // Applies only to a combo order with some cash already paid on the unconfirmed order
       // selection screen.
-      return Controller.WindowState == WindowState.NotConfirmedSelectOrder
+      return Controller.WindowState == WindowState.DriveThru
              && Controller.OrderNew.State == OrderState.Combo
              && Controller.OrderNew.CashPaid > 0;
     }
@@ -163,7 +163,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       {
         // When loyalty is still applying it is cancelled first, and the flag sends the user back
         // to the list afterwards.
-        if (Controller.OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.Starting)
+        if (Controller.OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.Undefined)
         {
           Controller.ChangeToPreloaderBeforeCallModel();
           Controller.NeedReturnToListAfterCancelLoyalty = true;
@@ -184,7 +184,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         // in.
         Controller.ActionWithManagerPermissions = "needManagerAuthAfterRestorePos";
         Controller.SetManagerAuthText(InternalMessage.EnterManagerId);
-        Controller.ChangeScreen(Controller.Screen, WindowState.Authorization, false);
+        Controller.ChangeScreen(Controller.Screen, WindowState.ManagerApprove, false);
       }
       else if (!String.IsNullOrWhiteSpace(this.Controller.PaymentRetryCommand))
       {
@@ -262,16 +262,16 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         Controller.Function = Controller.OrderNew.PrintNonFiscalReceipt();
         Controller.ComponentState = ControllerStates.CallModelAfterViewUpdate;
       }
-      else if (this.Controller.WindowState == WindowState.EmployeeFoodConfirmationEuro)
+      else if (this.Controller.WindowState == WindowState.EmployeeLimitsYesNo)
       {
         Controller.ShowPreviousScreen();
         Controller.PayEmployeeFoodTender();
       }
-      else if (Controller.WindowState == WindowState.PaymentSelectionEuro)
+      else if (Controller.WindowState == WindowState.NonFiscalPaymentConfirmation)
       {
         Controller.PayNonFiscalPaymentOrder();
       }
-      else if (Controller.WindowState == WindowState.PaymentSelectionRestaurantChief)
+      else if (Controller.WindowState == WindowState.KitchenTurnOffConfirmation)
       {
         // Continues only when the function already holds a kitchen switch command; otherwise it
         // logs and does nothing.

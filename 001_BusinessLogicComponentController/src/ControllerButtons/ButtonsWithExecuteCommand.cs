@@ -56,7 +56,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         return;
       }
 
-      Controller.ChangeScreen(string.Empty, WindowState.ExecuteCommandUserAction);
+      Controller.ChangeScreen(string.Empty, WindowState.WaitForExternalProcess);
       Controller.ComponentState = ControllerStates.UpdateView;
     }
   }

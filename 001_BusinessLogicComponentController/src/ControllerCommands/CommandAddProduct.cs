@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 		{
 			switch (commandResult.CommandResultType)
 			{
-				case CommandResultTypes.Failed:
+				case CommandResultTypes.Error:
 					// Stop-list and not-sold messages are shown verbatim. Any other failure,
 					// including a null message, becomes a generic "not found".
 					if (commandResult.ErrorMessage != null &&

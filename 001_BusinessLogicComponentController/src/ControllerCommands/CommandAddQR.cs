@@ -45,7 +45,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 			{
 				// After success, the low-balance loyalty popup is closed if it is the current
 				// window.
-				if (this.Controller.WindowState == WindowState.AddLoyaltyPopupLowBalance)
+				if (this.Controller.WindowState == WindowState.Message)
 				{
 					this.Controller.ShowPreviousScreen(false);
 				}

@@ -42,7 +42,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					// after removing it.
 					var modalWindowIndex = this.Controller.ScreenStates.Count - 3;
 					if (modalWindowIndex >= 0
-						 && this.Controller.ScreenStates[modalWindowIndex] == WindowState.ModalWindow)
+						 && this.Controller.ScreenStates[modalWindowIndex] == WindowState.Message)
 					{
 						// Удаляем окно с модальным сообщением, чтобы оно не показывалось после завершения платежа
 						this.Controller.RemoveModalWindow();
@@ -58,7 +58,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					this.Controller.Function = string.Empty;
 					// If a modal window is still current after finishing, saved auto orders are
 					// queued as the next function.
-					if (this.Controller.WindowState == WindowState.ModalWindow)
+					if (this.Controller.WindowState == WindowState.Message)
 					{
 						this.Controller.Function += this.Controller.OrderNew.GetSavedAutoOrders();
 					}

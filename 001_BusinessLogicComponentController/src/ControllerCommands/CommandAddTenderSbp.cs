@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 				// screens it is at index 1.
 				var modalWindowIndex = this.Controller.ScreenStates.Count - 2;
 				if (modalWindowIndex >= 0
-				     && this.Controller.ScreenStates[modalWindowIndex] == WindowState.ModalWindow)
+				     && this.Controller.ScreenStates[modalWindowIndex] == WindowState.Message)
 				{
 					// Удаляем окно с модальным сообщением, чтобы оно не показывалось после завершения платежа
 					this.Controller.RemoveModalWindow();
@@ -52,7 +52,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 				this.Controller.SaveOrderIdForMultiOrder();
 				this.Controller.FinishOrder();
 				this.Controller.Function = string.Empty;
-				if (this.Controller.WindowState == WindowState.ModalWindow)
+				if (this.Controller.WindowState == WindowState.Message)
 				{
 					this.Controller.Function += this.Controller.OrderNew.GetSavedAutoOrders();
 				}

@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 		{
 			switch (commandResult.CommandResultType)
 			{
-				case CommandResultTypes.Failed:
+				case CommandResultTypes.Error:
 				case CommandResultTypes.Warning:
 					var errorMsg = "Не удалось отменить счет заказа.";
 					// The detailed message is used only from the cancel-bill popup when the server
@@ -53,7 +53,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					{
 						// Prepared loyalty write-offs are cancelled first, and then the flow
 						// returns to edit.
-						if (this.Controller.OrderNew.LoyaltyPointsStatus == Entities.Enums.LoyaltyPointsStatus.WriteOffPrepared)
+						if (this.Controller.OrderNew.LoyaltyPointsStatus == Entities.Enums.LoyaltyPointsStatus.WriteOffCompleted)
 						{
 							this.Controller.ChangeToPreloaderBeforeCallModel();
 							this.Controller.NeedReturnToEditAfterCancelLoyalty = true;

@@ -79,7 +79,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // follows can be matched to this order.
                 var orderDto = XmlSerializerHelper.Deserialize<OrderDto>(commandResult.Value);
                 Controller.OrderNew.SetOrderNumber(orderDto.OrderNumber.ToString(), orderDto.Id.ToString());
-                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.Processing;
+                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.Created;
                 // Setting WaitForOrderCreation with the WaitForOrderUpdate state holds the
                 // controller until the order update arrives.
                 Controller.WaitForOrderCreation = true;
@@ -94,7 +94,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 else
                     Controller.Log.Error($"Данные о заказе отсутствуют.");
             }
-            else if (commandResult.CommandResultType == CommandResultTypes.Violate)
+            else if (commandResult.CommandResultType == CommandResultTypes.Warning)
             {
                 // Hitting the cash session limit sets register status 2 and re-serializes terminal
                 // data, so the stored copy matches the in-memory status.
@@ -496,7 +496,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (expiredKitchenOrders.Length > 0)
                 {
                     Controller.ExpiredKitchenOrders = expiredKitchenOrders;
-                    Controller.ChangeScreen("ПросроченныеЗаказыМиниОРБ", WindowState.ExpiredKitchenOrdersResult,
+                    Controller.ChangeScreen("ПросроченныеЗаказыМиниОРБ", WindowState.ExpiredKitchenOrders,
                         true);
                 }
                 else
@@ -607,7 +607,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (mobileOrders.Any())
                 {
                     mobileOrdersService.ProcessMobileOrdersResult(mobileOrders);
-                    Controller.ChangeScreen(string.Empty, WindowState.MobileOrdersCancelledResult,
+                    Controller.ChangeScreen(string.Empty, WindowState.CancelledMobileOrder,
                         true);
                     return;
                 }
@@ -645,7 +645,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // again before the error is shown.
                 Controller.CashierBadgeId = string.Empty;
                 Controller.ShowPreviousScreen(false);
-                Controller.ChangeScreen(string.Empty, WindowState.PersonalLogin, true);
+                Controller.ChangeScreen(string.Empty, WindowState.GetCashierNumber, true);
                 Controller.ShowError(commandResult.ErrorMessage, true);
             }
         }
@@ -677,7 +677,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // otherwise a data error is shown.
                     if (multipleKitchenService.TryProcessKitchenStatus(result.Kitchens))
                     {
-                        Controller.ChangeScreen("МенюУпрКухн", WindowState.Menu, true);
+                        Controller.ChangeScreen("МенюУпрКухн", WindowState.Function, true);
                         Controller.ComponentState = ControllerStates.UpdateView;
                     }
                     else
@@ -724,7 +724,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // missing token or a value that is not a guid throws here.
                     var guid = Guid.Parse(Controller.PreviousFunction.Split(' ')[1]);
                     multipleKitchenService.ProcessKitchenTerminalsData(guid, result.Terminals);
-                    Controller.ChangeScreen(string.Empty, WindowState.KitchensTerminalsControl, true);
+                    Controller.ChangeScreen(string.Empty, WindowState.MultipleKitchenMonitorConfiguration, true);
                 }
                 else
                 {
@@ -821,7 +821,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // until the menu shows or the stack is empty, so the error is shown over the menu.
                 if ((bool.TryParse(commandResult.Value, out var isZero) && !isZero) || commandResult.Value.Length < 1)
                 {
-                    while (Controller.WindowState != WindowState.Menu &&
+                    while (Controller.WindowState != WindowState.Function &&
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
@@ -830,7 +830,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 }
 
                 Controller.StornoOrders = commandResult.Value;
-                Controller.ChangeScreen(string.Empty, WindowState.OutsourcePaymentView, true);
+                Controller.ChangeScreen(string.Empty, WindowState.StornoOrderSelection, true);
             }
             else
             {
@@ -859,7 +859,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // found, and the screen stack is unwound to the menu before the error is shown.
                 if ((bool.TryParse(commandResult.Value, out var isZero) && !isZero) || commandResult.Value.Length < 1)
                 {
-                    while (Controller.WindowState != WindowState.Menu &&
+                    while (Controller.WindowState != WindowState.Function &&
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
@@ -868,7 +868,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 }
                 
                 Controller.PrintChequeOrders = commandResult.Value;
-                Controller.ChangeScreen(string.Empty, WindowState.PrintCheque, true);
+                Controller.ChangeScreen(string.Empty, WindowState.PrintChequeOrderSelection, true);
             }
             else
             {

@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.DriveThruScreen.photos.Add(commandResult.Value);
             }
@@ -22,8 +22,8 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 // An empty entry keeps photos aligned with orders when a fetch fails.
                 Controller.DriveThruScreen.photos.Add(String.Empty);
-                if (commandResult.CommandResultType == CommandResultTypes.PermanentError &&
-                    commandResult.ErrorCode == CommandResultErrorCodes.Service)
+                if (commandResult.CommandResultType == CommandResultTypes.Error &&
+                    commandResult.ErrorCode == CommandResultErrorCodes.PhotoserviceUnavailable)
                 {
                     // Only a permanent service error opens the breaker; other failures just leave
                     // a blank photo.

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         /// </summary>
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 var getProductInfoCommandResult = XmlSerializerHelper.Deserialize<GetProductInfoCommandResult>(commandResult.Value);
                 if (!string.IsNullOrWhiteSpace(getProductInfoCommandResult.Description))

@@ -11,19 +11,19 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // The point-of-sale list is stored before any navigation.
                 Controller.PointsOfSale = commandResult.Value;
                 // After a cash authentication error the error screen is shown instead of cashier
                 // authentication.
-                if (Controller.WindowState == WindowState.CashAuthenticationError)
+                if (Controller.WindowState == WindowState.PrintChequeSelectDate)
                 {
                     Controller.ChangeScreen(string.Empty, WindowState.Error);
                 }
                 else
                 {
-                    Controller.ChangeScreen(string.Empty, WindowState.CashierAuthentication);
+                    Controller.ChangeScreen(string.Empty, WindowState.StornoSelectPointOfSale);
                 }
             }
             else

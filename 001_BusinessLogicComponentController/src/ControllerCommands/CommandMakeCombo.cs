@@ -34,7 +34,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 Controller.ShowError(Controller.ErrorMsg, true);
                 Controller.DeleteOrderIfEmpty();
             }
-            else if (commandResult.CommandResultType == CommandResultTypes.Success)
+            else if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.ComponentState = ControllerStates.WaitForOrderUpdate;
             }

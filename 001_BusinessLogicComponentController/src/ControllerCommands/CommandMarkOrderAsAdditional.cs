@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             // Order state is handled first, for both outcomes.
             OrderStateHandler(commandResult);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.ProcessPosUserAction();
             }

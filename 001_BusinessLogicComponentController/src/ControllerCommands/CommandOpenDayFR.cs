@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             Controller.ShowPreviousScreen(false);
             Controller.ConfirmMsg = String.Empty;
             Controller.CashierBadgeId = String.Empty;
-            if (commandResult.CommandResultType == CommandResultTypes.Success) 
+            if (commandResult.CommandResultType == CommandResultTypes.Ok) 
                 Controller.ShowError(InternalMessage.OperationCompletedSuccessfully, false);
             else
                 Controller.ShowError(commandResult.ErrorMessage, false);

@@ -13,13 +13,13 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // Two screens are popped unless the window after the first pop is
                 // OrderUnprocessing. In that case the saved auto orders are requested from the
                 // model instead.
                 Controller.ShowPreviousScreen(false);
-                if (Controller.WindowState != WindowState.OrderUnprocessing)
+                if (Controller.WindowState != WindowState.DriveThru)
                     Controller.ShowPreviousScreen(false);
                 else
                 {

@@ -13,11 +13,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(CommandResult commandResult)
         {
             // Unwinds to Main, or until the screen stack is empty.
-            while (Controller.WindowState != WindowState.Main && Controller.ScreenNames.Count > 0)
+            while (Controller.WindowState != WindowState.Products && Controller.ScreenNames.Count > 0)
             {
                 Controller.ShowPreviousScreen(false);
             }
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // The value is compared case-insensitively. On success, a value that is not a
                 // boolean, or is false, shows nothing.

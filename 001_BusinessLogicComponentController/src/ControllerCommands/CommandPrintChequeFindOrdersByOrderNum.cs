@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             // One screen is popped for every outcome. The not-found and error paths pop one more.
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // A value of "false" means not found. Any other value, even one that is not a
                 // boolean, is taken as the order list.
@@ -30,7 +30,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // An empty list also counts as not found. The number is cleared so the next
                     // search starts empty.
                     if (Controller.PrintChequeOrders.Length > 0)
-                        Controller.ChangeScreen(string.Empty, WindowState.PrintChequePickOrder);
+                        Controller.ChangeScreen(string.Empty, WindowState.PrintChequeOrderSelection);
                     else
                     {
                         Controller.ShowPreviousScreen(false);

@@ -11,11 +11,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(CommandResult commandResult)
         {
             // Result types other than success and permanent error show nothing.
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.ShowError(InternalMessage.PrintSentSuccessfully, false);
             }
-            else if (commandResult.CommandResultType == CommandResultTypes.PermanentError)
+            else if (commandResult.CommandResultType == CommandResultTypes.Error)
             {
                 Controller.ShowError(InternalMessage.ReconciliationCheckPrintFailed, false);
             }

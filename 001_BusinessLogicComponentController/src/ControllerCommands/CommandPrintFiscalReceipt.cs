@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             // One screen is popped before branching, for every outcome.
             Controller.ShowPreviousScreen(false);
 
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // Card and Sbp continue as user actions with the order total appended, for example
                 // "AddTenderCard 450". Cash opens the payment screen, and any other type does
@@ -33,10 +33,10 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 }
                 else if (Controller.OrderNew.FiscalizationType == FiscalizationType.Cash)
                 {
-                    Controller.ChangeScreen("Наличные", Entities.Enums.WindowState.Payment);
+                    Controller.ChangeScreen("Наличные", Entities.Enums.WindowState.Tender);
                 }
             }
-            else if (commandResult.CommandResultType == CommandResultTypes.BeingPayed)
+            else if (commandResult.CommandResultType == CommandResultTypes.Warning)
             {
                 // The retry command is built before the prompt, so confirming resends the same
                 // fiscalization type.

@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             switch (commandResult.CommandResultType)
             {
-                case CommandResultTypes.Success:
+                case CommandResultTypes.Ok:
                 {
                     Controller.NeedRetryPrintNonFiscalReceipt = false;
                     break;

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(CommandResult commandResult)
         {
             OrderStateHandler(commandResult);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // The controller waits for an order update even when the value is blank; a blank
                 // value is only logged.

@@ -12,9 +12,9 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             // The report text is cleared for both outcomes, and success returns to Main.
             Controller.ReportText = string.Empty;
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
-                Controller.WindowState = WindowState.Main;
+                Controller.WindowState = WindowState.Products;
                 Controller.ComponentState = ControllerStates.UpdateView;
             }
             else Controller.ShowError(commandResult.ErrorMessage, false);

@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             Controller.ConfirmMsg = String.Empty;
             Controller.CashierBadgeId = String.Empty;
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.CashTerminalData.CashierName = commandResult.Value ?? String.Empty;
                 Controller.CashTerminalData.IsCashierLogged = true;

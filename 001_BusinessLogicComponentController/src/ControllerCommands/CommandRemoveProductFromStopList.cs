@@ -11,12 +11,12 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // Returns to Main only when the action came from stop-list management.
                 if (Controller.ControllerUserAction == "УпрСтопЛистПрод")
                 {
-                    Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.Main);
+                    Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.Products);
                 }
                 Controller.ComponentState = ControllerStates.UpdateView;
             }

@@ -13,10 +13,10 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             // The screen is popped before checking the outcome. On success the text is shown on
             // ReportMarkup1.
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.ReportText = commandResult.Value;
-                Controller.WindowState = WindowState.ReportMarkup1;
+                Controller.WindowState = WindowState.Report;
                 Controller.ComponentState = ControllerStates.UpdateView;
             }
             else

@@ -11,14 +11,14 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // Success does something only in outsource discount mode: it redraws the receipt
                 // and opens the Additional screen.
                 if (Controller.OrderNew.IsOutsourceDiscountMode)
                 {
                     Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == Entities.Enums.OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
-                    Controller.ChangeScreen(Id.Additional.ToString(), Entities.Enums.WindowState.Unknown, false);
+                    Controller.ChangeScreen(Id.Additional.ToString(), Entities.Enums.WindowState.Products, false);
                     Controller.Multiplier = -1;
                 }
             }

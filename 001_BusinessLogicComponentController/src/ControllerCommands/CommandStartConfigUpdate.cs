@@ -12,7 +12,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             Controller.Log.Trace("Processing {@Result} outcome of {@CommandName} command.", commandResult.CommandResultType, "StartConfigUpdate");
 
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // The reload flag is set before reading the data. The UI application is then
                 // closed after the view updates.

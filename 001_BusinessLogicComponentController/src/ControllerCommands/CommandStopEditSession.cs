@@ -41,7 +41,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
             if (Controller.ControllerUserAction == Id.BankOrder.ToString())
             {
-                Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Main);
+                Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Products);
             }
             if (Controller.IsEmployeeFoodModeExitAfterEditSession)
             {
@@ -110,7 +110,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 }
                 else
                 {
-                    Controller.ChangeScreen(string.Empty, WindowState.MobileOrderPayingError);
+                    Controller.ChangeScreen(string.Empty, WindowState.Error);
                     Controller.ComponentState = ControllerStates.UpdateView;
                 }
                 return;
@@ -171,7 +171,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             // Order state is handled first, for both outcomes.
             OrderStateHandler(commandResult);
-            if (commandResult.CommandResultType != Brarovo.Front.Api.TordeNo.Common.Enums.CommandResultTypes.Success)
+            if (commandResult.CommandResultType != Brarovo.Front.Api.TordeNo.Common.Enums.CommandResultTypes.Ok)
                 StopEditSessionFailed(commandResult);
             else
                 StopEditSessionOk(commandResult);

@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             // errors, is treated as a completed refund.
             switch (commandResult.CommandResultType)
             {
-                case CommandResultTypes.PermanentError:
+                case CommandResultTypes.Error:
                 {
                     var showedMessage = commandResult.IsMessageNeedToShowInUi
                         ? commandResult.ErrorMessage

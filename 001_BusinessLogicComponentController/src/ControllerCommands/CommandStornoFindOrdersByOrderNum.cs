@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(InterComponentContracts.Dto.CommandResult commandResult)
         {
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 bool result;
                 // A value that does not parse as a boolean falls through and is treated as order
@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // entered order number is cleared.
                 if (Controller.StornoOrders.Length > 0)
                 {
-                    Controller.ChangeScreen(string.Empty, WindowState.OrderInfo, true);
+                    Controller.ChangeScreen(string.Empty, WindowState.StornoOrderSelection, true);
                     return;
                 }
 

@@ -15,12 +15,12 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             // Unwinds the screen stack back to the first window. The count check stops the loop
             // when no previous screens remain.
-            while (Controller.WindowState != WindowState.First && Controller.ScreenNames.Count > 0)
+            while (Controller.WindowState != WindowState.Products && Controller.ScreenNames.Count > 0)
             {
                 Controller.ShowPreviousScreen(false);
             }
 
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // On success, one more screen is popped before the message is shown.
                 Controller.ShowPreviousScreen(false);

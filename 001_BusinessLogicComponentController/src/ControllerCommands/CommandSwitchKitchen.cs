@@ -27,7 +27,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         {
             Controller.ShowPreviousScreen(false);
 
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 SwitchTerminalResult result = XmlSerializerHelper.Deserialize<SwitchTerminalResult>(commandResult.Value);
 

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             // Only the photo-service-unreachable error opens the breaker, and other errors are not
             // reported here. The user action is processed whatever the outcome.
             if (commandResult.CommandResultType == CommandResultTypes.Error
-                && commandResult.ErrorCode == CommandResultErrorCodes.PhotoServiceIsNotAccessible)
+                && commandResult.ErrorCode == CommandResultErrorCodes.PhotoserviceUnavailable)
             {
                 Controller.PhotoServiceCircuitBreaker.Open();
                 Controller.Log.Error($"TakePhoto command was failed. Make sure that the PhotoService is available.");

@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(InterComponentContracts.Dto.CommandResult commandResult)
         {
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.ShowError(InternalMessage.OperationCompletedSuccessfully, true);
             }

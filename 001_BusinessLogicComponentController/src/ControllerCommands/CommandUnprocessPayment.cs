@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         /// </summary>
         public override void CallResult(InterComponentContracts.Dto.CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 if (Controller.NeedUnprocessPaymentBeforeOpenOrder)
                 {

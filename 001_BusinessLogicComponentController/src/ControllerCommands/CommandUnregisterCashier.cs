@@ -20,7 +20,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         public override void CallResult(InterComponentContracts.Dto.CommandResult commandResult)
         {
             Controller.ShowPreviousScreen(false);
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 Controller.CashTerminalData.CashierName = string.Empty;
                 Controller.CashTerminalData.IsCashierLogged = false;

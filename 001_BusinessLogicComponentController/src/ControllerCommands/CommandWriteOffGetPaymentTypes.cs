@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         public override void CallResult(CommandResult commandResult)
         {
-            if (commandResult.CommandResultType == CommandResultTypes.Success)
+            if (commandResult.CommandResultType == CommandResultTypes.Ok)
             {
                 // The success value is an XML list of payment type names. The filter below matches
                 // by prefix, so every name that starts with the employee meals type name is
@@ -35,7 +35,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // The selection is reset so that a type chosen in an earlier write-off is not kept
                 // against a new list.
                 Controller.WriteOffPaymentTypeSelected = string.Empty;
-                Controller.ChangeScreen(Controller.Screen, WindowState.Code1C25, true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.WriteOffSelectType, true);
             }
             else
             {

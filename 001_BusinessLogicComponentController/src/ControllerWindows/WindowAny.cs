@@ -462,7 +462,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows
             BumpHideWait();
             // Any non-OK result shows a single generic message and returns. No branch below runs,
             // so no screen change or stored value comes from a failed call.
-            if (commandResult.CommandResultType != CommandResultTypes.OK)
+            if (commandResult.CommandResultType != CommandResultTypes.Ok)
             {
                 BumpShowCommandError();
                 return;
@@ -488,7 +488,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows
                 // The terminal list is stored before the screen change so the choice screen has
                 // data when it opens.
                 Controller.BumpTerminals = XmlSerializerHelper.Deserialize<BumpTerminalDto[]>(commandResult.Value);
-                Controller.ChangeScreen(Controller.Screen, WindowState.BumpTerminalChoice, true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.BumpSelectTerminal, true);
             }
             // The terminal-set sub-command carries no payload that is used here. It only returns
             // to the previous screen.
@@ -500,7 +500,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows
             // with an empty title, then keeps the raw JSON for that screen.
             if (commandWithoutExtraValue == "МенюСбрСтатусЗагрузки")
             {
-                Controller.ChangeScreen(string.Empty, WindowState.LoadingStopList, true);
+                Controller.ChangeScreen(string.Empty, WindowState.BumpShowLoadStatus, true);
                 Controller.BumpLoadStatusSerialized = commandResult.Value;
             }
         }
@@ -517,7 +517,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows
         {
             // Returns to the previous screen only when the wait window is current, so a result
             // that arrives after the user has left it does not move them.
-            if (Controller.WindowState == WindowState.Wait)
+            if (Controller.WindowState == WindowState.Message)
             {
                 Controller.ShowPreviousScreen();
             }

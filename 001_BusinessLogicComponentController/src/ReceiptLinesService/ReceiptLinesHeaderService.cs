@@ -34,7 +34,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             // The locator is shown while the order waits for payment, for take-out orders, and for
             // dine-in orders only when LocatorForTakeOutEnabled is on.
             if (!string.IsNullOrEmpty(locatorNum) && (orderNew.State == OrderState.CookAndWaitForPay || orderNew.OrderType == OrderTypes.TakeOut ||
-                (orderNew.OrderType == OrderTypes.DineIn && settings.Common.LocatorForTakeOutEnabled)))
+                (orderNew.OrderType == OrderTypes.TakeIn && settings.Common.LocatorForTakeOutEnabled)))
             {
                 st.Clear();
                 st.Append("WholeReceiptLine;Black; Локатор: ").Append(locatorNum).Append("\n");
@@ -282,7 +282,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             {
                 // An ensured code counts as "being added" until a promo with the same code appears
                 // in the order. Case is ignored in that comparison.
-                if (orderNew.QrCodes[i].State == QrInfo.QrState.Ensured)
+                if (orderNew.QrCodes[i].State == QrInfo.QrState.Added)
                 {
                     int j = 0;
                     for (; j < orderNew.InternalOrder.Promos.Count && !string.Equals(orderNew.InternalOrder.Promos[j].Code, orderNew.QrCodes[i].Code, StringComparison.OrdinalIgnoreCase); j++)
@@ -349,7 +349,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
                     st.Append("WholeReceiptLine;Black;  Акция применяется\n");
                 }
             }
-            else if (info.State == QrInfo.QrState.Ensured || (info.Wait && !info.Empty))
+            else if (info.State == QrInfo.QrState.Added || (info.Wait && !info.Empty))
             {
                 st.Append("WholeReceiptLine;Black;  Акция применяется\n");
             }

@@ -551,11 +551,11 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
         private string AddPackageTray(PackageTrayType packageTray, int level)
         {
             string packageTrayLine = string.Empty;
-            if (packageTray == PackageTrayType.IntoPackage)
+            if (packageTray == PackageTrayType.Package)
             {
                 packageTrayLine = "NormalReceiptLine;Black;;*В ПАКЕТ;;" + level + "\n";
             }
-            else if (packageTray == PackageTrayType.OnTray)
+            else if (packageTray == PackageTrayType.Tray)
             {
                 packageTrayLine = "NormalReceiptLine;Black;;*НА ПОДНОС;;" + level + "\n";
             }

@@ -6,6 +6,8 @@ namespace Entities.Enums
     public enum AutoOrderStatusTypes
     {
         Undefined,
-        Saved
+        Saved,
+        /// <summary>Заказ, созданный внешней системой (мобильный).</summary>
+        External
     }
 }

@@ -85,5 +85,13 @@ namespace Entities.Enums
         /// editing this line.
         /// </summary>
         ExpiredKitchenOrders,
+        /// <summary>Подтверждение возврата выбранного заказа.</summary>
+        StornoConfirm,
+        /// <summary>Режим подарочных карт.</summary>
+        GiftCardMode,
+        /// <summary>Нет связи со временем (сервером).</summary>
+        TimeDisconnected,
+        /// <summary>Режим маркировки табака.</summary>
+        TobaccoMarkingMode,
     }
 }

@@ -13,5 +13,11 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         Closed = 2,
         /// <summary> Удален </summary>
         Deleted = 3,
+        /// <summary> Оплата не проведена </summary>
+        Unprocessed = 4,
+        /// <summary> Не фискализирован </summary>
+        Unfiscalized = 5,
+        /// <summary> Ожидает фискализации </summary>
+        PendingUnfiscalized = 6,
     }
 }

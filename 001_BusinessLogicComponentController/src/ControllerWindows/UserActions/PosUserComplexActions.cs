@@ -25,7 +25,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows.UserActions
 		/// </summary>
 		public bool IsWindowStateCheck()
 		{
-			return this.Controller.WindowState == WindowState.WindowStateCheck || this.Controller.WindowState == WindowState.WindowPhoneSearch;
+			return this.Controller.WindowState == WindowState.ManagerApprove || this.Controller.WindowState == WindowState.GetCashierNumber;
 		}
 
 		public void ProcessWindowStateCommand()
