@@ -122,7 +122,7 @@ namespace BusinessLogicComponent.Controller
         // order always defers it.
         if (componentState == ControllerStates.WaitForNotificationOrUserAction && orderNew != null)
         {
-          if (orderNew.State == OrderState.Opened || orderNew.State == OrderState.Paying)
+          if (orderNew.State == OrderState.Sales || orderNew.State == OrderState.SubTotal)
           {
             if(IsUpdateAllowed(screen, screenNames))
             {

@@ -94,7 +94,7 @@ namespace BusinessLogicComponent.Controller
 				io.Guid = order.Id.ToString();
 				orderNew.InternalOrder.OrderNum = order.OrderNumber;
 				orderNew.OrderType = OrderTypes.DeliveryCourier;
-				orderNew.State = OrderState.Closed;
+				orderNew.State = OrderState.Finished;
 				orderNew.Load(controller.ProductsAndCombos, order, true, false, ref displayName, ref controller.AdditionalScreen, out _, out _);
 				StopListChecks sCheck = new StopListChecks(controller.StopListService.StoppedButAvailableProducts);
 				bool canRemoveAll = sCheck.CheckOrder(orderNew, out var stoppedButAvailableProductIds);
@@ -103,7 +103,7 @@ namespace BusinessLogicComponent.Controller
 				if (stoppedButAvailableProductIds.Count == 0)
 					stoppedButAvailableProductIds = null;
 				MobileScreenData.ShowCancelButton = !canRemoveAll;
-				orderNew.UpdateReceiptLines(orderNew.State == OrderState.New, false, stoppedButAvailableProductIds, ref orderNew.ComboSelected, ref orderNew.Selected);
+				orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, stoppedButAvailableProductIds, ref orderNew.ComboSelected, ref orderNew.Selected);
 				// When every stopped item can be removed the fresh receipt lines are used;
 				// otherwise the lines marked with stopped items are shown and the cancel button
 				// appears.

@@ -40,7 +40,7 @@ namespace BusinessLogicComponent.Controller
             DriveThruScreen = controller.DriveThruScreen;
             comboSteps = controller.ComboSteps;
 
-            State = OrderState.Null;
+            State = OrderState.New;
             ReceiptLines = string.Empty;
             QrCodes = new List<QrInfo>();
             InternalOrder = new InternalOrder(productsAndCombos, log, loadedCodes, settings, QrCodes, controller.IsRefundByProductMode,
@@ -1122,7 +1122,7 @@ namespace BusinessLogicComponent.Controller
         {
             bool result = false;
             command = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 // Row indexes from the UI count header rows that are shown above the positions: a
                 // QR comment, a card-payment comment and a SkipCar line, each only when its flag
@@ -1171,7 +1171,7 @@ namespace BusinessLogicComponent.Controller
 
             // The receipt text is rebuilt here only when no command was produced. When a command
             // was produced, the cash system's reply is expected to trigger the reload.
-            if (string.IsNullOrEmpty(command)) UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            if (string.IsNullOrEmpty(command)) UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
 
             // This remembers the selection as it was at this click, so a later subtotal can
             // restore it.
@@ -1183,7 +1183,7 @@ namespace BusinessLogicComponent.Controller
         public int GetSelectedLine()
         {
             int result = -1;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (ComboSelected != -1)
                 {
@@ -1312,7 +1312,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             if (!DriveThruLogic.IsActive())
             {
-                if (controlUserAction == Id.TakeOut.ToString())
+                if (controlUserAction == Id.ИтогНаВын.ToString())
                 {
                     if (OrderType != OrderTypes.TakeOut)
                     {
@@ -1320,7 +1320,7 @@ namespace BusinessLogicComponent.Controller
                         OrderType = OrderTypes.TakeOut;
                     }
                 }
-                else if (controlUserAction == Id.Delivery.ToString())
+                else if (controlUserAction == Id.ИтогДоставка.ToString())
                 {
                     if (OrderType != OrderTypes.DeliveryCourier)
                     {
@@ -1403,8 +1403,8 @@ namespace BusinessLogicComponent.Controller
 
         public void SubTotalAfterPrepare()
         {
-            State = OrderState.RequestPayment;
-            UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            State = OrderState.SubTotal;
+            UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
         }
 
         /// <summary>
@@ -1415,7 +1415,7 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public string PrepareSubTotal(string controlUserAction, AutoCombos combosList)
         {
-            State = OrderState.SubTotal;
+            State = OrderState.PrepareSubTotal;
             BuildAutoCombos(combosList);
             RemoveEmptyPromos();
             string command = ChangeSelectionAndPrint(out int printingCount);
@@ -1428,7 +1428,7 @@ namespace BusinessLogicComponent.Controller
 
         public string SubTotalDelivery()
         {
-            State = OrderState.RequestPayment;
+            State = OrderState.SubTotal;
             // The placeholder product that a delivery order starts with is dropped at subtotal,
             // but only if it is still the first new item.
             if (IsDeliveryOrder && (InternalOrder.Items.Count > 0) &&
@@ -1436,7 +1436,7 @@ namespace BusinessLogicComponent.Controller
             {
                 InternalOrder.Items[0].Delete = true;
             }
-            UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             RemoveEmptyPromos();
             string command;
             InternalOrder.Selected(IsPrintNeed(), ComboSelected, Selected, true, out command,
@@ -1478,7 +1478,7 @@ namespace BusinessLogicComponent.Controller
 
         public bool WasSubtotalChosen()
         {
-            return ((State == OrderState.New) || (State == OrderState.RequestPayment))
+            return ((State == OrderState.Sales) || (State == OrderState.SubTotal))
                 && !string.IsNullOrWhiteSpace(InternalOrder.TotalTimeStamp);
         }
 
@@ -1489,7 +1489,7 @@ namespace BusinessLogicComponent.Controller
         public void NewOrder(bool isEmployeeFood, bool isSkipCar, bool isStornoProducts, bool isDeliveryOrder,
             bool isPosInWriteOffMode, string writeOffReason, bool isOutsourceDiscountMode, bool isNonFiscalPaymentMode)
         {
-            State = OrderState.New;
+            State = OrderState.Sales;
             CashPaid = 0;
             CardPaid = 0;
             SbpPaid = 0;
@@ -1574,7 +1574,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             // A new order is created only from the Null or Closed state; in any other state an
             // empty command is returned.
-            if ((State == OrderState.Null) || (State == OrderState.Closed))
+            if ((State == OrderState.New) || (State == OrderState.Finished))
             {
                 NewOrder(isEmployeeFoodMode, skipCar, isStornoProducts, isDeliveryOrder, isPosInWriteOffMode,
                     writeOffReason, isOutsourceDiscountMode, isNonFiscalPaymentMode);
@@ -1633,10 +1633,10 @@ namespace BusinessLogicComponent.Controller
 
         public void SetSalesStateAfterPrepare()
         {
-            if (State == OrderState.ChoosePayment)
+            if (State == OrderState.PrepareSales)
             {
-                State = OrderState.New;
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                State = OrderState.Sales;
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
         }
 
@@ -1648,9 +1648,9 @@ namespace BusinessLogicComponent.Controller
         public string PrepareSalesState()
         {
             string command = string.Empty;
-            if (State == OrderState.RequestPayment)
+            if (State == OrderState.SubTotal)
             {
-                State = OrderState.ChoosePayment;
+                State = OrderState.PrepareSales;
                 command = InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", false.ToString(), false);
             }
             return command;
@@ -1662,9 +1662,9 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public void SetFinishedState()
         {
-            if (State != OrderState.Null)
+            if (State != OrderState.New)
             {
-                State = OrderState.Closed;
+                State = OrderState.Finished;
             }
             workingTimestampService.ResetAll();
             DeletionCountHelper.Reset();
@@ -2080,7 +2080,7 @@ namespace BusinessLogicComponent.Controller
                     PreviousOrderType = OrderType;
                     OrderType = orderDto.OrderType;
                     RestoreOrderTypeForStornoProducts(orderDto);
-                    changed = UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                    changed = UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
 
                     // Состояние заказов автомобильной кассы: производится автоматическое закрытие заказа,
                     // если не хотим видеть страницу подтвержденного заказа
@@ -2095,7 +2095,7 @@ namespace BusinessLogicComponent.Controller
                     }
 
                     //можно получить новую информацию о заказе для заказа в состояние нового заказа
-                    if ((State == OrderState.New) & commandAllowed)
+                    if ((State == OrderState.Sales) & commandAllowed)
                     {
                         if (!IsMakeComboOnProcess)
                         {
@@ -2137,12 +2137,12 @@ namespace BusinessLogicComponent.Controller
                                     ref NewComboSelected, ref NewSelected, out command);
                                 if (!string.IsNullOrEmpty(command))
                                 {
-                                    UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                                    UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
                                 }
                             }
                         }
                     }
-                    else if ((State == OrderState.RequestPayment) & commandAllowed && InternalOrder.IsAllRemoved())
+                    else if ((State == OrderState.SubTotal) & commandAllowed && InternalOrder.IsAllRemoved())
                     {
                         if (!deleting)
                         {
@@ -2606,7 +2606,7 @@ namespace BusinessLogicComponent.Controller
         private void GetPromoDtos(out List<string> promoDto)
         {
             promoDto = new List<string>();
-            if ((State == OrderState.New) || (State == OrderState.RequestPayment))
+            if ((State == OrderState.Sales) || (State == OrderState.SubTotal))
             {
                 for (int i = 0; i < QrCodes.Count; i++)
                 {
@@ -2638,7 +2638,7 @@ namespace BusinessLogicComponent.Controller
             }
 
             GetPromoDtos(out promoDto);
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (Selected != -1)
                 {
@@ -2667,7 +2667,7 @@ namespace BusinessLogicComponent.Controller
         {
             string command = string.Empty;
             errorMsg = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 NewSelected = Selected;
                 NewComboSelected = ComboSelected;
@@ -2708,7 +2708,7 @@ namespace BusinessLogicComponent.Controller
         {
             string command;
             string errorMsg = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 int promoId = InternalOrder.GetPromoId(promoNum);
                 if (promoId < InternalOrder.Promos.Count)
@@ -2732,7 +2732,7 @@ namespace BusinessLogicComponent.Controller
         {
             bool promoItemReplaced = false; //получается true, если сменой размера блюда была отменена промо-акция
             command = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (Selected != -1)
                 {
@@ -3029,7 +3029,7 @@ namespace BusinessLogicComponent.Controller
                 out command);
             if (!string.IsNullOrEmpty(command))
             {
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
             else
             {
@@ -3048,7 +3048,7 @@ namespace BusinessLogicComponent.Controller
                 ref ComboSelected, ref Selected, out command);
             if (!string.IsNullOrEmpty(command))
             {
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
             else
             {

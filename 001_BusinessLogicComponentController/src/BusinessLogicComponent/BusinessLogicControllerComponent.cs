@@ -29,6 +29,7 @@ using Newtonsoft.Json;
 using Brarovo.Front.Api.TordeNo.Common.Dto;
 using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
+using Windows = Brarovo.Front.Api.TordeNo.Common.Windows;
 
 namespace BusinessLogicComponent
 {
@@ -646,7 +647,7 @@ namespace BusinessLogicComponent
 					}
 					else
 					{
-						if (OrderNew.State == OrderState.ReOpen)
+						if (OrderNew.State == OrderState.Sales)
 						{
 							OrderNew.GetSauceOrModificators(out string addScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
 							// The additional modifier screen is kept open when no modifier
@@ -815,7 +816,7 @@ namespace BusinessLogicComponent
 				MobileOrdersService.MobileOrderToReceiptLines();
 			}
 
-			if (OrderNew != null && OrderNew.State == OrderState.ReOpen)
+			if (OrderNew != null && OrderNew.State == OrderState.Sales)
 			{
 				ProcessOrderLoad(RestorePreviousOrder(), false);
 			}
@@ -1162,12 +1163,12 @@ namespace BusinessLogicComponent
 		{
 			if (IsSalesAllowed())
 			{
-				if (OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished)
+				if (OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished)
 				{
 					Function = SetSalesStateNewAndGetFunc();
 					GoSubTotalIfNoErrors = string.Empty;
 				}
-				else if (OrderNew.State == OrderState.ReOpen)
+				else if (OrderNew.State == OrderState.Sales)
 				{
 					Function = OrderNew.AddComment(action);
 				}
@@ -1210,7 +1211,7 @@ namespace BusinessLogicComponent
 					ShowError(GetSalesErrorMessage());
 					return;
 				}
-				if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 				{
 					if (OrderNew.InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved || OrderNew.InternalOrder.Items.Count > 0 || OrderNew.InternalOrder.OrderStatus == OrderStatusTypes.Unprocessed)
 					{
@@ -1223,7 +1224,7 @@ namespace BusinessLogicComponent
 					ShowError(InternalMessage.QrCodeProcessingWait);
 					return;
 				}
-				if (!OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, true, null, ref OrderNew.NewComboSelected, ref OrderNew.NewComboSelected))
+				if (!OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, true, null, ref OrderNew.NewComboSelected, ref OrderNew.NewComboSelected))
 				{
 					ComponentState = ControllerStates.UpdateView;
 					return;
@@ -1233,7 +1234,7 @@ namespace BusinessLogicComponent
 					ConfirmOrderList = true;
 					ShowConfirmMessage(InternalMessage.ReturnToOrderListClearPaymentsConfirmation);
 				}
-				else if (WindowState == WindowState.Products && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.ReOpen)
+				else if (WindowState == WindowState.Products && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.Sales)
 				{
 					ShowError(InternalMessage.ZeroSumOrderNotAllowed);
 				}
@@ -1283,7 +1284,7 @@ namespace BusinessLogicComponent
 			{
 				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 				ShowPreviousScreen(true);
-				if (OrderNew.State != OrderState.Start)
+				if (OrderNew.State != OrderState.New)
 				{
 					OrderNew.State = OrderState.Finished;
 				}
@@ -1296,7 +1297,7 @@ namespace BusinessLogicComponent
 					ShowError(GetSalesErrorMessage());
 					return;
 				}
-				if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 				{
 					ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
 					return;
@@ -1393,7 +1394,7 @@ namespace BusinessLogicComponent
 		{
 			// Relies on the order of OrderState values from Start up to, but not including,
 			// Finished.
-			return state >= OrderState.Start && state < OrderState.Finished;
+			return state >= OrderState.New && state < OrderState.Finished;
 		}
 
 		public void ReturnToDriveThru()
@@ -1586,16 +1587,16 @@ namespace BusinessLogicComponent
 
 		public void HandleDTRunnerCommandChoice(string action)
 		{
-			if (action == Windows.Id.DTRunner_Commmand_List.ToString("G"))
+			if (action == Windows.Id.РаннерАр.ToString("G"))
 			{
 				ChangeScreen(Windows.ScreenSystemId.dtrunnercommandchoicepopup.ToString("G"), WindowState.Function, true);
 			}
-			else if (action == Windows.Id.DTRunner_Commmand_Rebalancing.ToString("G"))
+			else if (action == Windows.Id.РаннерАрВкл.ToString("G"))
 			{
 				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOn.ToString();
 				ComponentState = ControllerStates.CallModel;
 			}
-			else if (action == Windows.Id.DTRunner_Commmand_CompleteRebalancing.ToString("G"))
+			else if (action == Windows.Id.РаннерАрВыкл.ToString("G"))
 			{
 				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOff.ToString();
 				ComponentState = ControllerStates.CallModel;
@@ -1629,7 +1630,7 @@ namespace BusinessLogicComponent
 
 		private void ShowSauceError()
 		{
-			OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, true, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+			OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, true, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 			OrderNew.IsModificatorScreenClosed = true;
 			OrderNew.GetSauceOrModificators(out string addScreen, out ChooseNames, out ModificatorsDto, out PromoDto, false, false, null);
 			if (addScreen != "БезМодификатор" || AdditionalScreen != "ДопМодификатор")
@@ -1658,7 +1659,7 @@ namespace BusinessLogicComponent
 			bool isNeedConfirmation = false;
 			if (ControllerUserAction.IndexOf("DeleteProduct") == 0
 			    && OrderNew.State != OrderState.Finished
-			    && OrderNew.State != OrderState.Start
+			    && OrderNew.State != OrderState.New
 			   )
 			{
 				int prevItemCount = OrderNew.GetPositionsCount();
@@ -1684,7 +1685,7 @@ namespace BusinessLogicComponent
 			bool isNeedConfirmation = false;
 			if (ControllerUserAction.IndexOf("ChangeSize") == 0
 			    && OrderNew.State != OrderState.Finished
-			    && OrderNew.State != OrderState.Start
+			    && OrderNew.State != OrderState.New
 			    && OrderNew.IsDeleteProductCancelPromo())
 			{
 				RemoveProductUserActionCommand = ControllerUserAction;
@@ -2117,11 +2118,11 @@ namespace BusinessLogicComponent
 			if (o.TotalTimeStamp != null &&
 			    (o.IsTotalScreenLast == "True" || o.SaveTime != null || (!string.IsNullOrEmpty(o.ExternalNumber) && !OrderNew.IsDeliveryOrder)))
 			{
-				OrderNew.State = OrderState.Prepared;
+				OrderNew.State = OrderState.SubTotal;
 			}
 			else
 			{
-				OrderNew.State = OrderState.ReOpen;
+				OrderNew.State = OrderState.Sales;
 			}
 
 			if (OrderNew.IsEmployeeFood)
@@ -2140,7 +2141,7 @@ namespace BusinessLogicComponent
 			}
 			else if (OrderNew.IsDeliveryOrder)
 			{
-				if (OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.SubTotal)
 				{
 					ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Function, true);
 				}
@@ -2174,7 +2175,7 @@ namespace BusinessLogicComponent
 			{
 				AdditionalScreen = addScreen;
 			}
-			if (OrderNew.State == OrderState.Prepared && !OrderNew.IsDeliveryOrder)
+			if (OrderNew.State == OrderState.SubTotal && !OrderNew.IsDeliveryOrder)
 			{
 				if (IsWriteOffMode == false && IsEmployeeFoodMode == false && OrderNew.IsSubtotalAllowed()
 				    && IsNonFiscalPaymentMode == false)
@@ -2282,7 +2283,7 @@ namespace BusinessLogicComponent
 			{
 				if (OrderNew.IsDeliveryOrder)
 				{
-					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 				}
 				ComponentState = ControllerStates.UpdateView;
 			}
@@ -2433,7 +2434,7 @@ namespace BusinessLogicComponent
 							// the whole list.
 							orderNew.Load(ProductsAndCombos, autoOrder, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out result);
 							orderNew.State = OrderState.Finished;
-							orderNew.UpdateReceiptLines(orderNew.State == OrderState.ReOpen, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
+							orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 							DriveThruScreen.receipts.Add(orderNew.GetReceiptLines());
 							DriveThruScreen.orders.Add(autoOrder);
 						}
@@ -2513,7 +2514,7 @@ namespace BusinessLogicComponent
 			orderNew.OrderType = OrderTypes.TakeOut;
 			orderNew.State = OrderState.Finished;
 			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out _);
-			orderNew.UpdateReceiptLines(orderNew.State == OrderState.ReOpen, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
+			orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 			orderNew.DeleteAllItems(out _);
 			return orderNew.DeleteOrder(withoutAsk: true);
 		}
@@ -2548,7 +2549,7 @@ namespace BusinessLogicComponent
 
 			if (IsWriteOffMode)
 			{
-				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 			}
 			else if (OrderNew.IsOutsourceDiscountMode)
 			{
@@ -2769,7 +2770,7 @@ namespace BusinessLogicComponent
 		{
 			if (OrderNew != null)
 			{
-				if (OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished)
+				if (OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished)
 				{
 					if (ComponentState == ControllerStates.WaitForNotificationOrUserAction)
 					{
@@ -2819,7 +2820,7 @@ namespace BusinessLogicComponent
 			string managerMenuDeniedMessage = "Существует активный заказ.\nСначала произведите оплату или отправьте заказ в память.";
 			// The manager menu is refused while an order is active, in employee meal mode or in
 			// refund by product mode.
-			validationMethods[$"Screen {Windows.Id.ManageMenu}"] = new List<ValidationRule>
+			validationMethods[$"Screen {Windows.Id.МенюМенедж}"] = new List<ValidationRule>
 			{
 				new ValidationRule(NOT_ActiveOrderRule, () => ShowError(managerMenuDeniedMessage)),
 				new ValidationRule(NOT_EmployeeFoodModeRule, () => ShowError(managerMenuDeniedMessage)),
@@ -2916,10 +2917,10 @@ namespace BusinessLogicComponent
 			string key = ControllerUserAction;
 			// Manager menu actions may carry extra arguments, so any action starting with either
 			// form maps to the one manager menu rule set.
-			if (ControllerUserAction.IndexOf($"Screen {Windows.Id.ManageMenu}") == 0 ||
-				ControllerUserAction.IndexOf($"Screen screenName:{Windows.Id.ManageMenu}") == 0)
+			if (ControllerUserAction.IndexOf($"Screen {Windows.Id.МенюМенедж}") == 0 ||
+				ControllerUserAction.IndexOf($"Screen screenName:{Windows.Id.МенюМенедж}") == 0)
 			{
-				key = $"Screen {Windows.Id.ManageMenu}";
+				key = $"Screen {Windows.Id.МенюМенедж}";
 			}
 
 			if (!validationMethods.TryGetValue(key, out var value))
@@ -2961,7 +2962,7 @@ namespace BusinessLogicComponent
 
 		private bool IS_OrderStateSalesRule()
 		{
-			return OrderNew.State == OrderState.ReOpen;
+			return OrderNew.State == OrderState.Sales;
 		}
 
 		private bool NOT_CashierLoggedRule()
@@ -2971,7 +2972,7 @@ namespace BusinessLogicComponent
 
 		private bool NOT_ActiveOrderRule()
 		{
-			return OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished;
+			return OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished;
 		}
 
 		private bool NOT_EmployeeFoodModeRule()
@@ -3032,7 +3033,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessDeliveryTotalButton()
 		{
-			if (OrderNew.State != OrderState.ReOpen)
+			if (OrderNew.State != OrderState.Sales)
 			{
 				return;
 			}
@@ -3054,15 +3055,15 @@ namespace BusinessLogicComponent
 		{
 			if (IsDeliveryMode)
 			{
-				if (OrderNew.State == OrderState.Finished || OrderNew.State == OrderState.Start)
+				if (OrderNew.State == OrderState.Finished || OrderNew.State == OrderState.New)
 				{
 					ExitDeliveryMode();
-					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 					ComponentState = ControllerStates.UpdateView;
 				}
 				else
 				{
-					if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+					if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 					{
 						// The delete-items commands are overwritten by the delete-order command
 						// that follows.
@@ -3130,7 +3131,7 @@ namespace BusinessLogicComponent
 		{
 			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
-				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 				if (Screen != DefaultScreen)
 				{
 					ResetScreens();

@@ -51,7 +51,7 @@ namespace BusinessLogicComponent
             incremented = this.forApproveLimit > this.settings.ManagerAuthorization.ManagerAuthOrderAmount;
             // Only the two pay actions are checked. For other actions the limit stays 0 and the
             // stored total is not updated.
-            if (controllerUserAction != Id.Pay.ToString() && controllerUserAction != Id.Pay1.ToString())
+            if (controllerUserAction != Id.ИтогЗл.ToString() && controllerUserAction != Id.ИтогНаВын.ToString())
             {
                 return false;
             }

@@ -77,7 +77,7 @@ namespace BusinessLogicComponent
             // The multiplier is the number of combos to add; 0 or less means one.
             int amount = multiplier > 0 ? multiplier : 1;
             // A paid order starts from empty positions, so only the new combo counts.
-            if (orderNew.State != Entities.Enums.OrderState.Paid)
+            if (orderNew.State != Entities.Enums.OrderState.Finished)
             {
                 positions = this.positionsFactory.Create(orderNew.InternalOrder);
             }
@@ -101,7 +101,7 @@ namespace BusinessLogicComponent
                 return false;
             }
 
-            if (orderNew.State != Entities.Enums.OrderState.Paid)
+            if (orderNew.State != Entities.Enums.OrderState.Finished)
             {
                 sold = orderNew.InternalOrder.CountItems(productNumber, command[2] == "1", ref productSize);
                 positions = this.positionsFactory.Create(orderNew.InternalOrder);
@@ -124,7 +124,7 @@ namespace BusinessLogicComponent
         private bool NeedPermissionsForTotal(OrderNew orderNew, out int positionsCount)
         {
             positionsCount = 0;
-            if (orderNew.State != Entities.Enums.OrderState.New)
+            if (orderNew.State != Entities.Enums.OrderState.Sales)
             {
                 return false;
             }

@@ -20,12 +20,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // With no open order, this press only opens a new sale. The combo is not added until a
             // later press.
-            if (Controller.OrderNew.State == OrderState.None || Controller.OrderNew.State == OrderState.Completed)
+            if (Controller.OrderNew.State == OrderState.New || Controller.OrderNew.State == OrderState.Finished)
             {
                 Controller.Function = Controller.SetSalesStateNewAndGetFunc(false, false, true, false);
                 Controller.GoSubTotalIfNoErrors = string.Empty;
             }
-            else if (Controller.OrderNew.State == OrderState.New)
+            else if (Controller.OrderNew.State == OrderState.Sales)
             {
                 string sizeCode = string.Empty;
                 if (userActionArr.Length > 2)

@@ -45,12 +45,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // an optional 3 for the product size code.
                 string[] userActionArr = Controller.ControllerUserAction.Split(' ');
 
-                if ((Controller.OrderNew.State == OrderState.None) || (Controller.OrderNew.State == OrderState.Completed))
+                if ((Controller.OrderNew.State == OrderState.New) || (Controller.OrderNew.State == OrderState.Finished))
                 {
                     Controller.Function = Controller.SetSalesStateNewAndGetFunc(false, false, true, false);
                     Controller.GoSubTotalIfNoErrors = string.Empty;
                 }
-                else if (Controller.OrderNew.State == OrderState.New)
+                else if (Controller.OrderNew.State == OrderState.Sales)
                 {
                     // A multiplier of -1 means none was entered, so the amount defaults to 1.
                     int comboPartAmount = Controller.Multiplier > -1 ? Controller.Multiplier : 1;

@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             string[] userActionArr = Controller.ControllerUserAction.Split(' ');
 
-            if (Controller.OrderNew.State == OrderState.New)
+            if (Controller.OrderNew.State == OrderState.Sales)
             {
                 Controller.Function = Controller.OrderNew.AddItemToCreatedCombo(int.Parse(userActionArr[1]), ref Controller.ChooseItemStr);
                 if (string.IsNullOrEmpty(Controller.Function))

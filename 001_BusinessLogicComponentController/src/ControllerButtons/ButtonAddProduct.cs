@@ -29,7 +29,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 // not, and word 3 is an optional forced cooking time.
                 string[] splittedCommand = this.Controller.ControllerUserAction.Split(' ').ToArray();
 
-                if (this.Controller.OrderNew.State == OrderState.NonInitialized || this.Controller.OrderNew.State == OrderState.StornoProductsInNotPaid)
+                if (this.Controller.OrderNew.State == OrderState.New || this.Controller.OrderNew.State == OrderState.Finished)
                 {
                     // When the order is not yet in Sales, this press only requests the switch to
                     // Sales; the product is not added now.

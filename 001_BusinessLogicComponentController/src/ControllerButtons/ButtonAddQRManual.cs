@@ -40,8 +40,8 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     && !Controller.OrderNew.IsEmployeeFood && !Controller.OrderNew.IsStornoProducts
                     && !Controller.OrderNew.IsDeliveryOrder && !Controller.OrderNew.IsNonFiscalPaymentMode)
                 {
-                    if (Controller.OrderNew.State == OrderState.NonInitialized
-                        || Controller.OrderNew.State == OrderState.StornoProductsInNotPaid)
+                    if (Controller.OrderNew.State == OrderState.New
+                        || Controller.OrderNew.State == OrderState.Finished)
                     {
                         // From a non-initialised or storno order this press only requests Sales;
                         // the code is not added now.

@@ -31,7 +31,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // In outsource discount mode, scanning is allowed only while the order is in
             // StornoProductsInNotPaid.
-            if (Controller.OrderNew.IsOutsourceDiscountMode && Controller.OrderNew.State != OrderState.StornoProductsInNotPaid)
+            if (Controller.OrderNew.IsOutsourceDiscountMode && Controller.OrderNew.State != OrderState.Finished)
             {
                 Controller.ErrorMsg = InternalMessage.QrScanningNotAvailable;
             }
@@ -43,8 +43,8 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 && !Controller.OrderNew.IsEmployeeFood && !Controller.OrderNew.IsStornoProducts
                 && !Controller.OrderNew.IsDeliveryOrder && !Controller.OrderNew.IsNonFiscalPaymentMode)
                 {
-                    if (Controller.OrderNew.State == OrderState.NonInitialized
-                        || Controller.OrderNew.State == OrderState.StornoProductsInNotPaid)
+                    if (Controller.OrderNew.State == OrderState.New
+                        || Controller.OrderNew.State == OrderState.Finished)
                     {
                         // From a non-initialised or storno order this press only requests Sales;
                         // the scanned code is not added now.

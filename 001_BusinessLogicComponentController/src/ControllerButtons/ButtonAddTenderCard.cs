@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.Subtotal)
+            if (this.Controller.OrderNew.State == OrderState.SubTotal)
             {
                 // Zero-total orders cannot be paid by card.
                 if (this.Controller.OrderNew.ReceiptTotal == 0)

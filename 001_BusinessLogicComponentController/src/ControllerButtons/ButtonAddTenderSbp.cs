@@ -22,7 +22,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.Subtotal)
+            if (this.Controller.OrderNew.State == OrderState.SubTotal)
             {
                 // Zero-total orders cannot be paid this way.
                 if (this.Controller.OrderNew.ReceiptTotal == 0)

@@ -50,7 +50,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     || this.Controller.WindowState == WindowState.Tender
                     || this.Controller.WindowState == WindowState.Tender
                     || this.Controller.WindowState == WindowState.Tender)
-                    && this.Controller.OrderNew.State == OrderState.Subtotal)
+                    && this.Controller.OrderNew.State == OrderState.SubTotal)
                 {
                     if (this.Controller.WindowState == WindowState.Function && !this.Controller.IsDeliveryMode)
                     {

@@ -21,8 +21,8 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.NonInitialized
-                || this.Controller.OrderNew.State == OrderState.StornoProductsInNotPaid)
+            if (this.Controller.OrderNew.State == OrderState.New
+                || this.Controller.OrderNew.State == OrderState.Finished)
             {
                 this.Controller.WindowState = WindowState.BlockedCheckout;
                 this.Controller.ComponentState = ControllerStates.UpdateView;

@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
                     // Если заказ не пустой то выходим сразу на продажи, т.к. возможена ситуация что заказ уже был сохранен
                     // на быстрых ресурсах - DeleteAllItem в этом случае не помогает
-                    if (this.Controller.OrderNew.State != OrderState.NonInitialized)
+                    if (this.Controller.OrderNew.State != OrderState.New)
                     {
                         this.Controller.FinishOrder();
                         this.Controller.Function = this.Controller.OrderNew.DeleteOrder(false);

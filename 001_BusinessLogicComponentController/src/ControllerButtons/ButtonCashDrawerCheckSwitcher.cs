@@ -21,11 +21,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             bool temp = this.Controller.Settings.Common.CashDrawerIsOpenedCheckEnabled;
             string userAction = this.Controller.ControllerUserAction;
             const string SettingName = "CashDrawerIsOpenedCheckEnabled";
-            if (userAction == Id.CashDrawerCheckEnable.ToString("G"))
+            if (userAction == Id.ВклПровДенежЯщ.ToString("G"))
             {
                 this.Controller.Settings.Common.CashDrawerIsOpenedCheckEnabled = true;
             }
-            else if (userAction == Id.CashDrawerCheckDisable.ToString("G"))
+            else if (userAction == Id.ОтклПровДенежЯщ.ToString("G"))
             {
                 this.Controller.Settings.Common.CashDrawerIsOpenedCheckEnabled = false;
             }

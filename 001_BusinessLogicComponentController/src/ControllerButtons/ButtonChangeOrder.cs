@@ -22,7 +22,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.Subtotal)
+            if (this.Controller.OrderNew.State == OrderState.SubTotal)
             {
                 switch (this.Controller.OrderNew.InternalOrder.OrderStatus)
                 {

@@ -13,10 +13,10 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Delivery can only be started when there is no order, or the previous one has ended.
-            if (Controller.OrderNew.State == OrderState.NoOrder || Controller.OrderNew.State == OrderState.Ended)
+            if (Controller.OrderNew.State == OrderState.New || Controller.OrderNew.State == OrderState.Finished)
             {
                 Controller.CashWorkingMode = CashWorkingModes.Delivery;
-                if (Controller.OrderNew.State == OrderState.Ended)
+                if (Controller.OrderNew.State == OrderState.Finished)
                 {
                     // An ended order is replaced with a fresh one, so that no data from the
                     // previous sale carries over.

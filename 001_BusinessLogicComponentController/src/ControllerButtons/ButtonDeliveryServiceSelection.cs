@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         //---------------------------------------------------------------------------
         public override void Action()
         {
-            if (Controller.OrderNew.State == OrderState.NoOrder || Controller.OrderNew.State == OrderState.Ended)
+            if (Controller.OrderNew.State == OrderState.New || Controller.OrderNew.State == OrderState.Finished)
             {
                 Controller.ShowError(InternalMessage.NoActiveOrder, true);
                 return;

@@ -13,14 +13,14 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         //---------------------------------------------------------------------------
         public override void Action()
         {
-            if (Controller.OrderNew.State == OrderState.NoOrder || Controller.OrderNew.State == OrderState.Ended)
+            if (Controller.OrderNew.State == OrderState.New || Controller.OrderNew.State == OrderState.Finished)
             {
                 // A staff meal cannot be started in delivery mode; the same "active order" message
                 // is shown as when an order is still open.
                 if (!Controller.IsDeliveryMode)
                 {
                     Controller.CashWorkingMode = CashWorkingModes.EmployeeFood;
-                    if (Controller.OrderNew.State == OrderState.Ended)
+                    if (Controller.OrderNew.State == OrderState.Finished)
                     {
                         // An ended order is replaced so the staff meal starts with an empty order.
                         Controller.OrderNew = new OrderNew(Controller);

@@ -22,7 +22,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 Controller.PastOrders = Array.Empty<Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory.PastOrderDto>();
                 // The electronic receipt screen opens only for an order in sales; otherwise an
                 // error is shown.
-                Controller.ChangeScreen(Id.WINDOW_ELECTRONIC_CHECK_ID.ToString(), Entities.Enums.WindowState.Keyboard);
+                Controller.ChangeScreen(Id.ЭлектрЧек.ToString(), Entities.Enums.WindowState.Keyboard);
             }
             else
             {

@@ -15,10 +15,10 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             // The second token is an error code or a window id; the codes with special handling
             // are checked first.
             string[] tmpArray = Controller.ControllerUserAction.Split(' ');
-            if (tmpArray[1] == Id.WINDOW_COMBO_ID.ToString())
+            if (tmpArray[1] == Id.ОчистВбр.ToString())
             {
-                if (Controller.OrderNew.State == Entities.Enums.OrderState.NoOrder ||
-                    Controller.OrderNew.State == Entities.Enums.OrderState.Ended)
+                if (Controller.OrderNew.State == Entities.Enums.OrderState.New ||
+                    Controller.OrderNew.State == Entities.Enums.OrderState.Finished)
                 {
                     Controller.ShowError(InternalMessage.NoCurrentOrderForButton, true);
                 }
@@ -31,7 +31,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 Controller.ShowError(InternalMessage.QrScanningNotAvailable, true);
             }
-            else if (tmpArray[1] == Id.WINDOW_F2_ID.ToString())
+            else if (tmpArray[1] == Id.УдалПрод.ToString())
             {
                 Controller.ShowError(InternalMessage.NoCurrentOrderForButton, true);
             }

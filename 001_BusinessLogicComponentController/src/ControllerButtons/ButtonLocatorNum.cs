@@ -14,7 +14,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 // With no open order, a new sale is started rather than adding the locator to an
                 // order.
-                if (Controller.OrderNew.State == Entities.Enums.OrderState.NoOrder || Controller.OrderNew.State == Entities.Enums.OrderState.Ended)
+                if (Controller.OrderNew.State == Entities.Enums.OrderState.New || Controller.OrderNew.State == Entities.Enums.OrderState.Finished)
                 {
                     Controller.Function = Controller.SetSalesStateNewAndGetFunc();
                 }

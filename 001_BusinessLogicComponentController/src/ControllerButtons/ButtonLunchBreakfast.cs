@@ -54,9 +54,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         string DetermineNextScreen()
         {
-            if (Controller.Screen == Id.UtroMenu.ToString() || Controller.Screen == Id.ObedMenu.ToString())
+            if (Controller.Screen == Id.Завтр.ToString() || Controller.Screen == Id.Обед.ToString())
             {
-                return Controller.Screen == Id.ObedMenu.ToString() ? Id.UtroMenu.ToString() : Id.ObedMenu.ToString();
+                return Controller.Screen == Id.Обед.ToString() ? Id.Завтр.ToString() : Id.Обед.ToString();
             }
             return lastState;
         }
@@ -68,9 +68,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             // Any value other than the two menu ids is replaced by the lunch menu, so lastState
             // only ever holds one of the two menus.
-            if(state != Id.ObedMenu.ToString() && state != Id.UtroMenu.ToString())
+            if(state != Id.Обед.ToString() && state != Id.Завтр.ToString())
             {
-                lastState = Id.ObedMenu.ToString();
+                lastState = Id.Обед.ToString();
                 return;
             }
             lastState = state;

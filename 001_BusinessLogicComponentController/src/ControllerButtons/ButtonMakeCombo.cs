@@ -35,7 +35,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (Controller.OrderNew.State != OrderState.NewSales)
+            if (Controller.OrderNew.State != OrderState.Sales)
             {
                 // Если состояние заказа не Новая продажа, значит контроллер не должен реагировать на нажатие.
                 return;
@@ -95,7 +95,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (positionOfSlash != -1)
                 thisScreenName = thisScreenName.Substring(positionOfSlash + 1);
 
-            if (action == Id.SizeBigCombo.ToString())
+            if (action == Id.СделБлКомбо.ToString())
             {
                 return string.Format("{0}/{1}", "СтКомбо", thisScreenName);
             }
@@ -109,11 +109,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         private string GetComboSizeName(string action)
         {
-            if (action == Id.SizeMiddleCombo.ToString())
+            if (action == Id.СделСтКомбо.ToString())
             {
                 return sizeOptions.Small;
             }
-            if (action == Id.SizeBigCombo.ToString())
+            if (action == Id.СделБлКомбо.ToString())
             {
                 return sizeOptions.Middle;
             }

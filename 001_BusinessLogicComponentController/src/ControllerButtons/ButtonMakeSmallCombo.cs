@@ -68,7 +68,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             // Needs a new sale with a selected, non-deleted item; Selected equal to -1 means
             // nothing is selected.
-            if (Controller.OrderNew.State != OrderState.NewSales || Controller.OrderNew.Selected == -1 || Controller.OrderNew.IsDeleted(Controller.OrderNew.Selected))
+            if (Controller.OrderNew.State != OrderState.Sales || Controller.OrderNew.Selected == -1 || Controller.OrderNew.IsDeleted(Controller.OrderNew.Selected))
             {
                 // Если состояние заказа не Новая продажа, значит контроллер не должен реагировать на нажатие.
                 return;
@@ -79,7 +79,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // The first press searches matching combos; several show a chooser, one is applied at
             // once, none shows an error.
-            if (Controller.ControllerUserAction == Id.SizeMiddleCombo.ToString())
+            if (Controller.ControllerUserAction == Id.СделСтКомбо.ToString())
             {
                 foundedCombos = FindCombosByFirstStepProduct(internalItem, settingsSize.Small);
 

@@ -27,7 +27,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             var actions = Controller.ControllerUserAction.Split(' ');
             #region [ + | - ] Modificator required
 
-            if (Controller.OrderNew.State == Entities.Enums.OrderState.NewSales)
+            if (Controller.OrderNew.State == Entities.Enums.OrderState.Sales)
             {
                 // A multiplier of -1 means none was typed, so 1 is used; zero typed stays zero.
                 var multiplier = Controller.Multiplier > -1 ? Controller.Multiplier : 1;

@@ -31,12 +31,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             Controller.ChangeScreen(string.IsNullOrWhiteSpace(option.AssociatedScreen) ? Controller.DefaultScreen : option.AssociatedScreen);
             // A deleted order is replaced by a new one so that the None state check below can
             // start a non-fiscal sale.
-            if (Controller.OrderNew.State == OrderState.Deleted)
+            if (Controller.OrderNew.State == OrderState.Finished)
             {
                 Controller.OrderNew = new OrderNew(Controller);
             }
 
-            if (Controller.OrderNew.State == OrderState.None)
+            if (Controller.OrderNew.State == OrderState.New)
             {
                 Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscalPayment;
                 Controller.Function = Controller.SetSalesStateNewAndGetFunc(skipLoyaltysDiscounts: false, skipItemsWithRestrictionsCheck: false, isNonFiscalReceipt: true);

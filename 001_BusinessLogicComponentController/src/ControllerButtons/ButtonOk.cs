@@ -117,7 +117,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                                             if (Controller.RepeatEnteringOutsourceDiscountMode)
                                             {
                                                 Controller.RepeatEnteringOutsourceDiscountMode = false;
-                                                Controller.ControllerUserAction = Id.DiscountAggregator.ToString();
+                                                Controller.ControllerUserAction = Id.ОбедСоСкидкой.ToString();
                                                 // These two branches replay discount or delivery
                                                 // through the window, not through the controller
                                                 // directly.
@@ -127,7 +127,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                                                 if (Controller.RepeatDeliveryMode)
                                                 {
                                                     Controller.RepeatDeliveryMode = false;
-                                                    Controller.ControllerUserAction = Id.Delivery.ToString();
+                                                    Controller.ControllerUserAction = Id.Доставка.ToString();
                                                     windowBase.ProcessPosUserAction();
                                                 }
                                                 else

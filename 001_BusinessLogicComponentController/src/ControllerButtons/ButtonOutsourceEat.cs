@@ -17,8 +17,8 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Only a fresh sale or a fresh return counts as having no active order.
-            bool isNewOrders = this.Controller.OrderNew.State == OrderState.SaleNew
-                            || this.Controller.OrderNew.State == OrderState.ReturnNew;
+            bool isNewOrders = this.Controller.OrderNew.State == OrderState.New
+                            || this.Controller.OrderNew.State == OrderState.New;
             if (!isNewOrders || this.Controller.IsDeliveryMode)
             {
                 this.Controller.ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         public override void Action()
         {
             // Orders that are not paid are ignored without any message.
-            if (this.Controller.OrderNew.State != OrderState.Paid)
+            if (this.Controller.OrderNew.State != OrderState.Finished)
             {
                 return;
             }

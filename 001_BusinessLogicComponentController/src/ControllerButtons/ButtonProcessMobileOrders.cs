@@ -42,7 +42,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     {
                         this.Controller.ShowError(this.Controller.GetSalesErrorMessage());
                     }
-                    else if (orderNew.State == OrderState.SaleOpen || orderNew.State == OrderState.Paid)
+                    else if (orderNew.State == OrderState.Sales || orderNew.State == OrderState.Finished)
                     {
                         this.Controller.ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
                     }

@@ -26,14 +26,14 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 this.Controller.ResetScreens();
                 // The switch happens only for a new sale or new return; in any other state nothing
                 // else happens.
-                if (this.Controller.OrderNew.State == OrderState.ReturnNew
-                    || this.Controller.OrderNew.State == OrderState.SaleNew)
+                if (this.Controller.OrderNew.State == OrderState.New
+                    || this.Controller.OrderNew.State == OrderState.New)
                 {
                     this.Controller.CashWorkingMode = CashWorkingModes.Refund;
                     this.Controller.OrderNew.SetIsStornoProduct(true);
                     // Because of the state check above, the first argument is always false here.
                     this.Controller.OrderNew.UpdateReceiptLines(
-                        this.Controller.OrderNew.State == OrderState.SaleOpen,
+                        this.Controller.OrderNew.State == OrderState.Sales,
                         false,
                         null,
                         ref this.Controller.OrderNew.ComboSelected,

@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             this.Controller.ShowPreviousScreen();
             // The user action is replaced so later handling treats it as the send dialog code.
-            this.Controller.ControllerUserAction = Id.MakeCodeWindowSend_DialogNew.ToString();
+            this.Controller.ControllerUserAction = Id.ПЕРЕДАЧА.ToString();
             this.Controller.Function = this.Controller.AutoTransferOrderFunctionForRetry;
             this.Controller.ComponentState = ControllerStates.CallModel;
         }

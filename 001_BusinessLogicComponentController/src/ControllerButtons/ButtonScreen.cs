@@ -19,12 +19,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         private bool IsDescriptionWindow(string screenName)
         {
-            return screenName == Id.DescriptionMainDishes.ToString()
-                || screenName == Id.DescriptionSoups.ToString()
-                || screenName == Id.DescriptionDrinks.ToString()
-                || screenName == Id.DescriptionBreakfast.ToString()
-                || screenName == Id.DescriptionOrderMainMenu.ToString()
-                || screenName == Id.tabItemDescription.ToString();
+            return screenName == Id.ОписПродКафе.ToString()
+                || screenName == Id.ОписаниеНапКафе.ToString()
+                || screenName == Id.ОписНапКафе.ToString()
+                || screenName == Id.ОписДесИВыпечКафе.ToString()
+                || screenName == Id.ОписаниеДесИВыпечКафе.ToString()
+                || screenName == Id.Ингредиенты.ToString();
         }
 
         private void ParseCommand(out string screenName, out bool isFunction, out bool isBackExist, out bool isAdditional)
@@ -76,7 +76,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 // The customer definition screen opens only for a new sale or new return; in other
                 // states the button does nothing.
-                if (this.Controller.OrderNew.State == OrderState.SaleNew || this.Controller.OrderNew.State == OrderState.ReturnNew)
+                if (this.Controller.OrderNew.State == OrderState.New || this.Controller.OrderNew.State == OrderState.New)
                 {
                     this.Controller.ChangeScreen(Id.OrderInputPayDefineCustomer.ToString(), WindowState.Function);
                 }
@@ -85,7 +85,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 this.Controller.ChangeScreen(screenName, WindowState.Description);
             }
-            else if (screenName == Id.StopListWindow.ToString())
+            else if (screenName == Id.УпрСтопЛистПрод.ToString())
             {
                 this.Controller.ChangeScreen(screenName, WindowState.Products);
             }
@@ -95,7 +95,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             }
             else if (isFunction)
             {
-                if (screenName == Id.PastOrdersWaitWindow.ToString())
+                if (screenName == Id.ЗагрИстЗакСотр.ToString())
                 {
                     // Past orders are emptied before the wait window opens so earlier results are
                     // not shown.

@@ -15,7 +15,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            this.Controller.ButtonShowHideCode(this.Controller.ControllerUserAction == Id.DescriptionButtonClick.ToString());
+            this.Controller.ButtonShowHideCode(this.Controller.ControllerUserAction == Id.ПокКодПрод.ToString());
         }
     }
 }

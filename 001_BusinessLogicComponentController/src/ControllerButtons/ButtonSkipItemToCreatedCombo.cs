@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.SaleOpen)
+            if (this.Controller.OrderNew.State == OrderState.Sales)
             {
                 this.Controller.Function = this.Controller.OrderNew.SkipItemToCreatedCombo(ref this.Controller.ChooseItemStr);
                 // With an empty command only the view refreshes; a non-empty command is left set

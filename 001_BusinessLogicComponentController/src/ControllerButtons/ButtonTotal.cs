@@ -19,7 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       if (Controller.IsRefundByProductMode)
       {
         // Any action other than the Ufsu refund type falls back to ServSpot.
-        if (Controller.ControllerUserAction == Id.StornoProductTypeUfsu.ToString())
+        if (Controller.ControllerUserAction == Id.ИтогНаВын.ToString())
         {
           Controller.OrderNew.OrderType = OrderTypes.TakeOut;
         }

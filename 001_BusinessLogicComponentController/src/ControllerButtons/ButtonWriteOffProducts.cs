@@ -21,14 +21,14 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       Controller.ScreenErrors.Clear();
       Controller.ShowWriteOffScreen();
       // A finished order is replaced so write-off never reuses a completed order.
-      if (Controller.OrderNew.State == OrderState.Successfull)
+      if (Controller.OrderNew.State == OrderState.Finished)
       {
         Controller.OrderNew = new OrderNew(Controller);
       }
 
       // Write-off starts only from an empty order; any other state leaves the screen shown without
       // a model call.
-      if (Controller.OrderNew.State == OrderState.TotalNoOrder)
+      if (Controller.OrderNew.State == OrderState.New)
       {
         Controller.OrderNew.IsEmployeeFood = false;
         Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.WriteOff;

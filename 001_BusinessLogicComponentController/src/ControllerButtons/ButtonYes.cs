@@ -76,7 +76,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       Controller.ControllerUserAction = "ИтогНаВын";
       // A new sales state is started only from an empty or finished order; otherwise an error is
       // shown.
-      if (Controller.OrderNew.State == OrderState.TotalNoOrder || Controller.OrderNew.State == OrderState.Successfull)
+      if (Controller.OrderNew.State == OrderState.New || Controller.OrderNew.State == OrderState.Finished)
       {
         Controller.Function = Controller.SetSalesStateNewAndGetFunc(true, false, true, false);
         Controller.GoSubTotalIfNoErrors = string.Empty;
@@ -135,7 +135,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       // Applies only to a combo order with some cash already paid on the unconfirmed order
       // selection screen.
       return Controller.WindowState == WindowState.DriveThru
-             && Controller.OrderNew.State == OrderState.Combo
+             && Controller.OrderNew.State == OrderState.Sales
              && Controller.OrderNew.CashPaid > 0;
     }
 

@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					{
 						// Reopens the add-table popup so the cashier can enter another number
 						// before the error is shown.
-						this.Controller.ControllerUserAction = Id.AddLocatorPopup.ToString();
+						this.Controller.ControllerUserAction = Id.Локатор.ToString();
 						this.Controller.ProcessPosUserAction();
 					}
 

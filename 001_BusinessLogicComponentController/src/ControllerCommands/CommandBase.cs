@@ -27,11 +27,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 		/// </summary>
 		public void OrderStateHandler(CommandResult commandResult)
 		{
-			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.RefundPrepare)
+			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.PrepareSubTotal)
 			{
 				if (commandResult.CommandResultType != CommandResultTypes.Ok)
 				{
-					this.Controller.OrderNew.State = OrderState.Refund;
+					this.Controller.OrderNew.State = OrderState.Sales;
 				}
 				else
 				{
@@ -39,11 +39,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 				}
 			}
 
-			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.SalePrepare)
+			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.PrepareSubTotal)
 			{
 				if (commandResult.CommandResultType != CommandResultTypes.Ok)
 				{
-					this.Controller.OrderNew.State = OrderState.SaleError;
+					this.Controller.OrderNew.State = OrderState.Sales;
 				}
 				else
 				{

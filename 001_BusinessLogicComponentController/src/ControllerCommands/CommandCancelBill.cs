@@ -30,12 +30,12 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					var errorMsg = "Не удалось отменить счет заказа.";
 					// The detailed message is used only from the cancel-bill popup when the server
 					// gave a reason.
-					if (this.Controller.ControllerUserAction == Id.CancelBillPopupWindow.ToString() && !string.IsNullOrWhiteSpace(commandResult.ErrorMessage))
+					if (this.Controller.ControllerUserAction == Id.ИзмЗаказа.ToString() && !string.IsNullOrWhiteSpace(commandResult.ErrorMessage))
 					{
 						errorMsg = string.Format(ErrorMsg, commandResult.ErrorMessage);
 						this.Controller.ShowError(errorMsg);
 					}
-					else if (this.Controller.ControllerUserAction == Id.ActionOnTableWindow.ToString())
+					else if (this.Controller.ControllerUserAction == Id.ОтмЗаказа.ToString())
 					{
 						// From the table actions window, a failed cancel closes the order by
 						// force.
@@ -49,7 +49,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 					break;
 
 				case CommandResultTypes.Ok:
-					if (this.Controller.ControllerUserAction == Id.CancelBillPopupWindow.ToString())
+					if (this.Controller.ControllerUserAction == Id.ИзмЗаказа.ToString())
 					{
 						// Prepared loyalty write-offs are cancelled first, and then the flow
 						// returns to edit.
@@ -64,7 +64,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 							this.Controller.ReturnToEditFromTender();
 						}
 					}
-					else if (this.Controller.ControllerUserAction == Id.ActionOnTableWindow.ToString())
+					else if (this.Controller.ControllerUserAction == Id.ОтмЗаказа.ToString())
 					{
 						this.Controller.ShowPreviousScreen(false);
 						// From the table actions window, all items are deleted and the delete

@@ -11,6 +11,7 @@ using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Windows = Brarovo.Front.Api.TordeNo.Common.Windows;
 
 namespace BusinessLogicComponent.Controller.ControllerCommands
 {
@@ -296,7 +297,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 // An order that is not yet closed when deletion succeeds is finished here so later
                 // steps see a closed order.
-                if (Controller.OrderNew.State != OrderState.Closed)
+                if (Controller.OrderNew.State != OrderState.Finished)
                 {
                     Controller.Log.Warn("Заказ завершен после удаления удаления.");
                     Controller.FinishOrder();
@@ -311,7 +312,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     Controller.ProcessOrderChanged(fullOrder, true);
                 }
 
-                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false,
+                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false,
                     null,
                     ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
 
@@ -338,11 +339,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 else if (Controller.IsRefundByProductMode)
                 {
                     Controller.OrderNew.SetIsStornoProduct(false);
-                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false, null,
+                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null,
                         ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 }
-                else if (Controller.Screen == Windows.Id.ธุรกรรม.ToString() &&
-                         Controller.WindowState == WindowState.Evotor_PaymentAppType)
+                else if (Controller.Screen == Windows.Id.ОбедСоСкидкой.ToString() &&
+                         Controller.WindowState == WindowState.Products)
                 {
                     Controller.RepeatEnteringOutsourceDiscountMode = true;
                 }
@@ -528,7 +529,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (Controller.IsRefundByProductMode)
                 {
                     Controller.OrderNew.SetIsStornoProduct(false);
-                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false, null,
+                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null,
                         ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 }
 

@@ -22,11 +22,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 // For these payment actions the order is reopened and one screen is popped, so the
                 // cashier goes back to an editable order.
-                if (Controller.ControllerUserAction == Id.CashPrinted.ToString() ||
-                    Controller.ControllerUserAction == Id.BankTerminalService.ToString() ||
-                    Controller.ControllerUserAction == Id.BankOrder.ToString())
+                if (Controller.ControllerUserAction == Id.Наличные.ToString() ||
+                    Controller.ControllerUserAction == Id.ОплатаКартой.ToString() ||
+                    Controller.ControllerUserAction == Id.ИтогДоставка.ToString())
                 {
-                    Controller.OrderNew.State = OrderState.Opened;
+                    Controller.OrderNew.State = OrderState.Sales;
                     Controller.ShowPreviousScreen(false);
                 }
                 // Backend text is shown only when it is flagged for the UI; otherwise a fixed

@@ -32,12 +32,12 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 // For these payment actions the order is reopened and its receipt lines redrawn,
                 // so the items can be edited again.
-                if (Controller.ControllerUserAction == Id.CashPrinted.ToString() ||
-                    Controller.ControllerUserAction == Id.BankTerminalService.ToString() ||
-                    Controller.ControllerUserAction == Id.BankOrder.ToString())
+                if (Controller.ControllerUserAction == Id.Наличные.ToString() ||
+                    Controller.ControllerUserAction == Id.ОплатаКартой.ToString() ||
+                    Controller.ControllerUserAction == Id.ИтогДоставка.ToString())
                 {
-                    Controller.OrderNew.State = OrderState.Opened;
-                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                    Controller.OrderNew.State = OrderState.Sales;
+                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 }
                 Controller.ShowError(InternalMessage.DishPrintErrorCheckStopList);
             }

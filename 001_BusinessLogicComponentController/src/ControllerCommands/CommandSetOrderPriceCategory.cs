@@ -17,7 +17,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // and opens the Additional screen.
                 if (Controller.OrderNew.IsOutsourceDiscountMode)
                 {
-                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == Entities.Enums.OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == Entities.Enums.OrderState.Sales, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                     Controller.ChangeScreen(Id.Additional.ToString(), Entities.Enums.WindowState.Products, false);
                     Controller.Multiplier = -1;
                 }

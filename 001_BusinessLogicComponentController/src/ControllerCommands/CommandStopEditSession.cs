@@ -20,11 +20,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         private void StopEditSessionOk(CommandResult commandResult)
         {
             // Если был запрос на удаление заказа, то удаляем активный заказ
-            if (Controller.ControllerUserAction == Id.TransactionsClearActionConfirmed.ToString())
+            if (Controller.ControllerUserAction == Id.УдалЗаказ.ToString())
             {
                 // Orders that are PrePrinted or Unknown are not deleted; only their receipt lines
                 // are redrawn.
-                if (Controller.OrderNew.State != OrderState.PrePrinted && Controller.OrderNew.State != OrderState.Unknown)
+                if (Controller.OrderNew.State != OrderState.PrepareSubTotal && Controller.OrderNew.State != OrderState.New)
                 {
                     Controller.FinishOrder();
                     Controller.Function = Controller.OrderNew.DeleteOrder();
@@ -32,14 +32,14 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 }
                 else
                 {
-                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                    Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                     Controller.ComponentState = ControllerStates.UpdateView;
                 }
                 // Delivery mode is exited in both branches.
                 Controller.ExitDeliveryMode();
             }
 
-            if (Controller.ControllerUserAction == Id.BankOrder.ToString())
+            if (Controller.ControllerUserAction == Id.ИтогДоставка.ToString())
             {
                 Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Products);
             }
@@ -56,19 +56,19 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             Controller.ComponentState = ControllerStates.WaitForOrderUpdate;
 
             // Особые действия в зависимости от действия пользователя
-            if (Controller.ControllerUserAction.StartsWith(Id.PaymentOrderUnprocessingProcessed.ToString()))
+            if (Controller.ControllerUserAction.StartsWith(Id.ОтменОплМоб.ToString()))
             {
                 Controller.ShowPreviousScreen(true);
                 Controller.SaveOrderIdForMultiOrder();
                 Controller.FinishOrder();
                 Controller.MultiOrder = false;
             }
-            else if (Controller.ControllerUserAction.StartsWith(Id.MobileOrder.ToString()))
+            else if (Controller.ControllerUserAction.StartsWith(Id.МобЗаказ.ToString()))
             {
                 Controller.ShowPreviousScreen(false);
                 Controller.ShowPreviousScreen(false);
             }
-            else if (Controller.ControllerUserAction == Id.PrintCheck.ToString())
+            else if (Controller.ControllerUserAction == Id.Печать.ToString())
             {
                 Controller.ShowPreviousScreen(false);
                 Controller.SaveOrderIdForMultiOrder();
@@ -77,11 +77,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 Controller.ProcessDeliveryOrderPrePayCommandResult(commandResult);
             }
-            else if (Controller.ControllerUserAction == Id.DriveThruCancelOrder.ToString() || Controller.ControllerUserAction == Id.DriveThruUnprocessingCancelOrder.ToString())
+            else if (Controller.ControllerUserAction == Id.АвтЗакВых.ToString() || Controller.ControllerUserAction == Id.DriveThruUnprocessingCancelOrder.ToString())
             {
                 // A drive-thru cancel replaces the current order with a fresh, empty one.
                 Controller.OrderNew = new OrderNew(Controller);
-                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 Controller.AdditionalScreen = string.Empty;
                 Controller.ShowPreviousScreen(false);
             }
@@ -102,7 +102,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
         private void StopEditSessionFailed(CommandResult commandResult)
         {
             // This is an exact match here, unlike the StartsWith check on the success path.
-            if (Controller.ControllerUserAction.Equals(Id.PaymentOrderUnprocessingProcessed.ToString()))
+            if (Controller.ControllerUserAction.Equals(Id.ОтменОплМоб.ToString()))
             {
                 if (commandResult.IsMessageNeedToShowInUi)
                 {

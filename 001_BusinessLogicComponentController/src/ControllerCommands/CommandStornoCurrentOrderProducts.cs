@@ -27,7 +27,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 {
                     // The null-conditional guards only this call; the later lines use OrderNew
                     // directly.
-                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == Entities.Enums.OrderState.Opened, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
+                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == Entities.Enums.OrderState.Sales, false, null, ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                     Controller.RemoveModalWindow();
                     Controller.ShowPreviousScreen(true);
                     Controller.ShowPreviousScreen(true);

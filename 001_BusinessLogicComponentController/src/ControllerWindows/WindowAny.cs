@@ -483,7 +483,7 @@ namespace BusinessLogicComponent.Controller.ControllerWindows
             }
             // The terminal-choice sub-command is matched by the enum member's name, so renaming
             // that member changes the text that must arrive here.
-            if (commandWithoutExtraValue == Id.BumpTerminalChoice.ToString())
+            if (commandWithoutExtraValue == Id.МенюСбрВыбрТерм.ToString())
             {
                 // The terminal list is stored before the screen change so the choice screen has
                 // data when it opens.

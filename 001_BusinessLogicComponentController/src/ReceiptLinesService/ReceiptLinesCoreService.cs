@@ -82,7 +82,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             st.Append(receiptLinesHeaderService.MakeComboSauceHeaderLines(orderNew.Need, orderNew.Sauces, showSauceError, ref noErrors));
             // Stop-list warnings are left out for refunds, write-offs and completed orders. In
             // those cases StopListItems keeps its earlier value.
-            if (!orderNew.IsStornoProducts && !orderNew.IsPosInWriteOffMode && orderNew.State != Entities.Enums.OrderState.Completed)
+            if (!orderNew.IsStornoProducts && !orderNew.IsPosInWriteOffMode && orderNew.State != Entities.Enums.OrderState.Finished)
             {
                 st.Append(receiptLinesHeaderService.MakeStopListErrorHeaders(ref orderNew.StopListItems, showSauceError, ref noErrors));
             }

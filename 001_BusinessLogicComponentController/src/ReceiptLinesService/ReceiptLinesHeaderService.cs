@@ -33,14 +33,14 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             string locatorNum = internalOrder.LocatorNum;
             // The locator is shown while the order waits for payment, for take-out orders, and for
             // dine-in orders only when LocatorForTakeOutEnabled is on.
-            if (!string.IsNullOrEmpty(locatorNum) && (orderNew.State == OrderState.CookAndWaitForPay || orderNew.OrderType == OrderTypes.TakeOut ||
+            if (!string.IsNullOrEmpty(locatorNum) && (orderNew.State == OrderState.SubTotal || orderNew.OrderType == OrderTypes.TakeOut ||
                 (orderNew.OrderType == OrderTypes.TakeIn && settings.Common.LocatorForTakeOutEnabled)))
             {
                 st.Clear();
                 st.Append("WholeReceiptLine;Black; Локатор: ").Append(locatorNum).Append("\n");
             }
             // в режиме списания указываем причину
-            if (!string.IsNullOrWhiteSpace(orderNew.WriteOffReason) && orderNew.IsPosInWriteOffMode && orderNew.State != OrderState.Completed)
+            if (!string.IsNullOrWhiteSpace(orderNew.WriteOffReason) && orderNew.IsPosInWriteOffMode && orderNew.State != OrderState.Finished)
             {
                 st.Append("WholeReceiptLine;Black;Производится списание\n")
                     .Append("WholeReceiptLine;Black;").Append(orderNew.WriteOffReason).Append("\n");
@@ -59,11 +59,11 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
                 {
                     st.Append("WholeReceiptLine;Black;Производится возмещение\n");
                 }
-                else if (orderNew.IsDeliveryOrder && orderNew.State != OrderState.Completed)
+                else if (orderNew.IsDeliveryOrder && orderNew.State != OrderState.Finished)
                 {
                     st.Append("WholeReceiptLine;Black;*** ДОСТАВКА ***\n");
                 }
-                else if (orderNew.IsNonFiscalPaymentMode && orderNew.State != OrderState.Completed)
+                else if (orderNew.IsNonFiscalPaymentMode && orderNew.State != OrderState.Finished)
                 {
                     // The non-fiscal notice reuses WriteOffReason as its second line. If that is
                     // null, the line is printed empty.
@@ -380,7 +380,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             System.Text.StringBuilder st = new System.Text.StringBuilder();
             // The prompt appears only when it is enabled, the order has no promos, the order waits
             // for payment, and the controller is not in a special mode.
-            if (settings.Common.QRScanningPromptEnabled && orderNew.GetPromoCount() == 0 && orderNew.State == OrderState.CookAndWaitForPay && !controller.IsSpecialMode())
+            if (settings.Common.QRScanningPromptEnabled && orderNew.GetPromoCount() == 0 && orderNew.State == OrderState.SubTotal && !controller.IsSpecialMode())
             {
                 string message = settings.Common.QRScanningPromptMessage;
                 int index = 0;

@@ -28,12 +28,12 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
         public string GetReceiptLines()
         {
             string receiptLines = orderNew.ReceiptLines;
-            if (orderNew.State == OrderState.Subtotal || orderNew.State == OrderState.Paid)
+            if (orderNew.State == OrderState.SubTotal || orderNew.State == OrderState.Finished)
             {
                 receiptLines = MakeSubtotalPaymentLines(receiptLines);
             }
 
-            if (orderNew.State == OrderState.Paid)
+            if (orderNew.State == OrderState.Finished)
             {
                 receiptLines = MakeOrderFinishedPaymentLines(receiptLines);
             }

@@ -433,5 +433,35 @@ namespace Brarovo.Front.Api.TordeNo.Common.Windows
         /// </summary>
         ПросроченныеЗаказыМиниОРБ,
         ПросрочЗакМиниОРБВых,
+        /// <summary>экран смены ПИН-кода</summary>
+        PinChangeForm,
+        /// <summary>экран выбора обеда</summary>
+        SelectLunchLabel,
+        /// <summary>экран выбора рабочего обеда</summary>
+        SelectWorkLunchLabel,
+        /// <summary>главный экран заказа</summary>
+        WINDOW_ORDERNE_MAIN_WINDOW_ID,
+        /// <summary>сделать очень большое комбо</summary>
+        SizeVeryBigCombo,
+        /// <summary>подтверждение паузы заказа</summary>
+        PauseOrderConfirm,
+        /// <summary>сообщение о восстановлении текущего заказа</summary>
+        MessageToRestoreCurrentOrder,
+        /// <summary>экран ожидания</summary>
+        Preloader,
+        /// <summary>экран определения покупателя</summary>
+        OrderInputPayDefineCustomer,
+        /// <summary>экран ввода кода продукта</summary>
+        CodeWindow,
+        /// <summary>дополнительный экран</summary>
+        Additional,
+        /// <summary>отмена оплаты автозаказа проведена</summary>
+        PaymentDriveThruUnprocessingProcessed,
+        /// <summary>отмена автозаказа с отменой оплаты</summary>
+        DriveThruUnprocessingCancelOrder,
+        /// <summary>пересчёт денег</summary>
+        CountMoney,
+        /// <summary>выбор действия с заказом</summary>
+        SelectOrderActionPage,
     }
 }
