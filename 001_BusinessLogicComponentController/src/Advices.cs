@@ -451,7 +451,7 @@ namespace BusinessLogicComponent.Controller
         /// Сформировать список комбо.
         /// </summary>
         /// <param name="cat">Ценовая категория заказа.</param>
-        public void ProcessCombos(string defaultScreen, ScreensContentClient comboScreenClient, PriceCategory cat)
+        public void ProcessCombos(string defaultScreen, ScreensContentClient comboScreenClient, PriceCategory cat = PriceCategory.Default)
         {
             SetDefaultScreen(defaultScreen);
             ComboDto[] combos = productsAndCombos.GetCombosByPriceCategory(cat);

@@ -3127,7 +3127,7 @@ namespace BusinessLogicComponent.Controller
                 deliveryOperatorName);
         }
 
-        public string GetSavedAutoOrders(bool saveOffset)
+        public string GetSavedAutoOrders(bool saveOffset = false)
         {
             string command = "GetCachedSavedOrders \n";
             DriveThruScreen.countChanged = false;

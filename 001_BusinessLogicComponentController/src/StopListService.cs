@@ -290,7 +290,7 @@ namespace BusinessLogicComponent.Controller {
                 // dish takes it only when its masked sibling article is a known modifier.
                 if ( product.Type == InternalProductTypes.Modifier || TryFindModifierSibling( product.Number, out foundModifier )
                                                                    && foundModifier != null
-                                                                   && foundModifier.ProductTypes == ProductTypes.Modifier ) {
+                                                                   && foundModifier.ProductTypes == InternalProductTypes.Modifier ) {
                     var currentModifierNumber = product.Number;
                     if ( foundModifier != null ) {
                         currentModifierNumber = foundModifier.Number;
@@ -361,7 +361,7 @@ namespace BusinessLogicComponent.Controller {
 
         private bool TryFindModifierSibling( string article, out ProductDto modifier ) {
             if ( TrySwitchArticleByMask( article, out var siblingArticle ) ) {
-                modifier = productsAndCombos.Products.FirstOrDefault( ax => ax.ProductTypes == ProductTypes.Modifier && ax.Number == siblingArticle );
+                modifier = productsAndCombos.Products.FirstOrDefault( ax => ax.ProductTypes == InternalProductTypes.Modifier && ax.Number == siblingArticle );
                 return modifier != null;
             }
             modifier = null;

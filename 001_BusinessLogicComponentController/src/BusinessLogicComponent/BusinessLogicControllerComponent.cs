@@ -30,6 +30,7 @@ using Brarovo.Front.Api.TordeNo.Common.Dto;
 using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Windows = Brarovo.Front.Api.TordeNo.Common.Windows;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 
 namespace BusinessLogicComponent
 {
@@ -417,7 +418,7 @@ namespace BusinessLogicComponent
 
 				if (priceCategory == PriceCategory.Default)
 				{
-					checkComboService.CheckCombos(false, out list, priceCategory, checkOrderInStopList: true);
+					checkComboService.CheckCombos(false, out list, priceCategory, checkStopList: true);
 					this.AllowedStopListCombosList = list;
 				}
 			}
@@ -621,7 +622,7 @@ namespace BusinessLogicComponent
 			OrderNew.SavedNewComboSelected = OrderNew.ComboSelected;
 		}
 
-		public void ProcessOrderLoad(OrderDto orderDto, bool reloadPromo)
+		public void ProcessOrderLoad(OrderDto orderDto, bool reloadPromo = false)
 		{
 			if (orderDto != null)
 			{
@@ -701,7 +702,7 @@ namespace BusinessLogicComponent
 			}
 		}
 
-		public void ProcessOrderChanged(OrderDto newOrderDto, bool force)
+		public void ProcessOrderChanged(OrderDto newOrderDto, bool force = false)
 		{
 			if (newOrderDto != null && newOrderDto.OrderNumber == OrderNew.InternalOrder.OrderNum)
 			{
@@ -904,7 +905,7 @@ namespace BusinessLogicComponent
 			       || ComponentState == ControllerStates.WaitForCallResult && WindowState == WindowState.PaymentWait;
 		}
 
-		public void ChangeScreen(string screenName, WindowState newState, bool saveState)
+		public void ChangeScreen(string screenName, WindowState newState = WindowState.Products, bool saveState = true)
 		{
 			Log.Trace(
 				"ChangeScreen called. Args: Screen {@Screen}, NewState {@State}, IsNeedSaveState: {@IsNeedSave}",
@@ -943,7 +944,7 @@ namespace BusinessLogicComponent
 			LastScreenChangeTime = DateTime.Now;
 		}
 
-		public void ChangeToPreloaderBeforeCallModel(bool saveState)
+		public void ChangeToPreloaderBeforeCallModel(bool saveState = true)
 		{
 			if (saveState)
 			{
@@ -2037,15 +2038,15 @@ namespace BusinessLogicComponent
 				foreach (PaymentDto payment in payments)
 				{
 					if (payment.Type == PaymentTypes.Cash
-					    || payment.Type == PaymentTypes.DisposableCard)
+					    || payment.Type == PaymentTypes.VirtualCash)
 					{
 						OrderNew.CashPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.BankCard)
+					if (payment.Type == PaymentTypes.Card)
 					{
 						OrderNew.CardPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.SBP)
+					if (payment.Type == PaymentTypes.Sbp)
 					{
 						OrderNew.SbpPaid += payment.Value;
 					}
@@ -2061,11 +2062,11 @@ namespace BusinessLogicComponent
 			{
 				foreach (PaymentDto payment in fiscalizedPayments)
 				{
-					if (payment.Type == PaymentTypes.BankCard)
+					if (payment.Type == PaymentTypes.Card)
 					{
 						OrderNew.CardPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.SBP)
+					if (payment.Type == PaymentTypes.Sbp)
 					{
 						OrderNew.SbpPaid += payment.Value;
 					}
@@ -2432,7 +2433,7 @@ namespace BusinessLogicComponent
 							// Each auto order is loaded into a throwaway OrderNew only to render
 							// its receipt lines; a failure skips that order instead of aborting
 							// the whole list.
-							orderNew.Load(ProductsAndCombos, autoOrder, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out result);
+							orderNew.Load(ProductsAndCombos, autoOrder, reloadPromo: true, commandAllowed: false, ref checkString, ref AdditionalScreen, out _, out result);
 							orderNew.State = OrderState.Finished;
 							orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 							DriveThruScreen.receipts.Add(orderNew.GetReceiptLines());
@@ -2513,10 +2514,10 @@ namespace BusinessLogicComponent
 			orderNew.InternalOrder.OrderNum = orderDto.OrderNumber;
 			orderNew.OrderType = OrderTypes.TakeOut;
 			orderNew.State = OrderState.Finished;
-			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out _);
+			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, commandAllowed: false, ref checkString, ref AdditionalScreen, out _, out _);
 			orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 			orderNew.DeleteAllItems(out _);
-			return orderNew.DeleteOrder(withoutAsk: true);
+			return orderNew.DeleteOrder(deleteExternalPayment: true);
 		}
 
 		public void SaveOrderIdForMultiOrder()

@@ -1,4 +1,5 @@
 using Entities.Enums;
+using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons
@@ -42,7 +43,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 }
                 
                 Controller.ChooseNonFiscalPaymentData = XmlSerializerHelper.Serialize(payments);
-                Controller.ChangeScreen(Controller.Screen, WindowState.ChooseNonFiscalPayment, self: true);
+                Controller.ChangeScreen(Controller.Screen, WindowState.ChooseNonFiscalPayment, saveState: true);
             }
             else
             {

@@ -39,7 +39,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (Controller.OrderNew.State == OrderState.New)
             {
                 Controller.CashWorkingMode = Brarovo.Front.Api.TordeNo.Common.Enums.CashWorkingModes.NonFiscalPayment;
-                Controller.Function = Controller.SetSalesStateNewAndGetFunc(skipLoyaltysDiscounts: false, skipItemsWithRestrictionsCheck: false, isNonFiscalReceipt: true);
+                Controller.Function = Controller.SetSalesStateNewAndGetFunc(skipCar: false, isStornoProducts: false, setOrderCreateTimeAndNullPayBeginTime: true);
                 Controller.ComponentState = ControllerStates.CallModel;
             }
         }

@@ -60,9 +60,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                         out this.Controller.ChooseNames,
                         out this.Controller.ModificatorsDto,
                         out this.Controller.PromoDto,
-                        getModificationsNotAdditionals: false,
-                        getNextModificators: true,
-                        specifiedScreen: screenName);
+                        isSelectCommand: false,
+                        isAdditionalSubScreen: true,
+                        subScreenName: screenName);
                 }
                 else
                 {

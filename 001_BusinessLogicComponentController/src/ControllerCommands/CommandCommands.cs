@@ -156,7 +156,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             else
             {
                 Controller.ResetScreens();
-                Controller.ShowError(InternalMessage.KitchenOrderCreationFailed, isMode: true);
+                Controller.ShowError(InternalMessage.KitchenOrderCreationFailed, saveState: true);
                 Controller.FinishOrder();
                 // On failure the screens are reset first so the error stays visible, then the
                 // order is finished and deletion is queued.
@@ -682,17 +682,17 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                         Controller.ComponentState = ControllerStates.UpdateView;
                     }
                     else
-                        Controller.ShowError(InternalMessage.KdsBalancerDataError, isMode: true);
+                        Controller.ShowError(InternalMessage.KdsBalancerDataError, saveState: true);
                 }
                 else
                 {
                     Controller.ShowError(
                         !string.IsNullOrWhiteSpace(result.Message) ? result.Message : InternalMessage.KdsBalancerDataError,
-                        isMode: true);
+                        saveState: true);
                 }
             }
             else
-                Controller.ShowError(InternalMessage.KdsBalancerCallError, isMode: true);
+                Controller.ShowError(InternalMessage.KdsBalancerCallError, saveState: true);
         }
     }
 
@@ -731,11 +731,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 {
                     Controller.ShowError(
                         !string.IsNullOrWhiteSpace(result.Message) ? result.Message : InternalMessage.KdsBalancerDataError,
-                        isMode: true);
+                        saveState: true);
                 }
             }
             else
-                Controller.ShowError(InternalMessage.KdsBalancerCallError, isMode: true);
+                Controller.ShowError(InternalMessage.KdsBalancerCallError, saveState: true);
         }
     }
 
@@ -826,7 +826,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
-                    Controller.ShowError("Заказы не найдены", isMode: true);
+                    Controller.ShowError("Заказы не найдены", saveState: true);
                     return;
                 }
 
@@ -864,7 +864,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
-                    Controller.ShowError("Заказы не найдены", isMode: true);
+                    Controller.ShowError("Заказы не найдены", saveState: true);
                     return;
                 }
                 

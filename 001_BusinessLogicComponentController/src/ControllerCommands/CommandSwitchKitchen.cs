@@ -37,7 +37,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // so the number reflects the updated state.
                     this.multipleKitchenService.ProcessSwitchKitchen(result);
 
-                    int kitchenNumber = this.multipleKitchenService.GetKitchenNumber(kitchenGroupId: result.KitchenGroupId);
+                    int kitchenNumber = this.multipleKitchenService.GetKitchenNumber(kitchenId: result.KitchenGroupId);
                     string message = result.KitchenGroupIsActive
                         ? string.Format(InternalMessage.KitchenIsSuccessfullySwitchedOn, kitchenNumber)
                         : string.Format(InternalMessage.KitchenIsSuccessfullySwitchedOff, kitchenNumber);
