@@ -11,8 +11,6 @@ using Brarovo.Front.Api.TordeNo.Common.Dto;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
-using ItemRequiringPosition = Brarovo.Front.Api.TordeNo.Common.Windows.ItemRequiringPosition;
-using ItemsRequiredStep = Brarovo.Front.Api.TordeNo.Common.Windows.ItemsRequiredStep;
 
 namespace ComponentsLightning
 {
@@ -168,10 +166,10 @@ namespace ComponentsLightning
             var window = new ProgressWindow();
             window.Rows = 4;
             window.Columns = 3;
-            // Missing screens or a missing OpenWaitTerminal element give an empty button list
+            // Missing screens or a missing progress element give an empty button list
             // rather than a null.
             var screen = loadedScreens?
-                .Element(ScreenSystemId.OpenWaitTerminal.ToString())?
+                .Element(ScreenSystemId.progress.ToString())?
                 .Elements("btn")
                 .ToArray() ?? Array.Empty<XElement>();
             var buttons = GridHelper.CreateButtonsCollectionNames(screen);
@@ -224,14 +222,14 @@ namespace ComponentsLightning
         private List<LoadProgressStep> MakeStepsNotResponding(string errorMessage)
         {
             var steps = new List<LoadProgressStep>();
-            // Each non-empty line of the message becomes one step marked Done, e.g. two lines give
+            // Each non-empty line of the message becomes one step marked Completed, e.g. two lines give
             // two steps.
             var stringAr = errorMessage.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
             foreach (string s in stringAr)
                 steps.Add(new LoadProgressStep() {
                     StepName = s,
                     StatusText = string.Empty,
-                    StatusType = Brarovo.Front.Api.TordeNo.Common.Enums.InitializationStageStatus.Done
+                    StatusType = Brarovo.Front.Api.TordeNo.Common.Enums.InitializationStageStatus.Completed
                 });
             return steps;
         }

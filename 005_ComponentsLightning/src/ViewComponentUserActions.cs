@@ -160,7 +160,7 @@ namespace ComponentsLightning
                 engine.Closing = true;
             Log.Info("UserAction {@UserAction}, ModalUserAction {@ModalUserAction},  ReceiptAction {@ReceiptAction}, ActionGuid {@ActionGuid}",
                      UserAction, ModalUserAction, ReceiptAction, ActionGuid);
-            perfActLog.LogActionGuid(ActionGuid, $"{nameof(ViewComponent)}.{nameof(GetUserAction)} umr:{UserAction},{ModalUserAction},{ReceiptAction}", nameof(GetUserAction));
+            perfActLog.LogActionGuid(ActionGuid, $"{nameof(ViewComponentUserActions)}.{nameof(GetUserAction)} umr:{UserAction},{ModalUserAction},{ReceiptAction}", nameof(GetUserAction));
             PerformanceMeasurement.PerformanceMeasurement.Current.SetViewUserAction(UserAction);
             PerformanceMeasurement.PerformanceMeasurement.Current.SetModalAction(ModalUserAction);
             ComponentState = States.SendUserAction;

@@ -9,7 +9,7 @@ namespace ComponentsLightning.Helpers
     /// </summary>
     public static class ScreenContentHelper {
 
-        private const string PropertyName = nameof(CarPhoto.ImageBase64);
+        private const string PropertyName = nameof(Brarovo.Front.Api.TordeNo.Common.Windows.CheckForDriveThru.ImageBase64);
         private const string OpenTag = "<" + PropertyName + ">";
         private const string CloseTag = "</" + PropertyName + ">";
         private const string Replacement = "[PRIVATE IMAGE]";

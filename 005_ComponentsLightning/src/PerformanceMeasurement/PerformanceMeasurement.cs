@@ -214,9 +214,9 @@ namespace ComponentsLightning.PerformanceMeasurement {
                 PerfLogger.Debug($"SetPluginCallResult, commandResultType={commandResultType}");
                 this.performanceState.SetPluginCallResult(commandResultType);
 
-                // An AddQR action whose plugin result is anything but Success is recorded as
+                // An AddQR action whose plugin result is anything but Ok is recorded as
                 // AddQRError instead.
-                if (performanceState.ActionType == PerformanceActionType.AddQR && commandResultType != CommandResultTypes.Success) {
+                if (performanceState.ActionType == PerformanceActionType.AddQR && commandResultType != CommandResultTypes.Ok) {
                     this.performanceState.SetType(PerformanceActionType.AddQRError);
                 }
             });

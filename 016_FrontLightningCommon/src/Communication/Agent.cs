@@ -47,7 +47,7 @@ namespace FrontLightning.Common.Communication
             // 1), so the first party to proceed is whichever waits on emptyView.
             this.emptyView = new Semaphore(1, 1);
             this.fullView = new Semaphore(0, 1);
-            var mailBoxFactory = new MailBoxFactory();
+            var mailBoxFactory = new MailBoxFactory(null, null);
             var scheduler = new Scheduler();
 
             var perform = new PerformanceActionLoggerWrapper();
