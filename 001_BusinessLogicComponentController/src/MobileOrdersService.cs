@@ -2,9 +2,7 @@ using System;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Entities.Enums;
-using BusinessLogicComponent.Model;
 using InterComponentContracts.Dto.Order;
-using InterComponentContracts.ServiceModel;
 using InterComponentContracts.Models;
 
 namespace BusinessLogicComponent.Controller
@@ -81,7 +79,7 @@ namespace BusinessLogicComponent.Controller
 			controller.WorkingTimestampService.MarkPaymentBeginningTime();
 			// A non-empty function string goes to print first; an empty one calls the model
 			// directly.
-			controller.ComponentState = (!string.IsNullOrEmpty(controller.Function) ? ControllerStates.Print : ControllerStates.CallModel);
+			controller.ComponentState = (!string.IsNullOrEmpty(controller.Function) ? ControllerStates.CallModelAfterViewUpdate : ControllerStates.CallModel);
 		}
 
 		public void MobileOrderToReceiptLines()
@@ -95,8 +93,8 @@ namespace BusinessLogicComponent.Controller
 				InternalOrder io = orderNew.InternalOrder;
 				io.Guid = order.Id.ToString();
 				orderNew.InternalOrder.OrderNum = order.OrderNumber;
-				orderNew.OrderType = OrderTypes.Delivery;
-				orderNew.State = OrderState.Closed;
+				orderNew.OrderType = OrderTypes.DeliveryCourier;
+				orderNew.State = OrderState.Finished;
 				orderNew.Load(controller.ProductsAndCombos, order, true, false, ref displayName, ref controller.AdditionalScreen, out _, out _);
 				StopListChecks sCheck = new StopListChecks(controller.StopListService.StoppedButAvailableProducts);
 				bool canRemoveAll = sCheck.CheckOrder(orderNew, out var stoppedButAvailableProductIds);
@@ -105,7 +103,7 @@ namespace BusinessLogicComponent.Controller
 				if (stoppedButAvailableProductIds.Count == 0)
 					stoppedButAvailableProductIds = null;
 				MobileScreenData.ShowCancelButton = !canRemoveAll;
-				orderNew.UpdateReceiptLines(orderNew.State == OrderState.New, false, stoppedButAvailableProductIds, ref orderNew.ComboSelected, ref orderNew.Selected);
+				orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, stoppedButAvailableProductIds, ref orderNew.ComboSelected, ref orderNew.Selected);
 				// When every stopped item can be removed the fresh receipt lines are used;
 				// otherwise the lines marked with stopped items are shown and the cancel button
 				// appears.

@@ -1,5 +1,3 @@
-using BusinessLogicComponent.Controller.ControllerTypes;
-using BusinessLogicComponent.Controller.ExtensionMethods;
 using BusinessLogicComponent.Controller.ReceiptLinesService;
 using Entities;
 using Entities.DirtyModels;
@@ -14,11 +12,9 @@ using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
-using Brarovo.Front.Api.TordeNo.Common.Extensions;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Services;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
-using Brarovo.Front.Api.TordeNo.Communication;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,7 +40,7 @@ namespace BusinessLogicComponent.Controller
             DriveThruScreen = controller.DriveThruScreen;
             comboSteps = controller.ComboSteps;
 
-            State = OrderState.Null;
+            State = OrderState.New;
             ReceiptLines = string.Empty;
             QrCodes = new List<QrInfo>();
             InternalOrder = new InternalOrder(productsAndCombos, log, loadedCodes, settings, QrCodes, controller.IsRefundByProductMode,
@@ -228,7 +224,7 @@ namespace BusinessLogicComponent.Controller
             int result = 0; // количество QR кодов акций обычных акций (не лояльности)
             for (int i = 0; i < QrCodes.Count; i++)
             {
-                if (QrCodes[i].State != QrInfo.QrState.Error && !QrCodes[i].IsLoyalty)
+                if (QrCodes[i].State != QrInfo.QrState.Deleted && !QrCodes[i].IsLoyalty)
                 {
                     result++;
                 }
@@ -243,7 +239,7 @@ namespace BusinessLogicComponent.Controller
             QrInfo info = SearchQr(qrCode);
             // A code that is already known and not in Error gives an empty command and no error
             // message, so scanning the same code twice does nothing.
-            if ((info == null) || (info.State == QrInfo.QrState.Error))
+            if ((info == null) || (info.State == QrInfo.QrState.Deleted))
             {
                 // At most 4 ordinary promo QR codes may be counted at once. Codes in Error state
                 // and loyalty codes do not count toward the limit; see CountPromos.
@@ -1001,7 +997,7 @@ namespace BusinessLogicComponent.Controller
                 for (int i = 0; i < InternalOrder.Promos.Count; i++)
                 {
                     QrInfo info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Active) && info.Wait)
+                    if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
                     {
                         int j = 0;
                         while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1029,7 +1025,7 @@ namespace BusinessLogicComponent.Controller
             int result = 0; // количество QR кодов акций
             for (int i = 0; i < QrCodes.Count; i++)
             {
-                if (QrCodes[i].State != QrInfo.QrState.Error)
+                if (QrCodes[i].State != QrInfo.QrState.Deleted)
                 {
                     result++;
                 }
@@ -1126,7 +1122,7 @@ namespace BusinessLogicComponent.Controller
         {
             bool result = false;
             command = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 // Row indexes from the UI count header rows that are shown above the positions: a
                 // QR comment, a card-payment comment and a SkipCar line, each only when its flag
@@ -1175,7 +1171,7 @@ namespace BusinessLogicComponent.Controller
 
             // The receipt text is rebuilt here only when no command was produced. When a command
             // was produced, the cash system's reply is expected to trigger the reload.
-            if (string.IsNullOrEmpty(command)) UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            if (string.IsNullOrEmpty(command)) UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
 
             // This remembers the selection as it was at this click, so a later subtotal can
             // restore it.
@@ -1187,7 +1183,7 @@ namespace BusinessLogicComponent.Controller
         public int GetSelectedLine()
         {
             int result = -1;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (ComboSelected != -1)
                 {
@@ -1258,7 +1254,7 @@ namespace BusinessLogicComponent.Controller
                     QrInfo info = SearchQr(InternalOrder.Promos[i].Code);
                     if (info != null)
                     {
-                        info.State = QrInfo.QrState.Error;
+                        info.State = QrInfo.QrState.Deleted;
                     }
                 }
             }
@@ -1316,7 +1312,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             if (!DriveThruLogic.IsActive())
             {
-                if (controlUserAction == Id.TakeOut.ToString())
+                if (controlUserAction == Id.ИтогНаВын.ToString())
                 {
                     if (OrderType != OrderTypes.TakeOut)
                     {
@@ -1324,12 +1320,12 @@ namespace BusinessLogicComponent.Controller
                         OrderType = OrderTypes.TakeOut;
                     }
                 }
-                else if (controlUserAction == Id.Delivery.ToString())
+                else if (controlUserAction == Id.ИтогДоставка.ToString())
                 {
-                    if (OrderType != OrderTypes.Delivery)
+                    if (OrderType != OrderTypes.DeliveryCourier)
                     {
-                        command += InternalOrder.ChangeOrderType(OrderTypes.Delivery);
-                        OrderType = OrderTypes.Delivery;
+                        command += InternalOrder.ChangeOrderType(OrderTypes.DeliveryCourier);
+                        OrderType = OrderTypes.DeliveryCourier;
                     }
                 }
             }
@@ -1341,7 +1337,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             // A locator is kept for delivery orders, and for take-out only when the setting allows
             // it; in every other case it is removed at subtotal.
-            if ((OrderType != OrderTypes.Delivery) && !settings.Common.LocatorForTakeOutEnabled &&
+            if ((OrderType != OrderTypes.DeliveryCourier) && !settings.Common.LocatorForTakeOutEnabled &&
                 !string.IsNullOrEmpty(InternalOrder.LocatorNum))
             {
                 command += DeleteLocator();
@@ -1371,7 +1367,7 @@ namespace BusinessLogicComponent.Controller
                 bool isTerminal = IsTillTypeWithPaymentTerminal();
                 // Orders already available on the front keep the payment-terminal flag they were
                 // given.
-                if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.AvailableOnFront)
+                if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved)
                 {
                     command += InternalOrder.SetOrderExternalData("IsPaymentTerminal", isTerminal.ToString());
                 }
@@ -1407,8 +1403,8 @@ namespace BusinessLogicComponent.Controller
 
         public void SubTotalAfterPrepare()
         {
-            State = OrderState.RequestPayment;
-            UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            State = OrderState.SubTotal;
+            UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
         }
 
         /// <summary>
@@ -1419,7 +1415,7 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public string PrepareSubTotal(string controlUserAction, AutoCombos combosList)
         {
-            State = OrderState.SubTotal;
+            State = OrderState.PrepareSubTotal;
             BuildAutoCombos(combosList);
             RemoveEmptyPromos();
             string command = ChangeSelectionAndPrint(out int printingCount);
@@ -1432,7 +1428,7 @@ namespace BusinessLogicComponent.Controller
 
         public string SubTotalDelivery()
         {
-            State = OrderState.RequestPayment;
+            State = OrderState.SubTotal;
             // The placeholder product that a delivery order starts with is dropped at subtotal,
             // but only if it is still the first new item.
             if (IsDeliveryOrder && (InternalOrder.Items.Count > 0) &&
@@ -1440,7 +1436,7 @@ namespace BusinessLogicComponent.Controller
             {
                 InternalOrder.Items[0].Delete = true;
             }
-            UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+            UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             RemoveEmptyPromos();
             string command;
             InternalOrder.Selected(IsPrintNeed(), ComboSelected, Selected, true, out command,
@@ -1455,7 +1451,7 @@ namespace BusinessLogicComponent.Controller
                 command += InternalOrder.SetOrderExternalData("TotalTimeStamp", DateTime.Now.ToString("O"));
             }
             command += InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", true.ToString(), false);
-            if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.AvailableOnFront)
+            if (InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved)
             {
                 command += InternalOrder.SetOrderExternalData("IsPaymentTerminal",
                     (DriveThruLogic.IsPaymentTerminal() || WalkUpWindowLogic.IsPaymentTerminal() ||
@@ -1482,7 +1478,7 @@ namespace BusinessLogicComponent.Controller
 
         public bool WasSubtotalChosen()
         {
-            return ((State == OrderState.New) || (State == OrderState.RequestPayment))
+            return ((State == OrderState.Sales) || (State == OrderState.SubTotal))
                 && !string.IsNullOrWhiteSpace(InternalOrder.TotalTimeStamp);
         }
 
@@ -1493,7 +1489,7 @@ namespace BusinessLogicComponent.Controller
         public void NewOrder(bool isEmployeeFood, bool isSkipCar, bool isStornoProducts, bool isDeliveryOrder,
             bool isPosInWriteOffMode, string writeOffReason, bool isOutsourceDiscountMode, bool isNonFiscalPaymentMode)
         {
-            State = OrderState.New;
+            State = OrderState.Sales;
             CashPaid = 0;
             CardPaid = 0;
             SbpPaid = 0;
@@ -1504,7 +1500,7 @@ namespace BusinessLogicComponent.Controller
                 isDeliveryOrder, isPosInWriteOffMode);
 
             // Delivery is used when drive-thru is not active, and TakeOut when it is.
-            OrderType = ((!DriveThruLogic.IsActive()) ? OrderTypes.Delivery : OrderTypes.TakeOut);
+            OrderType = ((!DriveThruLogic.IsActive()) ? OrderTypes.DeliveryCourier : OrderTypes.TakeOut);
             currentModificators = new List<InternalItem>();
             currentModificatorsItemPos = -1;
             currentModificatorsComboPos = -1;
@@ -1535,7 +1531,7 @@ namespace BusinessLogicComponent.Controller
             FinishedOutsourceDiscount = false;
             IsOutsourceDiscountMode = isOutsourceDiscountMode;
             InternalOrder.IsOutsourceDiscountMode = IsOutsourceDiscountMode;
-            LoyaltyPointsStatus = LoyaltyPointsStatus.NotAvailable;
+            LoyaltyPointsStatus = LoyaltyPointsStatus.WriteOffNotAvailable;
             LoyaltyPointsBalance = null;
             CanBurnLoyaltyPoints = false;
             LoyaltyPointsUsed = null;
@@ -1578,7 +1574,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             // A new order is created only from the Null or Closed state; in any other state an
             // empty command is returned.
-            if ((State == OrderState.Null) || (State == OrderState.Closed))
+            if ((State == OrderState.New) || (State == OrderState.Finished))
             {
                 NewOrder(isEmployeeFoodMode, skipCar, isStornoProducts, isDeliveryOrder, isPosInWriteOffMode,
                     writeOffReason, isOutsourceDiscountMode, isNonFiscalPaymentMode);
@@ -1637,10 +1633,10 @@ namespace BusinessLogicComponent.Controller
 
         public void SetSalesStateAfterPrepare()
         {
-            if (State == OrderState.ChoosePayment)
+            if (State == OrderState.PrepareSales)
             {
-                State = OrderState.New;
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                State = OrderState.Sales;
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
         }
 
@@ -1652,9 +1648,9 @@ namespace BusinessLogicComponent.Controller
         public string PrepareSalesState()
         {
             string command = string.Empty;
-            if (State == OrderState.RequestPayment)
+            if (State == OrderState.SubTotal)
             {
-                State = OrderState.ChoosePayment;
+                State = OrderState.PrepareSales;
                 command = InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", false.ToString(), false);
             }
             return command;
@@ -1666,9 +1662,9 @@ namespace BusinessLogicComponent.Controller
         /// </summary>
         public void SetFinishedState()
         {
-            if (State != OrderState.Null)
+            if (State != OrderState.New)
             {
-                State = OrderState.Closed;
+                State = OrderState.Finished;
             }
             workingTimestampService.ResetAll();
             DeletionCountHelper.Reset();
@@ -1849,7 +1845,7 @@ namespace BusinessLogicComponent.Controller
             while (i < InternalOrder.Promos.Count)
             {
                 info = SearchQr(InternalOrder.Promos[i].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Active) && info.Wait)
+                if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
                 {
                     int j = 0;
                     while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1913,7 +1909,7 @@ namespace BusinessLogicComponent.Controller
                 info = SearchQr(InternalOrder.Promos[i].Code);
                 if ((info != null) && (info.State == QrInfo.QrState.Added))
                 {
-                    info.State = QrInfo.QrState.Active;
+                    info.State = QrInfo.QrState.Adding;
                     result = ProcessAddedPromo(info, i, total, out command);
                 }
                 i++;
@@ -1935,7 +1931,7 @@ namespace BusinessLogicComponent.Controller
                     (InternalOrder.Promos[i].PromoItems[0] == -1))
                 {
                     info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Active))
+                    if ((info != null) && (info.State == QrInfo.QrState.Adding))
                     {
                         SplitOrAddProducts(i, false, out command);
                         if (!string.IsNullOrEmpty(command))
@@ -1959,7 +1955,7 @@ namespace BusinessLogicComponent.Controller
             while ((promoId < InternalOrder.Promos.Count) && !result)
             {
                 info = SearchQr(InternalOrder.Promos[promoId].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Active) && (InternalOrder.Promos[promoId].MinSum > 0)
+                if ((info != null) && (info.State == QrInfo.QrState.Adding) && (InternalOrder.Promos[promoId].MinSum > 0)
                      && (InternalOrder.Promos[promoId].PromoGroups.Count > 0))
                 {
                     result = true;
@@ -2070,7 +2066,7 @@ namespace BusinessLogicComponent.Controller
                             foreach (var orderPromo in orderDto.LoyaltyData.OrderPromos)
                             {
                                 var qr = new QrInfo(orderPromo.QrCode);
-                                qr.State = QrInfo.QrState.Active;
+                                qr.State = QrInfo.QrState.Adding;
                                 qr.SetInfo(orderPromo, false);
                                 QrCodes.Add(qr);
                             }
@@ -2084,11 +2080,11 @@ namespace BusinessLogicComponent.Controller
                     PreviousOrderType = OrderType;
                     OrderType = orderDto.OrderType;
                     RestoreOrderTypeForStornoProducts(orderDto);
-                    changed = UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                    changed = UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
 
                     // Состояние заказов автомобильной кассы: производится автоматическое закрытие заказа,
                     // если не хотим видеть страницу подтвержденного заказа
-                    if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) &&
+                    if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) &&
                         !(DriveThruLogic.IsPaymentTerminal() ||
                          CounterLogic.IsPaymentTerminal() ||
                          WalkUpWindowLogic.IsPaymentTerminal() ||
@@ -2099,7 +2095,7 @@ namespace BusinessLogicComponent.Controller
                     }
 
                     //можно получить новую информацию о заказе для заказа в состояние нового заказа
-                    if ((State == OrderState.New) & commandAllowed)
+                    if ((State == OrderState.Sales) & commandAllowed)
                     {
                         if (!IsMakeComboOnProcess)
                         {
@@ -2141,12 +2137,12 @@ namespace BusinessLogicComponent.Controller
                                     ref NewComboSelected, ref NewSelected, out command);
                                 if (!string.IsNullOrEmpty(command))
                                 {
-                                    UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                                    UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
                                 }
                             }
                         }
                     }
-                    else if ((State == OrderState.RequestPayment) & commandAllowed && InternalOrder.IsAllRemoved())
+                    else if ((State == OrderState.SubTotal) & commandAllowed && InternalOrder.IsAllRemoved())
                     {
                         if (!deleting)
                         {
@@ -2213,7 +2209,7 @@ namespace BusinessLogicComponent.Controller
             {
                 // The payment lock is removed only for front-available or mobile orders that have
                 // not been fiscalised.
-                if (InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront || InternalOrder.IsMobile)
+                if (InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved || InternalOrder.IsMobile)
                 {
                     if(!InternalOrder.IsFiscalized)
                     {
@@ -2230,7 +2226,7 @@ namespace BusinessLogicComponent.Controller
             string command = string.Empty;
             if (!string.IsNullOrEmpty(InternalOrder.Guid) && !Deleted)
             {
-                if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) || InternalOrder.IsMobile)
+                if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) || InternalOrder.IsMobile)
                 {
                     command = InternalOrder.SetOrderExternalData("ORDER_TOTAL_SCREEN", true.ToString(), false);
                 }
@@ -2241,7 +2237,7 @@ namespace BusinessLogicComponent.Controller
         public string AddPaymentLock(string cashNumber)
         {
             string command = string.Empty;
-            if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.AvailableOnFront) || InternalOrder.IsMobile)
+            if ((InternalOrder.AutoOrderStatus == AutoOrderStatusTypes.Saved) || InternalOrder.IsMobile)
             {
                 command = InternalOrder.CheckIfOpenPossible(cashNumber);
             }
@@ -2400,7 +2396,7 @@ namespace BusinessLogicComponent.Controller
                 screen = "Выбор";
                 chooseNames = GetChooseSauceNames(itm);
             }
-            else if (!string.IsNullOrEmpty(itm.Size) || itm.PackageTray != PackageTrayType.NotApplicable || IsModificatorExist(itm))
+            else if (!string.IsNullOrEmpty(itm.Size) || itm.PackageTray != PackageTrayType.None || IsModificatorExist(itm))
             {
                 if (!IsModificatorScreenClosed)
                 {
@@ -2610,11 +2606,11 @@ namespace BusinessLogicComponent.Controller
         private void GetPromoDtos(out List<string> promoDto)
         {
             promoDto = new List<string>();
-            if ((State == OrderState.New) || (State == OrderState.RequestPayment))
+            if ((State == OrderState.Sales) || (State == OrderState.SubTotal))
             {
                 for (int i = 0; i < QrCodes.Count; i++)
                 {
-                    if (QrCodes[i].State == QrInfo.QrState.Active)
+                    if (QrCodes[i].State == QrInfo.QrState.Adding)
                     {
                         promoDto.Add(XmlSerializerHelper.Serialize<QrInfo>(QrCodes[i]));
                     }
@@ -2642,7 +2638,7 @@ namespace BusinessLogicComponent.Controller
             }
 
             GetPromoDtos(out promoDto);
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (Selected != -1)
                 {
@@ -2671,7 +2667,7 @@ namespace BusinessLogicComponent.Controller
         {
             string command = string.Empty;
             errorMsg = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 NewSelected = Selected;
                 NewComboSelected = ComboSelected;
@@ -2712,7 +2708,7 @@ namespace BusinessLogicComponent.Controller
         {
             string command;
             string errorMsg = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 int promoId = InternalOrder.GetPromoId(promoNum);
                 if (promoId < InternalOrder.Promos.Count)
@@ -2722,7 +2718,7 @@ namespace BusinessLogicComponent.Controller
                     QrInfo info = SearchQr(InternalOrder.Promos[promoId].Code);
                     if (info != null)
                     {
-                        info.State = QrInfo.QrState.Error;
+                        info.State = QrInfo.QrState.Deleted;
                     }
                 }
             }
@@ -2736,7 +2732,7 @@ namespace BusinessLogicComponent.Controller
         {
             bool promoItemReplaced = false; //получается true, если сменой размера блюда была отменена промо-акция
             command = string.Empty;
-            if (State == OrderState.New)
+            if (State == OrderState.Sales)
             {
                 if (Selected != -1)
                 {
@@ -3033,7 +3029,7 @@ namespace BusinessLogicComponent.Controller
                 out command);
             if (!string.IsNullOrEmpty(command))
             {
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
             else
             {
@@ -3052,7 +3048,7 @@ namespace BusinessLogicComponent.Controller
                 ref ComboSelected, ref Selected, out command);
             if (!string.IsNullOrEmpty(command))
             {
-                UpdateReceiptLines(State == OrderState.New, false, null, ref ComboSelected, ref Selected);
+                UpdateReceiptLines(State == OrderState.Sales, false, null, ref ComboSelected, ref Selected);
             }
             else
             {
@@ -3131,7 +3127,7 @@ namespace BusinessLogicComponent.Controller
                 deliveryOperatorName);
         }
 
-        public string GetSavedAutoOrders(bool saveOffset)
+        public string GetSavedAutoOrders(bool saveOffset = false)
         {
             string command = "GetCachedSavedOrders \n";
             DriveThruScreen.countChanged = false;

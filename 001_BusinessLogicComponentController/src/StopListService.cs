@@ -81,7 +81,7 @@ namespace BusinessLogicComponent.Controller {
         /// <summary>
         /// Stopped is the starting filter, so the first view shows only blocked lines.
         /// </summary>
-        public StopListFilterTypes SelectedStopListFilterType { get; private set; } = StopListFilterTypes.Stopped;
+        public StopListFilterTypes SelectedStopListFilterType { get; private set; } = StopListFilterTypes.Stop;
 
         public StopListService( ILogger log, StopListItemFactory factory, Settings settings,
             ProductsAndCombos productsAndCombos, HashSet<string> stopListRestriction ) {
@@ -290,7 +290,7 @@ namespace BusinessLogicComponent.Controller {
                 // dish takes it only when its masked sibling article is a known modifier.
                 if ( product.Type == InternalProductTypes.Modifier || TryFindModifierSibling( product.Number, out foundModifier )
                                                                    && foundModifier != null
-                                                                   && foundModifier.ProductTypes == ProductTypes.Modifier ) {
+                                                                   && foundModifier.ProductTypes == InternalProductTypes.Modifier ) {
                     var currentModifierNumber = product.Number;
                     if ( foundModifier != null ) {
                         currentModifierNumber = foundModifier.Number;
@@ -361,7 +361,7 @@ namespace BusinessLogicComponent.Controller {
 
         private bool TryFindModifierSibling( string article, out ProductDto modifier ) {
             if ( TrySwitchArticleByMask( article, out var siblingArticle ) ) {
-                modifier = productsAndCombos.Products.FirstOrDefault( ax => ax.ProductTypes == ProductTypes.Modifier && ax.Number == siblingArticle );
+                modifier = productsAndCombos.Products.FirstOrDefault( ax => ax.ProductTypes == InternalProductTypes.Modifier && ax.Number == siblingArticle );
                 return modifier != null;
             }
             modifier = null;
@@ -564,13 +564,13 @@ namespace BusinessLogicComponent.Controller {
 
         private IEnumerable<StopListItem> GetStopListItemsByFilterType( StopListFilterTypes type ) {
             switch ( type ) {
-                case StopListFilterTypes.AllPositions:
+                case StopListFilterTypes.All:
                     return allProducts.Values;
 
-                case StopListFilterTypes.ActivePositions:
+                case StopListFilterTypes.Active:
                     return activeProducts.Values;
 
-                case StopListFilterTypes.Stopped:
+                case StopListFilterTypes.Stop:
                     return stoppedProducts;
             }
 

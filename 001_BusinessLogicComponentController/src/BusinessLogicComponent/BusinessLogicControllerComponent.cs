@@ -9,24 +9,17 @@ using Entities.DirtyModels;
 using Entities.Enums;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using InterComponentContracts.Dto.BumpTerminalSettings;
 using InterComponentContracts.Dto.CafeSession;
 using InterComponentContracts.Dto.Combo;
-using InterComponentContracts.Dto.Hall;
 using InterComponentContracts.Dto.Kitchen;
 using InterComponentContracts.Dto.Order;
 using InterComponentContracts.Enums;
 using InterComponentContracts.Models;
 using NLog;
-using Brarovo.Front.Api.CashTerminal.DataContracts.Helpers;
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.Common.Commands;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
-using Brarovo.Front.Api.TordeNo.Common.Configuration.ActionsConfigurationModels;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
-using Brarovo.Front.Api.TordeNo.Common.Extensibility;
-using Brarovo.Front.Api.TordeNo.Common.Extensibility.InterComponentContracts.Common.Models;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using BusinessLogicComponent.Controller;
 using BusinessLogicComponent.Controller.ControllerWindows;
@@ -34,17 +27,10 @@ using BusinessLogicComponent.Messages;
 using Integration.AlfabankSBPPlugin;
 using Newtonsoft.Json;
 using Brarovo.Front.Api.TordeNo.Common.Dto;
-using Brarovo.Front.Api.TordeNo.Common.Dto.DeviceConfigs;
-using Brarovo.Front.Api.TordeNo.Common.Dto.HostagesScreen;
-using Brarovo.Front.Api.TordeNo.Common.Dto.Interfaces;
-using Brarovo.Front.Api.TordeNo.Common.Dto.MobileRestaurant;
 using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
-using Brarovo.Front.Api.TordeNo.Common.InterComponentContracts.BrarovoFrontApiInterComponentContractsCommandsCommon.Dto.Communication.Employees;
-using Brarovo.Front.Api.TordeNo.Common.InterComponentContracts.BrarovoFrontApiInterComponentContractsCommandsCommon.Dto.Roles;
-using Brarovo.Front.Api.TordeNo.Common.InterComponentContracts.BrarovoFrontApiInterComponentContractsCommandsWaiterTimeTracking.Dtos;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
-using Brarovo.Front.Api.TordeNo.Common.RestaurantSections;
-using Brarovo.Front.Api.TordeNo.Common.WaiterTimeTracking;
+using Windows = Brarovo.Front.Api.TordeNo.Common.Windows;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 
 namespace BusinessLogicComponent
 {
@@ -256,13 +242,13 @@ namespace BusinessLogicComponent
 
         public bool IsDeliveryMode => CashWorkingMode == CashWorkingModes.Delivery;
 
-        public bool IsWriteOffMode => CashWorkingMode == CashWorkingModes.Writeoff;
+        public bool IsWriteOffMode => CashWorkingMode == CashWorkingModes.WriteOff;
 
         public bool IsNonFiscalPaymentMode => CashWorkingMode == CashWorkingModes.NonFiscalPayment;
 
         public bool IsEmployeeFoodMode => CashWorkingMode == CashWorkingModes.EmployeeFood;
 
-        public bool IsRefundByProductMode => CashWorkingMode == CashWorkingModes.RefundByProduct;
+        public bool IsRefundByProductMode => CashWorkingMode == CashWorkingModes.Refund;
 
         public string BumpLoadStatusSerialized { get; internal set; }
 
@@ -430,9 +416,9 @@ namespace BusinessLogicComponent
 				checkComboService.CheckCombos(false, out string list, priceCategory);
 				this.AllowedPriceCategoriesCombosLists[priceCategory] = list;
 
-				if (priceCategory == PriceCategory.None)
+				if (priceCategory == PriceCategory.Default)
 				{
-					checkComboService.CheckCombos(false, out list, priceCategory, checkOrderInStopList: true);
+					checkComboService.CheckCombos(false, out list, priceCategory, checkStopList: true);
 					this.AllowedStopListCombosList = list;
 				}
 			}
@@ -452,7 +438,7 @@ namespace BusinessLogicComponent
 				CommandResult commandResult = XmlSerializerHelper.Deserialize<CommandResult>(CallResult);
 				if (commandResult.CommandName == "GetInitialData")
 				{
-					if (commandResult.CommandResultType == CommandResultTypes.Success)
+					if (commandResult.CommandResultType == CommandResultTypes.Ok)
 					{
 						GetInitialDataCommandResult getInitialDataCommandResult = XmlSerializerHelper.Deserialize<GetInitialDataCommandResult>(commandResult.Value);
 						CashTerminalData.CashierName = getInitialDataCommandResult.CashierName;
@@ -603,7 +589,7 @@ namespace BusinessLogicComponent
 			// it; the view first shows the wait screen.
 			if (ConfigUpdater.CheckConfigUpdate(ComponentState, OrderNew, Screen, ScreenNames))
 			{
-				ChangeScreen(string.Empty, WindowState.WaitForConfigUpdate, true);
+				ChangeScreen(string.Empty, WindowState.WaitForUpdate, true);
 				Function = @"StartConfigUpdate ";
 				ComponentState = ControllerStates.CallModelAfterViewUpdate;
 			}
@@ -636,7 +622,7 @@ namespace BusinessLogicComponent
 			OrderNew.SavedNewComboSelected = OrderNew.ComboSelected;
 		}
 
-		public void ProcessOrderLoad(OrderDto orderDto, bool reloadPromo)
+		public void ProcessOrderLoad(OrderDto orderDto, bool reloadPromo = false)
 		{
 			if (orderDto != null)
 			{
@@ -662,7 +648,7 @@ namespace BusinessLogicComponent
 					}
 					else
 					{
-						if (OrderNew.State == OrderState.ReOpen)
+						if (OrderNew.State == OrderState.Sales)
 						{
 							OrderNew.GetSauceOrModificators(out string addScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
 							// The additional modifier screen is kept open when no modifier
@@ -708,15 +694,15 @@ namespace BusinessLogicComponent
 			var loyaltyPointsEnabled = Settings.Common.LoyaltyPointsEnabled;
 			var userActionIsNotCancelReturnPointsWhileWriteOff = ControllerUserAction != "ЛояльностьОтменитьСписание";
 			var screenIsDeliveryConfirm = Screen == "ЭкранПередачи";
-			var windowStateConfirm = WindowState == WindowState.Preparation;
-			var windowStateCash = WindowState == WindowState.Cash;
+			var windowStateConfirm = WindowState == WindowState.Function;
+			var windowStateCash = WindowState == WindowState.Tender;
 			if (loyaltyPointsEnabled && (screenIsDeliveryConfirm && windowStateConfirm || windowStateCash && userActionIsNotCancelReturnPointsWhileWriteOff))
 			{
 				TenderWindowTitle = OrderNew.GetTenderWindowTitle();
 			}
 		}
 
-		public void ProcessOrderChanged(OrderDto newOrderDto, bool force)
+		public void ProcessOrderChanged(OrderDto newOrderDto, bool force = false)
 		{
 			if (newOrderDto != null && newOrderDto.OrderNumber == OrderNew.InternalOrder.OrderNum)
 			{
@@ -804,8 +790,8 @@ namespace BusinessLogicComponent
 
 		private void ProcessMsrCardDataReaded()
 		{
-			if (WindowState == WindowState.ManagerPasswordConfirm
-			    && Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.MsrCardReader)
+			if (WindowState == WindowState.ManagerApprove
+			    && Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.CardOposMode)
 			{
 				var cardData = XmlSerializerHelper.Deserialize<MsrEventData>(NotificationContent);
 				// Both tracks must be longer than 4 characters; the first 4 characters of each are
@@ -826,12 +812,12 @@ namespace BusinessLogicComponent
 			StopListService.ProcessStopList(stopListDto);
 			ProcessProductsAndCombos();
 			AdditionalStopProducts(this.ProductsAndCombos.Products);
-			if (WindowState == WindowState.MobileOrderAuthorized || WindowState == WindowState.MobileOrderPaymentKitchenConnected)
+			if (WindowState == WindowState.MobileOrder || WindowState == WindowState.CancelledMobileOrder)
 			{
 				MobileOrdersService.MobileOrderToReceiptLines();
 			}
 
-			if (OrderNew != null && OrderNew.State == OrderState.ReOpen)
+			if (OrderNew != null && OrderNew.State == OrderState.Sales)
 			{
 				ProcessOrderLoad(RestorePreviousOrder(), false);
 			}
@@ -916,10 +902,10 @@ namespace BusinessLogicComponent
 		public bool InputControllerUserActionCondition()
 		{
 			return ComponentState == ControllerStates.WaitForNotificationOrUserAction
-			       || ComponentState == ControllerStates.WaitForCallResult && WindowState == WindowState.SbpQr;
+			       || ComponentState == ControllerStates.WaitForCallResult && WindowState == WindowState.PaymentWait;
 		}
 
-		public void ChangeScreen(string screenName, WindowState newState, bool saveState)
+		public void ChangeScreen(string screenName, WindowState newState = WindowState.Products, bool saveState = true)
 		{
 			Log.Trace(
 				"ChangeScreen called. Args: Screen {@Screen}, NewState {@State}, IsNeedSaveState: {@IsNeedSave}",
@@ -929,12 +915,12 @@ namespace BusinessLogicComponent
 
 			// The auth and cashier number windows are reset on entry so earlier input does not
 			// carry over.
-			if (newState == WindowState.ManagerPasswordConfirm)
+			if (newState == WindowState.ManagerApprove)
 			{
 				WindowAuth.Reset();
 			}
 
-			if (newState == WindowState.CashierPersonalNumber)
+			if (newState == WindowState.GetCashierNumber)
 			{
 				WindowCashierNumber.Reset();
 			}
@@ -950,7 +936,7 @@ namespace BusinessLogicComponent
 			WindowState = newState;
 			// The quantity multiplier survives only on the normal window and the manager password
 			// prompt; any other screen clears it.
-			if (Multiplier != -1 && newState != WindowState.NormalWindow && newState != WindowState.ManagerPasswordConfirm)
+			if (Multiplier != -1 && newState != WindowState.Products && newState != WindowState.ManagerApprove)
 			{
 				Multiplier = -1;
 			}
@@ -958,7 +944,7 @@ namespace BusinessLogicComponent
 			LastScreenChangeTime = DateTime.Now;
 		}
 
-		public void ChangeToPreloaderBeforeCallModel(bool saveState)
+		public void ChangeToPreloaderBeforeCallModel(bool saveState = true)
 		{
 			if (saveState)
 			{
@@ -974,7 +960,7 @@ namespace BusinessLogicComponent
 
 		public void ShowPreviousScreen(bool setDefault = false)
 		{
-			if (WindowState == WindowState.Preparation && Screen == "МенюСбросЗак")
+			if (WindowState == WindowState.Function && Screen == "МенюСбросЗак")
 			{
 				ActiveBumpTerminal = null;
 			}
@@ -1001,24 +987,24 @@ namespace BusinessLogicComponent
 
 				// When the stack empties on a normal window and the caller asked for it, the
 				// default screen replaces whatever screen was saved.
-				if (ScreenNames.Count == 0 && setDefault && WindowState == WindowState.NormalWindow)
+				if (ScreenNames.Count == 0 && setDefault && WindowState == WindowState.Products)
 				{
 					Screen = DefaultScreen;
 				}
 				LastScreenChangeTime = DateTime.Now;
 
-				if (WindowState == WindowState.MobileOrderTimeSetup)
+				if (WindowState == WindowState.StornoSelectOrderMinSum)
 				{
 					SetManagerAuthText(InternalMessage.EnterMinimalChequeSum);
 				}
-				else if (WindowState == WindowState.MobileOrderDiscountSetup)
+				else if (WindowState == WindowState.StornoSelectOrderMaxSum)
 				{
 					SetManagerAuthText(InternalMessage.EnterMaximalChequeSum);
 				}
 			}
 			else
 			{
-				ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+				ChangeScreen(DefaultScreen, WindowState.Products, false);
 				Log.Warn("Предыдущее окно не найдено.");
 			}
 			ComponentState = ControllerStates.UpdateView;
@@ -1026,10 +1012,10 @@ namespace BusinessLogicComponent
 
 		private bool IsCurrentWindowModal() =>
 			WindowState == WindowState.Error ||
-			WindowState == WindowState.MessageForUser ||
-			WindowState == WindowState.Confirmation ||
-			WindowState == WindowState.Payment ||
-			WindowState == WindowState.SbpQr ||
+			WindowState == WindowState.Message ||
+			WindowState == WindowState.Confirm ||
+			WindowState == WindowState.PaymentWait ||
+			WindowState == WindowState.PaymentWait ||
 			WindowState == WindowState.TimeDisconnected;
 
 		public void RemoveModalWindow()
@@ -1052,7 +1038,7 @@ namespace BusinessLogicComponent
 			ScreenNames.Clear();
 			ScreenStates.Clear();
 			ScreenErrors.Clear();
-			ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+			ChangeScreen(DefaultScreen, WindowState.Products, false);
 		}
 
 		public void ResetScreensExceptError()
@@ -1089,7 +1075,7 @@ namespace BusinessLogicComponent
 				ScreenStates.Add(WindowState);
 				ScreenErrors.Add(ErrorMsg);
 			}
-			WindowState = WindowState.MessageForUser;
+			WindowState = WindowState.Message;
 			ErrorMsg = text;
 			ComponentState = ControllerStates.UpdateView;
 			LastScreenChangeTime = DateTime.Now;
@@ -1098,7 +1084,7 @@ namespace BusinessLogicComponent
 		public void ShowConfirmMessage(string message, bool saveState = true)
 		{
 			ConfirmMsg = message;
-			ChangeScreen(string.Empty, WindowState.Confirmation, saveState);
+			ChangeScreen(string.Empty, WindowState.Confirm, saveState);
 		}
 
 		private void ShowSubtotalScreen()
@@ -1106,15 +1092,15 @@ namespace BusinessLogicComponent
 			AdditionalScreen = string.Empty;
 			if (IsWriteOffMode)
 			{
-				ChangeScreen(string.Empty, WindowState.WriteOff, true);
+				ChangeScreen(string.Empty, WindowState.WriteOffSelectType, true);
 			}
 			else if (IsEmployeeFoodMode)
 			{
-				ChangeScreen(string.Empty, WindowState.EmployeeFoodPayment, true);
+				ChangeScreen(string.Empty, WindowState.EmployeeTabNumber, true);
 			}
 			else if (IsNonFiscalPaymentMode)
 			{
-				ChangeScreen(string.Empty, WindowState.NonFiscalPayment, true);
+				ChangeScreen(string.Empty, WindowState.Tender, true);
 			}
 			else
 			{
@@ -1123,11 +1109,11 @@ namespace BusinessLogicComponent
 				{
 					if (OrderNew.DriveThruLogic.IsPaymentTerminal())
 					{
-						ChangeScreen(@"ЭкранОплМоб", WindowState.Preparation, true);
+						ChangeScreen(@"ЭкранОплМоб", WindowState.Function, true);
 					}
 					else
 					{
-						ChangeScreen(@"ЭкранСохранМоб", WindowState.Preparation, true);
+						ChangeScreen(@"ЭкранСохранМоб", WindowState.Function, true);
 					}
 				}
 				else if (OrderNew.DriveThruLogic.IsActive() && !OrderNew.DriveThruLogic.IsPaymentTerminal() ||
@@ -1136,15 +1122,15 @@ namespace BusinessLogicComponent
 				        (OrderNew.CafeLogic.IsActive() && !OrderNew.CafeLogic.IsPaymentTerminal()) ||
 				        (OrderNew.ColdKiosk.IsActive() && !OrderNew.ColdKiosk.IsPaymentTerminal()))
 				{
-					ChangeScreen(@"ЭкранПередачи", WindowState.Preparation, true);
+					ChangeScreen(@"ЭкранПередачи", WindowState.Function, true);
 				}
 				else
 				{
-					ChangeScreen(@"Фискализация", WindowState.Cash, true);
+					ChangeScreen(@"Фискализация", WindowState.Tender, true);
 					// With cash already taken, the cash screen is pushed on top of fiscalization.
 					if (OrderNew.CashPaid > 0)
 					{
-						ChangeScreen(@"Наличные", WindowState.Cash, true);
+						ChangeScreen(@"Наличные", WindowState.Tender, true);
 					}
 				}
 			}
@@ -1178,12 +1164,12 @@ namespace BusinessLogicComponent
 		{
 			if (IsSalesAllowed())
 			{
-				if (OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished)
+				if (OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished)
 				{
 					Function = SetSalesStateNewAndGetFunc();
 					GoSubTotalIfNoErrors = string.Empty;
 				}
-				else if (OrderNew.State == OrderState.ReOpen)
+				else if (OrderNew.State == OrderState.Sales)
 				{
 					Function = OrderNew.AddComment(action);
 				}
@@ -1226,9 +1212,9 @@ namespace BusinessLogicComponent
 					ShowError(GetSalesErrorMessage());
 					return;
 				}
-				if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 				{
-					if (OrderNew.InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Auto || OrderNew.InternalOrder.Items.Count > 0 || OrderNew.InternalOrder.OrderStatus == OrderStatusTypes.Unprocessed)
+					if (OrderNew.InternalOrder.AutoOrderStatus != AutoOrderStatusTypes.Saved || OrderNew.InternalOrder.Items.Count > 0 || OrderNew.InternalOrder.OrderStatus == OrderStatusTypes.Unprocessed)
 					{
 						ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
 						return;
@@ -1239,23 +1225,23 @@ namespace BusinessLogicComponent
 					ShowError(InternalMessage.QrCodeProcessingWait);
 					return;
 				}
-				if (!OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, true, null, ref OrderNew.NewComboSelected, ref OrderNew.NewComboSelected))
+				if (!OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, true, null, ref OrderNew.NewComboSelected, ref OrderNew.NewComboSelected))
 				{
 					ComponentState = ControllerStates.UpdateView;
 					return;
 				}
-				if (WindowState == WindowState.Cash && OrderNew.CashPaid > 0)
+				if (WindowState == WindowState.Tender && OrderNew.CashPaid > 0)
 				{
 					ConfirmOrderList = true;
 					ShowConfirmMessage(InternalMessage.ReturnToOrderListClearPaymentsConfirmation);
 				}
-				else if (WindowState == WindowState.NormalWindow && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.ReOpen)
+				else if (WindowState == WindowState.Products && OrderNew.InternalOrder.Total == 0 && OrderNew.State == OrderState.Sales)
 				{
 					ShowError(InternalMessage.ZeroSumOrderNotAllowed);
 				}
 				else
 				{
-					if (this.IsEditLoyaltyAllowedState(OrderNew.State) && OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.PointsApplied)
+					if (this.IsEditLoyaltyAllowedState(OrderNew.State) && OrderNew.LoyaltyPointsStatus == LoyaltyPointsStatus.WriteOffCompleted)
 					{
 						ChangeToPreloaderBeforeCallModel(saveState: true);
 						NeedReturnToDriveThruAfterCancelLoyalty = true;
@@ -1281,7 +1267,7 @@ namespace BusinessLogicComponent
 			{
 				// Clearing the zero flag lets the empty-queue error show again after a manual
 				// refresh.
-				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 				Function = OrderNew.GetSavedAutoOrders(false);
 				ComponentState = ControllerStates.CallModel;
 			}
@@ -1297,9 +1283,9 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "АвтЗакВых")
 			{
-				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+				DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 				ShowPreviousScreen(true);
-				if (OrderNew.State != OrderState.Start)
+				if (OrderNew.State != OrderState.New)
 				{
 					OrderNew.State = OrderState.Finished;
 				}
@@ -1312,7 +1298,7 @@ namespace BusinessLogicComponent
 					ShowError(GetSalesErrorMessage());
 					return;
 				}
-				if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 				{
 					ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
 					return;
@@ -1336,7 +1322,7 @@ namespace BusinessLogicComponent
 						OrderNew.NewOrder(false, false, false, false, false, string.Empty, false, false);
 						OrderDto orderDto = DriveThruScreen.orders[DriveThruScreen.offset + num];
 						ShowRestoredOrder(orderDto);
-						if (OrderNew.SkipCar && WindowState == WindowState.Cash)
+						if (OrderNew.SkipCar && WindowState == WindowState.Tender)
 						{
 							ShowPreviousScreen(false);
 							Function += OrderNew.DeleteOrder(false);
@@ -1409,16 +1395,16 @@ namespace BusinessLogicComponent
 		{
 			// Relies on the order of OrderState values from Start up to, but not including,
 			// Finished.
-			return state >= OrderState.Start && state < OrderState.Finished;
+			return state >= OrderState.New && state < OrderState.Finished;
 		}
 
 		public void ReturnToDriveThru()
 		{
-			if (WindowState == WindowState.Cash)
+			if (WindowState == WindowState.Tender)
 			{
 				ShowPreviousScreen(true);
 			}
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				ChangeScreen(string.Empty, WindowState.DriveThru, true);
 			}
@@ -1444,11 +1430,11 @@ namespace BusinessLogicComponent
 			if (action == "МенюСбросЗак")
 			{
 				ActiveBumpTerminal = null;
-				ChangeScreen("МенюСбросЗак", WindowState.Preparation, true);
+				ChangeScreen("МенюСбросЗак", WindowState.Function, true);
 			}
 			else if (action == "МенюСбрВыбрТерм")
 			{
-				if (WindowState == WindowState.KitchenOrdersNum)
+				if (WindowState == WindowState.BumpSelectTerminal)
 				{
 					ShowPreviousScreen();
 				}
@@ -1493,29 +1479,29 @@ namespace BusinessLogicComponent
 			// The last word of the action is the button id.
 			var action = controllerUserAction.Split(' ').Last();
 
-			if (action == "Отмена" && WindowState != WindowState.PrintChequeSearch)
+			if (action == "Отмена" && WindowState != WindowState.PrintChequeSearchChoice)
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 				return;
 			}
 
 			switch (WindowState)
 			{
-				case WindowState.PrintChequeSearch:
+				case WindowState.PrintChequeSearchChoice:
 					HandlePrintChequeSearchChoice(action);
 					break;
 				case WindowState.PrintChequeSelectDate:
 				case WindowState.PrintChequeSelectOrderNum:
 					HandleSelectDateOrOrderNum(action);
 					break;
-				case WindowState.PrintChequeSelectOrderForChoice:
+				case WindowState.PrintChequeOrderSelection:
 					HandleOrderSelection(action);
 					break;
-				case WindowState.SelectArea:
+				case WindowState.PrintChequeSelectPointOfSale:
 					HandleSelectPointOfSale(action);
 					break;
-				case WindowState.SelectOrderNum:
-				case WindowState.SelectOrderSum:
+				case WindowState.PrintChequeSelectOrderMinSum:
+				case WindowState.PrintChequeSelectOrderMaxSum:
 					HandleSelectOrderSum(action, WindowState);
 					break;
 			}
@@ -1544,7 +1530,7 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "Отмена")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 		}
 
@@ -1552,7 +1538,7 @@ namespace BusinessLogicComponent
 		{
 			if (action == "ПинНазад")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "НазадВозм")
 			{
@@ -1576,11 +1562,11 @@ namespace BusinessLogicComponent
 		{
 			if (action == "Печать")
 			{
-				ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderSum, true);
+				ChangeScreen(string.Empty, WindowState.PrintChequeYesNoOrderNum, true);
 			}
 			else if (action == "Выход")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "Назад")
 			{
@@ -1596,24 +1582,24 @@ namespace BusinessLogicComponent
 			}
 			else if (action == "ОК")
 			{
-				ChangeScreen(string.Empty, WindowState.SelectOrderNum, true);
+				ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderMinSum, true);
 			}
 		}
 
 		public void HandleDTRunnerCommandChoice(string action)
 		{
-			if (action == Windows.Id.DTRunner_Commmand_List.ToString("G"))
+			if (action == Windows.Id.РаннерАр.ToString("G"))
 			{
-				ChangeScreen(Windows.ScreenSystemId.DTRunner.ToString("G"), WindowState.ManageDTRunner, true);
+				ChangeScreen(Windows.ScreenSystemId.dtrunnercommandchoicepopup.ToString("G"), WindowState.Function, true);
 			}
-			else if (action == Windows.Id.DTRunner_Commmand_Rebalancing.ToString("G"))
+			else if (action == Windows.Id.РаннерАрВкл.ToString("G"))
 			{
-				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.Rebalancing.ToString();
+				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOn.ToString();
 				ComponentState = ControllerStates.CallModel;
 			}
-			else if (action == Windows.Id.DTRunner_Commmand_CompleteRebalancing.ToString("G"))
+			else if (action == Windows.Id.РаннерАрВыкл.ToString("G"))
 			{
-				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.CompleteRebalancing.ToString();
+				this.Function = "CallKdsBalancerPlugin " + CallDtRunnerCommandTypes.TurnOff.ToString();
 				ComponentState = ControllerStates.CallModel;
 			}
 		}
@@ -1622,17 +1608,17 @@ namespace BusinessLogicComponent
 		{
 			if (action == "ПинНазад")
 			{
-				ShowPreviousScreenUntil("МенюМенедж", WindowState.Preparation);
+				ShowPreviousScreenUntil("МенюМенедж", WindowState.Function);
 			}
 			else if (action == "ПинВВОД")
 			{
-				if (state == WindowState.SelectOrderNum)
+				if (state == WindowState.PrintChequeSelectOrderMinSum)
 				{
-					ChangeScreen(string.Empty, WindowState.SelectOrderSum, true);
+					ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderMaxSum, true);
 				}
 				else
 				{
-					ChangeScreen(string.Empty, WindowState.PrintChequeSelectOrderForChoice, true);
+					ChangeScreen(string.Empty, WindowState.PrintChequeOrderSelection, true);
 				}
 			}
 		}
@@ -1645,7 +1631,7 @@ namespace BusinessLogicComponent
 
 		private void ShowSauceError()
 		{
-			OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, true, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+			OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, true, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 			OrderNew.IsModificatorScreenClosed = true;
 			OrderNew.GetSauceOrModificators(out string addScreen, out ChooseNames, out ModificatorsDto, out PromoDto, false, false, null);
 			if (addScreen != "БезМодификатор" || AdditionalScreen != "ДопМодификатор")
@@ -1674,7 +1660,7 @@ namespace BusinessLogicComponent
 			bool isNeedConfirmation = false;
 			if (ControllerUserAction.IndexOf("DeleteProduct") == 0
 			    && OrderNew.State != OrderState.Finished
-			    && OrderNew.State != OrderState.Start
+			    && OrderNew.State != OrderState.New
 			   )
 			{
 				int prevItemCount = OrderNew.GetPositionsCount();
@@ -1700,7 +1686,7 @@ namespace BusinessLogicComponent
 			bool isNeedConfirmation = false;
 			if (ControllerUserAction.IndexOf("ChangeSize") == 0
 			    && OrderNew.State != OrderState.Finished
-			    && OrderNew.State != OrderState.Start
+			    && OrderNew.State != OrderState.New
 			    && OrderNew.IsDeleteProductCancelPromo())
 			{
 				RemoveProductUserActionCommand = ControllerUserAction;
@@ -1781,7 +1767,7 @@ namespace BusinessLogicComponent
 			if (itemCount == 0)
 			{
 				SetManagerAuthText(InternalMessage.DeleteLastItemManagerAuthRequired);
-				ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+				ChangeScreen(Screen, WindowState.ManagerApprove, true);
 				return true;
 			}
 
@@ -1790,7 +1776,7 @@ namespace BusinessLogicComponent
 			{
 				SetManagerAuthText(message);
 				SaveSelectOrderProduct();
-				ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+				ChangeScreen(Screen, WindowState.ManagerApprove, true);
 				return true;
 			}
 			return false;
@@ -1799,13 +1785,13 @@ namespace BusinessLogicComponent
 		private void AuthManager()
 		{
 			ActionWithManagerPermissions = ControllerUserAction;
-			ChangeScreen(string.Empty, WindowState.ManagerPasswordConfirm, true);
+			ChangeScreen(string.Empty, WindowState.ManagerApprove, true);
 		}
 
 		private void CheckManagerPermissionsForAction()
 		{
 			ActionWithManagerPermissions = ControllerUserAction;
-			ChangeScreen(Screen, WindowState.ManagerPasswordConfirm, true);
+			ChangeScreen(Screen, WindowState.ManagerApprove, true);
 		}
 
 		private void InputControllerUserActionInWaitState()
@@ -1882,7 +1868,7 @@ namespace BusinessLogicComponent
 			{
 				// While waiting for an SBP QR payment only cancel is accepted; it is passed to the
 				// SBP plugin.
-				if (this.WindowState == WindowState.SbpQr && ControllerUserAction == "Отмена")
+				if (this.WindowState == WindowState.PaymentWait && ControllerUserAction == "Отмена")
 				{
 					this.sbpClient.CancelSBPPayment();
 				}
@@ -1998,7 +1984,7 @@ namespace BusinessLogicComponent
 						{
 							if (s[1] == "True")
 							{
-								CashWorkingMode = CashWorkingModes.Writeoff;
+								CashWorkingMode = CashWorkingModes.WriteOff;
 								OrderNew.SetIsWriteOff(true);
 							}
 						}
@@ -2022,7 +2008,7 @@ namespace BusinessLogicComponent
 						{
 							if (s[1] == "True")
 							{
-								CashWorkingMode = CashWorkingModes.RefundByProduct;
+								CashWorkingMode = CashWorkingModes.Refund;
 								OrderNew.SetIsStornoProduct(true);
 							}
 						}
@@ -2034,7 +2020,7 @@ namespace BusinessLogicComponent
 		public void ShowWriteOffScreen()
 		{
 			var writeOffScreen = GetWriteoffScreenForWriteoffType();
-			ChangeScreen("FindScreen " + writeOffScreen + " " + DefaultScreen, WindowState.NormalWindow, false);
+			ChangeScreen("FindScreen " + writeOffScreen + " " + DefaultScreen, WindowState.Products, false);
 		}
 
 		private void ProcessOrderPayments(List<PaymentDto> payments, List<PaymentDto> fiscalizedPayments)
@@ -2052,15 +2038,15 @@ namespace BusinessLogicComponent
 				foreach (PaymentDto payment in payments)
 				{
 					if (payment.Type == PaymentTypes.Cash
-					    || payment.Type == PaymentTypes.DisposableCard)
+					    || payment.Type == PaymentTypes.VirtualCash)
 					{
 						OrderNew.CashPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.BankCard)
+					if (payment.Type == PaymentTypes.Card)
 					{
 						OrderNew.CardPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.SBP)
+					if (payment.Type == PaymentTypes.Sbp)
 					{
 						OrderNew.SbpPaid += payment.Value;
 					}
@@ -2076,11 +2062,11 @@ namespace BusinessLogicComponent
 			{
 				foreach (PaymentDto payment in fiscalizedPayments)
 				{
-					if (payment.Type == PaymentTypes.BankCard)
+					if (payment.Type == PaymentTypes.Card)
 					{
 						OrderNew.CardPaid += payment.Value;
 					}
-					if (payment.Type == PaymentTypes.SBP)
+					if (payment.Type == PaymentTypes.Sbp)
 					{
 						OrderNew.SbpPaid += payment.Value;
 					}
@@ -2121,7 +2107,7 @@ namespace BusinessLogicComponent
 			// the view is shown; ViewUpdateAction turns this flag into the prompt.
 			IsManagerAuthPromptShown = IsWriteOffMode || IsRefundByProductMode || IsNonFiscalPaymentMode;
 
-			if (o.OrderType == OrderTypes.Delivery || o.OrderType == OrderTypes.DeliveryByClient)
+			if (o.OrderType == OrderTypes.DeliveryCourier || o.OrderType == OrderTypes.DeliveryPickup)
 			{
 				CashWorkingMode = CashWorkingModes.Delivery;
 				OrderNew.IsDeliveryOrder = true;
@@ -2133,16 +2119,16 @@ namespace BusinessLogicComponent
 			if (o.TotalTimeStamp != null &&
 			    (o.IsTotalScreenLast == "True" || o.SaveTime != null || (!string.IsNullOrEmpty(o.ExternalNumber) && !OrderNew.IsDeliveryOrder)))
 			{
-				OrderNew.State = OrderState.Prepared;
+				OrderNew.State = OrderState.SubTotal;
 			}
 			else
 			{
-				OrderNew.State = OrderState.ReOpen;
+				OrderNew.State = OrderState.Sales;
 			}
 
 			if (OrderNew.IsEmployeeFood)
 			{
-				ChangeScreen(@"ЕдаДляСотр", WindowState.NormalWindow, false);
+				ChangeScreen(@"ЕдаДляСотр", WindowState.Products, false);
 			}
 			else if (IsWriteOffMode)
 			{
@@ -2152,22 +2138,22 @@ namespace BusinessLogicComponent
 			{
 				var selectedNonFiscalPayment = Settings.NonFiscalPayments.PaymentsOption.FirstOrDefault(a => a.PaymentType == OrderNew.WriteOffReason);
 				var screen = selectedNonFiscalPayment?.AssociatedScreen ?? string.Empty;
-				ChangeScreen(screen, WindowState.NormalWindow, false);
+				ChangeScreen(screen, WindowState.Products, false);
 			}
 			else if (OrderNew.IsDeliveryOrder)
 			{
-				if (OrderNew.State == OrderState.Prepared)
+				if (OrderNew.State == OrderState.SubTotal)
 				{
-					ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Preparation, true);
+					ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Function, true);
 				}
 				else
 				{
-					ChangeScreen(DefaultScreen, WindowState.NormalWindow, false);
+					ChangeScreen(DefaultScreen, WindowState.Products, false);
 				}
 			}
 			else if (OrderNew.IsOutsourceDiscountMode)
 			{
-				ChangeScreen(@"ОбедСоСкидкой", WindowState.NormalWindow, false);
+				ChangeScreen(@"ОбедСоСкидкой", WindowState.Products, false);
 			}
 
 			ProcessOrderLoad(o, true);
@@ -2190,7 +2176,7 @@ namespace BusinessLogicComponent
 			{
 				AdditionalScreen = addScreen;
 			}
-			if (OrderNew.State == OrderState.Prepared && !OrderNew.IsDeliveryOrder)
+			if (OrderNew.State == OrderState.SubTotal && !OrderNew.IsDeliveryOrder)
 			{
 				if (IsWriteOffMode == false && IsEmployeeFoodMode == false && OrderNew.IsSubtotalAllowed()
 				    && IsNonFiscalPaymentMode == false)
@@ -2231,7 +2217,7 @@ namespace BusinessLogicComponent
 				}
 				else
 				{
-					if (WindowState != WindowState.NormalWindow)
+					if (WindowState != WindowState.Products)
 					{
 						ShowPreviousScreen();
 					}
@@ -2262,7 +2248,7 @@ namespace BusinessLogicComponent
 				ShowPreviousScreen(true);
 			}
 			OrderNew.GetSauceOrModificators(out AdditionalScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				this.WorkingTimestampService.ResetPaymentBeginningTime();
 			}
@@ -2270,7 +2256,7 @@ namespace BusinessLogicComponent
 
 		public void GetLastOrderResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				OrderDto savedOrder = XmlSerializerHelper.Deserialize<OrderDto>(commandResult.Value);
 				// Unfiscalized orders are not reopened; they are only shown again to retry a
@@ -2298,7 +2284,7 @@ namespace BusinessLogicComponent
 			{
 				if (OrderNew.IsDeliveryOrder)
 				{
-					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 				}
 				ComponentState = ControllerStates.UpdateView;
 			}
@@ -2306,7 +2292,7 @@ namespace BusinessLogicComponent
 
 		public void FindLastOrderResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				// Merging is refused when the last order found is this very order or its own
 				// group; otherwise the back end is asked whether the multi order is allowed.
@@ -2353,7 +2339,7 @@ namespace BusinessLogicComponent
 
 		public void GetAvailableComboResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				ComboDto[] combos = XmlSerializerHelper.Deserialize<ComboDto[]>(commandResult.Value);
 				bool processCombos = this.ProductsAndCombos.LoadNewComboData(combos);
@@ -2383,15 +2369,15 @@ namespace BusinessLogicComponent
 		{
 			return windowState switch
 			{
-				WindowState.MultiComponent => true,
-				WindowState.ManagerPasswordConfirm => true,
-				WindowState.CashierPersonalNumber => true,
-				WindowState.DiscountsProgram => true,
-				WindowState.MobileOrderTimeSetup => true,
-				WindowState.MobileOrderDiscountSetup => true,
+				WindowState.LocatorNum => true,
+				WindowState.ManagerApprove => true,
+				WindowState.GetCashierNumber => true,
+				WindowState.UnBlockedCheckout => true,
+				WindowState.StornoSelectOrderMinSum => true,
+				WindowState.StornoSelectOrderMaxSum => true,
 				WindowState.PrintChequeSelectOrderNum => true,
-				WindowState.SelectOrderNum => true,
-				WindowState.SelectOrderSum => true,
+				WindowState.PrintChequeSelectOrderMinSum => true,
+				WindowState.PrintChequeSelectOrderMaxSum => true,
 				_ => false,
 			};
 		}
@@ -2428,7 +2414,7 @@ namespace BusinessLogicComponent
 			{
 				DriveThruScreen.offset = 0;
 			}
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				OrderDto[] autoOrders = XmlSerializerHelper.Deserialize<OrderDto[]>(commandResult.Value);
 				int skipped = 0;
@@ -2443,13 +2429,13 @@ namespace BusinessLogicComponent
 							OrderNew orderNew = new OrderNew(this);
 							orderNew.InternalOrder.Guid = autoOrder.Id.ToString();
 							orderNew.InternalOrder.OrderNum = autoOrder.OrderNumber;
-							orderNew.OrderType = OrderTypes.TakeAway;
+							orderNew.OrderType = OrderTypes.TakeOut;
 							// Each auto order is loaded into a throwaway OrderNew only to render
 							// its receipt lines; a failure skips that order instead of aborting
 							// the whole list.
-							orderNew.Load(ProductsAndCombos, autoOrder, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out result);
+							orderNew.Load(ProductsAndCombos, autoOrder, reloadPromo: true, commandAllowed: false, ref checkString, ref AdditionalScreen, out _, out result);
 							orderNew.State = OrderState.Finished;
-							orderNew.UpdateReceiptLines(orderNew.State == OrderState.ReOpen, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
+							orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 							DriveThruScreen.receipts.Add(orderNew.GetReceiptLines());
 							DriveThruScreen.orders.Add(autoOrder);
 						}
@@ -2485,14 +2471,14 @@ namespace BusinessLogicComponent
 				ComponentState = ControllerStates.UpdateView;
 				// The empty-queue error is shown once until the flag is cleared by a refresh or
 				// exit.
-				if (DriveThruScreen.orders.Count == 0 && DriveThruScreen.ZeroCount == DriveThruScreen.ZeroShow.None)
+				if (DriveThruScreen.orders.Count == 0 && DriveThruScreen.ZeroCount == DriveThruScreen.ZeroShow.NonZero)
 				{
 					ShowError(InternalMessage.NoOrdersInPaymentQueue);
-					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.Start;
+					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.Zero;
 				}
 				else
 				{
-					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.None;
+					DriveThruScreen.ZeroCount = DriveThruScreen.ZeroShow.NonZero;
 					// Photos are reused from the previous load in order and stop at the first
 					// order without one; getPhotoIndex is left at that order so a single GetPhoto
 					// request is made for it.
@@ -2526,12 +2512,12 @@ namespace BusinessLogicComponent
 			OrderNew orderNew = new OrderNew(this);
 			orderNew.InternalOrder.Guid = orderDto.Id.ToString();
 			orderNew.InternalOrder.OrderNum = orderDto.OrderNumber;
-			orderNew.OrderType = OrderTypes.TakeAway;
+			orderNew.OrderType = OrderTypes.TakeOut;
 			orderNew.State = OrderState.Finished;
-			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, isWaiting: false, ref checkString, ref AdditionalScreen, out _, out _);
-			orderNew.UpdateReceiptLines(orderNew.State == OrderState.ReOpen, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
+			orderNew.Load(ProductsAndCombos, orderDto, reloadPromo: true, commandAllowed: false, ref checkString, ref AdditionalScreen, out _, out _);
+			orderNew.UpdateReceiptLines(orderNew.State == OrderState.Sales, false, null, ref orderNew.ComboSelected, ref orderNew.Selected);
 			orderNew.DeleteAllItems(out _);
-			return orderNew.DeleteOrder(withoutAsk: true);
+			return orderNew.DeleteOrder(deleteExternalPayment: true);
 		}
 
 		public void SaveOrderIdForMultiOrder()
@@ -2564,7 +2550,7 @@ namespace BusinessLogicComponent
 
 			if (IsWriteOffMode)
 			{
-				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 			}
 			else if (OrderNew.IsOutsourceDiscountMode)
 			{
@@ -2675,7 +2661,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessAuthResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				if (commandResult.Value == "True")
 				{
@@ -2706,19 +2692,19 @@ namespace BusinessLogicComponent
 			}
 			else
 			{
-				if (IsDeliveryMode && OrderNew.DeliveryInfo.State == DeliveryOrderStates.EnteringOrderNumber)
+				if (IsDeliveryMode && OrderNew.DeliveryInfo.State == DeliveryOrderStates.ExternalNumberEntered)
 				{
 					OrderNew.DeliveryInfo.IsManagerAuthError = true;
 				}
 				ActionWithManagerPermissions = string.Empty;
-				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.ManagerCredentials ? InternalMessage.InvalidUserIdOrPin : InternalMessage.InvalidCard;
+				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login ? InternalMessage.InvalidUserIdOrPin : InternalMessage.InvalidCard;
 				ShowError(message, false);
 			}
 		}
 
 		public void ProcessDeletionAuthResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				if (commandResult.Value == "True")
 				{
@@ -2735,7 +2721,7 @@ namespace BusinessLogicComponent
 				ProcessOrderLoad(RestorePreviousOrder(), false);
 				DeletionCountHelper.AbortDeletion();
 				BeforeAuthFunction = string.Empty;
-				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.ManagerCredentials ? InternalMessage.InvalidUserIdOrPin : "Некорректная карта";
+				string message = Settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login ? InternalMessage.InvalidUserIdOrPin : "Некорректная карта";
 				ShowError(message, false);
 			}
 		}
@@ -2785,7 +2771,7 @@ namespace BusinessLogicComponent
 		{
 			if (OrderNew != null)
 			{
-				if (OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished)
+				if (OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished)
 				{
 					if (ComponentState == ControllerStates.WaitForNotificationOrUserAction)
 					{
@@ -2835,7 +2821,7 @@ namespace BusinessLogicComponent
 			string managerMenuDeniedMessage = "Существует активный заказ.\nСначала произведите оплату или отправьте заказ в память.";
 			// The manager menu is refused while an order is active, in employee meal mode or in
 			// refund by product mode.
-			validationMethods[$"Screen {Windows.Id.ManageMenu}"] = new List<ValidationRule>
+			validationMethods[$"Screen {Windows.Id.МенюМенедж}"] = new List<ValidationRule>
 			{
 				new ValidationRule(NOT_ActiveOrderRule, () => ShowError(managerMenuDeniedMessage)),
 				new ValidationRule(NOT_EmployeeFoodModeRule, () => ShowError(managerMenuDeniedMessage)),
@@ -2932,10 +2918,10 @@ namespace BusinessLogicComponent
 			string key = ControllerUserAction;
 			// Manager menu actions may carry extra arguments, so any action starting with either
 			// form maps to the one manager menu rule set.
-			if (ControllerUserAction.IndexOf($"Screen {Windows.Id.ManageMenu}") == 0 ||
-				ControllerUserAction.IndexOf($"Screen screenName:{Windows.Id.ManageMenu}") == 0)
+			if (ControllerUserAction.IndexOf($"Screen {Windows.Id.МенюМенедж}") == 0 ||
+				ControllerUserAction.IndexOf($"Screen screenName:{Windows.Id.МенюМенедж}") == 0)
 			{
-				key = $"Screen {Windows.Id.ManageMenu}";
+				key = $"Screen {Windows.Id.МенюМенедж}";
 			}
 
 			if (!validationMethods.TryGetValue(key, out var value))
@@ -2977,7 +2963,7 @@ namespace BusinessLogicComponent
 
 		private bool IS_OrderStateSalesRule()
 		{
-			return OrderNew.State == OrderState.ReOpen;
+			return OrderNew.State == OrderState.Sales;
 		}
 
 		private bool NOT_CashierLoggedRule()
@@ -2987,7 +2973,7 @@ namespace BusinessLogicComponent
 
 		private bool NOT_ActiveOrderRule()
 		{
-			return OrderNew.State == OrderState.Start || OrderNew.State == OrderState.Finished;
+			return OrderNew.State == OrderState.New || OrderNew.State == OrderState.Finished;
 		}
 
 		private bool NOT_EmployeeFoodModeRule()
@@ -3048,7 +3034,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessDeliveryTotalButton()
 		{
-			if (OrderNew.State != OrderState.ReOpen)
+			if (OrderNew.State != OrderState.Sales)
 			{
 				return;
 			}
@@ -3060,7 +3046,7 @@ namespace BusinessLogicComponent
 			}
 			else
 			{
-				ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Preparation, true);
+				ChangeScreen(@"ВыборСлужбыДоставки", WindowState.Function, true);
 				ComponentState = ControllerStates.UpdateView;
 			}
 			this.WorkingTimestampService.MarkPaymentBeginningTime();
@@ -3070,15 +3056,15 @@ namespace BusinessLogicComponent
 		{
 			if (IsDeliveryMode)
 			{
-				if (OrderNew.State == OrderState.Finished || OrderNew.State == OrderState.Start)
+				if (OrderNew.State == OrderState.Finished || OrderNew.State == OrderState.New)
 				{
 					ExitDeliveryMode();
-					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+					OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 					ComponentState = ControllerStates.UpdateView;
 				}
 				else
 				{
-					if (OrderNew.State == OrderState.ReOpen || OrderNew.State == OrderState.Prepared)
+					if (OrderNew.State == OrderState.Sales || OrderNew.State == OrderState.SubTotal)
 					{
 						// The delete-items commands are overwritten by the delete-order command
 						// that follows.
@@ -3088,7 +3074,7 @@ namespace BusinessLogicComponent
 					FinishOrder();
 					ComponentState = ControllerStates.CallModel;
 				}
-				OrderNew.DeliveryInfo.State = DeliveryOrderStates.Empty;
+				OrderNew.DeliveryInfo.State = DeliveryOrderStates.None;
 			}
 			else
 			{
@@ -3120,7 +3106,7 @@ namespace BusinessLogicComponent
 			else
 			{
 				OrderNew.DeliveryInfo.ExternalNumber = commandWithArg[1];
-				OrderNew.DeliveryInfo.State = DeliveryOrderStates.EnteringOrderNumber;
+				OrderNew.DeliveryInfo.State = DeliveryOrderStates.ExternalNumberEntered;
 				OrderNew.DeliveryInfo.IsManagerAuthError = false;
 				SetManagerAuthText(InternalMessage.EnterManagerId);
 				AuthManager();
@@ -3131,22 +3117,22 @@ namespace BusinessLogicComponent
 		{
 			if (ControllerUserAction == "ДостТипКурьер")
 			{
-				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.Delivery;
+				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryCourier;
 			}
 			else if (ControllerUserAction == "ДостТипСамовывоз")
 			{
-				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryByClient;
+				OrderNew.DeliveryInfo.DeliveryOrderType = OrderTypes.DeliveryPickup;
 			}
 
-			ChangeScreen(@"ДостВводНомераЗаказа", WindowState.DeliveryOrderNumberEntering, true);
+			ChangeScreen(@"ДостВводНомераЗаказа", WindowState.DeliveryOrderNumber, true);
 			ComponentState = ControllerStates.UpdateView;
 		}
 
 		public void ProcessCancelNewDeliveryCommand(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
-				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.ReOpen, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
+				OrderNew.UpdateReceiptLines(OrderNew.State == OrderState.Sales, false, null, ref OrderNew.ComboSelected, ref OrderNew.Selected);
 				if (Screen != DefaultScreen)
 				{
 					ResetScreens();
@@ -3169,7 +3155,7 @@ namespace BusinessLogicComponent
 
 		public void ProcessPayDeliveryOrderCommand(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				MultiOrder = false;
 				AdditionalScreen = string.Empty;
@@ -3183,7 +3169,7 @@ namespace BusinessLogicComponent
 				}
 				ComponentState = ControllerStates.UpdateView;
 			}
-			else if (commandResult.CommandResultType == CommandResultTypes.WarningPromptToUser)
+			else if (commandResult.CommandResultType == CommandResultTypes.Warning)
 			{
 				ShowConfirmMessage(commandResult.WarningMessage);
 			}
@@ -3196,12 +3182,12 @@ namespace BusinessLogicComponent
 
 		public void ProcessDeliveryOrderPrePayCommandResult(CommandResult commandResult)
 		{
-			if (commandResult.CommandResultType == CommandResultTypes.Success)
+			if (commandResult.CommandResultType == CommandResultTypes.Ok)
 			{
 				Function = OrderNew.PayDeliveryOrder(OrderNew.DeliveryInfo.DeliveryOperator.Name);
 				ComponentState = ControllerStates.CallModel;
 			}
-			else if (commandResult.CommandResultType == CommandResultTypes.WarningPromptToUser)
+			else if (commandResult.CommandResultType == CommandResultTypes.Warning)
 			{
 				ShowConfirmMessage(commandResult.WarningMessage);
 			}
@@ -3241,7 +3227,7 @@ namespace BusinessLogicComponent
 			// The first pop closes the confirmation; if the cash screen follows, two more pops
 			// leave the payment screens before payments are removed.
 			ShowPreviousScreen();
-			if (WindowState == WindowState.Cash)
+			if (WindowState == WindowState.Tender)
 			{
 				ShowPreviousScreen();
 				ShowPreviousScreen();
@@ -3261,7 +3247,7 @@ namespace BusinessLogicComponent
 				ShowPreviousScreen(true);
 			}
 			OrderNew.GetSauceOrModificators(out AdditionalScreen, out ChooseNames, out ModificatorsDto, out PromoDto);
-			if (WindowState == WindowState.NormalWindow)
+			if (WindowState == WindowState.Products)
 			{
 				this.WorkingTimestampService.ResetPaymentBeginningTime();
 			}
@@ -3279,7 +3265,7 @@ namespace BusinessLogicComponent
 
 		private static bool IsInTimeoutableMenu(string screen, WindowState windowState)
 		{
-			if (windowState == WindowState.Preparation)
+			if (windowState == WindowState.Function)
 			{
 				// Only the work, manager and support menus time out; the report screen never does.
 				return screen switch
@@ -3307,7 +3293,7 @@ namespace BusinessLogicComponent
 				Function += " " + Settings.PaymentTypes.EmployeeMealsPaymentTypeName.Replace(" ", "&") + " " + EmployeeTabNumberData.TabNumber;
 				this.WorkingTimestampService.ResetAll();
 				// Tender is in minor units; 12345 is shown as 123.45.
-				ChangeScreen("WriteOffWait " + ((decimal)EmployeeTabNumberData.Tender / 100.0m).ToPriceText() + " Ожидание списания", WindowState.Payment, true);
+				ChangeScreen("WriteOffWait " + ((decimal)EmployeeTabNumberData.Tender / 100.0m).ToPriceText() + " Ожидание списания", WindowState.WriteOffWait, true);
 				ComponentState = ControllerStates.CallModelAfterViewUpdate;
 
 			}
@@ -3324,7 +3310,7 @@ namespace BusinessLogicComponent
 			ShowPreviousScreen();
 			Function = OrderNew.AddNonFiscalTender(WriteOffPaymentTypeSelected);
 			this.WorkingTimestampService.ResetAll();
-			ChangeScreen("WriteOffWait " + ((decimal)OrderNew.ReceiptTotal / 100.0m).ToPriceText() + " Ожидание оплаты", WindowState.Payment, true);
+			ChangeScreen("WriteOffWait " + ((decimal)OrderNew.ReceiptTotal / 100.0m).ToPriceText() + " Ожидание оплаты", WindowState.WriteOffWait, true);
 			ComponentState = ControllerStates.CallModelAfterViewUpdate;
 		}
 

@@ -1,7 +1,6 @@
 using Entities.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
-using Brarovo.Front.Api.TordeNo.UI;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -42,7 +41,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             if (!CheckLimits(countsByCatList, foodLimits, out var overLimits))
             {
                 Controller.EmployeeTabNumberData.LimitsMessage = MakeMessage(overLimits);
-                Controller.ChangeScreen(string.Empty, WindowState.Code1C70, true);
+                Controller.ChangeScreen(string.Empty, WindowState.EmployeeLimitsYesNo, true);
                 return;
             }
             Controller.PayEmployeeFoodTender();

@@ -1,5 +1,4 @@
 using Brarovo.Front.Api.TordeNo.Common;
-using Brarovo.Front.Api.TordeNo.UI;
 using Entities.Enums;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons
@@ -19,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             string[] userActionArr = Controller.ControllerUserAction.Split(' ');
 
-            if (Controller.OrderNew.State == OrderState.New)
+            if (Controller.OrderNew.State == OrderState.Sales)
             {
                 Controller.Function = Controller.OrderNew.AddItemToCreatedCombo(int.Parse(userActionArr[1]), ref Controller.ChooseItemStr);
                 if (string.IsNullOrEmpty(Controller.Function))

@@ -21,11 +21,11 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         public override void Action()
         {
-            if (this.Controller.OrderNew.State == OrderState.Subtotal)
+            if (this.Controller.OrderNew.State == OrderState.SubTotal)
             {
                 switch (this.Controller.OrderNew.InternalOrder.OrderStatus)
                 {
-                    case OrderStatusTypes.Open:
+                    case OrderStatusTypes.New:
                         // Goes back a screen before clearing the items; the model is called only
                         // if there is a command to run.
                         this.Controller.ShowPreviousScreen(false);

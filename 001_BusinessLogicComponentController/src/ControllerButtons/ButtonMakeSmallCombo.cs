@@ -68,7 +68,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             // Needs a new sale with a selected, non-deleted item; Selected equal to -1 means
             // nothing is selected.
-            if (Controller.OrderNew.State != OrderState.NewSales || Controller.OrderNew.Selected == -1 || Controller.OrderNew.IsDeleted(Controller.OrderNew.Selected))
+            if (Controller.OrderNew.State != OrderState.Sales || Controller.OrderNew.Selected == -1 || Controller.OrderNew.IsDeleted(Controller.OrderNew.Selected))
             {
                 // Если состояние заказа не Новая продажа, значит контроллер не должен реагировать на нажатие.
                 return;
@@ -79,7 +79,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
             // The first press searches matching combos; several show a chooser, one is applied at
             // once, none shows an error.
-            if (Controller.ControllerUserAction == Id.SizeMiddleCombo.ToString())
+            if (Controller.ControllerUserAction == Id.СделСтКомбо.ToString())
             {
                 foundedCombos = FindCombosByFirstStepProduct(internalItem, settingsSize.Small);
 
@@ -88,7 +88,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     // The found combos are kept in the field so that the later
                     // "MakeComboFromSelected <code>" press can pick one of them by code.
                     Controller.ChooseComboData = XmlSerializerHelper.Serialize(foundedCombos.Select(ComboChooseDto.CreateFrom).ToArray());
-                    Controller.ChangeScreen(Controller.Screen, WindowState.ChooseComboWindow, true);
+                    Controller.ChangeScreen(Controller.Screen, WindowState.ChooseCombo, true);
                 }
                 else if (foundedCombos.Length == 1)
                 {
@@ -151,7 +151,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         private ComboDto[] FindCombosByFirstStepProduct(InterComponentContracts.Models.InternalItem internalItem, string comboSizeName)
         {
             var result = new List<ComboDto>();
-            foreach (var combo in Controller.ProductsAndCombos.GetCombosByPriceCategory(PriceCategory.None))
+            foreach (var combo in Controller.ProductsAndCombos.GetCombosByPriceCategory(PriceCategory.Default))
             {
                 if (combo.VariableGroups.Count <= 0)
                 {

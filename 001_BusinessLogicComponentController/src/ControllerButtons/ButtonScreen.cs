@@ -19,12 +19,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         /// </summary>
         private bool IsDescriptionWindow(string screenName)
         {
-            return screenName == Id.DescriptionMainDishes.ToString()
-                || screenName == Id.DescriptionSoups.ToString()
-                || screenName == Id.DescriptionDrinks.ToString()
-                || screenName == Id.DescriptionBreakfast.ToString()
-                || screenName == Id.DescriptionOrderMainMenu.ToString()
-                || screenName == Id.tabItemDescription.ToString();
+            return screenName == Id.ОписПродКафе.ToString()
+                || screenName == Id.ОписаниеНапКафе.ToString()
+                || screenName == Id.ОписНапКафе.ToString()
+                || screenName == Id.ОписДесИВыпечКафе.ToString()
+                || screenName == Id.ОписаниеДесИВыпечКафе.ToString()
+                || screenName == Id.Ингредиенты.ToString();
         }
 
         private void ParseCommand(out string screenName, out bool isFunction, out bool isBackExist, out bool isAdditional)
@@ -60,9 +60,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                         out this.Controller.ChooseNames,
                         out this.Controller.ModificatorsDto,
                         out this.Controller.PromoDto,
-                        getModificationsNotAdditionals: false,
-                        getNextModificators: true,
-                        specifiedScreen: screenName);
+                        isSelectCommand: false,
+                        isAdditionalSubScreen: true,
+                        subScreenName: screenName);
                 }
                 else
                 {
@@ -76,33 +76,33 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 // The customer definition screen opens only for a new sale or new return; in other
                 // states the button does nothing.
-                if (this.Controller.OrderNew.State == OrderState.SaleNew || this.Controller.OrderNew.State == OrderState.ReturnNew)
+                if (this.Controller.OrderNew.State == OrderState.New || this.Controller.OrderNew.State == OrderState.New)
                 {
-                    this.Controller.ChangeScreen(Id.OrderInputPayDefineCustomer.ToString(), WindowState.OrderSelectedStateButtons);
+                    this.Controller.ChangeScreen(Id.OrderInputPayDefineCustomer.ToString(), WindowState.Function);
                 }
             }
             else if (this.IsDescriptionWindow(screenName))
             {
-                this.Controller.ChangeScreen(screenName, WindowState.SelectedOrderDescription);
+                this.Controller.ChangeScreen(screenName, WindowState.Description);
             }
-            else if (screenName == Id.StopListWindow.ToString())
+            else if (screenName == Id.УпрСтопЛистПрод.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.OrderSelectedStopList);
+                this.Controller.ChangeScreen(screenName, WindowState.Products);
             }
             else if (screenName == Id.CodeWindow.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.OrderProductCoding);
+                this.Controller.ChangeScreen(screenName, WindowState.Keyboard);
             }
             else if (isFunction)
             {
-                if (screenName == Id.PastOrdersWaitWindow.ToString())
+                if (screenName == Id.ЗагрИстЗакСотр.ToString())
                 {
                     // Past orders are emptied before the wait window opens so earlier results are
                     // not shown.
                     this.Controller.PastOrders = System.Array.Empty<Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory.PastOrderDto>();
                 }
 
-                this.Controller.ChangeScreen(screenName, WindowState.OrderSelectedStateButtons, isBackExist);
+                this.Controller.ChangeScreen(screenName, WindowState.Function, isBackExist);
             }
             else
             {
@@ -114,7 +114,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 }
                 else
                 {
-                    this.Controller.ChangeScreen(screenName, WindowState.Neutral, isBackExist);
+                    this.Controller.ChangeScreen(screenName, WindowState.Products, isBackExist);
                 }
             }
         }

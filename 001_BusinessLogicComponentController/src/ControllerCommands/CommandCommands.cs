@@ -11,6 +11,7 @@ using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Windows = Brarovo.Front.Api.TordeNo.Common.Windows;
 
 namespace BusinessLogicComponent.Controller.ControllerCommands
 {
@@ -79,7 +80,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // follows can be matched to this order.
                 var orderDto = XmlSerializerHelper.Deserialize<OrderDto>(commandResult.Value);
                 Controller.OrderNew.SetOrderNumber(orderDto.OrderNumber.ToString(), orderDto.Id.ToString());
-                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.Processing;
+                Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.Created;
                 // Setting WaitForOrderCreation with the WaitForOrderUpdate state holds the
                 // controller until the order update arrives.
                 Controller.WaitForOrderCreation = true;
@@ -94,7 +95,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 else
                     Controller.Log.Error($"Данные о заказе отсутствуют.");
             }
-            else if (commandResult.CommandResultType == CommandResultTypes.Violate)
+            else if (commandResult.CommandResultType == CommandResultTypes.Warning)
             {
                 // Hitting the cash session limit sets register status 2 and re-serializes terminal
                 // data, so the stored copy matches the in-memory status.
@@ -155,7 +156,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             else
             {
                 Controller.ResetScreens();
-                Controller.ShowError(InternalMessage.KitchenOrderCreationFailed, isMode: true);
+                Controller.ShowError(InternalMessage.KitchenOrderCreationFailed, saveState: true);
                 Controller.FinishOrder();
                 // On failure the screens are reset first so the error stays visible, then the
                 // order is finished and deletion is queued.
@@ -296,7 +297,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 // An order that is not yet closed when deletion succeeds is finished here so later
                 // steps see a closed order.
-                if (Controller.OrderNew.State != OrderState.Closed)
+                if (Controller.OrderNew.State != OrderState.Finished)
                 {
                     Controller.Log.Warn("Заказ завершен после удаления удаления.");
                     Controller.FinishOrder();
@@ -311,7 +312,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     Controller.ProcessOrderChanged(fullOrder, true);
                 }
 
-                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false,
+                Controller.OrderNew.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false,
                     null,
                     ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
 
@@ -338,11 +339,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 else if (Controller.IsRefundByProductMode)
                 {
                     Controller.OrderNew.SetIsStornoProduct(false);
-                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false, null,
+                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null,
                         ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 }
-                else if (Controller.Screen == Windows.Id.ธุรกรรม.ToString() &&
-                         Controller.WindowState == WindowState.Evotor_PaymentAppType)
+                else if (Controller.Screen == Windows.Id.ОбедСоСкидкой.ToString() &&
+                         Controller.WindowState == WindowState.Products)
                 {
                     Controller.RepeatEnteringOutsourceDiscountMode = true;
                 }
@@ -496,7 +497,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (expiredKitchenOrders.Length > 0)
                 {
                     Controller.ExpiredKitchenOrders = expiredKitchenOrders;
-                    Controller.ChangeScreen("ПросроченныеЗаказыМиниОРБ", WindowState.ExpiredKitchenOrdersResult,
+                    Controller.ChangeScreen("ПросроченныеЗаказыМиниОРБ", WindowState.ExpiredKitchenOrders,
                         true);
                 }
                 else
@@ -528,7 +529,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (Controller.IsRefundByProductMode)
                 {
                     Controller.OrderNew.SetIsStornoProduct(false);
-                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Open, false, null,
+                    Controller.OrderNew?.UpdateReceiptLines(Controller.OrderNew.State == OrderState.Sales, false, null,
                         ref Controller.OrderNew.ComboSelected, ref Controller.OrderNew.Selected);
                 }
 
@@ -607,7 +608,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 if (mobileOrders.Any())
                 {
                     mobileOrdersService.ProcessMobileOrdersResult(mobileOrders);
-                    Controller.ChangeScreen(string.Empty, WindowState.MobileOrdersCancelledResult,
+                    Controller.ChangeScreen(string.Empty, WindowState.CancelledMobileOrder,
                         true);
                     return;
                 }
@@ -645,7 +646,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // again before the error is shown.
                 Controller.CashierBadgeId = string.Empty;
                 Controller.ShowPreviousScreen(false);
-                Controller.ChangeScreen(string.Empty, WindowState.PersonalLogin, true);
+                Controller.ChangeScreen(string.Empty, WindowState.GetCashierNumber, true);
                 Controller.ShowError(commandResult.ErrorMessage, true);
             }
         }
@@ -677,21 +678,21 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // otherwise a data error is shown.
                     if (multipleKitchenService.TryProcessKitchenStatus(result.Kitchens))
                     {
-                        Controller.ChangeScreen("МенюУпрКухн", WindowState.Menu, true);
+                        Controller.ChangeScreen("МенюУпрКухн", WindowState.Function, true);
                         Controller.ComponentState = ControllerStates.UpdateView;
                     }
                     else
-                        Controller.ShowError(InternalMessage.KdsBalancerDataError, isMode: true);
+                        Controller.ShowError(InternalMessage.KdsBalancerDataError, saveState: true);
                 }
                 else
                 {
                     Controller.ShowError(
                         !string.IsNullOrWhiteSpace(result.Message) ? result.Message : InternalMessage.KdsBalancerDataError,
-                        isMode: true);
+                        saveState: true);
                 }
             }
             else
-                Controller.ShowError(InternalMessage.KdsBalancerCallError, isMode: true);
+                Controller.ShowError(InternalMessage.KdsBalancerCallError, saveState: true);
         }
     }
 
@@ -724,17 +725,17 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     // missing token or a value that is not a guid throws here.
                     var guid = Guid.Parse(Controller.PreviousFunction.Split(' ')[1]);
                     multipleKitchenService.ProcessKitchenTerminalsData(guid, result.Terminals);
-                    Controller.ChangeScreen(string.Empty, WindowState.KitchensTerminalsControl, true);
+                    Controller.ChangeScreen(string.Empty, WindowState.MultipleKitchenMonitorConfiguration, true);
                 }
                 else
                 {
                     Controller.ShowError(
                         !string.IsNullOrWhiteSpace(result.Message) ? result.Message : InternalMessage.KdsBalancerDataError,
-                        isMode: true);
+                        saveState: true);
                 }
             }
             else
-                Controller.ShowError(InternalMessage.KdsBalancerCallError, isMode: true);
+                Controller.ShowError(InternalMessage.KdsBalancerCallError, saveState: true);
         }
     }
 
@@ -821,16 +822,16 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // until the menu shows or the stack is empty, so the error is shown over the menu.
                 if ((bool.TryParse(commandResult.Value, out var isZero) && !isZero) || commandResult.Value.Length < 1)
                 {
-                    while (Controller.WindowState != WindowState.Menu &&
+                    while (Controller.WindowState != WindowState.Function &&
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
-                    Controller.ShowError("Заказы не найдены", isMode: true);
+                    Controller.ShowError("Заказы не найдены", saveState: true);
                     return;
                 }
 
                 Controller.StornoOrders = commandResult.Value;
-                Controller.ChangeScreen(string.Empty, WindowState.OutsourcePaymentView, true);
+                Controller.ChangeScreen(string.Empty, WindowState.StornoOrderSelection, true);
             }
             else
             {
@@ -859,16 +860,16 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // found, and the screen stack is unwound to the menu before the error is shown.
                 if ((bool.TryParse(commandResult.Value, out var isZero) && !isZero) || commandResult.Value.Length < 1)
                 {
-                    while (Controller.WindowState != WindowState.Menu &&
+                    while (Controller.WindowState != WindowState.Function &&
                            Controller.ScreenNames.Count > 0)
                         Controller.ShowPreviousScreen(false);
 
-                    Controller.ShowError("Заказы не найдены", isMode: true);
+                    Controller.ShowError("Заказы не найдены", saveState: true);
                     return;
                 }
                 
                 Controller.PrintChequeOrders = commandResult.Value;
-                Controller.ChangeScreen(string.Empty, WindowState.PrintCheque, true);
+                Controller.ChangeScreen(string.Empty, WindowState.PrintChequeOrderSelection, true);
             }
             else
             {
