@@ -4,7 +4,7 @@ namespace CommandProcessorComponent
 {
     public static class ChequeHelper
     {
-        public static ChequeAdditionalInfo SetChequeAdditionalInfo(string info)
+        public static ChequeAdditionalInfo SetChequeAdditionalInfo(this string info)
         {
             string telephoneOrCardNumber = string.Empty;
             string email = string.Empty;

@@ -172,8 +172,8 @@ namespace CommandProcessorComponent
 			{
 				var errorMsg = "A critical error occurred while processing commands by CommandProcessorComponent.";
 				logger.Error( ex, errorMsg );
-				commandResult = new InterComponentContracts.Dto.CommandResult( operationName: "Unknown" );
-				commandResult.Error( message: errorMsg, needToShowToCashier: false );
+				commandResult = new InterComponentContracts.Dto.CommandResult( commandName: "Unknown" );
+				commandResult.Error( errorMessage: errorMsg, needShowInUi: false );
 				OutputCommandResult = XmlSerializerHelper.Serialize( commandResult );
 			}
 			logger.Trace( "Компонент завершил обработку команды, ожидаем отправку результата." );
@@ -294,8 +294,8 @@ namespace CommandProcessorComponent
 			{
 				var errorMsg = $"Command {commandWithArguments} is empty or white space.";
 				logger.Warn( errorMsg, commandWithArguments );
-				var errorResult = new InterComponentContracts.Dto.CommandResult( operationName: "Unknown" );
-				errorResult.Error( message: errorMsg, needToShowToCashier: false );
+				var errorResult = new InterComponentContracts.Dto.CommandResult( commandName: "Unknown" );
+				errorResult.Error( errorMessage: errorMsg, needShowInUi: false );
 
 				return ( commandResult: errorResult, needSynchronizationToRepeatCommand: false );
 			}

@@ -38,7 +38,7 @@ namespace CommandProcessorComponent
 
 		public CommandResult Handle( CommandExecutionContext ctx, string serializedCommandWithArguments )
 		{
-			var result = new CommandResult( operationName: "GetInitialData" );
+			var result = new CommandResult( commandName: "GetInitialData" );
 			var resultData = new GetInitialDataCommandResult
 			{
 				IsConfigWithCashRegister = configuration.IsConfigWithCashRegister,

@@ -86,19 +86,19 @@ namespace CommandProcessorComponent.CommandHandlers
 			}
 			else if (cashRegisterStatus == 2)
 			{
-				status = PayOrderStatus.ERROR;
+				status = PayOrderStatus.Failed;
 				logger.Error("Cash register has been exceeded.");
 				errorMessage = InternalMessage.PaymentErrorCashShiftExceeded;
 			}
 			else if (cashRegisterStatus == 0)
 			{
-				status = PayOrderStatus.ERROR;
+				status = PayOrderStatus.Failed;
 				logger.Error("Cash register was closed.");
 				errorMessage = InternalMessage.PaymentErrorCashSessionClosed;
 			}
 			else
 			{
-				status = PayOrderStatus.ERROR;
+				status = PayOrderStatus.Failed;
 				logger.Warn("Cash register not initialized.");
 				errorMessage = InternalMessage.PaymentErrorFiscalPrinterUnavailable;
 			}
@@ -111,12 +111,12 @@ namespace CommandProcessorComponent.CommandHandlers
 			};
 			switch (status)
 			{
-				case PayOrderStatus.PRINTING_NOPOST_RECEIPT_URGENTLY:
-				case PayOrderStatus.POST_RECEIPT_PRINTED:
+				case PayOrderStatus.PaidSuccess:
+				case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
 					paymentResult.NonFiscalReceiptPrintedError = true;
 					commandResult.Ok(XmlSerializerHelper.Serialize(paymentResult));
 					break;
-				case PayOrderStatus.ERROR:
+				case PayOrderStatus.Failed:
 					commandResult.Error(errorMessage, true);
 					break;
 			}

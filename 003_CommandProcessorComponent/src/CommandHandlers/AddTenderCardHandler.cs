@@ -8,6 +8,7 @@ using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 
 namespace CommandProcessorComponent.CommandHandlers
@@ -79,7 +80,7 @@ namespace CommandProcessorComponent.CommandHandlers
             }
 
             var error = string.Empty;
-            var result = PayOrderStatus.Error;
+            var result = PayOrderStatus.Failed;
             var resultDto = new AddTenderCommandResult()
             {
                 Paid = (int)(tenderValue * 100),
@@ -117,11 +118,11 @@ namespace CommandProcessorComponent.CommandHandlers
                 case PayOrderStatus.PaidSuccess:
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.PaidWithNonFiscalReceiptError:
+                case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
                     resultDto.NonFiscalReceiptPrintedError = true;
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.Error:
+                case PayOrderStatus.Failed:
                     commandResult.Error(error, true);
                     break;
             }

@@ -9,6 +9,7 @@ using Brarovo.Front.Api.Editors;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 
 namespace CommandProcessorComponent.CommandHandlers
@@ -64,7 +65,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
             order = ctx.ScopedOperationService.GetOrderById(order.Id);
 
-            var payOrderStatus = PayOrderStatus.Error;
+            var payOrderStatus = PayOrderStatus.Failed;
             logger.Info("Total sum to be paid: {@OrderResultSum}", order.ResultSum);
             // Checked before any cash is added, so the later cleanup decision reflects the order
             // as it was when the command arrived.
@@ -89,7 +90,7 @@ namespace CommandProcessorComponent.CommandHandlers
                     ctx.ScopedOperationService.SubmitChanges(editSessionId, cashierId);
                 // Waiting means the tender was recorded but the order may not yet be paid; it is
                 // reported as success so the caller can send the next part.
-                payOrderStatus = PayOrderStatus.Waiting;
+                payOrderStatus = PayOrderStatus.PaymentWasAdded;
                 logger.Trace("ES submited!");
                 // Reread so the payment total below includes the payment just submitted.
                 order = ctx.ScopedOperationService.GetOrderById(order.Id);
@@ -124,21 +125,21 @@ namespace CommandProcessorComponent.CommandHandlers
                 //Cash register has been exceeded
                 else if (cashRegisterSessionState == 2)
                 {
-                    payOrderStatus = PayOrderStatus.Error;
+                    payOrderStatus = PayOrderStatus.Failed;
                     logger.Error("Cash register has been exceeded.");
                     errionStr = InternalMessage.PaymentErrorCashShiftExceeded;
                 }
                 //Cash register has been closed
                 else if (cashRegisterSessionState == 0)
                 {
-                    payOrderStatus = PayOrderStatus.Error;
+                    payOrderStatus = PayOrderStatus.Failed;
                     logger.Error("Cash register was closed.");
                     errionStr = InternalMessage.PaymentErrorCashSessionClosed;
                 }
                 //Cash register has never been opened
                 else
                 {
-                    payOrderStatus = PayOrderStatus.Error;
+                    payOrderStatus = PayOrderStatus.Failed;
                     logger.Warn("Cash register not initialized.");
                     errionStr = InternalMessage.PaymentErrorFiscalPrinterUnavailable;
                 }
@@ -157,18 +158,18 @@ namespace CommandProcessorComponent.CommandHandlers
             
             switch (payOrderStatus)
             {
-                case PayOrderStatus.Waiting:
+                case PayOrderStatus.PaymentWasAdded:
                 case PayOrderStatus.PaidSuccess:
                     // Cash collection is checked only after a completed payment, not on a partial
                     // tender.
                     resultDto.NeedIncassation = payOrderStatus == PayOrderStatus.PaidSuccess && cashSumService.NeedCashCollection((decimal)settings.Common.CashSumLimit);
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.PaidWithNonFiscalReceiptError:
+                case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
                     resultDto.NonFiscalReceiptPrintedError = true;
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.Error:
+                case PayOrderStatus.Failed:
                     commandResult.Error(errionStr, true);
                     break;
             }

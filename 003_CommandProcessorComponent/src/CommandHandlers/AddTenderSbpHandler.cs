@@ -10,6 +10,7 @@ using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -73,7 +74,7 @@ namespace CommandProcessorComponent.CommandHandlers
             }
 
             var errionStr = string.Empty;
-            var payOrderStatus = PayOrderStatus.Error;
+            var payOrderStatus = PayOrderStatus.Failed;
             var resultDto = new AddTenderCommandResult()
             {
                 Paid = (int)(order.ResultSum * 100),
@@ -110,11 +111,11 @@ namespace CommandProcessorComponent.CommandHandlers
                 case PayOrderStatus.PaidSuccess:
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.PaidWithNonFiscalReceiptError:
+                case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
                     resultDto.NonFiscalReceiptPrintedError = true;
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case PayOrderStatus.Error:
+                case PayOrderStatus.Failed:
                     commandResult.Error(errionStr, true);
                     break;
             }

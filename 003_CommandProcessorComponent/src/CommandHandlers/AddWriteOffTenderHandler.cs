@@ -84,7 +84,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 cashRegisterSessionState = 2;
             }
             
-            var result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Error;
+            var result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Failed;
             //Cash register has been opened
             if (cashRegisterSessionState == 1)
             {
@@ -96,21 +96,21 @@ namespace CommandProcessorComponent.CommandHandlers
             //Cash register has been exceeded
             else if (cashRegisterSessionState == 2)
             {
-                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Error;
+                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Failed;
                 logger.Error("Cash register has been exceeded.");
                 error = InternalMessage.PaymentErrorCashShiftExceeded;
             }
             //Cash register has been closed
             else if (cashRegisterSessionState == 0)
             {
-                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Error;
+                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Failed;
                 logger.Error("Cash register was closed.");
                 error = InternalMessage.PaymentErrorCashSessionClosed;
             }
             //Cash register has never been opened
             else
             {
-                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Error;
+                result = Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Failed;
                 logger.Warn("Cash register not initialized.");
                 error = InternalMessage.PaymentErrorFiscalPrinterUnavailable;
             }
@@ -128,11 +128,11 @@ namespace CommandProcessorComponent.CommandHandlers
                     resultDto.NonFiscalReceiptPrintedError = true;
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.PaidWithNonFiscalReceiptError:
+                case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
                     resultDto.NonFiscalReceiptPrintedError = true;
                     commandResult.Ok(resultDto.Serialize());
                     break;
-                case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Error:
+                case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.Failed:
                     commandResult.Error(error, true);
                     break;
             }

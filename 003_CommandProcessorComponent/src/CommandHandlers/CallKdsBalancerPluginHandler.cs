@@ -63,9 +63,9 @@ namespace CommandProcessorComponent.CommandHandlers
 
             SetBatchTerminalStatusResponse result = cmd.Type switch
             {
-                CallDtRunnerCommandTypes.CallDTRunner => kdsBalancerService
+                CallDtRunnerCommandTypes.TurnOn => kdsBalancerService
                         .SetBatchTerminalStatus(dtRunnerDevicesActive, dtRunnerDevicesInactive, true),
-                CallDtRunnerCommandTypes.CancelCallDTRunner => kdsBalancerService
+                CallDtRunnerCommandTypes.TurnOff => kdsBalancerService
                         .SetBatchTerminalStatus(dtRunnerDevicesInactive, dtRunnerDevicesActive, true),
                 _ => throw new ArgumentOutOfRangeException(cmd.Type.ToString("G"))
             };

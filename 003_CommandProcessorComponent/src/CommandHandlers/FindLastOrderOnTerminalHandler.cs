@@ -45,7 +45,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 // sort is applied here. The terminal id is compared as its ToString text.
                 var lastOrder = ctx.ScopedOperationService.GetOrders(true, false)
                                    .LastOrDefault(
-                                       ax => ax.TryGetOrderExternalDataByKey(AdditionalKeys.CreaterTerminalId) ==
+                                       ax => ax.TryGetOrderExternalDataByKey(Entities.Constants.CreaterTerminalIdKey) ==
                                              cashConfiguration.TerminalId.ToString());
 
                 if (lastOrder != null)

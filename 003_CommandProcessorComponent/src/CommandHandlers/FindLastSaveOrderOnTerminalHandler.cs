@@ -44,16 +44,16 @@ namespace CommandProcessorComponent.CommandHandlers
             // an error reply.
             switch (cashConfiguration.CashType)
             {
-                case CashTypes.OneCPrintExternalMonitor:
-                case CashTypes.OneCPrintDriver:
-                case CashTypes.OneCVirtualPrintDriver:
+                case CashTypes.DT_WithoutCashRegister:
+                case CashTypes.Counter_WithoutCashRegister:
+                case CashTypes.WUW_WithoutCashRegister:
                     // SaveTime is sorted as a string, so the newest order comes last only if the
                     // stored format sorts the same way as the time it holds. Orders without the
                     // key come first.
                     var lastOrder = orderService.GetSavedOrders()
                         .Where(ax =>
-                            ax.TryGetOrderExternalDataByKey(AdditionalKeys.CreaterTerminalId) == cashConfiguration.TerminalId.ToString())
-                        .OrderBy(ax => ax.TryGetOrderExternalDataByKey(AdditionalKeys.SaveTime))
+                            ax.TryGetOrderExternalDataByKey(Entities.Constants.CreaterTerminalIdKey) == cashConfiguration.TerminalId.ToString())
+                        .OrderBy(ax => ax.TryGetOrderExternalDataByKey(Entities.Constants.SaveTimeKey))
                         .LastOrDefault();
 
                     if (lastOrder != null)

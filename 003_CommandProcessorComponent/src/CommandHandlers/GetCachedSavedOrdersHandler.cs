@@ -4,7 +4,7 @@ using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Order;
 using InterComponentServices.Interfaces;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
+using InterComponentContracts.Commands;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -20,7 +20,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
         public CommandResult Handle(CommandExecutionContext ctx, string serializedCommandWithArguments)
         {
-            var result = new CommandResult(nameof(Entities.Commands.GetCachedSavedOrders));
+            var result = new CommandResult(nameof(GetCachedSavedOrders));
 
             // Orders are returned oldest save first; callers can rely on that order rather than
             // the repository's enumeration order.

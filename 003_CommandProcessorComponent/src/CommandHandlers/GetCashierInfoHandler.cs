@@ -7,7 +7,6 @@ using NLog;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -30,7 +29,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var cmd = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(nameof(Entities.Commands.GetCashierInfo));
+            var result = new CommandResult(nameof(GetCashierInfo));
             var cashier = cashierService.FindUserByBadgeNumber(cmd.UserBadgeCode);
             if (cashier != null)
             {

@@ -6,7 +6,7 @@ using InterComponentContracts.Dto.Kitchen;
 using Integration.KdsBalancerPlugin;
 using Integration.KdsBalancerPlugin.CallModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
+using InterComponentContracts.Commands;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -21,7 +21,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
         public CommandResult Handle(CommandExecutionContext ctx, string serializedCommandWithArguments)
         {
-            var result = new CommandResult(nameof(Entities.Commands.GetKitchenStatuses));
+            var result = new CommandResult(nameof(GetKitchenStatuses));
 
             // Errors reported by the kitchen service travel inside the result payload, so the
             // command result itself is always Ok here.

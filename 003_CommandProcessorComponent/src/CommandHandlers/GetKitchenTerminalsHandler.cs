@@ -3,6 +3,7 @@ using System.Linq;
 using CommandProcessorComponent.Interfaces;
 using Entities;
 using Entities.Enums;
+using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Kitchen;
 using Integration.KdsBalancerPlugin;
@@ -27,7 +28,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var args = serializedCommandWithArguments.Split(' ');
             var kitchenId = Guid.Parse(args[1]);
 
-            var result = new CommandResult(nameof(Commands.GetKitchenTerminals));
+            var result = new CommandResult(nameof(GetKitchenTerminals));
 
             var response = kdsBalancerService.GetKitchenTerminals(kitchenId);
             var serializableResponse = MapToDto(response);
@@ -68,17 +69,17 @@ namespace CommandProcessorComponent.CommandHandlers
             switch (terminalMode)
             {
                 case "MFY":
-                    return KitchenMonitorsType.StandardBalanceScreen;
+                    return KitchenMonitorsType.Mfy;
                 case "DRKDES":
-                    return KitchenMonitorsType.TwoProductListWithOrderCard;
+                    return KitchenMonitorsType.Drkdes;
                 case "EXPO":
-                    return KitchenMonitorsType.OneProductList;
+                    return KitchenMonitorsType.Expo;
                 case "PRESENTER":
-                    return KitchenMonitorsType.OrderPresenter;
+                    return KitchenMonitorsType.Presenter;
                 case "MINIORB":
-                    return KitchenMonitorsType.MiniOrb;
+                    return KitchenMonitorsType.Miniorb;
                 default:
-                    return KitchenMonitorsType.Unknown;
+                    return KitchenMonitorsType.Undefined;
             }
         }
     }

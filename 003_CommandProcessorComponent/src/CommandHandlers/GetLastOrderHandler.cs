@@ -5,7 +5,7 @@ using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Order;
 using InterComponentServices;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
+using InterComponentContracts.Commands;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -24,7 +24,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
         public CommandResult Handle(CommandExecutionContext ctx, string serializedCommandWithArguments)
         {
-            var result = new CommandResult(nameof(Entities.Commands.GetLastOrder));
+            var result = new CommandResult(nameof(GetLastOrder));
 
             // Only the active order is looked up, so a closed or cancelled last order yields the
             // error branch.

@@ -8,7 +8,6 @@ using Integration.MopLoyaltyPlugin;
 using Integration.MopLoyaltyPlugin.RequestResponse;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -29,7 +28,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var cmd = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(nameof(Entities.Commands.GetOrderTips));
+            var result = new CommandResult(nameof(GetOrderTips));
 
             // OrderId.Value is read directly, so an argument that yields no value fails before any
             // request is made.

@@ -8,7 +8,6 @@ using InterComponentServices.Interfaces;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -36,7 +35,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 SearchParams = searchParams
             };
 
-            var result = new CommandResult(nameof(Entities.Commands.GetPastOrdersByParamsForPrint));
+            var result = new CommandResult(nameof(GetPastOrdersByParamsForPrint));
             try
             {
                 DateTime beginTime = new DateTime(

@@ -5,7 +5,6 @@ using InterComponentContracts.Dto;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -25,7 +24,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var cmd = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(nameof(Entities.Commands.GetProductInfo));
+            var result = new CommandResult(nameof(GetProductInfo));
 
             try
             {

@@ -5,7 +5,7 @@ using InterComponentContracts.Dto;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = InterComponentContracts;
+using InterComponentContracts.Commands;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -24,7 +24,7 @@ namespace CommandProcessorComponent.CommandHandlers
         /// </summary>
         public CommandResult Handle(CommandExecutionContext ctx, string serializedCommandWithArguments)
         {
-            var result = new CommandResult(nameof(Entities.Commands.GetTerminalsWithCashRegister));
+            var result = new CommandResult(nameof(GetTerminalsWithCashRegister));
             try
             {
                 var hostTerminal = PluginContext.Operations.GetHostTerminalsGroup();

@@ -11,6 +11,7 @@ using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 
 namespace CommandProcessorComponent.CommandHandlers
@@ -97,7 +98,7 @@ namespace CommandProcessorComponent.CommandHandlers
 				{
 					logger.Warn("Cash register has been exceeded.");
 					var errorMessage = InternalMessage.PaymentErrorCashShiftExceeded;
-					result.Error(errorMessage, isPaymentError: true);
+					result.Error(errorMessage, needShowInUi: true);
 					return result;
 				}
 
@@ -119,7 +120,7 @@ namespace CommandProcessorComponent.CommandHandlers
 					case PaymentActionFailedException paymentFailedException:
 						logger.Warn("PaymentException details: {@PaymentErrorDetails}", paymentFailedException.Details);
 						CalvaraMonitoringLogger.LogPaymentError(paymentFailedException, order);
-						result.Error(paymentFailedException.Details, isPaymentError: true);
+						result.Error(paymentFailedException.Details, needShowInUi: true);
 						break;
 					default:
 						result.Error(e.Message);

@@ -64,7 +64,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             // Reports are sent with TrySendReport, so a failed report does not stop the update
             // itself.
-            var result = new CommandResult(StartConfigUpdate.CommandName);
+            var result = new CommandResult(nameof(StartConfigUpdate));
 
             var contextId = this.configUpdateStateService.GetContextData();
             var requestDto = new ConsumerReportRequestDto(contextId, ConsumerReportTypeDto.Begun, "Начало процесса перезапуска LightningFront.");

@@ -43,7 +43,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var command = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(StopEditSession.CommandName);
+            var result = new CommandResult(nameof(StopEditSession));
 
             if (ctx.GlobalEditSession == null)
             {

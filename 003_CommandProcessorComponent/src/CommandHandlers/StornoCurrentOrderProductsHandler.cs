@@ -41,7 +41,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var command = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(StornoCurrentOrderProducts.CommandName);
+            var result = new CommandResult(nameof(StornoCurrentOrderProducts));
 
             var order = ctx.ScopedOperationService.GetOrderById(command.OrderGuid);
             var credentials = cashierService.GetRegisteredCashierCredentials();

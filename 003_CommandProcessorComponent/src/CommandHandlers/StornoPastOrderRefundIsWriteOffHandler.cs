@@ -64,7 +64,7 @@ namespace CommandProcessorComponent.CommandHandlers
                     {
                         var isEnablePaymentRefund = false;
                         Brarovo.Front.Api.Data.Device.ICashRegisterInfo cashRegister = null;
-                        Brarovo.Front.Api.Data.Device.ICafeSession cafeSession = null;
+                        Brarovo.Front.Api.Data.Organization.ICafeSession cafeSession = null;
                         // Only the first payment decides the refund type and, for cash, the sum
                         // checked against the drawer.
                         var paymentType = pastOrder.Payments.First().PaymentType;

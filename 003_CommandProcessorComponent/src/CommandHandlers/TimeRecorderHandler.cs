@@ -1,5 +1,6 @@
 using System;
 using CommandProcessorComponent.Interfaces;
+using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using Integration.TimeRecorderTd;
 using NLog;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CommandProcessorComponent.Interfaces;
+using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using Brarovo.Front.Api.Data.Payments;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;

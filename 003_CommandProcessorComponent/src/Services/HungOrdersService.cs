@@ -109,7 +109,7 @@ namespace CommandProcessorComponent.Services
 
                     var orderConfig = this.orderMapService.Create(order);
                     // An order whose auto-order flow is still in process is left alone.
-                    if (orderConfig.AutoOrderStatus == AutoOrderStatusTypes.InProcess)
+                    if (orderConfig.AutoOrderStatus == AutoOrderStatusTypes.Saved)
                     {
                         continue;
                     }

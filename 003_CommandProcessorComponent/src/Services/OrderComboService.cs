@@ -1,4 +1,3 @@
-using CommandProcessorComponent.Utils;
 using Entities.Exceptions;
 using InterComponentServices;
 using InterComponentServices.Interfaces;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommandProcessorComponent.Utils;
 using Entities.Exceptions;
 using NLog;
 using Brarovo.Front.Api;
@@ -12,7 +11,6 @@ using Brarovo.Front.Api.Editors.Stubs;
 using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Brarovo.Front.Api.TordeNo.Common.ValueObjects.RequestDataValidation;
 
 namespace CommandProcessorComponent.Services
 {

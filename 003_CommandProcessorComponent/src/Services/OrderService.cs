@@ -64,8 +64,8 @@ namespace CommandProcessorComponent.Services
             orderOrigin = settings.Common.OrderOrigin.ToString("G");
             // Only deferred and integrated cash types need an auto order type; for other types
             // autoOrderType stays null and CreateOrder leaves the order type unset.
-            if (configuration.CashType == CashTypes.Deferred
-                || configuration.CashType == CashTypes.Integrated)
+            if (configuration.CashType == CashTypes.DT_WithoutCashRegister
+                || configuration.CashType == CashTypes.DT_WithCashRegister)
             {
                 var autoOrderTypeName = settings.OrderTypeNames.AutoOrderName;
                 // SingleOrDefault throws if two order types share the configured name, so names

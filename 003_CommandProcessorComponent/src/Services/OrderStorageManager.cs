@@ -7,7 +7,6 @@ using Brarovo.Front.Api;
 using Entities.Models;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
-using static Brarovo.Front.Api.OperationArgumentExtensions;
 using Brarovo.Front.Api.Data.Orders;
 
 namespace CommandProcessorComponent.Services

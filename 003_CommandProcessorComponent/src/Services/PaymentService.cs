@@ -21,6 +21,7 @@ using Brarovo.Front.Api.Extensions;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
+using PaymentTypes = Brarovo.Front.Api.TordeNo.Common.Enums.PaymentTypes;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 
 namespace CommandProcessorComponent.Services
@@ -182,14 +183,14 @@ namespace CommandProcessorComponent.Services
 				scopedOperationService.PayOrder(order, true, registeredCashierCredentials, chequeAdditionalInfo);
 				logger.Info("The order: {@OrderNumber} has been successfully paid.", order.Number);
 
-				var payOrderStatus = PayOrderStatus.Success;
+				var payOrderStatus = PayOrderStatus.PaidSuccess;
 				// The order is already paid at this point, so a print failure only downgrades the
 				// result to SuccessWithoutNonFiscalReceipt and never undoes the payment.
 				if (settings.Common.NonFiscalChequePrintEnabled)
 				{
 					payOrderStatus = TryPrintNonFiscalReceipt(scopedOperationService, registeredCashierCredentials, order)
-						? PayOrderStatus.Success
-						: PayOrderStatus.SuccessWithoutNonFiscalReceipt;
+						? PayOrderStatus.PaidSuccess
+						: PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt;
 				}
 
 				return payOrderStatus;
@@ -220,7 +221,7 @@ namespace CommandProcessorComponent.Services
 				// PayOrder; the reload is only used for logging its status.
 				var refreshedOrder = scopedOperationService.GetOrderById(order.Id);
 				logger.Info("Order: {@OrderNumber} has order status: {@OrderStatus}", refreshedOrder.Number, refreshedOrder.Status);
-				return PayOrderStatus.Fail;
+				return PayOrderStatus.Failed;
 			}
 		}
 
@@ -483,15 +484,15 @@ namespace CommandProcessorComponent.Services
 						receiptInfoData.ChequeExtensions, cashRegisterInfo);
 					logger.Debug("Try print ChequeMarkup: {@ChequeMarkup}", chequeMarkup);
 
-					// Normal prints by device id, Old looks up the printing device and uses its
-					// own result, and Test always throws to simulate a print failure.
+					// PrintReceiptCheque prints by device id, Print looks up the printing device and uses its
+					// own result, and ThrowErrorOnPrint always throws to simulate a print failure.
 					switch (settings.DevParams.NonFiscalChequePrintMode)
 					{
-						case NonFiscalChequePrintModes.Normal:
+						case NonFiscalChequePrintModes.PrintReceiptCheque:
 							scopedOs.PrintReceiptCheque(receiptInfoData.DeviceId, chequeMarkup);
 							isOk = true;
 							break;
-						case NonFiscalChequePrintModes.Old:
+						case NonFiscalChequePrintModes.Print:
 							var printDevices = scopedOs.GetPrintingDeviceInfos().Where(ax => ax.Id == receiptInfoData.DeviceId).ToList();
 							if (printDevices.Count > 1)
 							{
@@ -505,7 +506,7 @@ namespace CommandProcessorComponent.Services
 								isOk = scopedOs.Print(printDevice, chequeMarkup);
 							}
 							break;
-						case NonFiscalChequePrintModes.Test:
+						case NonFiscalChequePrintModes.ThrowErrorOnPrint:
 							// Caught by the handler below, so the caller only sees false.
 							throw new BusinessValidationException("Simulation exception.", false);
 						default:
