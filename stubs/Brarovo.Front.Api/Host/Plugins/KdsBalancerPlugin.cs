@@ -1,5 +1,5 @@
 // Stand-in for the host's KDS balancer plugin: kitchens, their queues and kitchen display terminals,
-// switched on and off through the operations it publishes (JSON in, JSON out).
+// switched on and off through the operations it publishes (JSON in, JSON out; a kitchen id comes as a JSON string).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,12 +24,12 @@ namespace Brarovo.Front.Api.Host.Plugins
             })));
             host.PublishOperation<string, string>(Name, "GetKitchenAndQueueStatuses", request => Locked(() =>
             {
-                var kitchens = this.state.Kitchens.Where(k => request == null || k.Id == Guid.Parse(request)).ToList();
+                var kitchens = this.state.Kitchens.Where(k => request == null || k.Id == JsonSerializer.Deserialize<Guid>(request)).ToList();
                 return kitchens.Count == 0 ? Error($"No kitchen {request}.") : Json(new { Error = false, Kitchens = kitchens.Select(k => new { k.Id, k.Name, k.IsActive, k.Queues }) });
             }));
             host.PublishOperation<string, string>(Name, "GetKitchenTerminals", request => Locked(() =>
             {
-                var kitchen = FindKitchen(Guid.Parse(request));
+                var kitchen = FindKitchen(JsonSerializer.Deserialize<Guid>(request));
                 return kitchen == null ? Error($"No kitchen {request}.") : Json(new { Error = false, Terminals = kitchen.Terminals.Select(t => new { t.Id, t.Name, t.Code, t.IsDefault, t.TerminalMode, t.QueueCodes }) });
             }));
             host.PublishOperation<string, string>(Name, "SwitchKitchenGroupAndTerminals", request => Locked(() =>
