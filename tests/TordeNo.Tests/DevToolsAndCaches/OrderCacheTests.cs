@@ -6,7 +6,7 @@ using InterComponentContracts.Dto.Order;
 using NLog;
 using Xunit;
 
-namespace TordeNo.Tests.PluginServices
+namespace TordeNo.Tests.DevToolsAndCaches
 {
     public class OrderCacheTests
     {

@@ -4,10 +4,12 @@ using System.IO;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo;
 using Brarovo.Front.Api.UI;
+using TordeNo.Tests.Services;
 using Xunit;
 
-namespace TordeNo.Tests.PluginServices
+namespace TordeNo.Tests.DevToolsAndCaches
 {
+    [Collection("Host")]
     public class PluginsMenuTests
     {
         private static TextViewManager Cashier(string answers) => new TextViewManager(new StringReader(answers), TextWriter.Null);
@@ -15,8 +17,7 @@ namespace TordeNo.Tests.PluginServices
         [Fact]
         public void Plugin_adds_its_dev_tools_to_the_plugins_menu_and_removes_them_on_unload()
         {
-            var host = new InMemoryHost();
-            host.Attach(new ConsoleLog());
+            var host = TestHost.Attached;
             var notifications = new List<string>();
             host.GetExternalNotificationSubscription("BatchTerminalStatusChangeNotification").Subscribe(notifications.Add);
 
