@@ -9,7 +9,7 @@ using InterComponentContracts.Dto.Order;
 using InterComponentServices;
 using InterComponentServices.Interfaces;
 using Integration.KdsBalancerPlugin;
-using Integration.MopLoyaltyPlugin;
+using Integration.AdvPlugin;
 using Integration.TimeRecorderTd;
 using NLog;
 using Brarovo.Front.Api;
@@ -25,7 +25,7 @@ namespace CommandProcessorComponent {
   /// by all handlers and by every provider this factory creates.
   /// </summary>
   public class CommandHandlerProviderFactory {
-    private readonly MopLoyaltyService mopLoyaltyService;
+    private readonly AdvService mopLoyaltyService;
     private readonly AppliedDiscountsContextFactory appliedDiscountsContextFactory;
     private readonly BumpTerminalService bumpTerminalService;
     private readonly CashierService cashierService;
@@ -141,7 +141,7 @@ namespace CommandProcessorComponent {
                                                              logger);
       // The prefix error text, module id and localized messages are read from settings now and
       // passed in as values. Changing settings later does not reach this service.
-      mopLoyaltyService = new MopLoyaltyService(logger,
+      mopLoyaltyService = new AdvService(logger,
                                                settings.Exceptions.AdvQrCodePrefixError,
                                                settings.PluginLicenseModuleIdentifiers.AdvPluginModuleId,
                                                InternalMessage.QrCodeLocalizedError,

@@ -13,7 +13,7 @@ namespace Integration.AdvPlugin
     /// Sends promotion QR operations for an order to the external service and turns every failure
     /// into an error result instead of throwing.
     /// </summary>
-    public class AdvService
+    public partial class AdvService
     {
         private const string ServiceName = "Brarovo.Front.Api.AdvPlugin";
 

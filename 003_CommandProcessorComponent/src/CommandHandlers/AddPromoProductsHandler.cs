@@ -3,15 +3,15 @@ using System.Linq;
 using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using Integration.MopLoyaltyPlugin;
+using Integration.AdvPlugin;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
 	public class AddPromoProductsHandler : IPluginCommandHandler
 	{
-		private readonly MopLoyaltyService advService;
+		private readonly AdvService advService;
 
-		public AddPromoProductsHandler(MopLoyaltyService advService)
+		public AddPromoProductsHandler(AdvService advService)
 		{
 			this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
 		}

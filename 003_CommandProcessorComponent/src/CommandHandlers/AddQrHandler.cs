@@ -1,5 +1,5 @@
 using System;
-using Integration.MopLoyaltyPlugin;
+using Integration.AdvPlugin;
 using CommandProcessorComponent.Interfaces;
 using CommandProcessorComponent.Services;
 using InterComponentContracts.Commands;
@@ -11,11 +11,11 @@ namespace CommandProcessorComponent.CommandHandlers
 {
     public class AddQrHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
         private readonly ILogger logger;
 
         public AddQrHandler(
-            MopLoyaltyService advService,
+            AdvService advService,
             ILogger logger)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));

@@ -2,8 +2,8 @@ using InterComponentContracts.Commands;
 using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Promo;
-using Integration.MopLoyaltyPlugin;
-using Integration.MopLoyaltyPlugin.RequestResponse;
+using Integration.AdvPlugin;
+using Integration.AdvPlugin.Common;
 using Brarovo.Front.Api.Data.Common;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
@@ -17,9 +17,9 @@ namespace CommandProcessorComponent.CommandHandlers
     /// </summary>
     public class ApplyLoyaltyPointsHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
 
-        public ApplyLoyaltyPointsHandler(MopLoyaltyService advService)
+        public ApplyLoyaltyPointsHandler(AdvService advService)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
         }

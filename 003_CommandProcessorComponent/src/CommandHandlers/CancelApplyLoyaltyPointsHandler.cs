@@ -1,6 +1,6 @@
 using CommandProcessorComponent.Interfaces;
-using Integration.MopLoyaltyPlugin;
-using Integration.MopLoyaltyPlugin.RequestResponse;
+using Integration.AdvPlugin;
+using Integration.AdvPlugin.Common;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Promo;
@@ -11,9 +11,9 @@ namespace CommandProcessorComponent.CommandHandlers
 {
     public class CancelApplyLoyaltyPointsHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
 
-        public CancelApplyLoyaltyPointsHandler(MopLoyaltyService advService)
+        public CancelApplyLoyaltyPointsHandler(AdvService advService)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
         }

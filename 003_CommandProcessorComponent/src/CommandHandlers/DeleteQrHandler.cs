@@ -1,6 +1,6 @@
 using System;
 using CommandProcessorComponent.Interfaces;
-using Integration.MopLoyaltyPlugin;
+using Integration.AdvPlugin;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using NLog;
@@ -14,10 +14,10 @@ namespace CommandProcessorComponent.CommandHandlers
     /// </summary>
     public class DeleteQrHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
         private readonly ILogger logger;
 
-        public DeleteQrHandler(MopLoyaltyService advService, ILogger logger)
+        public DeleteQrHandler(AdvService advService, ILogger logger)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
             this.logger = logger ?? throw new ArgumentNullException(nameof(logger));

@@ -4,8 +4,8 @@ using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Promo;
-using Integration.MopLoyaltyPlugin;
-using Integration.MopLoyaltyPlugin.RequestResponse;
+using Integration.AdvPlugin;
+using Integration.AdvPlugin.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
 
@@ -13,9 +13,9 @@ namespace CommandProcessorComponent.CommandHandlers
 {
     public class GetOrderTipsHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
 
-        public GetOrderTipsHandler(MopLoyaltyService advService)
+        public GetOrderTipsHandler(AdvService advService)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
         }

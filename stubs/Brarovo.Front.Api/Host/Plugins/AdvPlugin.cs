@@ -48,6 +48,13 @@ namespace Brarovo.Front.Api.Host.Plugins
                 Promos(order.Id).Applied.RemoveAll(p => p.Promotion.Qr == r.Qr) == 0
                     ? Fail($"QR {r.Qr} is not applied to the order.")
                     : Save(order.Id)));
+            // Suggests the products of the promotions not yet applied to the order.
+            host.PublishOperation<string, string>(Name, "GetOrderTips", json => Handle<QrRequest>(json, (order, r) => JsonSerializer.Serialize(new
+            {
+                AutoNumber = order.Number.ToString(),
+                OrderTips = this.options.Promotions.Where(p => Promos(order.Id).Applied.All(a => a.Promotion != p))
+                    .Select(p => new { ProductIds = p.Products.Select(x => Guid.Parse(x.ProductId)), TipMessage = p.LongDescription })
+            })));
             host.PublishOperation<string, string>(Name, "ApplyLoyaltyPoints", json =>
             {
                 var request = JsonSerializer.Deserialize<LoyaltyRequest>(json);
