@@ -19,7 +19,7 @@ namespace Brarovo.Front.Api.TordeNo
     /// The class the host loads: reads and validates the configuration, builds the components,
     /// adds them to one scheduler and runs it until the host unloads the plugin.
     /// </summary>
-    public sealed class TordeNoPlugin : IFrontPlugin
+    public sealed partial class TordeNoPlugin : IFrontPlugin
     {
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
@@ -57,6 +57,7 @@ namespace Brarovo.Front.Api.TordeNo
             try
             {
                 Services = new PluginServices(Settings, PluginContext.Operations, Logger);
+                CashConfiguration = CreateCashConfiguration();
             }
             catch (Exception ex)
             {
@@ -66,6 +67,7 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
+            AddDevToolsButtons();
 
             var perfActLog = new PerformanceActionLoggerWrapper();
             var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
@@ -130,6 +132,7 @@ namespace Brarovo.Front.Api.TordeNo
         {
             if (devicesService != null && !devicesService.HasExited)
                 devicesService.Kill();
+            devTools.Dispose();
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
