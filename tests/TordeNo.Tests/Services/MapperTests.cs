@@ -25,7 +25,7 @@ namespace TordeNo.Tests.Services
     [Collection("Host")]
     public class MapperTests
     {
-        private readonly PluginServices services = new PluginServices(Settings(), Attached, Logger);
+        private readonly Brarovo.Front.Api.TordeNo.PluginServices services = new Brarovo.Front.Api.TordeNo.PluginServices(Settings(), Attached, Logger);
 
         private IProductSize Size(IProduct product, string name) => Attached.GetProductScaleSizes(product.Scale).Single(s => s.Name == name);
 
