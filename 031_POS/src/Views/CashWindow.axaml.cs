@@ -3,7 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Mixins;
 using Avalonia.Layout;
 using Avalonia.ReactiveUI;
-using FrontLightning.Common.Configs.CalvaraSettings;
+using FrontLightning.Common.Configs;
 using FrontLightning.Common.Enums;
 using POS.ViewModels.Interfaces;
 using POS.Views.Interfaces;

@@ -1,4 +1,3 @@
-using POS.Enums;
 
 
 namespace POS.Models.Interfaces;

@@ -1,0 +1,9 @@
+namespace POS.ViewModels.Interfaces.Base
+{
+    /// <summary>
+    /// Общий тип моделей представления UI.
+    /// </summary>
+    public interface IViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace POS.ViewModels.Interfaces.Kitchen;
+
+public interface IExpiredKitchenOrderFactory
+{
+    IExpiredKitchenOrderViewModel Create();
+}
