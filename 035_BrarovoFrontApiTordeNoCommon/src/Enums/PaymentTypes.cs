@@ -17,5 +17,8 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         Sbp,
         //Forexpay: Не фискальная оплата в заказе
         NonFiscalPayment,
+        // Оплата внешней системой и скидка: в истории заказов показываются под своим именем
+        ExternalPayment,
+        Discount,
     }
 }

@@ -375,7 +375,7 @@ public static class ControlInfoExtension
         else
             kci.CapsLock = capsLock.Value ? KeyboardCapsLock.Capital : KeyboardCapsLock.Upper;
         // Language 0 is Cyrillic; any other value is Latin.
-        kci.Language = language == 0 ? KeyboardLanguage.Cyr : KeyboardLanguage.Latin;
+        kci.Language = language == 0 ? KeyboardLanguage.Ru : KeyboardLanguage.En;
 
         kci.BtnsInfo = new KeyboardBtnsControlInfo();
         kci.BtnsInfo.Buttons = keyboard.buttons.ToArray();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using POS.Information;
 
 namespace POS.Models.Interfaces;
 

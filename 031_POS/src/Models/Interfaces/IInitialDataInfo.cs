@@ -1,4 +1,3 @@
-using POS.Information;
 
 namespace POS.Models.Interfaces;
 

@@ -23,6 +23,7 @@ namespace POS.Models.Interfaces
     public enum KeyboardCapsLock
     {
         Lower,
-        Upper
+        Upper,
+        Capital
     }
 }

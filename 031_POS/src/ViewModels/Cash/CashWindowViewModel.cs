@@ -1,6 +1,5 @@
 using System;
 using ReactiveUI;
-using Brarovo.Front.Api.TordeNo.Common.Data;
 using POS.Models.Interfaces;
 using POS.ViewModels.Interfaces;
 using FrontLightning.Common.Enums;

@@ -1,5 +1,4 @@
 using Avalonia.Controls;
-using ComponentsLightning.Components;
 using POS.ViewModels.Interfaces;
 using POS.ViewModels.Interfaces.Base;
 

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
-using POS.Config;
 using POS.Models.Extensions;
 using POS.ViewModels.Interfaces.Base;
 using POS.Views.Controls;

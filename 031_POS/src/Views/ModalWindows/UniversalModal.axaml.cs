@@ -6,11 +6,9 @@ using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
 using FrontLightning.Common.Configs;
 using FrontLightning.Common.Enums;
-using POS.Models.Custom.Managers;
 using POS.ViewModels.Interfaces;
 using POS.Views.Controls;
 using POS.Views.Controls.Cash.ZoneControls;
-using POS.Views.Controls.TopControl;
 using POS.Views.Diagnostics;
 using POS.Views.Interfaces;
 using ReactiveUI;
@@ -44,7 +42,7 @@ namespace POS.Views.ModalWindows
 		public UniversalModal()
 		{
 			SetTextSizes();
-			this.InitializeComponent(attachDevTools: true);
+			this.InitializeComponent();
 			if (!CalvaraSettings.Settings.ShowCursor) Cursor = new Cursor(StandardCursorType.None);
 			if (CalvaraSettings.Settings.AlwaysOnTop) Topmost = true;
 

@@ -3,7 +3,6 @@ using FrontLightning.Common.Enums;
 using FrontLightning.Common.Logging;
 using POS.Models;
 using POS.Models.Interfaces;
-using POS.ViewModels.Impl;
 using POS.ViewModels.Interfaces;
 using POS.ViewModels.Interfaces.Base;
 using ReactiveUI;

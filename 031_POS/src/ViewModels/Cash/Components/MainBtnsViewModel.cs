@@ -1,6 +1,5 @@
 using DynamicData;
 using FrontLightning.Common.Enums;
-using POS.Helpers;
 using POS.Models.Interfaces;
 using POS.ViewModels.Interfaces;
 using POS.ViewModels.Interfaces.Base;

@@ -115,7 +115,7 @@ namespace POS.ViewModels.Cash.Factories
             {
                 PaymentTypes.Cash => "НАЛИЧНЫЕ",
                 PaymentTypes.Card => "БАНКОВСКАЯ КАРТА",
-                PaymentTypes.FastPayment => "СБП",
+                PaymentTypes.Sbp => "СБП",
                 PaymentTypes.ExternalPayment => payment.Name,
                 PaymentTypes.Discount => payment.Name,
                 _ => string.Empty

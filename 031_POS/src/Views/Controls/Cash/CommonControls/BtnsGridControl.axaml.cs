@@ -77,7 +77,7 @@ public partial class BtnsGridControl : UserControl
         // A control that no longer fits is moved to the top-left cell with a 1x1 span.
         if (ControlGridHelper.IsControlOutsideGrid(new ControlGridPosition(cntrl), countRows, countColumns))
         {
-            ControlGridHelper.UpdateControlGridPosition(cntrl, 0, 0, rowSpan: 1, colSpan: 1);
+            ControlGridHelper.UpdateControlGridPosition(cntrl, 0, 0, rowSpan: 1, columnSpan: 1);
         }
         else
         {

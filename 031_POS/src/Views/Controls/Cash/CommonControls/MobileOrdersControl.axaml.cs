@@ -8,7 +8,6 @@ using System.Reactive.Linq;
 using POS.Views.Controls.Cash.CommonControls.Simple;
 using Avalonia.Media;
 using Avalonia.Markup.Xaml;
-using POS.Views.Controls.CustomControls;
 using POS.Models.Extensions;
 
 namespace POS.Views.Controls.Cash.CommonControls

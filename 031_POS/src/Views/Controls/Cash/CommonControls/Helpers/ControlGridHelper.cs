@@ -8,7 +8,7 @@ namespace POS.Views.Controls.Cash.CommonControls.Helpers;
 
 internal static class ControlGridHelper
 {
-	public static void UpdateControlGridPosition(Control cntrl, IControlViewModel controlInfo)
+	public static void UpdateControlGridPosition(this Control cntrl, IControlViewModel controlInfo)
 	{
 		UpdateControlGridPosition(cntrl, controlInfo.Row, controlInfo.Column, controlInfo.RowSpan, controlInfo.ColumnSpan);
 	}
@@ -58,7 +58,7 @@ internal static class ControlGridHelper
 	/// <summary>
 	/// Unlike UpdateControlGridPosition, this always writes all four values, even unchanged ones.
 	/// </summary>
-	public static void SetControlPosition(Control control, IControlViewModel controlInfo)
+	public static void SetControlPosition(this Control control, IControlViewModel controlInfo)
 	{
 		control.SetValue<int>(Grid.RowProperty, controlInfo.Row, BindingPriority.LocalValue);
 		control.SetValue<int>(Grid.ColumnProperty, controlInfo.Column, BindingPriority.LocalValue);

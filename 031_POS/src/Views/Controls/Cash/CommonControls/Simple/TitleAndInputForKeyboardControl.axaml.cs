@@ -3,6 +3,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using ReactiveUI;
 using Avalonia.ReactiveUI;
+using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using POS.Models.Extensions;
 using POS.ViewModels.Interfaces;

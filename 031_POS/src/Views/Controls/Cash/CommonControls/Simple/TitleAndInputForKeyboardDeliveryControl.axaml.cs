@@ -6,7 +6,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
 using Avalonia.Threading;
 using POS.Models.Extensions;
-using POS.Models.Utils;
 using POS.ViewModels.Interfaces;
 using ReactiveUI;
 
