@@ -16,5 +16,8 @@ namespace POS.Views.Interfaces
         int FontSizeForHead { get; set; }
 
         int buttonsFontSize { get; set; }
+
+        /// <summary>Размер шрифта окна (Window.FontSize).</summary>
+        double FontSize { get; set; }
     }
 }
