@@ -48,7 +48,9 @@ public class App : Application
     /// </summary>
     public static CashWindow CreateCashWindow(string[] args)
     {
-        return new CashWindow { arguments = args, DataContext = CreateViewModel(out _) };
+        // The view model first: it reads the settings the window's constructor uses (CalvaraSettings).
+        var viewModel = CreateViewModel(out _);
+        return new CashWindow { arguments = args, DataContext = viewModel };
     }
 
     public static CashWindowViewModel CreateViewModel(out PosAgentModel agentModel)

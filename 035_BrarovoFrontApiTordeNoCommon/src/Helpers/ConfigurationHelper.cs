@@ -12,7 +12,7 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
     {
         private const string SettingsFileName = "Settings.xml";
         private static readonly string MsrDevicesServiceFileName = "Brarovo.Front.Api.DevicesService" + (OperatingSystem.IsWindows() ? ".exe" : "");
-        private const string LightningFrontFileName = "LightningFront.exe";
+        private static readonly string LightningFrontFileName = "LightningFront" + (OperatingSystem.IsWindows() ? ".exe" : "");
 
         private const string LightningFrontApplicationDirectoryName = "LightningFront";
         private const string LightningFrontConfigurationDataDirectoryName = "Par";
