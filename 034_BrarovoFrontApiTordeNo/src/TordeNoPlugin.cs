@@ -25,6 +25,7 @@ namespace Brarovo.Front.Api.TordeNo
         private readonly CancellationTokenSource cts = new CancellationTokenSource();
         private readonly Task schedulerTask = Task.CompletedTask;
         private readonly Process devicesService;
+        private readonly Process lightningFront;
 
         public Settings Settings { get; }
 
@@ -51,6 +52,7 @@ namespace Brarovo.Front.Api.TordeNo
 
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
+            lightningFront = StartLightningFront();
 
             schedulerTask = Task.Run(() =>
             {
@@ -90,8 +92,35 @@ namespace Brarovo.Front.Api.TordeNo
             }
         }
 
+        /// <summary>
+        /// Starts the cashier UI from the LightningFront folder beside this assembly; without it the
+        /// plugin goes on.
+        /// </summary>
+        private static Process StartLightningFront()
+        {
+            var path = ConfigurationHelper.GetLightningFrontFilePath();
+            if (!File.Exists(path))
+            {
+                Logger.Warn("LightningFront not found: {0}.", path);
+                return null;
+            }
+            try
+            {
+                var process = Process.Start(new ProcessStartInfo(path) { WorkingDirectory = Path.GetDirectoryName(path), UseShellExecute = false });
+                Logger.Info("LightningFront started: {0}.", path);
+                return process;
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "LightningFront could not start.");
+                return null;
+            }
+        }
+
         public void Dispose()
         {
+            if (lightningFront != null && !lightningFront.HasExited)
+                lightningFront.Kill();
             if (devicesService != null && !devicesService.HasExited)
                 devicesService.Kill();
             cts.Cancel();
