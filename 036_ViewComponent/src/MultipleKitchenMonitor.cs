@@ -98,14 +98,14 @@ namespace ViewComponent
             int index;
             if (Int32.TryParse(input, out index))
             {
-                return $"{Id.KitchenMonitorsChoice} {index}";
+                return $"{Id.КухнМонВыбрЛев} {index}";
             }
 
             int index2;
             // Indexing [1] throws if a "second…" input has no space after the word.
             if (input.ToLower().StartsWith("second") && Int32.TryParse(input.Split(' ')[1], out index2))
             {
-                return $"{Id.KitchenMonitorsChoiceSecond} {index2}";
+                return $"{Id.КухнМонВыбрПрав} {index2}";
             }
             
             if (input == "Отмена")

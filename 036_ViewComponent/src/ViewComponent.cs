@@ -1185,8 +1185,8 @@ namespace ViewComponent
         {
             NormalWindow windowKeyboard = new NormalWindow();
 
-            bool isElectricReceipt = WindowState == WindowState.ElectricReceipt;
-            bool isDeliveryOrderNumberInput = WindowState == WindowState.EnterAdriverOrderNumber;
+            bool isElectricReceipt = WindowState == WindowState.Keyboard;
+            bool isDeliveryOrderNumberInput = WindowState == WindowState.DeliveryOrderNumber;
 
             Block10X12 block10x12 = new Block10X12(keyBlockSelectedButton, keyboardCapsLock, keyboardLanguage, isElectricReceipt);
             windowKeyboard.IsReceiptLeft = receiptLeft;
@@ -1650,7 +1650,7 @@ namespace ViewComponent
                         if (value == "ПокКодПрод" && ShowCode)
                         {
                             // Swaps in the "hide codes" variant while product codes are shown.
-                            buttonNames.Add(Id.ПокКодПрод_198.ToString());
+                            buttonNames.Add(Id.СкрКодПрод.ToString());
                             continue;
                         }
 
@@ -1856,7 +1856,7 @@ namespace ViewComponent
 
             ShowSpinnerModalIfNeeded();
 
-            if (windowState == WindowState.ProcessWait)
+            if (windowState == WindowState.WaitForExternalProcess)
             {
                 modal = WaitForExternalProcessWindow();
             }
@@ -1871,7 +1871,7 @@ namespace ViewComponent
             CreateStopListWhenFirstWindowFrame();
 
             // Shows waiting for a waiting screen, or while the client is entering input.
-            window.IsWaiting = ScreenWaiting || windowState == WindowState.WaitForClientInput;
+            window.IsWaiting = ScreenWaiting || windowState == WindowState.Preloader;
             window.IsPosTopmost = IsPosTopmost;
             ViewAction(window, modal);
         }
@@ -1951,7 +1951,7 @@ namespace ViewComponent
         {
             switch (wState)
             {
-                case WindowState.Main:
+                case WindowState.Products:
                     window = MainWindow();
                     break;
 
@@ -1959,7 +1959,7 @@ namespace ViewComponent
                     window = TenderWindow();
                     break;
 
-                case WindowState.Functional:
+                case WindowState.Function:
                     window = FunctionWindow();
                     break;
 
@@ -1967,16 +1967,16 @@ namespace ViewComponent
                     window = DescriptionWindow();
                     break;
 
-                case WindowState.ElectricReceipt:
-                case WindowState.EnterQR:
+                case WindowState.Keyboard:
+                case WindowState.QRCode:
                     window = KeyboardWindow();
                     break;
 
-                case WindowState.EnterLocatorNumber:
+                case WindowState.LocatorNum:
                     modal = pinCode.GetWindow("Введите номер локатора");
                     break;
 
-                case WindowState.Ingredients:
+                case WindowState.GrillMenu:
                     window = IngredientsWindow();
                     break;
 
@@ -1992,15 +1992,15 @@ namespace ViewComponent
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(ConfirmMsg);
                     break;
 
-                case WindowState.EnterCashierNumber:
+                case WindowState.GetCashierNumber:
                     modal = cashierNumberWindow.GetWindow("Введите номер значка работника.", CashierBadgeId);
                     break;
 
-                case WindowState.MakePaymentWait:
+                case WindowState.PaymentWait:
                     modal = MakePaymentWaitModal();
                     break;
 
-                case WindowState.MakePaymentWaitCancel:
+                case WindowState.PaymentWaitCancel:
                     modal = new MakePaymentWaitCancelModalFactory().Create(loadedScreens, ref waitingMsg, ref paymentSum, Log, ScreenName);
                     break;
 
@@ -2008,23 +2008,23 @@ namespace ViewComponent
                     modal = new MakeWriteOffWaitModalFactory().Create(loadedScreens, Log, ScreenName, ref paymentSum, ref waitingMsg);
                     break;
 
-                case WindowState.StornoOrderNumInput:
+                case WindowState.StornoEnterOrderNum:
                     modal = pinCode.GetWindow("Введите номер заказа", false, true, Storno.OrderNum);
                     break;
 
-                case WindowState.StornoOrderSelect:
+                case WindowState.StornoOrderSelection:
                     modal = new GetStornoOrderSelectWindowFactory().Create(loadedScreens, Storno);
                     break;
 
-                case WindowState.Blocked:
+                case WindowState.BlockedCheckout:
                     window = BlockedWindow();
                     break;
 
-                case WindowState.None:
+                case WindowState.UnBlockedCheckout:
                     modal = pinCode.GetWindow("msg");
                     break;
 
-                case WindowState.GetWriteOffType:
+                case WindowState.WriteOffSelectType:
                     modal = new GetWriteOffTypeSelectWindowFactory()
                         .Create(WriteOffPaymentTypes, loadedScreens, Log, WriteOffPaymentTypeSelected);
                     break;
@@ -2037,13 +2037,13 @@ namespace ViewComponent
                     modal = new ConfirmationWindowFactory(loadedScreens).MakeWriteOffFinishYesNoModal(ref ConfirmMsg);
                     break;
 
-                case WindowState.NonFiscalPaymentConfirm:
+                case WindowState.NonFiscalPaymentConfirmation:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(
                                 InternalMessage.ConfirmNonFiscalPaymentOrder,
                                 ScreenSystemId.НефискальногоВозмещОтменСпис_9.ToString());
                     break;
 
-                case WindowState.RefundConfirm:
+                case WindowState.StornoConfirm:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(ConfirmMsg);
                     break;
 
@@ -2053,19 +2053,19 @@ namespace ViewComponent
                         EmployeeTabNumberData.LimitsMessage);
                     break;
 
-                case WindowState.ManagerReport:
+                case WindowState.Report:
                     modal = MakeReportWindow("Отчёты менеджера");
                     break;
 
-                case WindowState.OfferReport:
+                case WindowState.OfferInfo:
                     modal = MakeReportWindow("Информация о предложении");
                     break;
 
-                case WindowState.EmployeeTabNumberInput:
+                case WindowState.EmployeeTabNumber:
                     modal = employeeTabNumber.GetWindow(EmployeeTabNumberData, "Ввод табельного номера сотрудника");
                     break;
 
-                case WindowState.AlwaysOnTopChoice:
+                case WindowState.SelectAlwaysOnTop:
                     modal = new AlwaysOnTopChoiceFactory(loadedScreens).Create();
                     break;
 
@@ -2079,7 +2079,7 @@ namespace ViewComponent
                     modal = new StornoSelectDateFactory(loadedScreens, Storno.Search, settings).Create();
                     break;
 
-                case WindowState.StornoSelectPos:
+                case WindowState.StornoSelectPointOfSale:
                     modal = new StornoSelectPosWindowFactory(loadedScreens, Storno.PointsOfSale, Storno.Search).Create();
                     break;
 
@@ -2091,7 +2091,7 @@ namespace ViewComponent
                     modal = pinCode.GetWindow(PinCodeMsg, HideInputString, isDefaultPinActionSet: true, Storno.Search.StornoOrderMaxSum?.ToString());
                     break;
 
-                case WindowState.StornoSelectWriteOffMode:
+                case WindowState.StornoWriteoffModeSelection:
                     modal = new StornoProductsSelectWriteoffFactory(loadedScreens).Create();
                     break;
 
@@ -2099,42 +2099,42 @@ namespace ViewComponent
                     window = DriveThruWindow();
                     break;
 
-                case WindowState.MobileOrders:
+                case WindowState.MobileOrder:
                     // The mobile orders list clears the search text so a later search starts
                     // empty.
                     keyboardText = string.Empty;
                     modal = new MobileOrdersWindowFactory(loadedScreens, MobileScreenData, Log).Create(MakeReceiptFactory(), out receiptItems);
                     break;
 
-                case WindowState.MobileCancelledOrders:
+                case WindowState.CancelledMobileOrder:
                     modal = new MobileCancelledOrdersWindowFactory(loadedScreens, MobileScreenData, Log).Create(MakeReceiptFactory(), out receiptItems);
                     break;
 
-                case WindowState.FindMobileOrder:
+                case WindowState.SearchMobileOrder:
                     modal = new FindMobileOrderFactory(loadedScreens, keyboardText, Log).Create();
                     break;
 
-                case WindowState.AutoTransferError:
+                case WindowState.ErrorAutoTransferChoice:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(Brarovo.Front.Api.TordeNo.Common.InternalMessage.OrderSaveError, "popupAutoTransferError");
                     break;
 
-                case WindowState.StornoSelectProductWriteOffMode:
+                case WindowState.StornoProductSelectWriteoff:
                     modal = new StornoProductsSelectWriteoffFactory(loadedScreens).Create();
                     break;
 
-                case WindowState.StornoSelectPaymentTypeMode:
+                case WindowState.StornoProductSelectPayment:
                     modal = new StornoProductSelectPaymentFactory(loadedScreens).Create();
                     break;
 
-                case WindowState.StornoConfirmCancel:
+                case WindowState.StornoProductsCancel:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(Brarovo.Front.Api.TordeNo.Common.InternalMessage.ConfirmRefundCancel);
                     break;
 
-                case WindowState.NonFiscalPaymentCancelConfirm:
+                case WindowState.NonFiscalPaymentModeCancellation:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(InternalMessage.ConfirmNonFiscalPaymentCancellation);
                     break;
 
-                case WindowState.EnterAdriverOrderNumber:
+                case WindowState.DeliveryOrderNumber:
                     // Delivery order number entry always starts in lower case.
                     keyboardCapsLock = false;
                     window = KeyboardWindow();
@@ -2150,19 +2150,19 @@ namespace ViewComponent
                     modal = new PrintChequeSelectDateWindowFactory(PrintCheque.PrintOrderSearchParams, loadedScreens, settings).Create();
                     break;
 
-                case WindowState.PrintChequeOrderNumInput:
+                case WindowState.PrintChequeSelectOrderNum:
                     modal = pinCode.GetWindow("Введите номер заказа", false, true, PrintCheque.OrderNum);
                     break;
 
-                case WindowState.PrintChequeOrderSelect:
+                case WindowState.PrintChequeOrderSelection:
                     modal = new GetPrintChequeOrderSelectWindowFactory(loadedScreens, PrintCheque.Orders, PrintCheque.SelectedOrderIndex).Create(PrintCheque.Orders);
                     break;
 
-                case WindowState.PrintChequeYesNo:
+                case WindowState.PrintChequeYesNoOrderNum:
                     modal = new ConfirmationWindowFactory(loadedScreens).MakePrintChequeYesNoOrderNumModal(ref ConfirmMsg, PrintCheque.OrderNum);
                     break;
 
-                case WindowState.PrintChequeSelectPos:
+                case WindowState.PrintChequeSelectPointOfSale:
                     modal = new PrintChequeSelectPointOfSaleWindowFactory(loadedScreens, Storno.PointsOfSale, PrintCheque.PrintOrderSearchParams).Create();
                     break;
 
@@ -2180,7 +2180,7 @@ namespace ViewComponent
                         PrintCheque.PrintOrderSearchParams.OrderMaxSum?.ToString());
                     break;
 
-                case WindowState.ProgressWindow:
+                case WindowState.Progress:
                     modal = new ProgressWindowFactory(loadedScreens, ErrorMsg).Create();
                     break;
 
@@ -2196,7 +2196,7 @@ namespace ViewComponent
                     modal = new LoadStateUIWindowFactory(loadedScreens, reportMsg, ReportText).Create();
                     break;
 
-                case WindowState.BumpLoadStatus:
+                case WindowState.BumpShowLoadStatus:
                     modal = new BumpLoadStatusWindowFactory(loadedScreens, BumpLoadStatusSerialized).Create();
                     break;
 
@@ -2208,7 +2208,7 @@ namespace ViewComponent
                     modal = MessageModalWindow();
                     break;
 
-                case WindowState.DtRunnerCommandsChoice:
+                case WindowState.DTRunnerCommandChoice:
                     modal = DtRunnerCommandChoiceWindow();
                     break;
 
@@ -2216,7 +2216,7 @@ namespace ViewComponent
                     modal = new ProductInfoFactory().Create(loadedScreens, ProductInfoText, ProductInfoImage);
                     break;
 
-                case WindowState.MultipleChoose:
+                case WindowState.ChooseCombo:
                     MakeChooseComboModal();
                     break;
 
@@ -2230,7 +2230,7 @@ namespace ViewComponent
                         "Выберите отделение");
                     break;
 
-                case WindowState.ScreenSelection:
+                case WindowState.ChooseMainDisplay:
                     screenSelection = new ScreenSelection(settings.Common.DefaultScreen, loadedScreens);
                     break;
 
@@ -2242,11 +2242,11 @@ namespace ViewComponent
                         "Выберите нефискальный тип оплаты");
                     break;
 
-                case WindowState.KitchenMonitorSelection:
+                case WindowState.MultipleKitchenMonitorConfiguration:
                     modal = multipleKitchenMonitor.GetWindow(XmlSerializerHelper.Deserialize<KitchenMonitorSelectionData>(KitchenMonitorSelectionData));
                     break;
 
-                case WindowState.ExpiredOrders:
+                case WindowState.ExpiredKitchenOrders:
                     modal = new ExpiredKitchenOrdersWindowFactory(loadedScreens, ExpiredKitchenOrders).Create();
                     break;
             }
@@ -2939,7 +2939,7 @@ namespace ViewComponent
                 return;
             }
 
-            if (input == Id.Назад_197.ToString())
+            if (input == Id.Назад.ToString())
             {
                 showPrices = false;
                 showInfo = false;
@@ -3176,9 +3176,9 @@ namespace ViewComponent
         private void ProcessKeyboardInputs(string input)
         {
             bool viewUpdate = true;
-            bool isFunctional = WindowState == WindowState.Functional;
-            bool isEnterQR = WindowState == WindowState.EnterQR;
-            bool isAdriverOrderNumberInput = WindowState == WindowState.EnterAdriverOrderNumber;
+            bool isFunctional = WindowState == WindowState.Function;
+            bool isEnterQR = WindowState == WindowState.QRCode;
+            bool isAdriverOrderNumberInput = WindowState == WindowState.DeliveryOrderNumber;
             
             // On the stop-list screen the buffered stop-list receipt is reused, so typing does not
             // rebuild it.
@@ -3304,7 +3304,7 @@ namespace ViewComponent
 
             switch (WindowState)
             {
-                case WindowState.EnterLocatorNumber:
+                case WindowState.LocatorNum:
                     SetActionAndState(new ProcessLocatorInput().Process(input, pinCode, ref LocatorNum));
                     break;
 
@@ -3312,24 +3312,24 @@ namespace ViewComponent
                     SetActionAndState(new ProcessManagerApproveInput().Process(input, settings));
                     break;
 
-                case WindowState.EnterCashierNumber:
-                case WindowState.MakePaymentWait:
-                case WindowState.MakePaymentWaitCancel:
+                case WindowState.GetCashierNumber:
+                case WindowState.PaymentWait:
+                case WindowState.PaymentWaitCancel:
                     // These waits only pass the press to the controller, so the frame is not
                     // re-sent.
                     update = false;
                     SetActionAndSendToController(input);
                     break;
 
-                case WindowState.StornoOrderNumInput:
+                case WindowState.StornoEnterOrderNum:
                     SetActionAndState(new ProcessStornoOrderInput().Process(input, Storno, pinCode, Log));
                     break;
 
-                case WindowState.StornoOrderSelect:
+                case WindowState.StornoOrderSelection:
                     SetActionStateAndUpdateFlag(new ProcessStornoOrderSelectionInputReturnIsUpdate().Process(input, modal, Storno), ref update);
                     break;
 
-                case WindowState.GetWriteOffType:
+                case WindowState.WriteOffSelectType:
                     SetActionStateAndUpdateFlag(new ProcessWriteOffSelectTypeInputReturnIsUpdate().Process(input, WriteOffPaymentTypes, ref writeOffPaymentTypeSelected), ref update);
                     break;
 
@@ -3341,29 +3341,29 @@ namespace ViewComponent
                     SetActionAndState(new ProcessWriteOffFinishYesNoInput().Process(input, OrderTotal, Paid, WriteOffPaymentTypeSelected));
                     break;
 
-                case WindowState.KitchenMonitorSelection:
+                case WindowState.MultipleKitchenMonitorConfiguration:
                     SetActionAndState(ProcessKitchenListInput.Process(input));
                     break;
 
-                case WindowState.NonFiscalPaymentConfirm:
-                case WindowState.RefundConfirm:
+                case WindowState.NonFiscalPaymentConfirmation:
+                case WindowState.StornoConfirm:
                 case WindowState.EmployeeLimitsYesNo:
                     SetActionAndState(new ProcessYesNoInput().Process(input));
                     break;
 
-                case WindowState.ManagerReport:
+                case WindowState.Report:
                     SetActionAndState(new ProcessReportInput().Process(input, reportId, reportName, ReportText));
                     break;
 
-                case WindowState.OfferReport:
+                case WindowState.OfferInfo:
                     ProcessOfferInfoInput(input);
                     break;
 
-                case WindowState.EmployeeTabNumberInput:
+                case WindowState.EmployeeTabNumber:
                     SetActionAndState(new ProcessEmployeeTabNumberInput().Process(input, employeeTabNumber, OrderTotal, Paid, EmployeeTabNumberData));
                     break;
 
-                case WindowState.AlwaysOnTopChoice:
+                case WindowState.SelectAlwaysOnTop:
                     SetActionAndState(new AlwaysOnTopChoiceInput().Process(input));
                     break;
 
@@ -3375,7 +3375,7 @@ namespace ViewComponent
                     SetActionStateAndUpdateFlag(new ProcessStornoSelectDateInputReturnIsUpdate().Process(update, modal, input, Storno, Log), ref update);
                     break;
 
-                case WindowState.StornoSelectPos:
+                case WindowState.StornoSelectPointOfSale:
                     SetActionStateAndUpdateFlag(new ProcessStornoSelectPosInputReturnIsUpdate().Process(update, input, modal, Storno), ref update);
                     break;
 
@@ -3387,11 +3387,11 @@ namespace ViewComponent
                     SetActionAndState(new ProcessStornoSelectOrderMaxSumInput().Process(input, pinCode, Storno, ref ErrorMsg, Log));
                     break;
 
-                case WindowState.StornoSelectWriteOffMode:
+                case WindowState.StornoWriteoffModeSelection:
                     SetActionStateAndUpdateFlag(new ProcessStornoWriteOffModeSelectionInputReturnIsUpdate().Process(input, Storno, ref waitingMsg, ref paymentSum), ref update);
                     break;
 
-                case WindowState.FindMobileOrder:
+                case WindowState.SearchMobileOrder:
                     if (input.StartsWith("КЛВ"))
                     {
                         SetActionAndState(new ProcessMobileSearchInputs().Process(input, ref keyboardText, InternalViewUpdate));
@@ -3402,25 +3402,25 @@ namespace ViewComponent
                     }
                     break;
 
-                case WindowState.MobileOrders:
-                case WindowState.MobileCancelledOrders:
-                case WindowState.AutoTransferError:
+                case WindowState.MobileOrder:
+                case WindowState.CancelledMobileOrder:
+                case WindowState.ErrorAutoTransferChoice:
                     SetActionAndSendToController(input);
                     break;
 
-                case WindowState.StornoSelectProductWriteOffMode:
+                case WindowState.StornoProductSelectWriteoff:
                     SetActionStateAndUpdateFlag(new ProcessStornoProductSelectWriteOffReturnIsUpdate().Process(input, Storno), ref update);
                     break;
 
-                case WindowState.StornoSelectPaymentTypeMode:
+                case WindowState.StornoProductSelectPayment:
                     SetActionStateAndUpdateFlag(new ProcessStornoProductSelectPaymentInputReturnIsUpdate().Process(input, Storno), ref update);
                     break;
 
-                case WindowState.StornoConfirmCancel:
+                case WindowState.StornoProductsCancel:
                     SetActionAndState(new ProcessStornoProductsCancelInput().Process(input));
                     break;
 
-                case WindowState.NonFiscalPaymentCancelConfirm:
+                case WindowState.NonFiscalPaymentModeCancellation:
                     SetActionAndState(new ProcessStornoProductsCancelInput().Process(input));
                     break;
 
@@ -3432,19 +3432,19 @@ namespace ViewComponent
                     SetActionStateAndUpdateFlag(new ProcessChequeSelectDateInputReturnIsUpdate().Process(update, modal, input, Log, ref PrintCheque.PrintOrderSearchParams), ref update);
                     break;
 
-                case WindowState.PrintChequeOrderNumInput:
+                case WindowState.PrintChequeSelectOrderNum:
                     SetActionAndState(new ProcessPrintChequeSelectOrderNumInput().Process(input, PrintCheque, pinCode, Log));
                     break;
 
-                case WindowState.PrintChequeOrderSelect:
+                case WindowState.PrintChequeOrderSelection:
                     SetActionAndState(new ProcessPrintChequeOrderSelectionInput().Process(input, modal, PrintCheque));
                     break;
 
-                case WindowState.PrintChequeYesNo:
+                case WindowState.PrintChequeYesNoOrderNum:
                     SetActionAndState(new ProcessPrintChequeYesNoOrderNumInput().Process(input, PrintCheque.SelectedOrder));
                     break;
 
-                case WindowState.PrintChequeSelectPos:
+                case WindowState.PrintChequeSelectPointOfSale:
                     SetActionStateAndUpdateFlag(new ProcessPrintChequeSelectPosReturnIsUpdate().Process(update, modal, input, ref PrintCheque.PrintOrderSearchParams), ref update);
                     break;
 
@@ -3457,7 +3457,7 @@ namespace ViewComponent
                     break;
 
                 case WindowState.LoadStateUI:
-                case WindowState.BumpLoadStatus:
+                case WindowState.BumpShowLoadStatus:
                     if (input == "ОК")
                     {
                         SetActionAndSendToController("Назад");
@@ -3468,10 +3468,10 @@ namespace ViewComponent
                     SetActionStateAndUpdateFlag(new ProcessBumpSelectTerminalInputReturnIsUpdate().Process(input, modal, Storno), ref update);
                     break;
 
-                case WindowState.DtRunnerCommandsChoice:
+                case WindowState.DTRunnerCommandChoice:
                     // The cancel button in the runner choice is sent as the runner button itself.
-                    SetActionAndSendToController(input == Id.ОтменаПечНекорков_154.ToString("G")
-                        ? Id.РаннерАр_43.ToString("G")
+                    SetActionAndSendToController(input == Id.Отмена.ToString("G")
+                        ? Id.РаннерАр.ToString("G")
                         : input);
                     break;
 
@@ -3479,18 +3479,18 @@ namespace ViewComponent
                     ProcessProductInfoInput(input);
                     break;
 
-                case WindowState.ScreenSelection:
+                case WindowState.ChooseMainDisplay:
                     SetActionAndState(new ProcessScreenSelectionInput().Process(modalUserAction, ref screenSelection));
                     break;
 
-                case WindowState.ExpiredOrders:
+                case WindowState.ExpiredKitchenOrders:
                     if (input == "ПросрочЗакМиниОРБВых")
                     {
                         SetActionAndSendToController("Назад");
                     }
                     break;
 
-                case WindowState.EnterAdriverOrderNumber:
+                case WindowState.DeliveryOrderNumber:
                     break;
 
                 default:
@@ -3511,7 +3511,7 @@ namespace ViewComponent
         {
             if (input == "ОтчНазад")
             {
-                windowState = WindowState.Functional;
+                windowState = WindowState.Function;
                 InternalViewUpdate();
             }
         }
@@ -3655,7 +3655,7 @@ namespace ViewComponent
             {
                 SetActionAndSendToController(modalUserAction);
             }
-            else if (windowState == WindowState.ProcessWait && modalUserAction.StartsWith("ExecuteResult"))
+            else if (windowState == WindowState.WaitForExternalProcess && modalUserAction.StartsWith("ExecuteResult"))
             {
                 SetActionAndSendToController(modalUserAction);
             }
@@ -3674,7 +3674,7 @@ namespace ViewComponent
         {
             // Keyboard keys are recognized by the "КЛВ" prefix. On the electronic receipt screen
             // every press goes to the keyboard handler.
-            if (userAction.StartsWith("КЛВ") || WindowState == WindowState.ElectricReceipt)
+            if (userAction.StartsWith("КЛВ") || WindowState == WindowState.Keyboard)
             {
                 ProcessKeyboardInputs(userAction);
                 return;
@@ -3692,13 +3692,13 @@ namespace ViewComponent
                 return;
             }
 
-            if (WindowState == WindowState.Main)
+            if (WindowState == WindowState.Products)
             {
                 ProcessProductInputs(userAction);
                 return;
             }
 
-            if (WindowState == WindowState.Functional)
+            if (WindowState == WindowState.Function)
             {
                 ProcessFunctionInputs(userAction);
                 return;
@@ -3716,13 +3716,13 @@ namespace ViewComponent
                 return;
             }
 
-            if (WindowState == WindowState.Ingredients)
+            if (WindowState == WindowState.GrillMenu)
             {
                 ProcessGrillMenuInput(userAction);
                 return;
             }
 
-            if (windowState == WindowState.Blocked)
+            if (windowState == WindowState.BlockedCheckout)
             {
                 ProcessBlockedCheckoutInput(userAction);
                 return;
@@ -3734,7 +3734,7 @@ namespace ViewComponent
                 return;
             }
 
-            if (windowState == WindowState.EmployeeTabNumberInput)
+            if (windowState == WindowState.EmployeeTabNumber)
             {
                 ProcessModalInput(userAction);
                 return;
@@ -3742,13 +3742,13 @@ namespace ViewComponent
 
             // On delivery number entry only cancel is handled here. The keys go through the
             // keyboard branch above.
-            if (windowState == WindowState.EnterAdriverOrderNumber && userAction == "ОтменаДоставки")
+            if (windowState == WindowState.DeliveryOrderNumber && userAction == "ОтменаДоставки")
             {
                SetActionAndSendToController(userAction);
                return;
             }
             
-            if (windowState == WindowState.ExpiredOrders)
+            if (windowState == WindowState.ExpiredKitchenOrders)
             {
                 SetActionAndSendToController(userAction);
                 return;
@@ -3822,8 +3822,8 @@ namespace ViewComponent
         {
             if (userAction == "РазблКассу")
             {
-                // Moves to WindowState.None before the controller replies.
-                windowState = WindowState.None;
+                // Moves to WindowState.UnBlockedCheckout before the controller replies.
+                windowState = WindowState.UnBlockedCheckout;
                 SetActionAndSendToController(userAction);
             }
         }

@@ -85,5 +85,7 @@ namespace Entities.Enums
         /// editing this line.
         /// </summary>
         ExpiredKitchenOrders,
+        /// <summary>Подтверждение возврата выбранного заказа.</summary>
+        StornoConfirm,
     }
 }

@@ -45,7 +45,7 @@ namespace ViewComponent.Factories
             if (xtag == null)
                 foreach (var el in screens.Elements(ScreenSystemId.ScreenReceiptDefaultButtons.ToString()))
                 {
-                    if (el.Attribute("name")?.Value == Id.underReceiptButtons.ToString())
+                    if (el.Attribute("name")?.Value == Id.Обед.ToString())
                     {
                         xtag = el;
                         break;
@@ -73,12 +73,12 @@ namespace ViewComponent.Factories
                     {
                         // When the matching flags are on, the price and info buttons are replaced
                         // by their alternate versions.
-                        if (underReceiptButtons[i] == Id.priceButton.ToString() && showPrices)
-                            underReceiptButtons[i] = Id.showComplexes.ToString();
+                        if (underReceiptButtons[i] == Id.ЦеныОфОн.ToString() && showPrices)
+                            underReceiptButtons[i] = Id.ЦеныОнОф.ToString();
 
-                        if (underReceiptButtons[i] == Id.reportInfoButton.ToString() && showInfo)
+                        if (underReceiptButtons[i] == Id.ИнфоОфОн.ToString() && showInfo)
                         {
-                            underReceiptButtons[i] = Id.reportInfoButtonPressed.ToString();
+                            underReceiptButtons[i] = Id.ИнфоОнОф.ToString();
                         }
 
                         // A button hidden in the current cash mode becomes an empty name, which

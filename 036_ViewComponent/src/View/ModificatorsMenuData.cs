@@ -61,7 +61,7 @@ namespace ViewComponent.View
         {
             // Size buttons are hidden only on the EmployeeMeal screen, and only when the setting
             // is off.
-            return screenName != Id.EmployeeMeal.ToString() || settings.Common.EmployeeMealChangeSizeButtonsEnabled;
+            return screenName != Id.ЕдаДляСотр.ToString() || settings.Common.EmployeeMealChangeSizeButtonsEnabled;
         }
         void AddSizeButtons(InternalItem modif, string screenName, List<string> listNames)
         {
@@ -126,7 +126,7 @@ namespace ViewComponent.View
             {
                 // Slot 4 is shared with the big-size button, and the without-ice button replaces
                 // it when both apply.
-                listNames[4] = Id.WithoutIce.ToString();
+                listNames[4] = Id.БезЛьда.ToString();
             }
         }
         public void ModificatorsHeader(string screenName, List<string> listNames)

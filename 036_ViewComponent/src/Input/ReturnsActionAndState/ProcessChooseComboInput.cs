@@ -22,7 +22,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 			}
 			else if (comboCancelled)
 			{
-				output.ControllerUserAction = Id.Back.ToString();
+				output.ControllerUserAction = Id.Назад.ToString();
 				output.ComponentState = States.SendUserActionToController;
 				genericChooseItem = null;
 			}

@@ -22,7 +22,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             // Actions outside the drive-through set return an empty result and change nothing.
             if (IsDriveThruAction(userAction))
             {
-                if (userAction == Id.DriveThruProcessOrder.ToString())
+                if (userAction == Id.АвтЗакОбнв.ToString())
                 {
                     // The spinner is shown before the command is handed off, so the screen shows
                     // progress while the controller processes the order.
@@ -60,11 +60,11 @@ namespace ViewComponent.Input.ReturnsActionAndState
         private static bool IsDriveThruAction(string userAction)
         {
             if (userAction.StartsWith("DriveThru")
-                || userAction == Id.DriveThruPrintCheck.ToString()
-                || userAction == Id.DriveThruMarkReady.ToString()
-                || userAction == Id.DriveThruProcessOrder.ToString()
-                || userAction == Id.DriveThruFinishOrder.ToString()
-                || userAction == Id.DriveThruRefuseOrder.ToString())
+                || userAction == Id.АвтЗакНаз.ToString()
+                || userAction == Id.АвтЗакВпер.ToString()
+                || userAction == Id.АвтЗакОбнв.ToString()
+                || userAction == Id.АвтЗакПоиск.ToString()
+                || userAction == Id.АвтЗакВых.ToString())
             {
                 return true;
             }

@@ -27,7 +27,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 // The flag is reset first, so the next error dialog is not redirected back to
                 // authorization again.
                 deliveryInfo.IsManagerAuthError = false;
-                setWindowState.Invoke(WindowState.ManagerAuthorization);
+                setWindowState.Invoke(WindowState.ManagerApprove);
                 internalViewUpdate.Invoke();
             }
             else

@@ -28,8 +28,8 @@ namespace ViewComponent.Input.ReturnsActionAndState
             // A scan counts as a product or QR code only on the main screen outside the
             // employee-meal screen and delivery mode, or while a receipt is being selected for
             // printing.
-            if (((windowState == WindowState.None) && (screenName != "ЕдаДляСотр") && !IsDeliveryMode) 
-                || (windowState == WindowState.PrintChequeSelectReceipt))
+            if (((windowState == WindowState.Products) && (screenName != "ЕдаДляСотр") && !IsDeliveryMode) 
+                || (windowState == WindowState.PrintChequeOrderSelection))
             {
                 return new ProcessHidProductsOrQrCode().Process(
                                     userAction,
@@ -39,7 +39,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             }
 
             // In manager authorization the scan is read as a manager card.
-            if (windowState == WindowState.ManagerAuthorization)
+            if (windowState == WindowState.ManagerApprove)
             {
                 return new ProcessHidManagerApprove().Process(
                                     settings,

@@ -18,7 +18,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             // This drops the "HidBox" prefix plus one separator character. For example,
             // "HidBox:ABC" becomes "ABC". The input must be at least 7 characters long.
             keyboardText = userAction.Remove(0, "HidBox".Length + 1);
-            if (windowState == WindowState.None)
+            if (windowState == WindowState.Products)
             {
                 // Blank scans on the main screen send nothing.
                 if (!string.IsNullOrWhiteSpace(keyboardText))

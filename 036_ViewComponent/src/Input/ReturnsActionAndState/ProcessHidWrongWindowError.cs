@@ -16,13 +16,13 @@ namespace ViewComponent.Input.ReturnsActionAndState
             {
                 // In these windows a scan produces the QR error transition. In any other window it
                 // is silently blocked and only logged at debug level.
-                case WindowState.None:
-                case WindowState.DeliveryNumberEntry:
-                case WindowState.DeliveryItems:
+                case WindowState.Products:
+                case WindowState.DeliveryOrderNumber:
+                // The delivery items screen is the products screen in delivery mode, listed above.
                 case WindowState.SearchMobileOrder:
-                case WindowState.EnterQRCode:
-                case WindowState.ShowMobileOrder:
-                    result.ControllerUserAction = $"{Id.ErrorTransitionToNetWindow} QR";
+                case WindowState.QRCode:
+                case WindowState.MobileOrder:
+                    result.ControllerUserAction = $"{Id.Ошибка} QR";
                     result.ComponentState = States.SendUserActionToController;
                     break;
                 default:

@@ -19,7 +19,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             if (!deliveryInfo.IsFullOrderNumberValid(keyboardText))
             {
                 result.ControllerUserAction =
-                    $"{Id.ErrorTransitionToNetWindow} WrongFormat";
+                    $"{Id.Ошибка} WrongFormat";
                 result.ComponentState = States.SendUserActionToController;
                 // None of the three outcomes refreshes the view locally. The controller's response
                 // drives the next screen.
@@ -29,7 +29,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 != deliveryInfo.DeliveryOperator.OrderNumberPrefix.Length + deliveryInfo.DeliveryOperator.OrderNumberLength)
             {
                 result.ControllerUserAction =
-                    $"{Id.ErrorTransitionToNetWindow} " +
+                    $"{Id.Ошибка} " +
                     $"WrongDigits {deliveryInfo.DeliveryOperator.OrderNumberLength}";
                 result.ComponentState = States.SendUserActionToController;
                 result.IsViewUpdate = false;

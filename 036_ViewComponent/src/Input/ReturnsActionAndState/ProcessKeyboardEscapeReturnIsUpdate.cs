@@ -27,7 +27,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             else
             {
                 keyBlockSelectedButton = 0;
-                result.ControllerUserAction = $"{Id.CancelInput}";
+                result.ControllerUserAction = $"{Id.ОтменКлв}";
                 result.ComponentState = States.SendUserActionToController;
             }
 

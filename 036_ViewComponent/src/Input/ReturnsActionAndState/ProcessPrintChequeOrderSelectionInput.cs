@@ -27,7 +27,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 {
                     printCheque.SelectedOrder = printCheque.Orders[printCheque.SelectedOrderIndex];
                     printCheque.OrderNum = printCheque.SelectedOrder.Number.ToString();
-                    result.ControllerUserAction = $"PrintCheque {Id.PrintCheque_Selected}";
+                    result.ControllerUserAction = $"PrintCheque {Id.Печать}";
                 }
                 // The index is reset after every exit path, so the next opening starts at the
                 // first order.
@@ -37,13 +37,13 @@ namespace ViewComponent.Input.ReturnsActionAndState
             else if (needEsc)
             {
                 printCheque.SelectedOrderIndex = 0;
-                result.ControllerUserAction = $"PrintCheque {Id.PrintCheque_Esc}";
+                result.ControllerUserAction = $"PrintCheque {Id.Выход}";
                 result.ComponentState = States.SendUserActionToController;
             }
-            else if (input == Id.PrintCheque_Search.ToString())
+            else if (input == Id.Назад.ToString())
             {
                 printCheque.SelectedOrderIndex = 0;
-                result.ControllerUserAction = $"PrintCheque {Id.PrintCheque_ShowSearch}";
+                result.ControllerUserAction = $"PrintCheque {Id.Назад}";
                 result.ComponentState = States.SendUserActionToController;
             }
 

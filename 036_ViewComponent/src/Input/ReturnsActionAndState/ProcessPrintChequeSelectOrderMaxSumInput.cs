@@ -19,7 +19,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
         {
             var result = new ActionAndState();
             // Escape clears only the max-sum filter and goes back.
-            if (input == Id.PrintCheque_EscInput.ToString())
+            if (input == Id.НазадВозм.ToString())
             {
                 printOrderSearchParams.OrderMaxSum = null;
                 logger.Info("ProcessPrintChequeSelectOrderMaxSumInput - clear input");
@@ -32,9 +32,9 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 bool needAction = pinCode.ProcessInput(input);
                 // The back button is checked after the PIN pad has processed the same input. A
                 // finished entry below can overwrite this command.
-                if (input == Id.PrintCheque_BackButton.ToString())
+                if (input == Id.ПинНазад.ToString())
                 {
-                    result.ControllerUserAction = $"PrintCheque {Id.PrintCheque_MainMenu}";
+                    result.ControllerUserAction = $"PrintCheque {Id.ПинНазад}";
                     result.ComponentState = States.SendUserActionToController;
                 }
 

@@ -16,7 +16,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             ILogger logger)
         {
             var result = new ActionAndState();
-            if (input == Id.PrintCheque_EscInput.ToString())
+            if (input == Id.НазадВозм.ToString())
             {
                 printOrderSearchParams.OrderMinSum = null;
                 logger.Info("ProcessPrintChequeSelectOrderMinSumInput - clear input");

@@ -15,7 +15,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             ILogger logger)
         {
             var result = new ActionAndState();
-            if (input == Id.PrintCheque_EscInput.ToString())
+            if (input == Id.НазадВозм.ToString())
             {
                 printCheque.OrderNum = string.Empty;
                 logger.Info("ProcessPrintChequeSelectOrderNumInput - clear input");

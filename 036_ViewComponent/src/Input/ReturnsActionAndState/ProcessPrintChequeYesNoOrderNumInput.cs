@@ -25,7 +25,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             }
             else if (needNo)
             {
-                result.ControllerUserAction = Id.Esc.ToString();
+                result.ControllerUserAction = Id.Назад.ToString();
             }
 
             // The state is set even when neither yes nor no was pressed.

@@ -26,7 +26,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             else if (isBackActionWithoutInput)
             {
                 screenSelection = null;
-                actionAndState.ControllerUserAction = Id.Back.ToString();
+                actionAndState.ControllerUserAction = Id.Назад.ToString();
                 actionAndState.ComponentState = States.SendUserActionToController;
             }
 

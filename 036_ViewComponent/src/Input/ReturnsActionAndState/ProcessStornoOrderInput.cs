@@ -14,7 +14,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 
             // Clear also empties the stored order number and the pad before going back, so stale
             // digits do not carry over.
-            if (input == Id.Clear.ToString())
+            if (input == Id.НазадВозм.ToString())
             {
                 storno.OrderNum = string.Empty;
                 logger.Info("ProcessStornoOrderInput - clear input");

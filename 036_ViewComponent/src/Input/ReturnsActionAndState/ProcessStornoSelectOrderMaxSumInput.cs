@@ -14,7 +14,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
         {
             var actionAndState = new ActionAndState();
 
-            if (input == Id.Clear.ToString())
+            if (input == Id.НазадВозм.ToString())
             {                
                 // -1 marks a cleared value, so it is not the same as HasValue being false.
                 storno.Search.StornoOrderMaxSum = -1;

@@ -12,7 +12,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
         {
             var actionAndState = new ActionAndState();
 
-            if (input == Id.Clear.ToString())
+            if (input == Id.НазадВозм.ToString())
             {
                 // -1 marks the minimum as cleared.
                 storno.Search.StornoOrderMinSum = -1;

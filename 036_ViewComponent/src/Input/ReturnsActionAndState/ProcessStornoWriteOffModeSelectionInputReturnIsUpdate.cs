@@ -52,7 +52,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             }
             else if (isBackActionWithoutInput)
             {
-                actionAndState.ControllerUserAction = Id.Back.ToString();                
+                actionAndState.ControllerUserAction = Id.Назад.ToString();                
                 actionAndState.ComponentState = States.SendUserActionToController;
             }
             else // update

@@ -23,7 +23,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             }
             else if (isSelectedNO)
             {
-                actionAndState.ControllerUserAction = Id.Back.ToString();
+                actionAndState.ControllerUserAction = Id.Назад.ToString();
                 actionAndState.ComponentState = States.SendUserActionToController;
             }
 

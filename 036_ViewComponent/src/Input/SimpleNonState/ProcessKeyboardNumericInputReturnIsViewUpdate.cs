@@ -13,7 +13,7 @@ namespace ViewComponent.Input.SimpleNonState
 		/// </summary>
 		public bool GetBool(int keyBlockSelectedButton, ref string keyboardText, DeliveryInfo deliveryInfo, string input, bool isViewUpdate, bool isStopList, bool isQRCode, bool isDeliveryOrderNumber)
 		{
-			if (keyBlockSelectedButton == (int)Id.Phone
+			if (keyBlockSelectedButton == 0
 				&& !isStopList
 				&& !isQRCode
 				&& !isDeliveryOrderNumber)

@@ -11,9 +11,9 @@ namespace ViewComponent.Input.SimpleNonState
 
 			// Buttons are matched by Id enum names. A numeric input selects an order; negative
 			// values are not rejected.
-			if (input == Id.PrintCheque.ToString())
+			if (input == Id.Печать.ToString())
 				confirmed = true;
-			else if (input == Id.Cancel.ToString())
+			else if (input == Id.Отмена.ToString())
 				cancelled = true;
 
 			if (int.TryParse(input, out var userInputIndex)
