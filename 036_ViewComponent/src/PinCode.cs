@@ -113,7 +113,7 @@ namespace ViewComponent
         /// A null or "-1" default disables prefill. A new default re-enables it. The same default
         /// again keeps the state, so a clear still suppresses it.
         /// </summary>
-        public ModalWindow GetWindow(string message, bool hideInputString, bool showBackButton = false, string defaultValue = null)
+        public ModalWindow GetWindow(string message, bool isSecretInput = false, bool isDefaultPinActionSet = false, string defaultValue = null)
         {
             if (defaultValue == null || defaultValue == "-1") 
             { 
@@ -126,17 +126,17 @@ namespace ViewComponent
                 this.defaultValue = defaultValue;
             }
 
-            // The default is shown in plain text even when hideInputString is set.
+            // The default is shown in plain text even when isSecretInput is set.
             if (useDefaultValue && !string.IsNullOrWhiteSpace(this.defaultValue) && string.IsNullOrWhiteSpace(InputString))
             {
                 InputString = this.defaultValue;
                 ShownString = InputString;
             }
 
-            HideInputString = hideInputString;
-            Modal = new PinWindow(showBackButton);
+            HideInputString = isSecretInput;
+            Modal = new PinWindow(isDefaultPinActionSet);
 
-            var buttons = GetButtons(showBackButton);
+            var buttons = GetButtons(isDefaultPinActionSet);
             Modal.Buttons = buttons;
             Modal.InputText = ShownString;
             Modal.Message = message;
