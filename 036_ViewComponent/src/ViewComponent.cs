@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using ComponentBase;
-using Entities.Constants;
+using static Entities.Constants;
 using Entities.DirtyModels;
 using Entities.Enums;
 using Entities.Models;

@@ -4,10 +4,8 @@ namespace ViewComponent.Helpers
 
     using Brarovo.Front.Api.TordeNo.Common;
     using Brarovo.Front.Api.TordeNo.Common.Configuration;
-    using Brarovo.Front.Api.TordeNo.Common.Dto.ModelsContract.GrillMenu;
-    using Brarovo.Front.Api.TordeNo.Common.Dto.Storno;
 
-    using ViewComponent.View;
+    using global::ViewComponent.View;
 
     /// <summary>
     /// Lists button actions that are sent on without changes; matching is exact and case-sensitive.

@@ -2,7 +2,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 {
     using System;
 	using Brarovo.Front.Api.TordeNo.Common;
-    using ViewComponent.View;
+    using global::ViewComponent.View;
 
     /// <summary>
     /// Turns one touch in the promo dialog into a controller command, or only refreshes the dialog

@@ -1,6 +1,6 @@
 namespace ViewComponent.Input.ReturnsActionAndState
 {
-    using ViewComponent.View;
+    using global::ViewComponent.View;
 
     /// <summary>
     /// Maps a receipt-list pick to a controller command; the "Check" action is passed on unchanged.

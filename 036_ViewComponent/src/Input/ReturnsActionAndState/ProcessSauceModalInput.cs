@@ -3,7 +3,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
     using System;
 
     using Brarovo.Front.Api.TordeNo.Common;
-	using ViewComponent.View;
+	using global::ViewComponent.View;
 
     /// <summary>
     /// Handles the sauce dialog; unlike the promo dialog, Back sends nothing to the controller and

@@ -4,7 +4,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 
     using Brarovo.Front.Api.TordeNo.Common;
 
-    using ViewComponent.Helpers;
+    using global::ViewComponent.Helpers;
 
     /// <summary>
     /// Builds the "Screen" command with three flags, each "0" or "1", in a fixed order.

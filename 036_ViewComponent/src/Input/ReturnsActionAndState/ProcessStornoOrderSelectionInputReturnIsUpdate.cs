@@ -1,7 +1,7 @@
 namespace ViewComponent.Input.ReturnsActionAndState
 {
 	using Brarovo.Front.Api.TordeNo.Common.Windows;
-	using ViewComponent.Input.SimpleNonState;
+	using global::ViewComponent.Input.SimpleNonState;
 
 	/// <summary>
 	/// Handles order-list navigation in refund selection and picks an order on OK.

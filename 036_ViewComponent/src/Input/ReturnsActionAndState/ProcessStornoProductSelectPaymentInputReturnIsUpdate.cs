@@ -1,7 +1,7 @@
 namespace ViewComponent.Input.ReturnsActionAndState
 {
     using Brarovo.Front.Api.TordeNo.Common.Windows;
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Sets cash or non-cash for a product refund and sends it on OK.

@@ -1,7 +1,7 @@
 namespace ViewComponent.Input.ReturnsActionAndState
 {
     using Brarovo.Front.Api.TordeNo.Common.Windows;
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Sets the write-off flag for a product refund; unlike the payment dialog it keeps the flag

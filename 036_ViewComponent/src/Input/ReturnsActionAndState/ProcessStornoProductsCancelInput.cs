@@ -2,7 +2,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 {
     using Brarovo.Front.Api.TordeNo.Common.Windows;
 
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Confirms deleting the refund order; any other input leaves the default state.

@@ -3,7 +3,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
     using System;
     using NLog;
     using Brarovo.Front.Api.TordeNo.Common.Windows;
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Handles date picking in the refund search; only a choice window is handled, other modals

@@ -4,7 +4,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 
     using Brarovo.Front.Api.TordeNo.Common.Windows;
 
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// On OK shows the payment wait modal and builds the refund command for the selected past

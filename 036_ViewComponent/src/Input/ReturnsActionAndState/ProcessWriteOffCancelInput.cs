@@ -2,7 +2,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 {
     using Brarovo.Front.Api.TordeNo.Common.Windows;
 
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Confirms cancelling a write-off; other inputs give the default state.

@@ -1,6 +1,6 @@
 namespace ViewComponent.Input.ReturnsActionAndState
 {
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// On Yes adds a write-off tender for the rest of the order.

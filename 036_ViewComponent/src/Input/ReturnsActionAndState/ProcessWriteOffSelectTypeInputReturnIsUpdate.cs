@@ -2,7 +2,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 {
     using System.Collections.Generic;
 
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// Handles choosing a write-off payment type; the selection is kept in the ref argument.
