@@ -135,7 +135,7 @@ namespace ViewComponent
         /// </summary>
         private List<Button> GetButtons(bool whithOkButton, bool useScreenWithLoadButton, bool hideLoadButton)
         {
-            var id = useScreenWithLoadButton ? ScreenSystemId.PinScreenLoadHistory : ScreenSystemId.PinScreenEmployee;
+            var id = useScreenWithLoadButton ? ScreenSystemId.employeetabnumberload : ScreenSystemId.employeetabnumber;
 
             var buttonsCollection = LoadedScreens.Element(id.ToString());
             var result = new List<Button>();

@@ -66,7 +66,7 @@ namespace ViewComponent
 
         private List<Button> GetButtons()
         {
-            var id = ScreenSystemId.KitchenMonitorConfigurationScreen;
+            var id = ScreenSystemId.kitchenlist;
 
             var buttonsCollection = LoadedScreens.Element(id.ToString());
             var result = new  List<Button>();

@@ -151,10 +151,10 @@ namespace ViewComponent
 
         private List<Button> GetButtons(bool hasBackButton = false)
         {
-            var id = ScreenSystemId.PinScreen;
+            var id = ScreenSystemId.pinpopup;
             if (hasBackButton)
             {
-                id = ScreenSystemId.PinScreenBack;
+                id = ScreenSystemId.pinpopupwithback;
             }
 
             var buttonsCollection = LoadedScreens.Element(id.ToString());

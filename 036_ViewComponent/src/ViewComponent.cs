@@ -2040,7 +2040,7 @@ namespace ViewComponent
                 case WindowState.NonFiscalPaymentConfirmation:
                     modal = new ConfirmationWindowFactory(loadedScreens).Create(
                                 InternalMessage.ConfirmNonFiscalPaymentOrder,
-                                ScreenSystemId.НефискальногоВозмещОтменСпис_9.ToString());
+                                ScreenSystemId.confirmpopupOkCancel.ToString());
                     break;
 
                 case WindowState.StornoConfirm:

@@ -16,7 +16,7 @@ namespace ViewComponent.Factories
         {
             // The shared ErrorWindow is reused as a choice dialog; its layout comes from the
             // alwaysOnTopChoice screen.
-            return new ErrorWindow(this.loadedScreens, ScreenSystemId.alwaysOnTopChoice.ToString())
+            return new ErrorWindow(this.loadedScreens, ScreenSystemId.alwaysontopchoicepopup.ToString())
             {
                 Message = "Режим отображения\nприложения\nповерх всех окон"
             };

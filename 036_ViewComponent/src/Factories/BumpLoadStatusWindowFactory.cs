@@ -21,7 +21,7 @@ namespace ViewComponent.Factories
         {
             var view = new BumpLoadStatusModalWindow();
             // Throws if the screens element has no bumpLoadStatus child.
-            var buttons = GridHelper.CreateButtonsCollectionNames(loadedScreens.Element(ScreenSystemId.bumpLoadStatus.ToString()).Elements("btn").ToArray(), null, null, null);
+            var buttons = GridHelper.CreateButtonsCollectionNames(loadedScreens.Element(ScreenSystemId.uiloadpopup.ToString()).Elements("btn").ToArray(), null, null, null);
             view.Buttons.AddRange(buttons);
             view.Message = "";
             view.Text = "";

@@ -42,7 +42,7 @@ namespace ViewComponent.Factories
         {
             confirmMsg = InternalMessage.OrderSaveError;
             // Uses the didNotSave layout in place of the default one.
-            var result = Create(confirmMsg, ScreenSystemId.didNotSave.ToString());
+            var result = Create(confirmMsg, ScreenSystemId.popupAutoTransferError.ToString());
             confirmMsg = string.Empty;
             return result;
         }
@@ -50,7 +50,7 @@ namespace ViewComponent.Factories
         public ModalWindow MakeWriteOffFinishYesNoModal(ref string confirmMsg)
         {
             confirmMsg = InternalMessage.ConfirmProductsWriteOff;
-            var result = Create(confirmMsg, ScreenSystemId.review.ToString());
+            var result = Create(confirmMsg, ScreenSystemId.confirmpopupOkCancel.ToString());
             confirmMsg = string.Empty;
             return result;
         }
@@ -58,7 +58,7 @@ namespace ViewComponent.Factories
         public ModalWindow MakeEmployeeLimitsYesNoModal(ref string confirmMsg, string limitsMessage)
         {
             confirmMsg = limitsMessage;
-            var result = Create(confirmMsg, ScreenSystemId.review.ToString());
+            var result = Create(confirmMsg, ScreenSystemId.confirmpopupOkCancel.ToString());
             confirmMsg = string.Empty;
             return result;
         }

@@ -20,7 +20,7 @@ namespace ViewComponent.Factories
         public ModalWindow Create()
         {
             var view = new ExpiredKitchenOrdersWindow();
-            var buttons = GridHelper.CreateButtonsCollectionNames(loadedScreens.Element(ScreenSystemId.expiredKitchenOrders.ToString()).Elements("btn").ToArray(), null, null, null);
+            var buttons = GridHelper.CreateButtonsCollectionNames(loadedScreens.Element(ScreenSystemId.expiredkitchenordersminiorbpopup.ToString()).Elements("btn").ToArray(), null, null, null);
             view.Buttons.AddRange(buttons);
             var viewItems = kitchenOrders.Select(order =>
             {

@@ -27,7 +27,7 @@ namespace ViewComponent.Factories
             var screenData = new LoadStateUiModalWindow();
             // Throws if the loaded screens have no StateResponseWindow element.
             var buttons = GridHelper.CreateButtonsCollectionNames(loadedScreens
-                .Element(ScreenSystemId.StateResponseWindow.ToString())
+                .Element(ScreenSystemId.uiloadpopup.ToString())
                 .Elements("btn").ToArray());
             screenData.Buttons.AddRange(buttons);
             screenData.Message = reportMsg;

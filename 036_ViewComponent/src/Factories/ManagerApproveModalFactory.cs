@@ -38,7 +38,7 @@ namespace ViewComponent.Factories
         /// </summary>
         private ModalWindow CardAuthWindow(XElement loadedScreens)
         {
-            return new ErrorWindow(loadedScreens, ScreenSystemId.WorkspaceWindow.ToString())
+            return new ErrorWindow(loadedScreens, ScreenSystemId.сardAuthPopUp.ToString())
             {
                 Message = InternalMessage.SwipeManagerCard
             };

@@ -17,7 +17,7 @@ namespace ViewComponent.Factories
 
         public ModalWindow Create()
         {
-            var window = new ErrorWindow(loadedScreens, ScreenSystemId.PrintChequeWindowSearchChoice.ToString())
+            var window = new ErrorWindow(loadedScreens, ScreenSystemId.printchequesearchchoicepopup.ToString())
             {
                 Message = "Тип поиска"
             };

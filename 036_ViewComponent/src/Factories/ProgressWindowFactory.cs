@@ -26,7 +26,7 @@ namespace ViewComponent.Factories
             window.Columns = 3;
             // Throws if the loaded screens have no LoadingWindow element.
             var btns = GridHelper.CreateButtonsCollectionNames(
-                loadedScreens.Element(ScreenSystemId.LoadingWindow.ToString()).Elements("btn").ToArray());
+                loadedScreens.Element(ScreenSystemId.progress.ToString()).Elements("btn").ToArray());
             window.Buttons.AddRange(btns);
             window.Message = string.Empty;
             // The message is left empty and the error text goes into the body.

@@ -29,7 +29,7 @@ namespace ViewComponent.Factories
             // The report screen element must exist in the loaded screens; only its "btn" children
             // become buttons.
             var buttons = GridHelper.CreateButtonsCollectionNames(
-                loadedScreens.Element(ScreenSystemId.ScreenReportWindow.ToString())
+                loadedScreens.Element(ScreenSystemId.report.ToString())
                     .Elements("btn")
                     .ToArray(), null, null, null);
 

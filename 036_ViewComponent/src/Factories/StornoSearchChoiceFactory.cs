@@ -17,7 +17,7 @@ namespace ViewComponent.Factories
 
         public ModalWindow Create()
         {
-            return new ErrorWindow(loadedScreens, ScreenSystemId.ScreenStornoSearch.ToString())
+            return new ErrorWindow(loadedScreens, ScreenSystemId.stornosearchchoicepopup.ToString())
             {
                 Message = "Тип поиска"
             };

@@ -43,7 +43,7 @@ namespace ViewComponent.Factories
             }
 
             if (xtag == null)
-                foreach (var el in screens.Elements(ScreenSystemId.ScreenReceiptDefaultButtons.ToString()))
+                foreach (var el in screens.Elements(ScreenSystemId.screen.ToString()))
                 {
                     if (el.Attribute("name")?.Value == Id.Обед.ToString())
                     {
@@ -57,7 +57,7 @@ namespace ViewComponent.Factories
             if (xtag != null && xtag.Attribute("underName") != null)
             {
                 var underName = xtag.Attribute("underName").Value;
-                var underTag = screensElement.Elements(ScreenSystemId.UnderReceiptButtons.ToString()).FirstOrDefault(el => el.Attribute("name")?.Value == underName);
+                var underTag = screensElement.Elements(ScreenSystemId.under.ToString()).FirstOrDefault(el => el.Attribute("name")?.Value == underName);
                 if (underTag != null)
                 {
                     var xTagsButtons = underTag.Elements("btn").ToArray();

@@ -50,6 +50,7 @@ namespace ViewComponent.Helpers
                 userAction == "ВыборКаналаПродаж" ||
                 userAction.StartsWith("ДостСлужба") ||
                 userAction.StartsWith("МенюСбр") ||
+                userAction == "ПокКодПрод" ||
                 userAction == "СкрКодПрод" ||
                 userAction == "ПросроченныеЗаказыМиниОРБ";
         }

@@ -16,7 +16,7 @@ namespace ViewComponent.Helpers
             var isBackExist = false;
 
             var root = loadedScreens;
-            var name = (isFunction == "1") ? ScreenSystemId.functional.ToString() : ScreenSystemId.button.ToString();
+            var name = (isFunction == "1") ? ScreenSystemId.function.ToString() : ScreenSystemId.screen.ToString();
             var screenElements = root.Elements(name);
             foreach (var screenElement in screenElements)
             {
@@ -37,7 +37,7 @@ namespace ViewComponent.Helpers
                     {
                         // A screen with no own back button and no underName attribute throws here.
                         var underName = screenElement.Attribute("underName").Value;
-                        var button = root.Elements(ScreenSystemId.underScreen.ToString())
+                        var button = root.Elements(ScreenSystemId.under.ToString())
                             .FirstOrDefault(el => el.Attribute("name")?.Value == underName);
                         var isUnderBtn = button?.Elements("btn"); // снаружи
 

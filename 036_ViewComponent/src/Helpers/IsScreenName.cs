@@ -19,7 +19,7 @@ namespace ViewComponent.Helpers
             isAdditional = false;
             buttonScreenName = input;
 
-            var screenElements = root.Elements(ScreenSystemId.button.ToString());
+            var screenElements = root.Elements(ScreenSystemId.screen.ToString());
             foreach (var screenElement in screenElements)
             {
                 var xName = screenElement.Attribute("name")?.Value;
@@ -51,7 +51,7 @@ namespace ViewComponent.Helpers
             {
                 // Functional and additional screens are matched only on the exact name, without
                 // suffixes.
-                var screenElementlsFunc = root.Elements(ScreenSystemId.functional.ToString());
+                var screenElementlsFunc = root.Elements(ScreenSystemId.function.ToString());
                 foreach (var screenElement in screenElementlsFunc)
                 {
                     var xName = screenElement.Attribute("name")?.Value;

@@ -51,11 +51,11 @@ namespace ViewComponent.View
         {
             // Both PIN windows read the same PinCash screen layout; when it is absent the error is
             // logged and an empty button list is returned instead of throwing.
-            XElement screen = LoadedScreens.Element(ScreenSystemId.PinCash.ToString());
+            XElement screen = LoadedScreens.Element(ScreenSystemId.pinpopup.ToString());
             var buttons = new List<Button>();
             if (screen == null)
             {
-                logger.Error("Can't find screen {@ScreenId}", ScreenSystemId.PinCash);
+                logger.Error("Can't find screen {@ScreenId}", ScreenSystemId.pinpopup);
             }
             else
             {

@@ -49,11 +49,11 @@ namespace ViewComponent.View
         {
             // Uses the same PinCash screen as the PIN window; a missing screen is logged and
             // yields an empty button list.
-            XElement screen = LoadedScreens.Element(ScreenSystemId.PinCash.ToString());
+            XElement screen = LoadedScreens.Element(ScreenSystemId.pinpopup.ToString());
             var buttons = new List<Button>();
             if (screen == null)
             {
-                logger.Error("Can't find screen {@ScreenId}", ScreenSystemId.PinCash);
+                logger.Error("Can't find screen {@ScreenId}", ScreenSystemId.pinpopup);
             }
             else
             {
