@@ -501,7 +501,7 @@ namespace ViewComponent
             PaymentBeginningTime = null;
             ProductInfoText = string.Empty;
             ProductInfoImage = null;
-            LoyaltyPointsStatus = LoyaltyPointsStatus.Unknown;
+            LoyaltyPointsStatus = LoyaltyPointsStatus.Undefined;
             WindowTenderTitle = string.Empty;
             ShowCode = false;
         }
@@ -1340,15 +1340,15 @@ namespace ViewComponent
                 int index = i + DriveThruScreen.offset;
                 CheckForDriveThru check = new CheckForDriveThru();
                 
-                if (DriveThruScreen.state == DriveThruScreenState.OnlyReceipts ||
-                    DriveThruScreen.state == DriveThruScreenState.Default)
+                if (DriveThruScreen.state == DriveThruScreenState.Order ||
+                    DriveThruScreen.state == DriveThruScreenState.OrderAndPhoto)
                 {
                     Receipt receiptTemp = MakeReceiptFactory().Create(DriveThruScreen.receipts[index], out receiptItems);
                     check.Items = receiptTemp.Items;
                 }
                 
-                if ((DriveThruScreen.state == DriveThruScreenState.OnlyPhotos ||
-                     DriveThruScreen.state == DriveThruScreenState.Default)
+                if ((DriveThruScreen.state == DriveThruScreenState.Photo ||
+                     DriveThruScreen.state == DriveThruScreenState.OrderAndPhoto)
                     && DriveThruScreen.photos.Count > index)
                 {
                     check.ImageBase64 = DriveThruScreen.photos[index];
@@ -1428,11 +1428,11 @@ namespace ViewComponent
                         // after points were withdrawn, otherwise an empty cell.
                         if (button.Value == "ЛояльностьСписатьБаллы")
                         {
-                            if (LoyaltyPointsStatus == LoyaltyPointsStatus.PointsAvailable)
+                            if (LoyaltyPointsStatus == LoyaltyPointsStatus.CanWriteOff)
                             {
                                 buttonNames.Add("ЛояльностьСписатьБаллы");
                             }
-                            else if (LoyaltyPointsStatus == LoyaltyPointsStatus.PointsWithdrawed)
+                            else if (LoyaltyPointsStatus == LoyaltyPointsStatus.WriteOffCompleted)
                             {
                                 buttonNames.Add("ЛояльностьОтменитьСписание");
                             }
@@ -3187,7 +3187,7 @@ namespace ViewComponent
             if (isAdriverOrderNumberInput && string.IsNullOrEmpty(keyboardText))
             {
                 // Delivery number entry starts from the placeholder text shown on screen.
-                keyboardText = window.InputText;
+                keyboardText = ((NormalWindow)window).InputText;
             }
 
             if (input.Length == 4)
@@ -3348,7 +3348,7 @@ namespace ViewComponent
                 case WindowState.NonFiscalPaymentConfirmation:
                 case WindowState.StornoConfirm:
                 case WindowState.EmployeeLimitsYesNo:
-                    SetActionAndState(new ProcessYesNoInput().Process(input));
+                    SetActionAndState(new Input.ReturnsActionAndState.ProcessYesNoInput().Process(input));
                     break;
 
                 case WindowState.Report:

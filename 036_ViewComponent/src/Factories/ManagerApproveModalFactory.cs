@@ -17,7 +17,7 @@ namespace ViewComponent.Factories
             ModalWindow objwindow = null;
             // In password mode, only the "id" and "password" states give a window; any other state
             // returns null.
-            if (settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Password)
+            if (settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.Login)
             {
                 if (authState == "id")
                     objwindow = authWindow.GetWindow(pinCodeMsg, authField);

@@ -39,8 +39,8 @@ namespace ViewComponent.Factories
             {
                 Count = multiplier == -1 ? string.Empty : multiplier.ToString(),
                 NumberOrder = orderNumber,
-                ScrollDown = orderState == OrderState.OrderPrepared || orderState == OrderState.OrderDelivered,
-                SelectEnabled = !(orderState == OrderState.OrderPrepared || orderState == OrderState.OrderDelivered),
+                ScrollDown = orderState == OrderState.SubTotal || orderState == OrderState.Finished,
+                SelectEnabled = !(orderState == OrderState.SubTotal || orderState == OrderState.Finished),
                 IsStopList = false
             };
 

@@ -221,8 +221,8 @@ namespace ViewComponent.Services
                         // Combos are not checked against the stop list. They count only if their
                         // code appears in the allowed list for the current price category:
                         // Outsource first, then Delivery, then Table.
-                        PriceCategory priceCategory = isOutsource ? PriceCategory.Outsource :
-                                       isDeliveryMode ? PriceCategory.Delivery : PriceCategory.Table;
+                        PriceCategory priceCategory = isOutsource ? PriceCategory.OutsourceDiscount :
+                                       isDeliveryMode ? PriceCategory.Delivery : PriceCategory.Default;
                         // This is a substring test on a string, so it throws if the category has
                         // no entry.
                         return this.allowedPriceCategoriesCombosLists[priceCategory].Contains(buttonCode.Value);

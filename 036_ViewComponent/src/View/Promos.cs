@@ -22,7 +22,7 @@ namespace ViewComponent.View
             foreach (QrInfo q in promos)
             {
                 // Only activated promos are listed; any other state is skipped.
-                if (q.State == QrInfo.QrState.Activated)
+                if (q.State == QrInfo.QrState.Added)
                 {
                     // A loyalty promo is never shown by name. It is replaced by one generic entry,
                     // and only when the dev setting allows removing the loyalty number.

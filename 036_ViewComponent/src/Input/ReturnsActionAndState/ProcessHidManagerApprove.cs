@@ -20,7 +20,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             // Scanned cards are accepted only when barcode authorization is configured. Otherwise
             // the scan is logged and the result stays empty.
             if (settings.ManagerAuthorization.ManagerAuthorizationMethod
-                == AuthorizationTypes.Barcode)
+                == AuthorizationTypes.CardKbMode)
             {
                 // Both values are parsed from the same raw scan string and stored before the
                 // controller handles "ManagerApprove".

@@ -15,7 +15,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             // In password mode every button is forwarded to the controller. Otherwise only
             // "Отмена" does anything here, and other input returns an empty result.
             if (settings.ManagerAuthorization.ManagerAuthorizationMethod
-                        is AuthorizationTypes.Password)
+                        is AuthorizationTypes.Login)
             {
                 result.ControllerUserAction = input;
                 result.ComponentState = States.SendUserActionToController;

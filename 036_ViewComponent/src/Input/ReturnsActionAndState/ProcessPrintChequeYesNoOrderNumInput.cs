@@ -13,7 +13,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
         public ActionAndState Process(string modalUserAction, PastOrderDto printChequeSelectedOrderDto)
         {
             var result = new ActionAndState();
-            new ProcessYesNoInput().Process(modalUserAction, out bool needYes, out bool needNo);
+            new SimpleNonState.ProcessYesNoInput().Process(modalUserAction, out bool needYes, out bool needNo);
             if (needYes)
             {
                 // The close time uses a fixed invariant format, so the controller parses the same

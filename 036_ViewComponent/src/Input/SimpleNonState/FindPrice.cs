@@ -150,7 +150,7 @@ namespace ViewComponent.Input.SimpleNonState
 			{
 				case PriceCategory.HappyHour:
 					return currentSize.HappyHourPrice;
-				case PriceCategory.Outsource:
+				case PriceCategory.OutsourceDiscount:
 					return currentSize.OutsourcePrice;
 				case PriceCategory.Delivery:
 					return currentSize.DeliveryPrice;
@@ -165,7 +165,7 @@ namespace ViewComponent.Input.SimpleNonState
 			{
 				case PriceCategory.HappyHour:
 					return currentSize.ActiveInHappy;
-				case PriceCategory.Outsource:
+				case PriceCategory.OutsourceDiscount:
 					return currentSize.ActiveInOutsource;
 				case PriceCategory.Delivery:
 					return currentSize.ActiveInDelivery;
@@ -177,10 +177,10 @@ namespace ViewComponent.Input.SimpleNonState
 		private PriceCategory GetBasePriceCat(bool isOutsource, bool isDeliveryMode)
 		{
 			if (isOutsource)
-				return PriceCategory.Outsource;
+				return PriceCategory.OutsourceDiscount;
 			if (isDeliveryMode)
 				return PriceCategory.Delivery;
-			return PriceCategory.Regular;
+			return PriceCategory.Default;
 		}
 
 
