@@ -1,0 +1,68 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Common.Windows;
+using Entities.Enums;
+using Xunit;
+
+namespace TordeNo.Tests.View
+{
+    /// <summary>The view registers the names of the buttons it shows in the static GridHelper: these tests run alone.</summary>
+    [CollectionDefinition(nameof(ViewComponentTests), DisableParallelization = true)]
+    [Collection(nameof(ViewComponentTests))]
+    public class ViewComponentTests
+    {
+        [Fact]
+        public void First_screen_is_rendered_from_the_shipped_screens_and_reads_back_unchanged()
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(WindowState.Products)).Run();
+
+            var frame = Assert.Single(rig.Frames);
+            var screen = XmlSerializerHelper.Deserialize<TwoWindows>(frame);
+            var window = Assert.IsType<NormalWindow>(screen.Window);
+            Assert.Null(screen.Modal);
+            Assert.Equal(90, window.Block.Buttons.Count);
+            Assert.Equal("Чизбургер", window.Block.Buttons[0].Id);
+            Assert.Contains(window.Under.Buttons, b => b.Id == "ИтогЗл");
+            // Written again, the screen gives the same XML (a null text comes back as an empty one).
+            Assert.Equal(Regex.Replace(frame, "<\\w+ />", string.Empty), Regex.Replace(XmlSerializerHelper.Serialize(screen), "<\\w+ />", string.Empty));
+        }
+
+        [Theory]
+        [InlineData("Чизбургер", "AddProduct 1001 0")]
+        [InlineData("Фри", "AddProduct 1004 0 Средний")]
+        [InlineData("КомбоЧизБол", "AddCombo 2001 Большой")]
+        [InlineData("МенюРаб", "Screen screenName:МенюРаб 1 1 0")]
+        [InlineData("ИтогЗл", "ИтогЗл")]
+        [InlineData("Пять", "Пять")]
+        public void A_press_on_the_products_screen_becomes_the_controller_action(string button, string action)
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(WindowState.Products)).Press(button).Run();
+
+            Assert.Equal(action, Assert.Single(rig.Actions));
+        }
+
+        [Theory]
+        [InlineData(WindowState.Function, "МенюМенедж", "ВозмЗак", "", "ВозмЗак")]
+        [InlineData(WindowState.Function, "МенюМенедж", "ОтчетСмены", "", "ReportMarkup 1")]
+        [InlineData(WindowState.Function, "МенюМенедж", "Калькулятор", "", "ExecuteCommand calc.exe true")]
+        [InlineData(WindowState.Tender, "Наличные", "Руб500", "", "AddTender 50000")]
+        [InlineData(WindowState.Confirm, "Обед", "", "Да", "Да")]
+        [InlineData(WindowState.StornoSearchChoice, "Обед", "", "ПоДате", "StornoSelectDate")]
+        public void Presses_on_function_tender_and_popup_screens_reach_their_jobs(WindowState state, string screen, string button, string modal, string action)
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(state, screen)).Press(button, modal).Run();
+
+            Assert.StartsWith(action, Assert.Single(rig.Actions));
+        }
+
+        [Fact]
+        public void A_press_that_is_not_on_the_current_screen_is_dropped()
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(WindowState.Function, "МенюРаб")).Press("ВозмЗак").Run();
+
+            Assert.Empty(rig.Actions);
+            Assert.DoesNotContain(rig.Last.Window is NormalWindow w ? w.Block.Buttons : null, b => b.Id == "ВозмЗак");
+        }
+    }
+}
