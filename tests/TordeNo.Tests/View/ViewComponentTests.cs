@@ -1,8 +1,12 @@
-using System.Linq;
+using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
+using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using Entities.Enums;
+using NLog;
 using Xunit;
 
 namespace TordeNo.Tests.View
@@ -12,6 +16,16 @@ namespace TordeNo.Tests.View
     [Collection(nameof(ViewComponentTests))]
     public class ViewComponentTests
     {
+        [Fact]
+        public void Shipped_configuration_passes_every_validator_and_reads_as_its_readers_read_it()
+        {
+            var result = new ConfigurationValidationService(LogManager.GetCurrentClassLogger()).Validate();
+            Assert.False(result.HasErrors, result.GetErrorMessages());
+
+            Assert.Contains("ВозмЗак", XElement.Load(ConfigurationHelper.GetManagerAuthButtonsFileFullPath()).Deserialize<List<string>>());
+            Assert.NotEmpty(XmlSerializerHelper.Deserialize<HashSet<string>>(File.ReadAllText(ConfigurationHelper.GetStopListRestrictionFileFullPath())));
+        }
+
         [Fact]
         public void First_screen_is_rendered_from_the_shipped_screens_and_reads_back_unchanged()
         {
