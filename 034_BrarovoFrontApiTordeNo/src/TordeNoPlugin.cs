@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
 using Entities;
@@ -52,12 +53,33 @@ namespace Brarovo.Front.Api.TordeNo
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
 
+            var perfActLog = new PerformanceActionLoggerWrapper();
+            var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
+            AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
+
             schedulerTask = Task.Run(() =>
             {
                 scheduler.Start(cts.Token);
                 Logger.Info("Scheduler stopped.");
             });
             Logger.Info("Scheduler started.");
+        }
+
+        /// <summary>
+        /// A component that can't be created (e.g. its mailbox is refused on Linux) is logged and
+        /// left out; the others go on.
+        /// </summary>
+        private void AddComponent(string name, Func<Component> create)
+        {
+            try
+            {
+                scheduler.AddComponent(create());
+                Logger.Info("Component {0} added.", name);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "Component {0} could not be created.", name);
+            }
         }
 
         /// <summary>

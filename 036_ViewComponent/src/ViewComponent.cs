@@ -3861,6 +3861,7 @@ namespace ViewComponent
 
         public void OutputActionAction()
         {
+            Log.Info("Screen handed on to the screen mailbox: {0}", SerializedAction);
             SerializedAction = string.Empty;
         }
 
