@@ -36,16 +36,16 @@ namespace TordeNo.Tests.View
             var window = Assert.IsType<NormalWindow>(screen.Window);
             Assert.Null(screen.Modal);
             Assert.Equal(90, window.Block.Buttons.Count);
-            Assert.Equal("Чизбургер", window.Block.Buttons[0].Id);
+            Assert.Equal("Бургер", window.Block.Buttons[0].Id);
             Assert.Contains(window.Under.Buttons, b => b.Id == "ИтогЗл");
             // Written again, the screen gives the same XML (a null text comes back as an empty one).
             Assert.Equal(Regex.Replace(frame, "<\\w+ />", string.Empty), Regex.Replace(XmlSerializerHelper.Serialize(screen), "<\\w+ />", string.Empty));
         }
 
         [Theory]
-        [InlineData("Чизбургер", "AddProduct 1001 0")]
-        [InlineData("Фри", "AddProduct 1004 0 Средний")]
-        [InlineData("КомбоЧизБол", "AddCombo 2001 Большой")]
+        [InlineData("Бургер", "AddProduct 1001 0")]
+        [InlineData("Фри", "AddProduct 1002 0 Средний")]
+        [InlineData("КомбоОбедБол", "AddCombo C1 Большой")]
         [InlineData("МенюРаб", "Screen screenName:МенюРаб 1 1 0")]
         [InlineData("ИтогЗл", "ИтогЗл")]
         [InlineData("Пять", "Пять")]
