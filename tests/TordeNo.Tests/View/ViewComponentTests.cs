@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
@@ -24,6 +25,8 @@ namespace TordeNo.Tests.View
 
             Assert.Contains("ВозмЗак", XElement.Load(ConfigurationHelper.GetManagerAuthButtonsFileFullPath()).Deserialize<List<string>>());
             Assert.NotEmpty(XmlSerializerHelper.Deserialize<HashSet<string>>(File.ReadAllText(ConfigurationHelper.GetStopListRestrictionFileFullPath())));
+            ExceptionMessageProvider.Initialize(ConfigurationHelper.GetExceptionMessagesFileFullPath(), LogManager.GetCurrentClassLogger());
+            Assert.True(ExceptionMessageProvider.TryGetLocalizedString("Wrong PIN.", out var text) && text.Length > 0);
         }
 
         [Fact]
