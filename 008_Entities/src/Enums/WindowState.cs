@@ -87,5 +87,11 @@ namespace Entities.Enums
         ExpiredKitchenOrders,
         /// <summary>Подтверждение возврата выбранного заказа.</summary>
         StornoConfirm,
+        /// <summary>Режим подарочных карт.</summary>
+        GiftCardMode,
+        /// <summary>Нет связи со временем (сервером).</summary>
+        TimeDisconnected,
+        /// <summary>Режим маркировки табака.</summary>
+        TobaccoMarkingMode,
     }
 }
