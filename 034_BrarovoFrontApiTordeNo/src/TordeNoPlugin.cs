@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
 using Entities;
@@ -29,6 +30,8 @@ namespace Brarovo.Front.Api.TordeNo
 
         public Settings Settings { get; }
 
+        public PluginServices Services { get; }
+
         public TordeNoPlugin()
         {
             Logger.Info("TordeNo plugin is starting.");
@@ -51,8 +54,23 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             Logger.Info("Configuration read: main terminal {0}, order origin {1}.", Settings.Common.MainTerminalName, Settings.Common.OrderOrigin);
+            try
+            {
+                Services = new PluginServices(Settings, PluginContext.Operations, Logger);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "TordeNo plugin could not start: its services could not be built from the host's data.");
+                PluginContext.Log.Error($"TordeNo: {ex.Message}");
+                return;
+            }
+
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
             lightningFront = StartLightningFront();
+
+            var perfActLog = new PerformanceActionLoggerWrapper();
+            var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
+            AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
 
             schedulerTask = Task.Run(() =>
             {
@@ -60,6 +78,23 @@ namespace Brarovo.Front.Api.TordeNo
                 Logger.Info("Scheduler stopped.");
             });
             Logger.Info("Scheduler started.");
+        }
+
+        /// <summary>
+        /// A component that can't be created (e.g. its mailbox is refused on Linux) is logged and
+        /// left out; the others go on.
+        /// </summary>
+        private void AddComponent(string name, Func<Component> create)
+        {
+            try
+            {
+                scheduler.AddComponent(create());
+                Logger.Info("Component {0} added.", name);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "Component {0} could not be created.", name);
+            }
         }
 
         /// <summary>
@@ -126,6 +161,7 @@ namespace Brarovo.Front.Api.TordeNo
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
+            Services?.Dispose();
             cts.Dispose();
             Logger.Info("TordeNo plugin is stopped.");
         }
