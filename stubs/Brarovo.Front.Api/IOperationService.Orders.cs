@@ -30,8 +30,8 @@ namespace Brarovo.Front.Api
         void AddOrderExternalData(string key, ExternalDataItem item, IOrder order, ICredentials credentials);
 
         /// <summary>
-        /// Closed orders with this number (partial: numbers ending with it), closed in the time range.
+        /// Closed orders with this number (partial: numbers ending with it; null: any), closed in the time range.
         /// </summary>
-        IReadOnlyCollection<PastOrder> GetPastOrders(int orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool partialNumber);
+        IReadOnlyCollection<PastOrder> GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool partialNumber);
     }
 }

@@ -24,6 +24,7 @@ namespace Brarovo.Front.Api
             Data = HostData.Load(dataFile);
             foreach (var table in Data.Tables)
                 table.RestaurantSection = Data.RestaurantSections.FirstOrDefault(s => s.Name == table.Section);
+            Data.TerminalsGroup.DefaultTable = Data.Tables.FirstOrDefault(t => t.Id == Data.TerminalsGroup.DefaultTableId);
             foreach (var product in Data.Products)
                 product.Host = this;
             if (Data.ComboServer != null)

@@ -36,6 +36,7 @@ namespace Brarovo.Front.Api
         {
             UserOf(credentials);
             RegisterOf(cashRegister);
+            lock (sync) drawerOpened = true;
         }
 
         public Document GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)

@@ -51,7 +51,7 @@ namespace Brarovo.Front.Api.Data.Orders
 
 namespace Brarovo.Front.Api.Host
 {
-    public sealed partial class Order
+    public partial class Order
     {
         public DateTime? BillTime { get; internal set; }
 

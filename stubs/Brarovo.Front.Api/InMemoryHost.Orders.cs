@@ -53,15 +53,15 @@ namespace Brarovo.Front.Api
             SubmitChanges(session, credentials);
         }
 
-        public IReadOnlyCollection<PastOrder> GetPastOrders(int orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool partialNumber)
+        public IReadOnlyCollection<PastOrder> GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool partialNumber)
         {
             lock (sync)
                 return orders.Values
                     .Where(o => o.Status == OrderStatus.Closed
-                                && (partialNumber ? o.Number.ToString().EndsWith(orderNumber.ToString()) : o.Number == orderNumber)
+                                && (orderNumber == null || (partialNumber ? o.Number.ToString().EndsWith(orderNumber.ToString()) : o.Number == orderNumber))
                                 && (minCloseTime == null || o.CloseTime >= minCloseTime)
                                 && (maxCloseTime == null || o.CloseTime <= maxCloseTime))
-                    .Select(ToPastOrder)
+                    .Select(ToFullPastOrder)
                     .ToList();
         }
 

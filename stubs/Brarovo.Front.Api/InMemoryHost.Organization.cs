@@ -43,7 +43,7 @@ namespace Brarovo.Front.Api
                     .Where(o => o.Status == OrderStatus.Closed && o.CloseTime >= cafeSession.OpenTime)
                     .SelectMany(o => o.PaymentList)
                     .Where(p => p.Type.Kind == PaymentTypeKind.Cash && p.Status == PaymentStatus.Processed)
-                    .Sum(p => p.Sum);
+                    .Sum(p => p.Sum) - CashRefundedIn(cafeSession);
             }
         }
 

@@ -46,6 +46,9 @@ namespace Brarovo.Front.Api
                     case TimeRecorderPlugin.Name:
                         new TimeRecorderPlugin(this);
                         break;
+                    case SberbankPlugin.Name:
+                        new SberbankPlugin(this);
+                        break;
                     case AdvPlugin.Name:
                         new AdvPlugin(this, HostData.Read<AdvPlugin.Options>(plugin.Data));
                         break;

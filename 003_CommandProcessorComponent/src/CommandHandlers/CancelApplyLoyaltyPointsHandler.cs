@@ -48,7 +48,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
             var orderId = Brarovo.Front.Api.TordeNo.Common.ValueObjects.OrderId.CreateFromCommandArgument(array[2]);
 
-            return new CancelApplyLoyaltyPoints((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId);
+            return new CancelApplyLoyaltyPoints(cookingPlaceType, orderId);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var cookingPlaceType = int.Parse(array[1]);
             var orderId = OrderId.CreateFromCommandArgument(array[2]);
 
-            return new CancelNewDelivery((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId);
+            return new CancelNewDelivery(cookingPlaceType, orderId);
         }
     }
 }

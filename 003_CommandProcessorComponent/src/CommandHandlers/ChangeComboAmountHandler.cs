@@ -55,7 +55,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var orderComboItemId = OrderComboId.CreateFromCommandArgument(args[4]);
             var amount = int.Parse(args[5]);
 
-            return new ChangeComboAmount((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, orderComboItemId, amount);
+            return new ChangeComboAmount(cookingPlaceType, orderId, orderComboItemId, amount);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var comboStepArgsList =
                 args[6].Split(';').Select(ChangeComboStepArgument.CreateFromCommandArgument).ToList();
 
-            return new ChangeCombo((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, comboOrderItemId, newComboSizeName, comboStepArgsList);
+            return new ChangeCombo(cookingPlaceType, orderId, comboOrderItemId, newComboSizeName, comboStepArgsList);
         }
     }
 }

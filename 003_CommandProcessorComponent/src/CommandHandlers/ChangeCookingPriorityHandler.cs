@@ -46,7 +46,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var orderId = OrderId.CreateFromCommandArgument(args[2]);
             var customPriority = int.Parse(args[3]);
             var isTopPriority = bool.Parse(args[4]);
-            return new ChangeCookingPriority((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, customPriority, isTopPriority);
+            return new ChangeCookingPriority(cookingPlaceType, orderId, customPriority, isTopPriority);
         }
     }
 }

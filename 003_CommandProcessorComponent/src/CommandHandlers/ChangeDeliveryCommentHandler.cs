@@ -45,7 +45,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var cookingPlaceType = int.Parse(args[1]);
             var orderId = OrderId.CreateFromCommandArgument(args[2]);
             var comment = args[3];
-            return new ChangeDeliveryComment((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, comment);
+            return new ChangeDeliveryComment(cookingPlaceType, orderId, comment);
         }
     }
 }

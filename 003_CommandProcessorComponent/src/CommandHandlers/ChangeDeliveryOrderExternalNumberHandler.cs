@@ -46,7 +46,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var cookingPlaceType = int.Parse(args[1]);
             var orderId = OrderId.CreateFromCommandArgument(args[2]);
             var newExternalNumber = args[3];
-            return new ChangeDeliveryOrderExternalNumber((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, newExternalNumber);
+            return new ChangeDeliveryOrderExternalNumber(cookingPlaceType, orderId, newExternalNumber);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var cookingPlaceType = int.Parse(args[1]);
             var orderId = OrderId.CreateFromCommandArgument(args[2]);
             var newComment = string.Join(" ", args.Skip(3));
-            return new ChangeOrderComment((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, newComment);
+            return new ChangeOrderComment(cookingPlaceType, orderId, newComment);
         }
     }
 }

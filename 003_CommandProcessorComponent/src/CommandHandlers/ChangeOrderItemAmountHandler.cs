@@ -57,7 +57,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var orderItemId = OrderItemId.CreateFromCommandArgument(args[4]);
             var amount = int.Parse(args[5]);
             var asManager = bool.Parse(args[6]);
-            return new ChangeOrderItemAmount((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId, orderItemId, amount, asManager);
+            return new ChangeOrderItemAmount(cookingPlaceType, orderId, orderItemId, amount, asManager);
         }
     }
 }

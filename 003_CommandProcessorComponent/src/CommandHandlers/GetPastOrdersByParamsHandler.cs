@@ -52,7 +52,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 // Orders with no payments are dropped before mapping, so only paid orders can be
                 // offered for storno.
                 var pastOrders = PluginContext.Operations
-                    .GetPastOrders(before: endTime, after: beginTime)
+                    .GetPastOrders(to: endTime, from: beginTime)
                     .Where(o => o.Payments.Any())
                     .ToList();
 

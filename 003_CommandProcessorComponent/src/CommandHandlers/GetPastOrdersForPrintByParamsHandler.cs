@@ -50,7 +50,7 @@ namespace CommandProcessorComponent.CommandHandlers
                     command.SearchParams.SelectedDate.Day, 23, 59, 59);
                 // Unlike the storno search, the payment filter is applied to mapped DTOs, so every
                 // order of the day is mapped first.
-                var pastOrders = PluginContext.Operations.GetPastOrders(before: endTime, after: beginTime);
+                var pastOrders = PluginContext.Operations.GetPastOrders(to: endTime, from: beginTime);
 
                 // A null list is treated the same as an empty one and answered with "false".
                 if (pastOrders != null && pastOrders.Count > 0)

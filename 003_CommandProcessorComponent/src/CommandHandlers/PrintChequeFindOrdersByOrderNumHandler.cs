@@ -46,11 +46,11 @@ namespace CommandProcessorComponent.CommandHandlers
 
 					if (command.SearchByPartialNumber)
 					{
-						pastOrders = ctx.ScopedOperationService.FindPastOrdersByPartialOrderNumber(command.OrderNumber, from: from, logger: logger);
+						pastOrders = ctx.ScopedOperationService.FindPastOrdersByPartialOrderNumber(command.OrderNumber, minCloseTime: from, logger: logger);
 					}
 					else
 					{
-						pastOrders = ctx.ScopedOperationService.FindPastOrdersByOrderNumber(orderNum, from: from);
+						pastOrders = ctx.ScopedOperationService.FindPastOrdersByOrderNumber(orderNum, minCloseTime: from);
 					}
 
 					if (pastOrders != null && pastOrders.Count > 0)

@@ -25,7 +25,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
             var result = new CommandResult("PrintReport");
 
-            IPointOfSale[] posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
+            var posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
             var cashRegister = posArray.FirstOrDefault()?.CashRegister as ICashRegisterInfo;
 
             if (cashRegister != null)

@@ -20,7 +20,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
             var result = new CommandResult("ReportMarkup");
 
-            IPointOfSale[] posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
+            var posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
             var cashRegister = posArray.FirstOrDefault()?.CashRegister as ICashRegisterInfo;
             
             var markup = ctx.ScopedOperationService.GetReportMarkupById(reportId, cashRegister);

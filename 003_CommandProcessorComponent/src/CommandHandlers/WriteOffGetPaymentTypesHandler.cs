@@ -27,7 +27,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var commandResult = new CommandResult(nameof(WriteOffGetPaymentTypes));
 
             List<IPaymentType> paymentTypes = ctx.ScopedOperationService.GetPaymentTypes()
-                .Where(pt => pt.Kind == PaymentTypeKind.Write_Off && pt.Name != settings.PaymentTypes.EmployeeMealsPaymentTypeName).ToList();
+                .Where(pt => pt.Kind == PaymentTypeKind.Writeoff && pt.Name != settings.PaymentTypes.EmployeeMealsPaymentTypeName).ToList();
            
             if (paymentTypes.Any())
             {

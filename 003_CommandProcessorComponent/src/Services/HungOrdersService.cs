@@ -72,7 +72,7 @@ namespace CommandProcessorComponent.Services
                 {
                     // Mobile orders of the auto order type are kept while still unprinted; once
                     // printed they fall through to the normal checks.
-                    if (order.Status == OrderStatus.NOT_PRINTED &&
+                    if (order.Status == OrderStatus.New &&
                         order.OriginName == this.mobileOrderOriginName)
                     {
                         if (order.OrderType?.Name == this.autoOrderName)
@@ -89,7 +89,7 @@ namespace CommandProcessorComponent.Services
                         continue;
                     }
 
-                    if (order.Status != OrderStatus.NOT_PRINTED && order.Status != OrderStatus.BILL_PRINTED)
+                    if (order.Status != OrderStatus.New && order.Status != OrderStatus.Bill)
                     {
                         continue;
                     }
@@ -157,7 +157,7 @@ namespace CommandProcessorComponent.Services
         {
             // The order is reloaded in each step so each sees the state left by the previous one.
             var order = scopedOperationService.GetOrderById(orderId);
-            if (order.Status == OrderStatus.BILL_PRINTED)
+            if (order.Status == OrderStatus.Bill)
             {
                 scopedOperationService.CancelBill(order, credentials);
             }

@@ -8,7 +8,7 @@ using Brarovo.Front.Api.Integration.Combo.Common;
 
 namespace Brarovo.Front.Api.Host
 {
-    public sealed class HostData
+    public sealed partial class HostData
     {
         private static readonly JsonSerializerOptions Options = new JsonSerializerOptions
         {

@@ -61,7 +61,7 @@ namespace Brarovo.Front.Api.Host
         public ICashRegisterInfo CashRegister { get; init; }
     }
 
-    public sealed partial class Order : IOrder
+    public partial class Order : IOrder
     {
         public Guid Id { get; init; }
 
@@ -114,7 +114,7 @@ namespace Brarovo.Front.Api.Host
 
         public IReadOnlyList<IPaymentItem> Payments => PaymentList;
 
-        public decimal ResultSum => ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted).Sum(i => i.ResultSum);
+        public decimal ResultSum => ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted).Sum(i => i.ResultSum) - DiscountList.Sum(d => d.Sum);
 
         public IReadOnlyDictionary<string, string> GetOrderAllExternalData() =>
             ExternalData.ToDictionary(p => p.Key, p => p.Value.Value);

@@ -9,7 +9,9 @@ namespace Brarovo.Front.Api.Data.Assortment
     public enum ProductType
     {
         Dish,
-        Modifier
+        Modifier,
+        Combo,
+        DynamicCombo
     }
 
     public partial interface IProduct : IEntity

@@ -8,7 +8,7 @@ using Brarovo.Front.Api.Data.Payments;
 
 namespace Brarovo.Front.Api.Data.Orders
 {
-    public sealed class PastOrder
+    public sealed partial class PastOrder
     {
         public Guid Id { get; init; }
 
@@ -27,7 +27,7 @@ namespace Brarovo.Front.Api.Data.Orders
         public IReadOnlyDictionary<string, string> PublicExternalData { get; init; }
     }
 
-    public sealed class PastOrderItem
+    public sealed partial class PastOrderItem
     {
         public IProduct Product { get; init; }
 
