@@ -72,6 +72,7 @@ namespace Brarovo.Front.Api.TordeNo
             var perfActLog = new PerformanceActionLoggerWrapper();
             var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
             AddComponent(nameof(BusinessLogicControllerComponent), () => new BusinessLogicControllerComponent(Settings, perfActLog, screensProvider));
+            AddCommandProcessor();
 
             schedulerTask = Task.Run(() =>
             {
@@ -136,6 +137,7 @@ namespace Brarovo.Front.Api.TordeNo
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
+            CommandProcessorServices?.Dispose();
             Services?.Dispose();
             cts.Dispose();
             Logger.Info("TordeNo plugin is stopped.");

@@ -13,6 +13,7 @@ using Brarovo.Front.Api.Data.Organization.Sections;
 using Brarovo.Front.Api.Data.Payments;
 using Brarovo.Front.Api.Data.Print;
 using Brarovo.Front.Api.Data.Security;
+using Brarovo.Front.Api.Editors.Stubs;
 using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.Host;
 
@@ -41,7 +42,12 @@ namespace Brarovo.Front.Api
         /// <summary>
         /// Prints the fiscal cheque of the order's payments before the order is paid.
         /// </summary>
-        void PrintFiscalChequeBeforePaymentOrder(IOrder order, bool printReceipt, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo);
+        void PrintFiscalChequeBeforePaymentOrder(IOrder order, bool printReceipt, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo = null);
+
+        /// <summary>
+        /// Adds a payment to the order at once (no edit session).
+        /// </summary>
+        IPaymentItemStub AddPaymentItem(decimal sum, IPaymentItemAdditionalData additionalData, IPaymentType paymentType, IOrder order, ICredentials credentials);
 
         /// <summary>
         /// Prints the cash memo (the list of goods) of a closed order.
@@ -167,7 +173,15 @@ namespace Brarovo.Front.Api
             });
         }
 
-        public void PrintFiscalChequeBeforePaymentOrder(IOrder order, bool printReceipt, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo)
+        public IPaymentItemStub AddPaymentItem(decimal sum, IPaymentItemAdditionalData additionalData, IPaymentType paymentType, IOrder order, ICredentials credentials)
+        {
+            var session = CreateEditSession();
+            var payment = session.AddPaymentItem(sum, additionalData, paymentType, order);
+            SubmitChanges(session, credentials);
+            return payment;
+        }
+
+        public void PrintFiscalChequeBeforePaymentOrder(IOrder order, bool printReceipt, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo = null)
         {
             UserOf(credentials);
             ChangeAtOnce(order.Id, stored =>

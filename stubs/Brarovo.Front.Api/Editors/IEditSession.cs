@@ -17,9 +17,9 @@ namespace Brarovo.Front.Api.Editors
 
         INewOrderStub CreateOrder();
 
-        IOrderGuestItemStub AddOrderGuest(string guest, IOrderStub orderStub);
+        INewOrderGuestItemStub AddOrderGuest(string guest, IOrderStub orderStub);
 
-        IOrderProductItemStub AddOrderProductItem(decimal amount, IProduct product, IOrderStub order, IOrderGuestItemStub guest, IProductSize productSize);
+        IOrderProductItemStub AddOrderProductItem(decimal amount, IProduct product, IOrderStub order, IOrderGuestItemStub guest, IProductSize productSize = null);
 
         IPaymentItemStub AddPaymentItem(decimal sum, object additionalData, IPaymentType paymentType, IOrderStub order);
 

@@ -23,7 +23,7 @@ namespace Brarovo.Front.Api.Editors
         /// </summary>
         INewOrderStub CreateOrder(IReadOnlyList<ITable> tables, bool? printReceipt, bool pickAtTable, bool? anonymous);
 
-        INewDeliveryOrderStub CreateDeliveryOrder(string externalNumber, DateTime createdTime, string phone, string address, DateTime expectedDeliverTime, IOrderType orderType);
+        INewDeliveryOrderStub CreateDeliveryOrder(string externalNumber, DateTime createdTime, string phone, string address, DateTime expectedDeliverTime, IOrderType orderType, string comment = null);
 
         void ChangeOrderOriginName(string originName, IOrderStub order);
 
@@ -126,7 +126,8 @@ namespace Brarovo.Front.Api.Editors
         /// <summary>
         /// A payment made outside (processed there already when isProcessedExternally is set).
         /// </summary>
-        IPaymentItemStub AddExternalPaymentItem(decimal sum, bool isProcessedExternally, IPaymentType paymentType, IOrderStub orderStub);
+        IPaymentItemStub AddExternalPaymentItem(decimal sum, bool isProcessedExternally, IPaymentItemAdditionalData additionalData = null, bool? isPrepay = null,
+            IPaymentType paymentType = null, IOrderStub orderStub = null);
 
         /// <summary>
         /// Removes a payment not yet processed.
@@ -152,7 +153,7 @@ namespace Brarovo.Front.Api.Host
             return stub;
         }
 
-        public INewDeliveryOrderStub CreateDeliveryOrder(string externalNumber, DateTime createdTime, string phone, string address, DateTime expectedDeliverTime, IOrderType orderType)
+        public INewDeliveryOrderStub CreateDeliveryOrder(string externalNumber, DateTime createdTime, string phone, string address, DateTime expectedDeliverTime, IOrderType orderType, string comment = null)
         {
             var stub = new NewDeliveryStub(Guid.NewGuid());
             Record(r =>
@@ -162,6 +163,7 @@ namespace Brarovo.Front.Api.Host
                 order.Phone = phone;
                 order.ExpectedDeliverTime = expectedDeliverTime;
                 order.OrderType = orderType;
+                order.DeliveryComment = comment;
                 r.Orders[stub.Id] = order;
             });
             return stub;
@@ -382,13 +384,16 @@ namespace Brarovo.Front.Api.Host
         public IPaymentItemStub AddPaymentItem(decimal sum, object additionalData, IPaymentType paymentType, IOrderStub order, bool? isPrepay) =>
             AddPaymentItem(sum, additionalData, paymentType, order);
 
-        public IPaymentItemStub AddExternalPaymentItem(decimal sum, bool isProcessedExternally, IPaymentType paymentType, IOrderStub orderStub)
+        public IPaymentItemStub AddExternalPaymentItem(decimal sum, bool isProcessedExternally, IPaymentItemAdditionalData additionalData = null, bool? isPrepay = null,
+            IPaymentType paymentType = null, IOrderStub orderStub = null)
         {
             if (sum < 0) throw new ArgumentOutOfRangeException(nameof(sum));
+            if (paymentType == null) throw new ArgumentNullException(nameof(paymentType));
+            if (orderStub == null) throw new ArgumentNullException(nameof(orderStub));
             var stub = new NewPaymentStub(Guid.NewGuid());
             Change(orderStub, o => o.PaymentList.Add(new PaymentItem
             {
-                Id = stub.Id, Type = paymentType, Sum = sum, Status = PaymentStatus.New, IsExternal = true, IsProcessedExternally = isProcessedExternally
+                Id = stub.Id, Type = paymentType, Sum = sum, Status = PaymentStatus.New, IsExternal = true, IsProcessedExternally = isProcessedExternally, AdditionalData = additionalData
             }));
             return stub;
         }

@@ -46,14 +46,14 @@ namespace Brarovo.Front.Api.Host
             return stub;
         }
 
-        public IOrderGuestItemStub AddOrderGuest(string guest, IOrderStub orderStub)
+        public INewOrderGuestItemStub AddOrderGuest(string guest, IOrderStub orderStub)
         {
             var added = new OrderGuest { Id = Guid.NewGuid(), Name = guest };
             Record(r => host.OrderForChange(orderStub.Id, r).GuestList.Add(added));
             return added;
         }
 
-        public IOrderProductItemStub AddOrderProductItem(decimal amount, IProduct product, IOrderStub order, IOrderGuestItemStub guest, IProductSize productSize)
+        public IOrderProductItemStub AddOrderProductItem(decimal amount, IProduct product, IOrderStub order, IOrderGuestItemStub guest, IProductSize productSize = null)
         {
             if (amount <= 0) throw new ArgumentOutOfRangeException(nameof(amount));
             if ((product.Scale == null) != (productSize == null))

@@ -123,7 +123,7 @@ namespace Brarovo.Front.Api.Host
             ExternalData.TryGetValue(key, out var item) ? item.Value : null;
     }
 
-    public sealed partial class OrderGuest : IOrderGuestItemStub
+    public sealed partial class OrderGuest : INewOrderGuestItemStub
     {
         public Guid Id { get; init; }
 

@@ -133,7 +133,14 @@ namespace Brarovo.Front.Api.Data.Payments
     /// <summary>
     /// What a write-off payment carries: the share of the order written off, why, and who allowed it.
     /// </summary>
-    public sealed class WriteoffPaymentItemAdditionalData
+    /// <summary>
+    /// What a payment carries besides its sum and type.
+    /// </summary>
+    public partial interface IPaymentItemAdditionalData
+    {
+    }
+
+    public sealed class WriteoffPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public decimal Ratio { get; set; }
 
