@@ -4,7 +4,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
 
     using Brarovo.Front.Api.TordeNo.Common.Windows;
 
-    using ViewComponent.Input.SimpleNonState;
+    using global::ViewComponent.Input.SimpleNonState;
 
     /// <summary>
     /// On OK shows the payment wait modal and builds the refund command for the selected past
@@ -52,7 +52,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
             }
             else if (isBackActionWithoutInput)
             {
-                actionAndState.ControllerUserAction = Id.Back.ToString();                
+                actionAndState.ControllerUserAction = Id.Назад.ToString();                
                 actionAndState.ComponentState = States.SendUserActionToController;
             }
             else // update
