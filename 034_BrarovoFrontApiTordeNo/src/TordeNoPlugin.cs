@@ -68,13 +68,14 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
-            AddDevToolsButtons();
             lightningFront = StartLightningFront();
+            AddDevToolsButtons();
 
             var perfActLog = new PerformanceActionLoggerWrapper();
             var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
             AddComponent(nameof(BusinessLogicControllerComponent), () => new BusinessLogicControllerComponent(Settings, perfActLog, screensProvider));
             AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
+            AddCommandProcessor();
 
             schedulerTask = Task.Run(() =>
             {
@@ -166,6 +167,7 @@ namespace Brarovo.Front.Api.TordeNo
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();
+            CommandProcessorServices?.Dispose();
             Services?.Dispose();
             cts.Dispose();
             Logger.Info("TordeNo plugin is stopped.");
