@@ -4,6 +4,7 @@ using System.Threading;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Device.Tasks;
+using Brarovo.Front.Api.Extensions;
 
 namespace CashConfigurationComponent
 {

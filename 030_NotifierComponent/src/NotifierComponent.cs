@@ -88,7 +88,7 @@ namespace NotifierComponent {
 
             // The card mailbox and its reader loop exist only for card-based manager
             // authorization; otherwise msrMail stays null.
-            if (settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.MsrCard)
+            if (settings.ManagerAuthorization.ManagerAuthorizationMethod == AuthorizationTypes.CardOposMode)
             {
                 msrMail = Integration.Communication.PluginMailBoxFactory.CreateInstance(Log, "CalvaraMsr", 1000, false, true);
 

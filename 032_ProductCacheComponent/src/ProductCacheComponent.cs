@@ -5,6 +5,7 @@ namespace ProductCacheComponent
     using NLog;
     using ComponentBase;
     using InterComponentContracts.Dto;
+    using InterComponentServices;
 
     public class ProductCacheComponent : Component
     {
@@ -60,7 +61,7 @@ namespace ProductCacheComponent
                 // Set before the fetch so the input condition rejects overlapping requests.
                 ComponentState = States.InProgress;
                 logger.Trace("Получаем список продуктов и комбо.");
-                var productsWithCombosData = productWithComboDataProvider.GetData();
+                var productsWithCombosData = productWithComboDataProvider.CreateData();
                 this.Result = XmlSerializerHelper.Serialize(productsWithCombosData);
             }
             catch(Exception ex)

@@ -34,6 +34,7 @@ namespace Brarovo.Front.Api
                     order.Revision++;
             }
 
+            RaiseOrdersChanged(result.Orders.Values);
             return result;
         }
 
