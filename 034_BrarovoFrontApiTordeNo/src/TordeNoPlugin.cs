@@ -17,7 +17,7 @@ namespace Brarovo.Front.Api.TordeNo
     /// The class the host loads: reads and validates the configuration, builds the components,
     /// adds them to one scheduler and runs it until the host unloads the plugin.
     /// </summary>
-    public sealed class TordeNoPlugin : IFrontPlugin
+    public sealed partial class TordeNoPlugin : IFrontPlugin
     {
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
@@ -41,6 +41,7 @@ namespace Brarovo.Front.Api.TordeNo
 
                 Settings = new Settings(new CalvaraConfigurationProvider(ConfigurationHelper.GetSettingsFileFullPath(), Logger));
                 ExceptionMessageProvider.Initialize(ConfigurationHelper.GetExceptionMessagesFileFullPath(), Logger);
+                AddComponents(validationResult);
             }
             catch (Exception ex)
             {

@@ -16,6 +16,16 @@ namespace Entities.Enums
         Cafe_WithCashRegister,
         Cafe_WithoutCashRegister,
         COLDKIOSK_WithCashRegister,
-        COLDKIOSK_WithoutCashRegister
+        COLDKIOSK_WithoutCashRegister,
+        CalvaraDeliveryWithCash,
+        CalvaraDeliveryCard,
+        CalvaraPickupWithCash,
+        CalvaraPickupCard,
+        CalvaraDeliveryServiceDeliveryWithCash,
+        CalvaraDeliveryServiceDeliveryCard,
+        CalvaraDeliveryServicePickupWithCash,
+        CalvaraDeliveryServicePickupCard,
+        CalvaraDeliveryServiceExpressWithCash,
+        CalvaraDeliveryServiceExpressCard
     }
 }

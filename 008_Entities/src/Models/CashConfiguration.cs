@@ -42,6 +42,11 @@ namespace Entities.Models
                     case CashTypes.WUW_WithCashRegister:
                     case CashTypes.Cafe_WithCashRegister:
                     case CashTypes.COLDKIOSK_WithCashRegister:
+                    case CashTypes.CalvaraDeliveryWithCash:
+                    case CashTypes.CalvaraPickupWithCash:
+                    case CashTypes.CalvaraDeliveryServiceDeliveryWithCash:
+                    case CashTypes.CalvaraDeliveryServicePickupWithCash:
+                    case CashTypes.CalvaraDeliveryServiceExpressWithCash:
                         return true;
                     case CashTypes.Unknown:
                     case CashTypes.DT_WithoutCashRegister:
@@ -49,6 +54,11 @@ namespace Entities.Models
                     case CashTypes.WUW_WithoutCashRegister:
                     case CashTypes.Cafe_WithoutCashRegister:
                     case CashTypes.COLDKIOSK_WithoutCashRegister:
+                    case CashTypes.CalvaraDeliveryCard:
+                    case CashTypes.CalvaraPickupCard:
+                    case CashTypes.CalvaraDeliveryServiceDeliveryCard:
+                    case CashTypes.CalvaraDeliveryServicePickupCard:
+                    case CashTypes.CalvaraDeliveryServiceExpressCard:
                         return false;
                     default:
                         return false;
