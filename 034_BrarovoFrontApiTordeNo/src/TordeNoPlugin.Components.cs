@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using Brarovo.Front.Api.Integration.Combo;
 using Brarovo.Front.Api.LightningConfigManager.Contracts;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
@@ -16,7 +14,6 @@ using Entities.Models;
 using EventLogWritter;
 using Integration.KdsBalancerPlugin;
 using InterComponentServices;
-using InterComponentServices.Mappers;
 using MediatorComponent;
 using ProductCacheComponent;
 using StopListCacheComponent;
@@ -28,31 +25,18 @@ namespace Brarovo.Front.Api.TordeNo
         private void AddComponents(ConfigurationValidationResult validationResult)
         {
             var configuration = new CashConfigurationFactory(PluginContext.Operations, Logger).Create(Settings.Common.OrderOrigin);
-            AddComponents(scheduler, Settings, PluginContext.Operations, PluginContext.Notifications, configuration, new LightningConfigManagerClient(), validationResult);
+            AddComponents(scheduler, Settings, Services, PluginContext.Operations, PluginContext.Notifications, configuration, new LightningConfigManagerClient(), validationResult);
         }
 
         /// <summary>
         /// Builds the plugin-side components with what each needs and adds them to the scheduler,
         /// where they pair by their messages' data types. Returns the components added.
         /// </summary>
-        internal static List<Component> AddComponents(Scheduler scheduler, Settings settings, IOperationService operations, INotificationService notifications,
+        internal static List<Component> AddComponents(Scheduler scheduler, Settings settings, PluginServices services, IOperationService operations, INotificationService notifications,
             CashConfiguration configuration, LightningConfigManagerClient configManager, ConfigurationValidationResult validationResult)
         {
             var added = new List<Component>();
             var agentEnabled = settings.PluginSettings.AgentEnabled;
-            var comboClient = new ComboSpecificationClient(settings.ComboService.Url, settings.ComboService.CrmId, settings.ComboService.Password);
-            var productTagMapper = new ProductTagMapper();
-            // The tag group whose tags mark traceable products and modifiers.
-            var traceableTag = settings.TraceableProductTags.FirstOrDefault();
-            var priceService = new PriceService(operations, Logger, comboClient, settings, new ComboOrderItemMapper());
-            var productMapService = new ProductMapService(operations, priceService,
-                new GroupModifierMapper(new ChildModifierMapper(productTagMapper, traceableTag)), new ProductTypeMapper(), productTagMapper, settings.TraceableProductTags);
-            var productWithComboDataProvider = new ProductWithComboDataProvider(operations, productMapService,
-                new ComboDataService(new ComboSpecificationProvider(Logger, comboClient), priceService, Logger), Logger);
-            var orderMapService = new OrderMapService(
-                new OrderItemMapService(settings.TraceableProductTags, settings.Common.EmployeeMealGroupOptionName, productTagMapper, traceableTag),
-                new OrderComboMapper(), new PaymentItemMapper(Logger, settings), new OrderTypeMapper(Logger, settings.OrderTypeNames),
-                new OrderStatusMapper(), new PromoMapper(operations, Logger), new TableMapper(), new GroupOrderDataMapper(operations, Logger), Logger);
             // StartConfigUpdate (003) looks for the downloaded "<revision>.zip" in this folder.
             var downloads = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "TordeNo")).FullName;
 
@@ -65,13 +49,13 @@ namespace Brarovo.Front.Api.TordeNo
             if (settings.PluginSettings.MultiKitchenEnabled)
                 Add(added, () => new KdsBalancerWaitComponent.KdsBalancerWaitComponent(Logger, settings.Common.KdsBalancerConnectionTimeoutInSeconds,
                     new KdsBalancerService(settings.PluginLicenseModuleIdentifiers.KdsPluginModuleId, Logger, configuration.IsMainCashTerminal)));
-            Add(added, () => new StopListCacheComponent.StopListCacheComponent(new StopListProvider(Logger, operations, new StopListMapService(productMapService, Logger)), Logger));
-            Add(added, () => new ProductCacheComponent.ProductCacheComponent(productWithComboDataProvider, Logger));
+            Add(added, () => new StopListCacheComponent.StopListCacheComponent(new StopListProvider(Logger, operations, services.StopListMapService), Logger));
+            Add(added, () => new ProductCacheComponent.ProductCacheComponent(services.ProductWithComboDataProvider, Logger));
             Add(added, () => new ConfigurationDataComponent.ConfigurationDataComponent(Logger, configManager,
                 new ConfigurationDataWorker(Logger, configManager, new ConfigUpdateStateService(operations, Logger, configuration),
                     settings.LightningConfigManagerIntegrationOptions.HealthChecksTimeoutInSeconds, ConfigurationHelper.GetConfigurationDirectoryPath(), downloads, ConfigurationHelper.XmlProductFileName),
                 settings));
-            Add(added, () => new NotifierComponent.NotifierComponent(notifications, orderMapService, configuration,
+            Add(added, () => new NotifierComponent.NotifierComponent(notifications, services.OrderMapService, configuration,
                 new OrderCacheRepositoryImpl(Array.Empty<InterComponentContracts.Dto.Order.OrderDto>()), settings, configManager, operations));
             Add(added, () => new ModelComponent.ModelComponent(settings, new PerformanceActionLoggerWrapper()));
             Add(added, () => new ComboTimerComponent.ComboTimerComponent(settings.ComboService.CacheExpirationTimeoutInMinutes));

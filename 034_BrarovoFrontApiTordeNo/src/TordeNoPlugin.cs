@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Configuration.Models;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
 using Entities;
@@ -33,9 +34,10 @@ namespace Brarovo.Front.Api.TordeNo
         public TordeNoPlugin()
         {
             Logger.Info("TordeNo plugin is starting.");
+            ConfigurationValidationResult validationResult;
             try
             {
-                var validationResult = new ConfigurationValidationService(Logger).Validate();
+                validationResult = new ConfigurationValidationService(Logger).Validate();
                 if (validationResult.HasErrors)
                 {
                     Logger.Warn("Configuration warnings: {0}", validationResult.GetErrorMessages());
@@ -43,7 +45,6 @@ namespace Brarovo.Front.Api.TordeNo
 
                 Settings = new Settings(new CalvaraConfigurationProvider(ConfigurationHelper.GetSettingsFileFullPath(), Logger));
                 ExceptionMessageProvider.Initialize(ConfigurationHelper.GetExceptionMessagesFileFullPath(), Logger);
-                AddComponents(validationResult);
             }
             catch (Exception ex)
             {
@@ -56,6 +57,7 @@ namespace Brarovo.Front.Api.TordeNo
             try
             {
                 Services = new PluginServices(Settings, PluginContext.Operations, Logger);
+                AddComponents(validationResult);
             }
             catch (Exception ex)
             {

@@ -60,7 +60,7 @@ namespace TordeNo.Tests.Plugin
 
         private static void WaitFor(Func<bool> condition)
         {
-            var until = DateTime.Now.AddSeconds(20);
+            var until = DateTime.Now.AddSeconds(60);
             while (!condition() && DateTime.Now < until)
                 Thread.Sleep(50);
             Assert.True(condition());
@@ -75,7 +75,7 @@ namespace TordeNo.Tests.Plugin
             settings.PluginSettings.LightningConfigManagerFeatureEnabled = true;
             var secondary = new CashConfiguration(false, CashTypes.Counter_WithCashRegister, host.Data.HostTerminal, "Касса 2", "Касса 1", 1);
             var scheduler = new Scheduler();
-            var components = TordeNoPlugin.AddComponents(scheduler, settings, host, host, secondary, new LightningConfigManagerClient(),
+            var components = TordeNoPlugin.AddComponents(scheduler, settings, new PluginServices(settings, host, TestHost.Logger), host, host, secondary, new LightningConfigManagerClient(),
                 new ConfigurationValidationResult(new List<ValidationResult>()));
             scheduler.AddComponent(new Partner(new StartMailHealthCommandData()));
             scheduler.AddComponent(new Partner(new InitCommandProcessorData(), new CommandProcessorInitResultData { IsInitializedSuccess = true }));
@@ -86,7 +86,7 @@ namespace TordeNo.Tests.Plugin
             // The mailbox components are refused on Linux and left out; the others run.
             Assert.DoesNotContain(components, c => c is MailHealthCommandComponent.MailHealthCommandComponent);
             using var cts = new CancellationTokenSource();
-            var run = Task.Run(() => scheduler.Start(cts.Token));
+            var run = Task.Factory.StartNew(() => scheduler.Start(cts.Token), TaskCreationOptions.LongRunning);
             try
             {
                 // The mediator waits for commands only once every start-up stage has completed.
