@@ -7,6 +7,7 @@ using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Configuration.Models;
+using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
 using Entities;
@@ -26,6 +27,7 @@ namespace Brarovo.Front.Api.TordeNo
         private readonly CancellationTokenSource cts = new CancellationTokenSource();
         private readonly Task schedulerTask = Task.CompletedTask;
         private readonly Process devicesService;
+        private readonly Process lightningFront;
 
         public Settings Settings { get; }
 
@@ -67,6 +69,11 @@ namespace Brarovo.Front.Api.TordeNo
             }
 
             devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
+            lightningFront = StartLightningFront();
+
+            var perfActLog = new PerformanceActionLoggerWrapper();
+            var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
+            AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
 
             schedulerTask = Task.Run(() =>
             {
@@ -74,6 +81,23 @@ namespace Brarovo.Front.Api.TordeNo
                 Logger.Info("Scheduler stopped.");
             });
             Logger.Info("Scheduler started.");
+        }
+
+        /// <summary>
+        /// A component that can't be created (e.g. its mailbox is refused on Linux) is logged and
+        /// left out; the others go on.
+        /// </summary>
+        private void AddComponent(string name, Func<Component> create)
+        {
+            try
+            {
+                scheduler.AddComponent(create());
+                Logger.Info("Component {0} added.", name);
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "Component {0} could not be created.", name);
+            }
         }
 
         /// <summary>
@@ -106,8 +130,35 @@ namespace Brarovo.Front.Api.TordeNo
             }
         }
 
+        /// <summary>
+        /// Starts the cashier UI from the LightningFront folder beside this assembly; without it the
+        /// plugin goes on.
+        /// </summary>
+        private static Process StartLightningFront()
+        {
+            var path = ConfigurationHelper.GetLightningFrontFilePath();
+            if (!File.Exists(path))
+            {
+                Logger.Warn("LightningFront not found: {0}.", path);
+                return null;
+            }
+            try
+            {
+                var process = Process.Start(new ProcessStartInfo(path) { WorkingDirectory = Path.GetDirectoryName(path), UseShellExecute = false });
+                Logger.Info("LightningFront started: {0}.", path);
+                return process;
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex, "LightningFront could not start.");
+                return null;
+            }
+        }
+
         public void Dispose()
         {
+            if (lightningFront != null && !lightningFront.HasExited)
+                lightningFront.Kill();
             if (devicesService != null && !devicesService.HasExited)
                 devicesService.Kill();
             cts.Cancel();

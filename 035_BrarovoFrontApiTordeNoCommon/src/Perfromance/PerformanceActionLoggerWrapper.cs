@@ -4,16 +4,16 @@ using NLog;
 namespace Brarovo.Front.Api.TordeNo.Common.Perfromance
 {
     /// <summary>
-    /// Writes the steps of one cashier action, tied together by the action's id, to the
-    /// "Performance" log, so the way of a press through the components can be followed by its id.
+    /// Пишет путь действия пользователя по компонентам: одна строка на этап с Guid действия, так что
+    /// по журналу "PerformanceAction" видно, где и когда прошло нажатие.
     /// </summary>
     public class PerformanceActionLoggerWrapper
     {
-        private static readonly ILogger PerfLogger = LogManager.GetLogger("Performance");
+        private static readonly Logger Log = LogManager.GetLogger("PerformanceAction");
 
-        public void LogActionGuid(Guid actionGuid, string stepName, string methodName)
+        public void LogActionGuid(Guid actionGuid, string place, string method)
         {
-            PerfLogger.Debug("Action {ActionGuid}: {StepName} in {MethodName}.", actionGuid, stepName, methodName);
+            Log.Trace("{ActionGuid} {Place} {Method}", actionGuid, place, method);
         }
     }
 }
