@@ -1,9 +1,7 @@
-// Stand-in for the cash-register host: this terminal, its settings and restaurant sections, its cafe sessions.
-using System.Collections.Generic;
+// Stand-in for the cash-register host's API and the host itself: the terminal the host runs on and its settings.
 using System.Linq;
-using System.Text.Json.Serialization;
 using Brarovo.Front.Api.Data.Organization;
-using Brarovo.Front.Api.Data.Organization.Sections;
+using Brarovo.Front.Api.Exceptions;
 
 namespace Brarovo.Front.Api
 {
@@ -12,68 +10,25 @@ namespace Brarovo.Front.Api
         ITerminal GetHostTerminal();
 
         ITerminalSettings GetHostTerminalSettings();
-
-        IReadOnlyList<IRestaurantSection> GetHostTerminalRestaurantSections();
-
-        bool IsAllCafeSessionsOpen();
     }
 
     public sealed partial class InMemoryHost
     {
-        public ITerminal GetHostTerminal() => Data.TerminalsGroup.Terminals.Single(t => t.Id == Data.HostTerminal);
+        public ITerminal GetHostTerminal() =>
+            Data.TerminalsGroup?.Terminals.FirstOrDefault(t => t.Id == Data.HostTerminal)
+            ?? throw new ExternalOperationFailedException("The host terminal is not in its terminals group.");
 
         public ITerminalSettings GetHostTerminalSettings() =>
-            new Host.TerminalSettings { IsMainTerminal = Data.TerminalsGroup.MainTerminalId == Data.HostTerminal };
+            new TerminalSettings(GetHostTerminal().Id == Data.TerminalsGroup.MainTerminalId);
 
-        /// <summary>
-        /// The sections of the terminal's group; the data file keeps that one group.
-        /// </summary>
-        public IReadOnlyList<IRestaurantSection> GetHostTerminalRestaurantSections()
-        {
-            foreach (var section in Data.RestaurantSections)
-                section.TerminalsGroup = Data.TerminalsGroup;
-            return Data.RestaurantSections;
-        }
-
-        /// <summary>
-        /// The terminal has one cash register, so all its cafe sessions are open when that one is.
-        /// </summary>
-        public bool IsAllCafeSessionsOpen()
-        {
-            lock (sync) return cafeSession != null;
-        }
+        private sealed record TerminalSettings(bool IsMainTerminal) : ITerminalSettings;
     }
 }
 
 namespace Brarovo.Front.Api.Data.Organization
 {
-    public partial interface ITerminalSettings
+    public interface ITerminalSettings
     {
         bool IsMainTerminal { get; }
-    }
-}
-
-namespace Brarovo.Front.Api.Data.Organization.Sections
-{
-    public partial interface IRestaurantSection
-    {
-        bool FiscalChequeBeforePaymentEnabled { get; }
-
-        ITerminalsGroup TerminalsGroup { get; }
-    }
-}
-
-namespace Brarovo.Front.Api.Host
-{
-    public sealed partial class TerminalSettings : ITerminalSettings
-    {
-        public bool IsMainTerminal { get; init; }
-    }
-
-    public sealed partial class RestaurantSection
-    {
-        public bool FiscalChequeBeforePaymentEnabled { get; set; }
-
-        [JsonIgnore] public ITerminalsGroup TerminalsGroup { get; internal set; }
     }
 }

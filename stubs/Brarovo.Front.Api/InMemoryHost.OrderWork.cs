@@ -163,7 +163,7 @@ namespace Brarovo.Front.Api
                 order.Revision++;
             }
 
-            RaiseOrderChanged(new[] { order });
+            RaiseOrdersChanged(new[] { order });
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Brarovo.Front.Api
                     order.Revision++;
             }
 
-            RaiseOrderChanged(result.Orders.Values);
+            RaiseOrdersChanged(result.Orders.Values);
             return result;
         }
 
