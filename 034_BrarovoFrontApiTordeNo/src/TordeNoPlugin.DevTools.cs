@@ -22,6 +22,11 @@ namespace Brarovo.Front.Api.TordeNo
                 devTools.Add(DevTools.DevTools.AddCashRegisterSwitcherButton(Settings));
             if (devParams.ShowCustomDataTester)
                 devTools.Add(new CustomDataTester());
+            if (devParams.TestOrdersButtonsEnabled)
+            {
+                devTools.Add(ExternalMobileOrderCreator.AddCreateMobileOrderButton());
+                devTools.Add(new HungOrdersCreator(Settings.PaymentTypes.CashPaymentTypeName, CashConfiguration.TerminalId, Settings));
+            }
             Logger.Info("DevTools buttons added to the plugins menu: {0}.", devTools.Count);
         }
     }

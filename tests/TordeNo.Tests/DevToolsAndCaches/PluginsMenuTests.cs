@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo;
 using Brarovo.Front.Api.UI;
@@ -35,6 +36,40 @@ namespace TordeNo.Tests.DevToolsAndCaches
             }
 
             Assert.Empty(host.PluginsMenuButtons);
+        }
+
+        [Fact]
+        public void Order_creators_make_a_paid_mobile_order_and_hung_orders_on_the_host()
+        {
+            var host = TestHost.Attached;
+            using var plugin = new TordeNoPlugin();
+            var mobileOrders = plugin.CommandProcessorServices.OrderCaches.MobileOrders;
+            var before = mobileOrders.GetAllOrders().Select(o => o.Id).ToList();
+
+            host.PressPluginsMenuButton("TordeNo: Create external mobile order.", Cashier("1001\n0\n"));
+            var created = host.GetOrderById(mobileOrders.GetAllOrders().Select(o => o.Id).Except(before).Single());
+            Assert.Equal(("MOP", "Автораздача", 150m), (created.OriginName, created.OrderType.Name, created.Payments.Single(p => p.Type.Name == "MOP").Sum));
+
+            var screen = new StringWriter();
+            var ordersBefore = host.GetOrders(true).Select(o => o.Id).ToList();
+            host.PressPluginsMenuButton("HO: Создать зависшие заказы", new TextViewManager(new StringReader("1001\n"), screen));
+            Assert.Contains("Не открыта кассовая смена", screen.ToString());
+            Assert.Equal(ordersBefore, host.GetOrders(true).Select(o => o.Id));
+
+            var manager = host.Login("2222");
+            host.OpenCafeSession(manager);
+            try
+            {
+                host.PressPluginsMenuButton("HO: Создать зависшие заказы", new TextViewManager(new StringReader("1001\n"), screen));
+                Assert.Contains("Заказы успешно оплачены!", screen.ToString());
+                var hung = host.GetOrders(true).Where(o => !ordersBefore.Contains(o.Id)).ToList();
+                Assert.Equal(6, hung.Count);
+                Assert.Equal(2, hung.Count(o => o.IsFiscalizedBeforePayment));
+            }
+            finally
+            {
+                host.CloseCafeSession(manager);
+            }
         }
     }
 }

@@ -93,9 +93,10 @@ namespace TordeNo.Tests.Plugin
                 WaitFor(mediator.InputMailCommandCondition);
 
                 var burger = host.Data.Products.Single(p => p.Id == TestHost.Burger);
-                host.SetStopListBalance(burger, null, 0);
                 string StopList() { lock (controller.Notifications) return controller.Notifications.FirstOrDefault(n => n.StartsWith("StopListProductsRemainingAmountsChanged <")); }
-                WaitFor(() => StopList() != null);
+                // The notifier subscribes when the mediator starts it, which can come just after the mediator
+                // waits for commands: the change is made again until it is heard.
+                WaitFor(() => { host.SetStopListBalance(burger, null, 0); return StopList() != null; });
                 Assert.Contains(burger.Number, StopList());
             }
             finally
