@@ -72,7 +72,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
 			var editSession = ctx.GlobalEditSession ?? ctx.ScopedOperationService.CreateEditSession();
 
-			orderProductItemService.DecreasePrintedOrderItemAmount(editSession, command.OrderItemId, command.OrderItemId, command.NewAmount);
+			orderProductItemService.DecreasePrintedOrderItemAmount(editSession, command.OrderId, command.OrderItemId, command.NewAmount);
 
 			var cashierCredentials = command.AsManager
 										? ManagerCredentialsWorker.GetManagerCredentials()

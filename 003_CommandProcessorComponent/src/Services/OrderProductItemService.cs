@@ -346,7 +346,7 @@ namespace CommandProcessorComponent.Services
         
         }
 
-        public void DecreasePrintedOrderItemAmount(IEditSession eS, OrderItemId orderId, OrderItemId orderItemId, int newOrderItemAmount)
+        public void DecreasePrintedOrderItemAmount(IEditSession eS, OrderId orderId, OrderItemId orderItemId, int newOrderItemAmount)
         {
             var currentOrder = singletonOperationService.GetOrderById(orderId.Value);
             var orderItemForDeletionReason = currentOrder.Items.SingleOrDefault(ax => ax.Id == orderItemId.Value) as IOrderCookingItem;

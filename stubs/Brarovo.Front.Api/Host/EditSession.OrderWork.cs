@@ -82,6 +82,9 @@ namespace Brarovo.Front.Api.Editors
         /// </summary>
         IOrderCookingItemStub SplitOrderCookingItem(decimal amount, IOrderStub order, IOrderCookingItem item);
 
+        /// <summary>
+        /// Adds the amount of the modifier to each unit of the item; a modifier's Amount is for the whole item.
+        /// </summary>
         IOrderModifierItemStub AddOrderModifierItem(int amount, IProduct modifier, IProductGroup modifierGroup, IOrderStub order, IOrderProductItemStub item);
 
         /// <summary>
@@ -236,7 +239,9 @@ namespace Brarovo.Front.Api.Host
         public void ChangeOrderCookingItemAmount(decimal amount, IOrderCookingItemStub item, IOrderStub order) => Change(order, o =>
         {
             if (amount <= 0) throw new ExternalOperationFailedException("An item's amount must be above zero.");
-            NotPrinted(o, Item(o, item.Id)).Amount = amount;
+            var stored = NotPrinted(o, Item(o, item.Id));
+            stored.ModifierList.ForEach(m => m.Amount = m.Amount / stored.Amount * amount);
+            stored.Amount = amount;
         });
 
         public void ChangeOrderCookingItemSize(IProductSize size, IOrderCookingItemStub item, IOrderStub order) => Change(order, o =>
@@ -276,13 +281,14 @@ namespace Brarovo.Front.Api.Host
                 var stored = Item(o, item.Id);
                 if (amount <= 0 || amount >= stored.Amount)
                     throw new ExternalOperationFailedException($"Cannot split {amount} off an item of {stored.Amount}.");
-                stored.Amount -= amount;
                 var part = new OrderProductItem
                 {
                     Id = stub.Id, Product = stored.Product, Size = stored.Size, Amount = amount, Price = stored.Price, Comment = stored.Comment,
                     GuestId = stored.GuestId, PrintTime = stored.PrintTime, FixedGroupModifiers = stored.FixedGroupModifiers
                 };
-                part.ModifierList.AddRange(stored.ModifierList.Select(m => new OrderModifierItem { Id = Guid.NewGuid(), Product = m.Product, Amount = m.Amount, Price = m.Price, Deleted = m.Deleted }));
+                part.ModifierList.AddRange(stored.ModifierList.Select(m => new OrderModifierItem { Id = Guid.NewGuid(), Product = m.Product, Amount = m.Amount / stored.Amount * amount, Price = m.Price, Deleted = m.Deleted }));
+                stored.ModifierList.ForEach(m => m.Amount = m.Amount / stored.Amount * (stored.Amount - amount));
+                stored.Amount -= amount;
                 o.ItemList.Insert(o.ItemList.IndexOf(stored) + 1, part);
             });
             return stub;
@@ -301,7 +307,7 @@ namespace Brarovo.Front.Api.Host
             var stored = Item(o, item.Id);
             var existing = stored.ModifierList.FirstOrDefault(m => !m.Deleted && m.Product.Id == modifier.Id);
             if (existing != null)
-                existing.Amount = amount;
+                existing.Amount = amount * stored.Amount;
             else
                 AddModifier(o, stored, Guid.NewGuid(), modifier, amount);
         });
@@ -309,7 +315,7 @@ namespace Brarovo.Front.Api.Host
         public void ChangeOrderModifierItemAmount(int amount, IOrderStub order, IOrderProductItemStub item, IOrderModifierItemStub modifier) => Change(order, o =>
         {
             if (amount <= 0) throw new ExternalOperationFailedException("A modifier's amount must be above zero.");
-            Modifier(o, item, modifier).Amount = amount;
+            Modifier(o, item, modifier).Amount = amount * Item(o, item.Id).Amount;
         });
 
         public void DeleteOrderModifierItem(IOrderStub order, IOrderProductItemStub item, IOrderModifierItemStub modifier) => Change(order, o =>
@@ -444,7 +450,7 @@ namespace Brarovo.Front.Api.Host
         {
             if (item.FixedGroupModifiers.SelectMany(g => g.Children).All(c => c.Product.Id != modifier.Id))
                 throw new ExternalOperationFailedException($"{modifier.Name} is not a modifier of {item.Product.Name}.");
-            item.ModifierList.Add(new OrderModifierItem { Id = id, Product = modifier, Amount = amount, Price = host.GetPrice(modifier, null, order.PriceCategory, DateTime.Now) });
+            item.ModifierList.Add(new OrderModifierItem { Id = id, Product = modifier, Amount = amount * item.Amount, Price = host.GetPrice(modifier, null, order.PriceCategory, DateTime.Now) });
         }
 
         private sealed record NewDeliveryStub(Guid Id) : INewDeliveryOrderStub;

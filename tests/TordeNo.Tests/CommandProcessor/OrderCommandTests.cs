@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.Host;
+using InterComponentContracts.Dto.Order;
+using Xunit;
+
+namespace TordeNo.Tests.CommandProcessor
+{
+    /// <summary>
+    /// Orders and their items, modifiers and data through the command processor, as the model sends the commands.
+    /// </summary>
+    [Collection("Host")]
+    public class OrderCommandTests
+    {
+        [Fact]
+        public void Order_is_created_and_its_items_and_modifiers_are_edited_in_one_edit_session()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            Assert.Equal("Зал", order.Tables.Single().RestaurantSection.Name);
+            Assert.Equal("Counter", order.OriginName);
+
+            var (burger, fries) = (t.Add(order, ("1001", 2, "")), t.Add(order, ("1002", 1, "Маленький")));
+            var item = (OrderProductItem)order.Items.First(i => i.Id == burger[0]);
+            Assert.Equal("Соусы=0/0/1;-", item.Comment.Comment);
+            Assert.Equal(2, item.AssignedModifiers.Single().Amount); // the default ketchup on each burger
+            Assert.Equal(2 * 150 + 2 * 20 + 60, order.ResultSum);
+
+            var dto = t.Ok<OrderDto>($"CreateEditSession {order.Number} {order.Id}",
+                $"ChangeOrderItemAmount 0 {order.Id} - {burger[0]} 3 false",
+                $"ChangeOrderItemSize 0 {order.Id} - {fries[0]} Средний false",
+                $"ChangeOrderItemComment 0 {order.Id} - {fries[0]} без соли",
+                $"AddGroupModifier 0 {order.Id} - {burger[0]} 2002 1 false",
+                $"RemoveModifier 0 {order.Id} - {burger[0]} 2001 1",
+                "StopEditSession");
+
+            Assert.Equal(order.Id, dto.Id);
+            Assert.Equal(3, item.Amount);
+            Assert.Equal(new[] { "Сырный соус" }, item.AssignedModifiers.Select(m => m.Product.Name));
+            Assert.Equal("Средний", ((IOrderProductItem)order.Items.First(i => i.Id == fries[0])).Size.Name);
+            Assert.Equal(3 * 150 + 3 * 25 + 80, order.ResultSum);
+
+            // A modifier over its maximum stops the list; nothing of the session is stored.
+            Assert.Contains("Max modifier amount", t.Error($"CreateEditSession {order.Number} {order.Id}",
+                $"ChangeOrderItemAmount 0 {order.Id} - {burger[0]} 1 false",
+                $"AddGroupModifier 0 {order.Id} - {burger[0]} 2002 1 false", "StopEditSession"));
+            Assert.Equal(3, item.Amount);
+
+            t.Ok($"CreateEditSession {order.Number} {order.Id}", $"DeleteProduct 0 {order.Id} - {fries[0]}", "StopEditSession");
+            Assert.DoesNotContain(order.Items, i => i.Id == fries[0]);
+            Assert.Contains(fries[0].ToString(), t.Services.OrderExternalDataClient.Get(order, "RemovedItems"));
+        }
+    }
+}
