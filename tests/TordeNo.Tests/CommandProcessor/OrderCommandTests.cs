@@ -51,5 +51,46 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.DoesNotContain(order.Items, i => i.Id == fries[0]);
             Assert.Contains(fries[0].ToString(), t.Services.OrderExternalDataClient.Get(order, "RemovedItems"));
         }
+
+        [Fact]
+        public void Order_data_type_tables_group_discount_are_changed_and_the_order_is_deleted_or_force_closed()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            var fries = t.Add(order, ("1002", 1, "Средний"))[0];
+            var id = order.Id;
+
+            t.Ok($"ChangeOrderComment 0 {id} к окну", $"ChangeOrderType 0 {id} С собой", $"ChangeCookingPriority 0 {id} 5 true",
+                $"SetOrderExternalData 0 {id} true ЦВЕТ синий лоток", $"AddOrderExternalData 0 {id} ТЕСТ 1 false", $"SetOrderPriceCategory {id} Обед 1");
+            Assert.Equal(("к окну", "С собой", 5, "Обед"), (order.Comment, order.OrderType.Name, order.CookingPriority, order.PriceCategory.Name));
+            Assert.Equal("синий лоток", order.TryGetOrderExternalDataByKey("ЦВЕТ"));
+            Assert.Contains("contains data: 1", t.Error($"AddOrderExternalData 0 {id} ТЕСТ 2 false"));
+            t.Ok($"DeleteOrderExternalData 0 {id} ЦВЕТ");
+            Assert.Null(order.TryGetOrderExternalDataByKey("ЦВЕТ"));
+
+            t.Ok($"AddLocator 0 {id} 2");
+            Assert.Equal(("Локатор", 2), (order.Tables.Single().RestaurantSection.Name, order.Tables.Single().Number));
+            Assert.Equal("Tables was bind to this order previously", t.Error($"AddLocator 0 {id} 2"));
+            t.Ok($"DeleteLocator 0 {id}");
+            Assert.Equal("Зал", order.Tables.Single().RestaurantSection.Name);
+
+            var parent = t.NewOrder();
+            t.Ok($"MarkOrderAsAdditional {order.Number} {id} {parent.Number} {parent.Id}");
+            Assert.Equal(parent.Id, order.GroupOrderId);
+            Assert.Equal("True", t.Ok($"CheckIfMultiOrderAllowed {parent.Id}"));
+
+            // Happy hours: the medium fries cost 50 instead of 80.
+            var sum = order.ResultSum;
+            t.Ok($"AddOrUpdateOrderItemDiscount 0 {id} - {fries} 1");
+            Assert.Equal(sum - 30, order.ResultSum);
+            Assert.Equal(30, order.AppliedDiscounts.Single().DiscountSumByOrderItemId[fries]);
+
+            Assert.Equal(parent.Id, t.Ok<OrderDto>("GetLastOrder").Id); // the terminal's last created order
+            t.Ok($"DeleteLastOrder 0 {id}");
+            Assert.Equal(OrderStatus.Deleted, order.Status);
+            t.Ok($"ForceCloseOrder 0 {parent.Id}");
+            Assert.Equal("True", parent.TryGetOrderExternalDataByKey("IsOrderForceFinishedFlag"));
+            Assert.Equal("Could not found last active order.", t.Error("GetLastOrder"));
+        }
     }
 }
