@@ -1,0 +1,71 @@
+using System.Linq;
+using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.Data.Payments;
+using Brarovo.Front.Api.TordeNo.Common;
+using InterComponentContracts.Dto;
+using Xunit;
+
+namespace TordeNo.Tests.CommandProcessor
+{
+    /// <summary>
+    /// Paying orders through the command processor: the fiscal cheque first, then cash, card, write-off and
+    /// non-fiscal tenders, and taking payments back.
+    /// </summary>
+    [Collection("Host")]
+    public class PaymentCommandTests
+    {
+        [Fact]
+        public void Orders_are_fiscalized_and_paid_by_cash_card_write_off_and_a_non_fiscal_tender()
+        {
+            using var t = new Terminal();
+            var cash = t.NewOrder();
+            t.Add(cash, ("1001", 1, ""));
+            Assert.Equal(InternalMessage.OrderNotFiscalized, t.Error($"AddTender 1 {cash.Id} 10000"));
+
+            t.Ok($"PrintFiscalReceipt 1 {cash.Id} Cash guest@mail.ru");
+            Assert.True(cash.IsFiscalizedBeforePayment);
+            Assert.Equal(("Наличные", 170m, true), (cash.Payments.Single().Type.Name, cash.Payments.Single().Sum, cash.Payments.Single().IsFiscalizedLocally));
+            Assert.Equal("Данный заказ был ранее фискализирован.", t.Error($"PrintFiscalReceipt 1 {cash.Id} Cash"));
+            Assert.Equal(10000, t.Ok<AddTenderCommandResult>($"AddTender 1 {cash.Id} 10000").Paid);
+            Assert.Equal(OrderStatus.New, cash.Status);
+            var paid = t.Ok<AddTenderCommandResult>($"AddTender 1 {cash.Id} 10000");
+            Assert.Equal((20000, 3000), (paid.Paid, paid.Change));
+            Assert.Equal((OrderStatus.Closed, PaymentStatus.Processed), (cash.Status, cash.Payments.Single().Status));
+
+            var card = t.NewOrder();
+            t.Add(card, ("1001", 2, ""));
+            t.Ok($"PrintFiscalReceipt 1 {card.Id} Card", $"AddTenderCard 1 {card.Id} 10000");
+            Assert.Equal((OrderStatus.Closed, PaymentTypeKind.Card), (card.Status, card.Payments.Single().Type.Kind));
+
+            var meal = t.NewOrder();
+            t.Add(meal, ("1002", 1, "Маленький"));
+            t.Ok($"AddWriteOffTender 1 {meal.Id} Питание&сотрудников 201");
+            Assert.Equal(OrderStatus.Closed, meal.Status);
+            Assert.Equal("Питание сотрудников", t.Host.GetPastOrders(meal.Number, null, null, false).Single().WriteoffReason);
+            Assert.Equal("no types", t.Error("WriteOffGetPaymentTypes")); // employee meals are the only write-off type
+
+            var certificate = t.NewOrder();
+            t.Add(certificate, ("1002", 1, "Маленький"));
+            t.Ok($"AddNonFiscalTender 1 {certificate.Id} Сертификат");
+            Assert.Equal(("Сертификат", OrderStatus.Closed), (certificate.Payments.Single().Type.Name, certificate.Status));
+        }
+
+        [Fact]
+        public void Payments_of_an_open_order_are_taken_back()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            t.Add(order, ("1002", 1, "Маленький"));
+            t.Ok($"PrintFiscalReceipt 1 {order.Id} Cash", $"AddTender 1 {order.Id} 1000");
+            Assert.Equal(10m, decimal.Parse(order.TryGetOrderExternalDataByKey("VirtualCashSum")));
+
+            Assert.Equal("False", t.Ok($"TryCancelBill 1 {order.Id}"));
+            t.Ok($"UnprocessPayment 1 {order.Id}");
+            Assert.Empty(order.Payments);
+            Assert.Null(order.TryGetOrderExternalDataByKey("VirtualCashSum"));
+            Assert.Null(t.Error($"DeleteOrderPayments 1 {order.Id}")); // nothing left to delete
+            t.Ok($"DeleteAllExternalPaymentItems 1 {order.Id}");
+            Assert.Equal("Данный заказ не является внешним.", t.Error($"PayExternalOrder 1 {order.Id}"));
+        }
+    }
+}
