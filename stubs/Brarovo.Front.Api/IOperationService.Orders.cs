@@ -30,7 +30,8 @@ namespace Brarovo.Front.Api
         void AddOrderExternalData(string key, ExternalDataItem item, IOrder order, ICredentials credentials);
 
         /// <summary>
-        /// Closed orders with this number (partial: numbers ending with it; null: any), closed in the time range.
+        /// Closed orders with this number (partial: numbers ending with it; null: any), closed in the time range;
+        /// the history keeps closing days, so the range starts at the beginning of minCloseTime's day.
         /// </summary>
         IReadOnlyCollection<PastOrder> GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool partialNumber);
     }

@@ -59,7 +59,7 @@ namespace Brarovo.Front.Api
                 return orders.Values
                     .Where(o => o.Status == OrderStatus.Closed
                                 && (orderNumber == null || (partialNumber ? o.Number.ToString().EndsWith(orderNumber.ToString()) : o.Number == orderNumber))
-                                && (minCloseTime == null || o.CloseTime >= minCloseTime)
+                                && (minCloseTime == null || o.CloseTime >= minCloseTime.Value.Date)
                                 && (maxCloseTime == null || o.CloseTime <= maxCloseTime))
                     .Select(ToFullPastOrder)
                     .ToList();

@@ -143,7 +143,8 @@ namespace Brarovo.Front.Api
                 }
 
                 stored.Status = OrderStatus.Closed;
-                stored.CloseTime = DateTime.Now;
+                var now = DateTime.Now;
+                stored.CloseTime = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerMillisecond)); // the history keeps milliseconds
                 stored.Waiter ??= user;
                 PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo);
             });

@@ -94,6 +94,20 @@ namespace TordeNo.Tests.CommandProcessor
 
         public void ManagerLogin() => Ok("CheckManagerPermissions 201 2222");
 
+        /// <summary>
+        /// Prints the order's fiscal cheque and pays it in cash, as the cash button does.
+        /// </summary>
+        public void PayCash(IOrder order) => Ok($"PrintFiscalReceipt 1 {order.Id} Cash", $"AddTender 1 {order.Id} {(int)(order.ResultSum * 100)}");
+
+        /// <summary>
+        /// Puts another cashier on the shift (a new cafe session).
+        /// </summary>
+        public void Relogin(string badge)
+        {
+            Ok("UnregisterCashier");
+            Ok($"RegisterCashier {badge}");
+        }
+
         public void Dispose()
         {
             Processor.Dispose();

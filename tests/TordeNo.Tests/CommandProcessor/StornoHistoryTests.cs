@@ -1,0 +1,73 @@
+using System;
+using System.Linq;
+using Brarovo.Front.Api.TordeNo.Common;
+using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
+using InterComponentContracts.Dto;
+using InterComponentContracts.Dto.Order;
+using Xunit;
+
+namespace TordeNo.Tests.CommandProcessor
+{
+    /// <summary>
+    /// Finding closed orders, refunding them (storno) and the order history through the command processor.
+    /// </summary>
+    [Collection("Host")]
+    public class StornoHistoryTests
+    {
+        [Fact]
+        public void Closed_order_is_found_its_cash_memo_printed_and_refunded_once_by_a_cashier_with_the_right()
+        {
+            using var t = new Terminal();
+            t.Relogin("B201"); // Петров may refund
+            var order = t.NewOrder();
+            var other = t.NewOrder();
+            foreach (var paid in new[] { order, other })
+            {
+                t.Add(paid, ("1001", 1, ""));
+                t.PayCash(paid);
+            }
+
+            var closed = t.Host.GetPastOrders(order.Number, null, null, false).Single();
+            var at = $"{order.Number}|{closed.CloseTime:dd/MM/yyyy HH:mm:ss}";
+
+            Assert.Equal(order.Number, t.Ok<PastOrderDto[]>($"StornoFindOrdersByOrderNum {order.Number} false").Single().Number);
+            Assert.Equal(order.Number, t.Ok<PastOrderDto[]>($"PrintChequeFindOrdersByOrderNum {order.Number} false").Single().Number);
+            Assert.Equal("false", t.Ok("StornoFindOrdersByOrderNum 999999 false"));
+            var printed = t.Host.Printed.Count;
+            Assert.Equal("True", t.Ok($"PrintCashMemoChequeOrderProducts |{at}|False"));
+            Assert.Equal(printed + 1, t.Host.Printed.Count);
+            Assert.Contains(t.Ok<PastOrderDto[]>("OrdersHistory"), o => o.Number == order.Number);
+
+            t.Ok($"StornoPastOrderRefundIsWriteOff |{at}|False");
+            Assert.Equal((order.Id, 170m), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum));
+            Assert.Equal(InternalMessage.OrderWasRefund, t.Error($"StornoPastOrderRefundIsWriteOff |{at}|False"));
+            Assert.DoesNotContain(t.Ok<PastOrderDto[]>("OrdersHistory"), o => o.Number == order.Number);
+
+            t.Relogin("B101"); // Иванова may not
+            Assert.Equal(InternalMessage.NoRightsForProductRefund, t.Error($"StornoCurrentOrderProducts {order.Id} false false"));
+        }
+
+        [Fact]
+        public void Current_order_products_are_refunded_and_the_history_is_read_by_day_employee_and_terminal()
+        {
+            using var t = new Terminal();
+            t.Relogin("B201");
+            var paid = t.NewOrder();
+            t.Add(paid, ("1001", 2, ""));
+            t.PayCash(paid);
+            var refund = t.NewOrder();
+            t.Add(refund, ("1002", 1, "Маленький"));
+
+            t.Ok($"StornoCurrentOrderProducts {refund.Id} true false");
+            Assert.Equal((null, 60m, "Наличные"), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum, t.Host.Refunds.Last().PaymentType.Name));
+            Assert.Equal("В денежном ящике\nнедостаточно наличных", t.Error($"StornoCurrentOrderProducts {paid.Id} true false"));
+
+            var byDay = t.Ok<PastOrderDto[]>($"GetPastOrdersByParams {DateTime.Now:yyyy-MM-dd} 1 0 1000000");
+            Assert.Contains(byDay, o => o.Number == paid.Number);
+            var employee = t.Ok<EmployeeTabNumberResult>("EmployeeTabNumber 201");
+            Assert.Equal(("Петров", "Менеджер"), (employee.Username, employee.Role));
+            Assert.Equal("user_not_found:999", t.Error("EmployeeTabNumber 999"));
+            Assert.Equal(refund.Id, t.Ok<OrderDto>("FindLastOrderOnTerminal").Id);
+        }
+    }
+}
