@@ -51,6 +51,14 @@ namespace Brarovo.Front.Api
                 SetStopListBalance(GetProductById(product.Id), size, null);
         }
 
+        /// <summary>
+        /// Whether the product (size) is on the stop list with nothing left.
+        /// </summary>
+        internal bool IsStopped(IProduct product, IProductSize size)
+        {
+            lock (sync) return stopList.TryGetValue(new ProductAndSize(GetProductById(product.Id), size), out var left) && left.balance <= 0;
+        }
+
         public IReadOnlyList<IProductSize> GetProductSizes() => Data.Scales.SelectMany(s => s.Sizes).ToList();
 
         public IProductGroup TryGetParentByProduct(IProduct product) => TryGetProductById(product.Id)?.TryGetParent();

@@ -42,12 +42,12 @@ namespace Brarovo.Front.Api
         {
             UserOf(credentials);
             if (items.Count == 0)
-                throw new ExternalOperationFailedException("No items to print.");
+                throw new InvalidOperationException("No items to print.");
             ChangeAtOnce(order.Id, stored =>
             {
                 var now = DateTime.Now;
                 var toPrint = items.Select(i => stored.ItemList.OfType<OrderProductItem>().FirstOrDefault(s => s.Id == i.Id && !s.Deleted)
-                                                ?? throw new ExternalOperationFailedException($"Order {stored.Number} has no item {i.Id}.")).ToList();
+                                                ?? throw new InvalidOperationException($"Order {stored.Number} has no item {i.Id}.")).ToList();
                 var kitchenOrder = KitchenOrderOf(stored) ?? AddKitchenOrder(stored.Id, stored.Number, stored.OriginName, stored.ExternalNumber);
                 foreach (var item in toPrint.Where(i => i.PrintTime == null))
                 {
@@ -65,9 +65,9 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (!orders.ContainsKey(kitchenOrder.OrderId))
-                    throw new ExternalOperationFailedException($"No order {kitchenOrder.OrderId}.");
+                    throw new InvalidOperationException($"No order {kitchenOrder.OrderId}.");
                 if (kitchenOrders.Values.Any(k => k.OrderId == kitchenOrder.OrderId))
-                    throw new ExternalOperationFailedException($"Order {kitchenOrder.Number} has a kitchen order already.");
+                    throw new InvalidOperationException($"Order {kitchenOrder.Number} has a kitchen order already.");
                 return AddKitchenOrder(kitchenOrder.OrderId, kitchenOrder.Number, kitchenOrder.OriginName, kitchenOrder.ExternalNumber).Id;
             }
         }
@@ -90,7 +90,7 @@ namespace Brarovo.Front.Api
             {
                 var stored = kitchenOrder != null && kitchenOrders.TryGetValue(kitchenOrder.Id, out var found)
                     ? found
-                    : throw new ExternalOperationFailedException("No such kitchen order.");
+                    : throw new InvalidOperationException("No such kitchen order.");
                 stored.Data[key] = item;
             }
         }
@@ -102,7 +102,7 @@ namespace Brarovo.Front.Api
         {
             lock (sync)
             {
-                var kitchenOrder = kitchenOrders.Values.FirstOrDefault(k => k.OrderId == orderId) ?? throw new ExternalOperationFailedException($"No kitchen order for {orderId}.");
+                var kitchenOrder = kitchenOrders.Values.FirstOrDefault(k => k.OrderId == orderId) ?? throw new InvalidOperationException($"No kitchen order for {orderId}.");
                 kitchenOrder.Served = true;
             }
         }

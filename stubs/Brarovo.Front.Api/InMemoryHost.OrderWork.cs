@@ -87,7 +87,7 @@ namespace Brarovo.Front.Api
         }
 
         public IDeliveryOrder GetDeliveryOrderById(Guid orderId) =>
-            GetOrderById(orderId) as IDeliveryOrder ?? throw new ExternalOperationFailedException($"Order {orderId} is not a delivery.");
+            GetOrderById(orderId) as IDeliveryOrder ?? throw new InvalidOperationException($"Order {orderId} is not a delivery.");
 
         public IReadOnlyList<IDeliveryCancelCause> GetDeliveryCancelCauses() => Data.DeliveryCancelCauses;
 
@@ -96,11 +96,11 @@ namespace Brarovo.Front.Api
             UserOf(credentials);
             var delivery = GetDeliveryOrderById(deliveryOrder.Id) as DeliveryOrder;
             if (Data.DeliveryCancelCauses.All(c => c.Id != cancelCause?.Id))
-                throw new ExternalOperationFailedException("No such cancel cause.");
+                throw new InvalidOperationException("No such cancel cause.");
             ChangeAtOnce(delivery.Id, order =>
             {
                 if (delivery.DeliveryStatus != DeliveryStatus.New && delivery.DeliveryStatus != DeliveryStatus.WaitCooking)
-                    throw new ExternalOperationFailedException($"Delivery {delivery.Number} is {delivery.DeliveryStatus} and cannot be cancelled.");
+                    throw new InvalidOperationException($"Delivery {delivery.Number} is {delivery.DeliveryStatus} and cannot be cancelled.");
                 delivery.DeliveryStatus = DeliveryStatus.Cancelled;
                 delivery.DeliveryComment = comment ?? delivery.DeliveryComment;
                 delivery.Status = OrderStatus.Deleted;
@@ -113,7 +113,7 @@ namespace Brarovo.Front.Api
             ChangeAtOnce(order.Id, stored =>
             {
                 if (stored.PaymentList.Any(p => p.Status == PaymentStatus.Processed))
-                    throw new ExternalOperationFailedException($"Order {stored.Number} has processed payments.");
+                    throw new InvalidOperationException($"Order {stored.Number} has processed payments.");
                 stored.Status = OrderStatus.Deleted;
             });
         }
@@ -156,9 +156,9 @@ namespace Brarovo.Front.Api
             Order order;
             lock (sync)
             {
-                order = orders.TryGetValue(orderId, out var stored) ? stored : throw new ExternalOperationFailedException($"No order {orderId}.");
+                order = orders.TryGetValue(orderId, out var stored) ? stored : throw new InvalidOperationException($"No order {orderId}.");
                 if (order.Status == OrderStatus.Closed || order.Status == OrderStatus.Deleted)
-                    throw new ExternalOperationFailedException($"Order {order.Number} is {order.Status} and cannot be changed.");
+                    throw new InvalidOperationException($"Order {order.Number} is {order.Status} and cannot be changed.");
                 change(order);
                 order.Revision++;
             }

@@ -168,7 +168,7 @@ namespace Brarovo.Front.Api
             ChangeAtOnce(order.Id, stored =>
             {
                 if (stored.Status != OrderStatus.Bill)
-                    throw new ExternalOperationFailedException($"Order {stored.Number} has no bill.");
+                    throw new InvalidOperationException($"Order {stored.Number} has no bill.");
                 stored.Status = OrderStatus.New;
                 stored.BillTime = null;
             });
@@ -203,7 +203,7 @@ namespace Brarovo.Front.Api
         {
             UserOf(credentials);
             if (pastOrder == null)
-                throw new ExternalOperationFailedException("No order to print the cash memo of.");
+                throw new InvalidOperationException("No order to print the cash memo of.");
             var lines = pastOrder.Items.Select(i => new XElement("line", $"{i.Product.Name} {i.Amount:0.###} x = {i.SumWithDiscounts:0.00}"));
             lock (sync)
                 Printed.Add((printer?.Id ?? RegisterOf(Data.CashRegister).Id, new Document(new XElement("doc", new XElement("line", $"Товарный чек к заказу {pastOrder.Number}"), lines))));
@@ -217,9 +217,9 @@ namespace Brarovo.Front.Api
             {
                 var order = orders.TryGetValue(pastOrder.Id, out var stored) && stored.Status == OrderStatus.Closed
                     ? stored
-                    : throw new ExternalOperationFailedException($"No closed order {pastOrder.Number}.");
+                    : throw new InvalidOperationException($"No closed order {pastOrder.Number}.");
                 if (order.Storned)
-                    throw new ExternalOperationFailedException("Заказ уже возвращён.");
+                    throw new InvalidOperationException("Заказ уже возвращён.");
                 RequireOpenRegisterSession();
                 order.Storned = true;
                 order.Revision++;
@@ -232,7 +232,7 @@ namespace Brarovo.Front.Api
         {
             UserOf(credentials);
             if (items.Count == 0)
-                throw new ExternalOperationFailedException("No items to refund.");
+                throw new InvalidOperationException("No items to refund.");
             lock (sync)
             {
                 RequireOpenRegisterSession();
@@ -283,7 +283,7 @@ namespace Brarovo.Front.Api
         }
 
         public ICashRegisterInfo GetCashRegisterInfoById(Guid id) =>
-            Data.CashRegister?.Id == id ? Data.CashRegister : throw new ExternalOperationFailedException($"No cash register {id}.");
+            Data.CashRegister?.Id == id ? Data.CashRegister : throw new InvalidOperationException($"No cash register {id}.");
 
         public Document GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister)
         {
@@ -299,7 +299,7 @@ namespace Brarovo.Front.Api
         public void PrintReceiptCheque(Guid deviceId, Document document)
         {
             if (GetPrintingDeviceInfos().All(p => p.Id != deviceId))
-                throw new ExternalOperationFailedException($"No printing device {deviceId}.");
+                throw new InvalidOperationException($"No printing device {deviceId}.");
             lock (sync) Printed.Add((deviceId, document));
         }
 

@@ -189,7 +189,7 @@ namespace Brarovo.Front.Api.Host
         public void ChangeOrderTables(IOrderStub order, IReadOnlyList<ITable> tables) => Change(order, o =>
         {
             if (tables == null || tables.Count == 0 || tables.Any(t => t == null))
-                throw new ExternalOperationFailedException("An order needs a table.");
+                throw new InvalidOperationException("An order needs a table.");
             o.TableList.Clear();
             o.TableList.AddRange(tables);
         });
@@ -213,12 +213,14 @@ namespace Brarovo.Front.Api.Host
         {
             if (amount <= 0) throw new ArgumentOutOfRangeException(nameof(amount));
             if ((product.Scale == null) != (productSize == null))
-                throw new ExternalOperationFailedException($"Product {product.Number} needs {(product.Scale == null ? "no size" : "a size")}.");
+                throw new InvalidOperationException($"Product {product.Number} needs {(product.Scale == null ? "no size" : "a size")}.");
             var stub = new NewItemStub(id);
             Change(order, o =>
             {
+                if (host.IsStopped(product, productSize))
+                    throw new InvalidOperationException($"Продукт в стоп-листе: {product.Name}.");
                 if (o.ItemList.Any(i => i.Id == id))
-                    throw new ExternalOperationFailedException($"Order {o.Number} has an item {id} already.");
+                    throw new InvalidOperationException($"Order {o.Number} has an item {id} already.");
                 o.ItemList.Add(new OrderProductItem
                 {
                     Id = id,
@@ -238,7 +240,7 @@ namespace Brarovo.Front.Api.Host
 
         public void ChangeOrderCookingItemAmount(decimal amount, IOrderCookingItemStub item, IOrderStub order) => Change(order, o =>
         {
-            if (amount <= 0) throw new ExternalOperationFailedException("An item's amount must be above zero.");
+            if (amount <= 0) throw new InvalidOperationException("An item's amount must be above zero.");
             var stored = NotPrinted(o, Item(o, item.Id));
             stored.ModifierList.ForEach(m => m.Amount = m.Amount / stored.Amount * amount);
             stored.Amount = amount;
@@ -255,7 +257,7 @@ namespace Brarovo.Front.Api.Host
         {
             var combo = o.ComboList.OfType<OrderCombo>().FirstOrDefault(c => c.Items.ContainsValue(item.Id));
             if (combo != null)
-                throw new ExternalOperationFailedException($"Item {item.Id} is in combo {combo.Name}.");
+                throw new InvalidOperationException($"Item {item.Id} is in combo {combo.Name}.");
             o.ItemList.Remove(NotPrinted(o, Item(o, item.Id)));
         });
 
@@ -280,7 +282,7 @@ namespace Brarovo.Front.Api.Host
             {
                 var stored = Item(o, item.Id);
                 if (amount <= 0 || amount >= stored.Amount)
-                    throw new ExternalOperationFailedException($"Cannot split {amount} off an item of {stored.Amount}.");
+                    throw new InvalidOperationException($"Cannot split {amount} off an item of {stored.Amount}.");
                 var part = new OrderProductItem
                 {
                     Id = stub.Id, Product = stored.Product, Size = stored.Size, Amount = amount, Price = stored.Price, Comment = stored.Comment,
@@ -314,7 +316,7 @@ namespace Brarovo.Front.Api.Host
 
         public void ChangeOrderModifierItemAmount(int amount, IOrderStub order, IOrderProductItemStub item, IOrderModifierItemStub modifier) => Change(order, o =>
         {
-            if (amount <= 0) throw new ExternalOperationFailedException("A modifier's amount must be above zero.");
+            if (amount <= 0) throw new InvalidOperationException("A modifier's amount must be above zero.");
             Modifier(o, item, modifier).Amount = amount * Item(o, item.Id).Amount;
         });
 
@@ -360,7 +362,7 @@ namespace Brarovo.Front.Api.Host
 
         public void ChangeComboAmount(int amount, IOrderCombo combo, IOrderStub order) => Change(order, o =>
         {
-            if (amount <= 0) throw new ExternalOperationFailedException("A combo's amount must be above zero.");
+            if (amount <= 0) throw new InvalidOperationException("A combo's amount must be above zero.");
             Combo(o, combo.Id).Amount = amount;
         });
 
@@ -368,9 +370,9 @@ namespace Brarovo.Front.Api.Host
 
         public void AddFlexibleSumDiscount(decimal sum, IDiscountType discountType, IOrderStub order) => Change(order, o =>
         {
-            if (sum <= 0) throw new ExternalOperationFailedException("A discount's sum must be above zero.");
+            if (sum <= 0) throw new InvalidOperationException("A discount's sum must be above zero.");
             if (o.DiscountList.Any(d => d.Discount.DiscountType.Id == discountType.Id))
-                throw new ExternalOperationFailedException($"Discount {discountType.Name} is applied already.");
+                throw new InvalidOperationException($"Discount {discountType.Name} is applied already.");
             o.DiscountList.Add(new AppliedDiscount { Discount = new Discount { DiscountType = discountType }, Sum = sum });
         });
 
@@ -380,7 +382,7 @@ namespace Brarovo.Front.Api.Host
             Change(order, o =>
             {
                 var discount = o.DiscountList.FirstOrDefault(d => d.Discount.DiscountType.Id == discountType.Id)
-                               ?? throw new ExternalOperationFailedException($"Discount {discountType.Name} is not applied to order {o.Number}.");
+                               ?? throw new InvalidOperationException($"Discount {discountType.Name} is not applied to order {o.Number}.");
                 shares.ForEach(s => Item(o, s.OrderItemId));
                 discount.ByItem = shares.ToDictionary(s => s.OrderItemId, s => s.Sum);
                 discount.Sum = shares.Sum(s => s.Sum);
@@ -428,28 +430,30 @@ namespace Brarovo.Front.Api.Host
 
         private static OrderProductItem Item(Order order, Guid id) =>
             order.ItemList.OfType<OrderProductItem>().FirstOrDefault(i => i.Id == id && !i.Deleted)
-            ?? throw new ExternalOperationFailedException($"Order {order.Number} has no item {id}.");
+            ?? throw new InvalidOperationException($"Order {order.Number} has no item {id}.");
 
         private static OrderProductItem NotPrinted(Order order, OrderProductItem item) =>
-            item.PrintTime == null ? item : throw new ExternalOperationFailedException($"Item {item.Product.Name} of order {order.Number} is printed.");
+            item.PrintTime == null ? item : throw new InvalidOperationException($"Item {item.Product.Name} of order {order.Number} is printed.");
 
         private static OrderModifierItem Modifier(Order order, IOrderProductItemStub item, IOrderModifierItemStub modifier) =>
             Item(order, item.Id).ModifierList.FirstOrDefault(m => m.Id == modifier?.Id && !m.Deleted)
-            ?? throw new ExternalOperationFailedException($"Item {item.Id} of order {order.Number} has no modifier {modifier?.Id}.");
+            ?? throw new InvalidOperationException($"Item {item.Id} of order {order.Number} has no modifier {modifier?.Id}.");
 
         private static OrderCombo Combo(Order order, Guid id) =>
-            order.ComboList.OfType<OrderCombo>().FirstOrDefault(c => c.Id == id) ?? throw new ExternalOperationFailedException($"Order {order.Number} has no combo {id}.");
+            order.ComboList.OfType<OrderCombo>().FirstOrDefault(c => c.Id == id) ?? throw new InvalidOperationException($"Order {order.Number} has no combo {id}.");
 
         private static PaymentItem Payment(Order order, Guid id) =>
             order.PaymentList.FirstOrDefault(p => p.Id == id) ?? throw new PaymentActionFailedException($"Order {order.Number} has no payment {id}.");
 
         private static DeliveryOrder Delivery(Order order) =>
-            order as DeliveryOrder ?? throw new ExternalOperationFailedException($"Order {order.Number} is not a delivery.");
+            order as DeliveryOrder ?? throw new InvalidOperationException($"Order {order.Number} is not a delivery.");
 
         private void AddModifier(Order order, OrderProductItem item, Guid id, IProduct modifier, int amount)
         {
+            if (host.IsStopped(modifier, null))
+                throw new InvalidOperationException($"Модификатор в стоп-листе: {modifier.Name}.");
             if (item.FixedGroupModifiers.SelectMany(g => g.Children).All(c => c.Product.Id != modifier.Id))
-                throw new ExternalOperationFailedException($"{modifier.Name} is not a modifier of {item.Product.Name}.");
+                throw new InvalidOperationException($"{modifier.Name} is not a modifier of {item.Product.Name}.");
             item.ModifierList.Add(new OrderModifierItem { Id = id, Product = modifier, Amount = amount * item.Amount, Price = host.GetPrice(modifier, null, order.PriceCategory, DateTime.Now) });
         }
 

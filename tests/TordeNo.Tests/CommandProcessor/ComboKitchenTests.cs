@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using Brarovo.Front.Api.Data.Kitchen;
+using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.RemoteControl.Server;
+using Brarovo.Front.Api.TordeNo.Common;
+using InterComponentContracts.Dto;
+using InterComponentContracts.Dto.Combo;
+using InterComponentContracts.Dto.Kitchen;
+using InterComponentContracts.Dto.Order;
+using Xunit;
+
+namespace TordeNo.Tests.CommandProcessor
+{
+    /// <summary>
+    /// Combos, sending items to the kitchen, printing, and the kitchen's terminals through the command processor.
+    /// </summary>
+    [Collection("Host")]
+    public class ComboKitchenTests
+    {
+        private static readonly Guid Kitchen = Guid.Parse("00000000-0000-0000-0014-000000000001");
+
+        [Fact]
+        public void Combo_is_made_of_order_items_changed_and_deleted()
+        {
+            using var t = new Terminal();
+            Assert.Equal("C1", t.Ok<ComboDto[]>("GetAvailableCombo").Single().Code);
+            var order = t.NewOrder();
+            var (burger, fries) = (t.Add(order, ("1001", 1, ""))[0], t.Add(order, ("1002", 1, "Средний"))[0]);
+
+            t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний");
+            var combo = order.Combos.Single();
+            Assert.Equal(("Обед", 210m, "Средний"), (combo.Name, combo.Price, combo.Size.Name));
+            Assert.Equal(new[] { burger, fries }, combo.OrderRootItemsByGroups.Values);
+
+            t.Ok($"ChangeComboAmount 0 {order.Id} - {combo.Id} 2", $"ChangeCombo 0 {order.Id} - {combo.Id} Большой 0,0,{burger},null;1,1,{fries},Большой");
+            Assert.Equal((2, 440m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
+            Assert.Contains("above zero", t.Error($"ChangeComboAmount 0 {order.Id} - {combo.Id} 0"));
+
+            t.Ok($"CreateEditSession {order.Number} {order.Id}", $"DeleteCombo 0 {order.Id} - {combo.Id}", "StopEditSession");
+            Assert.Empty(order.Combos);
+            Assert.Contains("Обед", t.Services.OrderExternalDataClient.Get(order, "RemovedCombos"));
+        }
+
+        [Fact]
+        public void Items_are_sent_to_the_kitchen_printed_items_removed_and_the_reports_printed()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            var items = t.Add(order, ("1001", 3, ""), ("1002", 1, "Средний"));
+
+            Assert.Equal(2, t.Ok<OrderDto>($"PrintOrderItems 1 {order.Id} - {items[0]},{items[1]} false").PrintedItems.Count);
+            Assert.Equal(order.Number, t.Host.TryGetKitchenOrderByOrder(order).Number);
+            t.Ok($"DecreasePrintedOrderItemAmount 0 {order.Id} - {items[0]} 1 false", $"DeletePrintedOrderItems 0 {order.Id} - {items[1]}");
+            Assert.Equal(1, ((IOrderProductItem)order.Items.First(i => i.Id == items[0])).Amount);
+            Assert.Equal(2, order.Items.Count(i => i.Deleted));
+            Assert.Contains("is printed", t.Error($"ChangeOrderItemAmount 0 {order.Id} - {items[0]} 5 false"));
+
+            t.Ok($"SetKitchenOrderExternalData 0 {order.Id} true MINIORB_DATE_SHOWN {DateTime.Now.AddMinutes(-5):O}",
+                $"SetKitchenOrderExternalData 0 {order.Id} true MINIORB_TIME 600");
+            Assert.Equal("600", t.Host.TryGetKitchenOrderByOrder(order).ExternalData["MINIORB_TIME"].Value);
+            Assert.Equal("The order contains one or more items", t.Error($"CreateEmptyKitchenOrder 0 {order.Id}"));
+            var empty = t.NewOrder();
+            t.Ok($"CreateEmptyKitchenOrder 0 {empty.Id}");
+            Assert.Equal(empty.Id, t.Host.TryGetKitchenOrderByOrder(empty).OrderId);
+
+            Assert.Contains("Кассовая смена", t.Ok("ReportMarkup CAFE_SESSION_SUMMARY_REPORT"));
+            var printed = t.Host.Printed.Count;
+            t.Ok("PrintReport CAFE_SESSION_SUMMARY_REPORT", "PrintCloseSessionCheck");
+            Assert.Equal(printed + 2, t.Host.Printed.Count);
+            Assert.Equal(InternalMessage.NonFiscalReceiptPrintFailedRetry, t.Error($"PrintNonFiscalReceipt 1 {order.Id}"));
+            Assert.Equal(("Касса 1", 1), t.Ok<PointOfSale[]>("GetTerminalsWithCashRegister").Select(p => (p.Name, p.CashRegisterNumber)).Single());
+        }
+
+        [Fact]
+        public void Kitchen_terminals_are_listed_switched_and_bumped()
+        {
+            using var t = new Terminal();
+            var terminals = t.Ok<GetKitchenTerminalsResult>($"GetKitchenTerminals {Kitchen}").Terminals;
+            Assert.Equal(new[] { "K1", "K2", "DTR1" }, terminals.Select(k => k.Code));
+            Assert.True(t.Ok<GetKitchenStatusResult>("GetKitchenStatuses").Kitchens.Single().IsActive);
+            var switched = t.Ok<SwitchTerminalResult>($"SwitchKitchen {Kitchen} false {terminals[0].Id}");
+            Assert.False(switched.KitchenGroupIsActive);
+            t.Ok($"SwitchKitchen {Kitchen} true {terminals[0].Id}");
+            Assert.Contains("TerminalCodeDTRunnerActive", t.Error("CallKdsBalancerPlugin TurnOn")); // the shipped codes are not KVS codes
+
+            var bump = t.Ok<BumpTerminalDto[]>("BumpTerminal МенюСбрВыбрТерм").Single();
+            Assert.Equal("K1", bump.Code);
+            t.Ok($"BumpTerminal МенюСбрУстТерм {bump.RegisteredExternalOperation}");
+            RemoteController.ShowOrder("K1", "order 1");
+            t.Ok("BumpTerminal МенюСбрСброс");
+            Assert.Equal("Error", t.Error("BumpTerminal МенюСбрСброс")); // the screen is empty now
+            Assert.StartsWith("Orders: 0", t.Ok("BumpTerminal МенюСбрСтатусЗагрузки"));
+            Assert.Equal("BumpTerminal Неизвестно unknown action", t.Error("BumpTerminal Неизвестно"));
+        }
+    }
+}
