@@ -56,13 +56,15 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal(2, order.Items.Count(i => i.Deleted));
             Assert.Contains("is printed", t.Error($"ChangeOrderItemAmount 0 {order.Id} - {items[0]} 5 false"));
 
-            t.Ok($"SetKitchenOrderExternalData 0 {order.Id} true MINIORB_DATE_SHOWN {DateTime.Now.AddMinutes(-5):O}",
-                $"SetKitchenOrderExternalData 0 {order.Id} true MINIORB_TIME 600");
-            Assert.Equal("600", t.Host.TryGetKitchenOrderByOrder(order).ExternalData["MINIORB_TIME"].Value);
             Assert.Equal("The order contains one or more items", t.Error($"CreateEmptyKitchenOrder 0 {order.Id}"));
-            var empty = t.NewOrder();
-            t.Ok($"CreateEmptyKitchenOrder 0 {empty.Id}");
-            Assert.Equal(empty.Id, t.Host.TryGetKitchenOrderByOrder(empty).OrderId);
+            var mobile = t.NewOrder();
+            var session = t.Host.CreateEditSession();
+            session.ChangeOrderOriginName("MOP", mobile);
+            t.Host.SubmitChanges(session, t.Processor.CashierService.GetRegisteredCashierCredentials());
+            t.Ok($"CreateEmptyKitchenOrder 0 {mobile.Id}", $"SetKitchenOrderExternalData 0 {mobile.Id} true MINIORB_DATE_SHOWN {DateTime.Today:O}",
+                $"SetKitchenOrderExternalData 0 {mobile.Id} true MINIORB_TIME 600");
+            Assert.Equal(mobile.Id, t.Host.TryGetKitchenOrderByOrder(mobile).OrderId);
+            Assert.Contains(t.Ok<ExpiredKitchenOrderDto[]>("GetExpiredKitchenOrders"), k => k.OrderNumber == mobile.Number);
 
             Assert.Contains("Кассовая смена", t.Ok("ReportMarkup CAFE_SESSION_SUMMARY_REPORT"));
             var printed = t.Host.Printed.Count;

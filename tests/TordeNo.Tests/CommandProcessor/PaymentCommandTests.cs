@@ -37,6 +37,11 @@ namespace TordeNo.Tests.CommandProcessor
             t.Ok($"PrintFiscalReceipt 1 {card.Id} Card", $"AddTenderCard 1 {card.Id} 10000");
             Assert.Equal((OrderStatus.Closed, PaymentTypeKind.Card), (card.Status, card.Payments.Single().Type.Kind));
 
+            var sbp = t.NewOrder();
+            t.Add(sbp, ("1001", 1, ""));
+            t.Ok($"PrintFiscalReceipt 1 {sbp.Id} Sbp", $"AddTenderSbp 1 {sbp.Id} 17000");
+            Assert.Equal((OrderStatus.Closed, "СБП"), (sbp.Status, sbp.Payments.Single().Type.Name));
+
             var meal = t.NewOrder();
             t.Add(meal, ("1002", 1, "Маленький"));
             t.Ok($"AddWriteOffTender 1 {meal.Id} Питание&сотрудников 201");

@@ -45,6 +45,8 @@ namespace TordeNo.Tests.CommandProcessor
         {
             using var t = new Terminal();
             t.Ok("TimeRecorder", "TimeRecorderUpdateEmployees", "TimeRecorderCountAttendances");
+            t.Error("StartConfigUpdate"); // no configuration archive was downloaded
+            Assert.Equal("Failed", t.Processor.ConfigManagerClient.Reports.Last().ReportType.ToString());
             t.Ok("CloseUiApplication");
             Assert.Equal("Сигнал завершения работы UI отправлен.", t.Processor.ConfigManagerClient.Reports.Last().Message);
             Assert.Equal("Говяжья котлета, булочка, соус", t.Ok<GetProductInfoCommandResult>($"GetProductInfo 1001 {Burger}").Description);
@@ -55,6 +57,7 @@ namespace TordeNo.Tests.CommandProcessor
                 $"SetOrderExternalData {saved.Number} {saved.Id} false SaveTime {DateTime.Now:O}");
             Assert.Contains(t.Ok<OrderDto[]>("GetCachedSavedOrders"), o => o.Id == saved.Id);
             Assert.Empty(t.Ok<OrderDto[]>("GetCachedMobileOrders"));
+            Assert.Empty(t.Ok<OrderDto[]>("GetCancelledCachedMobileOrders"));
 
             var hung = t.NewOrder();
             var active = t.NewOrder();

@@ -64,6 +64,8 @@ namespace TordeNo.Tests.CommandProcessor
 
             var byDay = t.Ok<PastOrderDto[]>($"GetPastOrdersByParams {DateTime.Now:yyyy-MM-dd} 1 0 1000000");
             Assert.Contains(byDay, o => o.Number == paid.Number);
+            Assert.Contains(t.Ok<PastOrderDto[]>($"GetPastOrdersByParamsForPrint {DateTime.Now:yyyy-MM-dd} 1 0 1000000"), o => o.Number == paid.Number);
+            Assert.Equal("The terminal type: Counter_WithCashRegister does not support saving orders.", t.Error("FindLastSaveOrderOnTerminal"));
             var employee = t.Ok<EmployeeTabNumberResult>("EmployeeTabNumber 201");
             Assert.Equal(("Петров", "Менеджер"), (employee.Username, employee.Role));
             Assert.Equal("user_not_found:999", t.Error("EmployeeTabNumber 999"));
