@@ -51,15 +51,18 @@ namespace TordeNo.Tests.DevToolsAndCaches
             Assert.Equal(("MOP", "Автораздача", 150m), (created.OriginName, created.OrderType.Name, created.Payments.Single(p => p.Type.Name == "MOP").Sum));
 
             var screen = new StringWriter();
-            var ordersBefore = host.GetOrders(true).Select(o => o.Id).ToList();
-            host.PressPluginsMenuButton("HO: Создать зависшие заказы", new TextViewManager(new StringReader("1001\n"), screen));
-            Assert.Contains("Не открыта кассовая смена", screen.ToString());
-            Assert.Equal(ordersBefore, host.GetOrders(true).Select(o => o.Id));
-
             var manager = host.Login("2222");
-            host.OpenCafeSession(manager);
+            var wasOpen = host.IsAllCafeSessionsOpen();
+            if (wasOpen)
+                host.CloseCafeSession(manager);
             try
             {
+                var ordersBefore = host.GetOrders(true).Select(o => o.Id).ToList();
+                host.PressPluginsMenuButton("HO: Создать зависшие заказы", new TextViewManager(new StringReader("1001\n"), screen));
+                Assert.Contains("Не открыта кассовая смена", screen.ToString());
+                Assert.Equal(ordersBefore, host.GetOrders(true).Select(o => o.Id));
+
+                host.OpenCafeSession(manager);
                 host.PressPluginsMenuButton("HO: Создать зависшие заказы", new TextViewManager(new StringReader("1001\n"), screen));
                 Assert.Contains("Заказы успешно оплачены!", screen.ToString());
                 var hung = host.GetOrders(true).Where(o => !ordersBefore.Contains(o.Id)).ToList();
@@ -68,7 +71,13 @@ namespace TordeNo.Tests.DevToolsAndCaches
             }
             finally
             {
-                host.CloseCafeSession(manager);
+                if (host.IsAllCafeSessionsOpen() != wasOpen)
+                {
+                    if (wasOpen)
+                        host.OpenCafeSession(manager);
+                    else
+                        host.CloseCafeSession(manager);
+                }
             }
         }
     }
