@@ -27,6 +27,7 @@ namespace TordeNo.Tests.Controller
 
         public ControllerHarness()
         {
+            ExceptionMessageProvider.Initialize(ConfigurationHelper.GetExceptionMessagesFileFullPath(), Logger);
             var settings = new Settings(new CalvaraConfigurationProvider(ConfigurationHelper.GetSettingsFileFullPath(), Logger));
             var screens = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
             Controller = new BusinessLogicControllerComponent(settings, new PerformanceActionLoggerWrapper(), screens);
@@ -68,6 +69,16 @@ namespace TordeNo.Tests.Controller
         public ViewData Press(string action)
         {
             Give(new ControllerUserActionData { controllerUserAction = action, actionGuid = Guid.NewGuid() });
+            return Take<ViewData>();
+        }
+
+        /// <summary>The command the controller sends to the model next, or null.</summary>
+        public string Call() => Take<CallModelData>()?.function;
+
+        /// <summary>Hands the controller the model's reply and returns the screen it draws next.</summary>
+        public ViewData Answer(string callResult)
+        {
+            Give(new CallResultData { callResult = callResult });
             return Take<ViewData>();
         }
 
