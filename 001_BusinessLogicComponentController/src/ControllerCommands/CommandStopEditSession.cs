@@ -22,7 +22,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             // Если был запрос на удаление заказа, то удаляем активный заказ
             if (Controller.ControllerUserAction == Id.УдалЗаказ.ToString())
             {
-                // Orders that are PrePrinted or Unknown are not deleted; only their receipt lines
+                // Orders that are PrepareSubTotal or New are not deleted; only their receipt lines
                 // are redrawn.
                 if (Controller.OrderNew.State != OrderState.PrepareSubTotal && Controller.OrderNew.State != OrderState.New)
                 {
