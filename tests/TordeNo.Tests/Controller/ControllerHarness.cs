@@ -66,9 +66,9 @@ namespace TordeNo.Tests.Controller
         }
 
         /// <summary>A press as the view sends it; returns the screen the controller draws next.</summary>
-        public ViewData Press(string action)
+        public ViewData Press(string action, string managerId = "", string managerCode = "")
         {
-            Give(new ControllerUserActionData { controllerUserAction = action, actionGuid = Guid.NewGuid() });
+            Give(new ControllerUserActionData { controllerUserAction = action, actionGuid = Guid.NewGuid(), managerId = managerId, managerCode = managerCode });
             return Take<ViewData>();
         }
 

@@ -108,7 +108,7 @@ namespace TordeNo.Tests.Controller
         public void Payment(string presses, string expected) => PressAndCheck("total", presses, expected);
 
         [Theory]
-        [InlineData("Списан", "call:WriteOffGetPaymentTypes")]
+        [InlineData("Списан", "screen:ManagerApprove")]
         [InlineData("ЕдаДляСотр", "mode:EmployeeFood")]
         public void Write_off_and_employee_meals_start_from_no_order(string presses, string expected) => PressAndCheck("none", presses, expected);
 
@@ -118,10 +118,19 @@ namespace TordeNo.Tests.Controller
         [InlineData("ОткрДняВФР|Да", "call:OpenDayFr", 0)]
         public void Cashier_session_and_day(string presses, string expected, int registerStatus) => PressAndCheck("none", presses, expected, registerStatus);
 
-        [Theory]
-        [InlineData("ВозмЗак", "screen:StornoSearchChoice")]
-        [InlineData("ИсторияЗаказов", "call:OrdersHistory")]
-        public void Storno_and_history(string presses, string expected) => PressAndCheck("none", presses, expected);
+        [Fact]
+        public void Storno_and_history()
+        {
+            var harness = Start("none");
+            // A refund needs the manager: his id and code go to the model, its approval opens the search.
+            Assert.Equal(WindowState.ManagerApprove, harness.Press("ВозмЗак").WindowState);
+            harness.Press("ManagerApprove", "1", "1234");
+            Assert.Equal("CheckManagerPermissions 1 1234", harness.Call());
+            Assert.Equal(WindowState.StornoSearchChoice, harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("CheckManagerPermissions") { CommandResultType = CommandResultTypes.Ok, Value = "True" })).WindowState);
+            harness.Press("Назад");
+            harness.Press("ИсторияЗаказов");
+            Assert.Equal("OrdersHistory ", harness.Call());
+        }
 
         [Theory]
         [InlineData("Доставка", "mode:Delivery")]
