@@ -64,7 +64,10 @@ namespace TordeNo.Tests.Controller
                 TotalTimeStamp = order == "total" ? DateTime.Now.ToString("O") : null, IsTotalScreenLast = order == "total" ? "True" : null,
                 Items = new List<ItemDto> { new ItemDto { Id = Guid.NewGuid(), Article = "100", Amount = 1, Name = "Бургер", Cost = 15000, ResultSum = 15000, Size = "Средний" } }
             };
-            harness.Answer(order == "none" ? XmlSerializerHelper.Serialize(new CommandResult("GetLastOrder")) : ControllerHarness.Result("GetLastOrder", lastOrder));
+            var view = harness.Answer(order == "none" ? XmlSerializerHelper.Serialize(new CommandResult("GetLastOrder")) : ControllerHarness.Result("GetLastOrder", lastOrder));
+            // The restored order is on the receipt; at its total the payment screen is open.
+            Assert.Equal(order != "none", view.ReceiptLines.Contains("БУРГЕР"));
+            Assert.Equal(order == "total" ? WindowState.Tender : WindowState.Products, view.WindowState);
             Assert.Null(harness.Call());
             return harness;
         }
