@@ -72,6 +72,7 @@ namespace Brarovo.Front.Api.TordeNo
             var perfActLog = new PerformanceActionLoggerWrapper();
             var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
             AddComponent(nameof(BusinessLogicControllerComponent), () => new BusinessLogicControllerComponent(Settings, perfActLog, screensProvider));
+            AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
 
             schedulerTask = Task.Run(() =>
             {
