@@ -1,6 +1,6 @@
 using CommandProcessorComponent.Interfaces;
-using Integration.MopLoyaltyPlugin;
-using Integration.MopLoyaltyPlugin.RequestResponse;
+using Integration.AdvPlugin;
+using Integration.AdvPlugin.Common;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Promo;
@@ -11,9 +11,9 @@ namespace CommandProcessorComponent.CommandHandlers
 {
     public class CancelApplyLoyaltyPointsHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
 
-        public CancelApplyLoyaltyPointsHandler(MopLoyaltyService advService)
+        public CancelApplyLoyaltyPointsHandler(AdvService advService)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
         }
@@ -48,7 +48,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
             var orderId = Brarovo.Front.Api.TordeNo.Common.ValueObjects.OrderId.CreateFromCommandArgument(array[2]);
 
-            return new CancelApplyLoyaltyPoints((Brarovo.Front.Api.Data.Common.CookingPlaceType)cookingPlaceType, orderId);
+            return new CancelApplyLoyaltyPoints(cookingPlaceType, orderId);
         }
     }
 }

@@ -4,19 +4,18 @@ using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Promo;
-using Integration.MopLoyaltyPlugin;
-using Integration.MopLoyaltyPlugin.RequestResponse;
+using Integration.AdvPlugin;
+using Integration.AdvPlugin.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
     public class GetOrderTipsHandler : IPluginCommandHandler
     {
-        private readonly MopLoyaltyService advService;
+        private readonly AdvService advService;
 
-        public GetOrderTipsHandler(MopLoyaltyService advService)
+        public GetOrderTipsHandler(AdvService advService)
         {
             this.advService = advService ?? throw new ArgumentNullException(nameof(advService));
         }
@@ -29,7 +28,7 @@ namespace CommandProcessorComponent.CommandHandlers
         {
             var cmd = CreateCommand(serializedCommandWithArguments);
 
-            var result = new CommandResult(nameof(Entities.Commands.GetOrderTips));
+            var result = new CommandResult(nameof(GetOrderTips));
 
             // OrderId.Value is read directly, so an argument that yields no value fails before any
             // request is made.

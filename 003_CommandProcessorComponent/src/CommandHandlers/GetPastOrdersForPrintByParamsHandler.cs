@@ -3,12 +3,11 @@ using System.Linq;
 using CommandProcessorComponent.Interfaces;
 using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
-using InterComponentContracts.Dto.OrderHistory;
+using Brarovo.Front.Api.TordeNo.Common.Dto.OrderHistory;
 using InterComponentServices.Interfaces;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
-using Entities = Brarovo.Front.Api.TordeNo.Common.Entities;
 
 namespace CommandProcessorComponent.CommandHandlers
 {
@@ -36,7 +35,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 SearchParams = searchParams
             };
 
-            var result = new CommandResult(nameof(Entities.Commands.GetPastOrdersByParamsForPrint));
+            var result = new CommandResult(nameof(GetPastOrdersByParamsForPrint));
             try
             {
                 DateTime beginTime = new DateTime(
@@ -51,7 +50,7 @@ namespace CommandProcessorComponent.CommandHandlers
                     command.SearchParams.SelectedDate.Day, 23, 59, 59);
                 // Unlike the storno search, the payment filter is applied to mapped DTOs, so every
                 // order of the day is mapped first.
-                var pastOrders = PluginContext.Operations.GetPastOrders(before: endTime, after: beginTime);
+                var pastOrders = PluginContext.Operations.GetPastOrders(to: endTime, from: beginTime);
 
                 // A null list is treated the same as an empty one and answered with "false".
                 if (pastOrders != null && pastOrders.Count > 0)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CommandProcessorComponent.Interfaces;
+using InterComponentContracts.Commands;
 using InterComponentContracts.Dto;
 using Brarovo.Front.Api.Data.Payments;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
@@ -26,7 +27,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var commandResult = new CommandResult(nameof(WriteOffGetPaymentTypes));
 
             List<IPaymentType> paymentTypes = ctx.ScopedOperationService.GetPaymentTypes()
-                .Where(pt => pt.Kind == PaymentTypeKind.Write_Off && pt.Name != settings.PaymentTypes.EmployeeMealsPaymentTypeName).ToList();
+                .Where(pt => pt.Kind == PaymentTypeKind.Writeoff && pt.Name != settings.PaymentTypes.EmployeeMealsPaymentTypeName).ToList();
            
             if (paymentTypes.Any())
             {

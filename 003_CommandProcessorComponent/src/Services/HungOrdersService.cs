@@ -14,6 +14,8 @@ namespace CommandProcessorComponent.Services
     using Brarovo.Front.Api.Data.Security;
     using Brarovo.Front.Api.Editors;
     using Brarovo.Front.Api.TordeNo.Common;
+    using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
+    using Entities.Exceptions;
 
     /// <summary>
     /// Finds unpaid open orders and deliveries created by this terminal and removes them, skipping
@@ -32,6 +34,28 @@ namespace CommandProcessorComponent.Services
         private readonly DeliveryStatus[] deliveryDeletableStatus = { DeliveryStatus.New, DeliveryStatus.WaitCooking, DeliveryStatus.Ready, DeliveryStatus.Cooking };
 
         /// <summary>
+        /// The removal type and the delivery cancel cause are found once, as the other services
+        /// here do: the configured removal type, and the first cancel cause the host returns.
+        /// </summary>
+        public HungOrdersService(IOperationService operationService, ILogger log, CashConfiguration cashConfiguration, Settings settings, OrderMapService orderMapService, OrderStorageManager orderStorageManager)
+        {
+            if (operationService == null)
+                throw new ArgumentNullException(nameof(operationService));
+            if (settings == null)
+                throw new ArgumentNullException(nameof(settings));
+            this.log = log ?? throw new ArgumentNullException(nameof(log));
+            this.cashConfiguration = cashConfiguration ?? throw new ArgumentNullException(nameof(cashConfiguration));
+            this.orderMapService = orderMapService ?? throw new ArgumentNullException(nameof(orderMapService));
+            this.orderStorageManager = orderStorageManager ?? throw new ArgumentNullException(nameof(orderStorageManager));
+            this.mobileOrderOriginName = settings.Common.MobileOrderOriginName;
+            this.autoOrderName = settings.OrderTypeNames.AutoOrderName;
+            this.removalType = operationService.GetActiveRemovalTypes().FirstOrDefault(ax => ax.Name == settings.ItemRemovalOptions.RemovalAfterPrintingWithoutWriteOffName)
+                ?? throw new CalvaraConfigurationException($"Could not found removal type by name : '{settings.ItemRemovalOptions.RemovalAfterPrintingWithoutWriteOffName}'. Check iiko office.");
+            this.deliveryCancelCause = operationService.GetDeliveryCancelCauses().FirstOrDefault()
+                ?? throw new CalvaraConfigurationException("Could not found cancel cause for delivery order. Check in iiko office.");
+        }
+
+        /// <summary>
         /// Never throws: failures of one order are logged and the rest continue, and any other
         /// failure is logged as an error.
         /// </summary>
@@ -48,7 +72,7 @@ namespace CommandProcessorComponent.Services
                 {
                     // Mobile orders of the auto order type are kept while still unprinted; once
                     // printed they fall through to the normal checks.
-                    if (order.Status == OrderStatus.NOT_PRINTED &&
+                    if (order.Status == OrderStatus.New &&
                         order.OriginName == this.mobileOrderOriginName)
                     {
                         if (order.OrderType?.Name == this.autoOrderName)
@@ -65,7 +89,7 @@ namespace CommandProcessorComponent.Services
                         continue;
                     }
 
-                    if (order.Status != OrderStatus.NOT_PRINTED && order.Status != OrderStatus.BILL_PRINTED)
+                    if (order.Status != OrderStatus.New && order.Status != OrderStatus.Bill)
                     {
                         continue;
                     }
@@ -85,7 +109,7 @@ namespace CommandProcessorComponent.Services
 
                     var orderConfig = this.orderMapService.Create(order);
                     // An order whose auto-order flow is still in process is left alone.
-                    if (orderConfig.AutoOrderStatus == AutoOrderStatusTypes.InProcess)
+                    if (orderConfig.AutoOrderStatus == AutoOrderStatusTypes.Saved)
                     {
                         continue;
                     }
@@ -133,7 +157,7 @@ namespace CommandProcessorComponent.Services
         {
             // The order is reloaded in each step so each sees the state left by the previous one.
             var order = scopedOperationService.GetOrderById(orderId);
-            if (order.Status == OrderStatus.BILL_PRINTED)
+            if (order.Status == OrderStatus.Bill)
             {
                 scopedOperationService.CancelBill(order, credentials);
             }

@@ -28,7 +28,7 @@ namespace TordeNo.Tests.Base
         {
             var settings = new Settings(new CalvaraConfigurationProvider(ConfigurationHelper.GetSettingsFileFullPath(), Logger));
 
-            Assert.Equal(OrderOriginTypes.Pos, settings.Common.OrderOrigin);
+            Assert.Equal(OrderOriginTypes.Counter, settings.Common.OrderOrigin);
             Assert.Equal(100000, settings.Common.CashSumLimit);
             Assert.Single(settings.PaymentRefundOptions.PaymentRefunds);
             Assert.Equal(6, settings.DeliveryOperatorsOptions.Operators[0].OrderNumberLength);
