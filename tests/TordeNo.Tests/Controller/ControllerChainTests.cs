@@ -1,0 +1,34 @@
+using Entities.Enums;
+using Xunit;
+
+namespace TordeNo.Tests.Controller
+{
+    /// <summary>
+    /// The controller with the model, the mediator and the command processor over the host stand-in.
+    /// </summary>
+    [Collection("Host")]
+    public class ControllerChainTests
+    {
+        [Fact]
+        public void An_order_entered_at_the_controller_is_kept_by_the_host_and_saved_for_payment_at_its_total()
+        {
+            using var rig = new ChainRig();
+            Assert.True(rig.Harness.Controller.CashTerminalData.IsCashierLogged);
+            rig.SendProducts();
+
+            var view = rig.Press("AddProduct 1003 0 Средний");
+            Assert.Contains("КОЛА СР;90.00", view.ReceiptLines);
+            var order = rig.HostOrder();
+            Assert.Single(order.Items);
+            Assert.Equal(90, order.ResultSum);
+
+            // A counter without a cash register only takes the order to its total and hands it on.
+            view = rig.Press("ИтогЗл");
+            Assert.Equal((WindowState.Function, "ЭкранПередачи"), (view.WindowState, view.Screen));
+            Assert.Equal("True", order.TryGetOrderExternalDataByKey("ORDER_TOTAL_SCREEN"));
+
+            rig.Press("ПЕРЕДАЧА");
+            Assert.False(string.IsNullOrEmpty(order.TryGetOrderExternalDataByKey("SaveTime")));
+        }
+    }
+}
