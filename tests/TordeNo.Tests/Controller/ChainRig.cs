@@ -48,6 +48,7 @@ namespace TordeNo.Tests.Controller
 
         public readonly ControllerHarness Harness = new ControllerHarness();
         public readonly InMemoryHost Host = TestHost.Attached;
+        public readonly CashierService Cashier;
         private readonly ViewSide view = new ViewSide();
         private readonly Component[] components;
         private readonly InterComponentServices.ProductWithComboDataProvider products;
@@ -64,7 +65,7 @@ namespace TordeNo.Tests.Controller
             products = services.ProductWithComboDataProvider;
             var cashSum = new CashSumService(Host, configuration, logger);
             var printer = new PrinterService(Host, logger, false);
-            var cashier = new CashierService(Host, logger, settings.CashierPermissionCodes, cashSum, printer, configuration);
+            var cashier = Cashier = new CashierService(Host, logger, settings.CashierPermissionCodes, cashSum, printer, configuration);
             var storage = new OrderStorageManager(Host, logger, configuration, settings);
             var empty = Array.Empty<OrderDto>();
             var provider = new CommandHandlerProviderFactory(cashier, cashSum, logger, settings, services.ComboDataService,
@@ -149,6 +150,11 @@ namespace TordeNo.Tests.Controller
         /// <summary>The host's copy of the order the controller has open.</summary>
         public Brarovo.Front.Api.Data.Orders.IOrder HostOrder() => Host.GetOrderById(Guid.Parse(Harness.Controller.OrderNew.InternalOrder.Guid));
 
-        public void Dispose() => services.Dispose();
+        public void Dispose()
+        {
+            if (Cashier.IsCashierRegistered())
+                Cashier.UnregisterCashier();
+            services.Dispose();
+        }
     }
 }

@@ -30,5 +30,23 @@ namespace TordeNo.Tests.Controller
             rig.Press("ПЕРЕДАЧА");
             Assert.False(string.IsNullOrEmpty(order.TryGetOrderExternalDataByKey("SaveTime")));
         }
+    
+        [Fact]
+        public void Deleting_the_order_and_closing_the_cashiers_shift_reach_the_host()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            rig.Press("AddProduct 1003 0 Средний");
+            var order = rig.HostOrder();
+            Assert.Single(order.Items);
+
+            rig.Press("УдалЗаказ");
+            Assert.Empty(order.Items);
+
+            Assert.Equal(WindowState.Confirm, rig.Press("СнятКассир").WindowState);
+            rig.Press("Да");
+            Assert.False(rig.Harness.Controller.CashTerminalData.IsCashierLogged);
+            Assert.False(rig.Cashier.IsCashierRegistered());
+        }
     }
 }
