@@ -59,7 +59,7 @@ namespace CompiledAvaloniaXaml {
                 Value = global::Avalonia.Layout.HorizontalAlignment.Center});
             downPanelLabelStyle.Add(new global::Avalonia.Styling.Setter {
                 Property = global::Avalonia.Controls.Primitives.TemplatedControl.FontFamilyProperty,
-                Value = new global::Avalonia.Media.FontFamily(baseUri, "avares://FrontLightning.Common/Assets/Fonts/arial-fonts#Arial")});
+                Value = new global::Avalonia.Media.FontFamily(baseUri, "avares://FrontLightning.Common/Assets/Fonts/arial-fonts#Arial, Liberation Sans")});
             e.Add(downPanelLabelStyle);
             
             // TextBlock has no content alignment. It is centred within its parent instead, and the
@@ -78,7 +78,7 @@ namespace CompiledAvaloniaXaml {
                 Value = new global::Avalonia.Thickness(0.0, 3.0, 0.0, 3.0)});
             downPanelTextStyle.Add(new global::Avalonia.Styling.Setter {
                 Property = global::Avalonia.Controls.TextBlock.FontFamilyProperty,
-                Value = new global::Avalonia.Media.FontFamily(baseUri, "avares://FrontLightning.Common/Assets/Fonts/arial-fonts#Arial")});
+                Value = new global::Avalonia.Media.FontFamily(baseUri, "avares://FrontLightning.Common/Assets/Fonts/arial-fonts#Arial, Liberation Sans")});
             e.Add(downPanelTextStyle);
             
             // Must stay after the label style above. Both match a Label with lb_count inside the

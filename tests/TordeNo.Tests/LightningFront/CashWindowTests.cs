@@ -5,6 +5,7 @@ using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.ReactiveUI;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
@@ -17,6 +18,7 @@ using POS.Models;
 using POS.Models.Interfaces;
 using POS.ViewModels.Cash.Components;
 using POS.ViewModels.Interfaces;
+using POS.Views;
 using Xunit;
 
 [assembly: AvaloniaTestApplication(typeof(TordeNo.Tests.LightningFront.HeadlessApp))]
@@ -54,7 +56,8 @@ namespace TordeNo.Tests.LightningFront
         public void A_screen_fills_the_cash_windows_zones_and_a_press_becomes_the_agents_input()
         {
             var viewModel = App.CreateViewModel(out var agentModel);
-            viewModel.LetsGo(string.Empty);
+            var window = new CashWindow { DataContext = viewModel };
+            window.Show(); // OnOpened calls LetsGo
 
             var screens = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), LogManager.GetLogger("test"));
             var viewAction = new ViewActionComponent(agentModel.DataResiver, screens, new PerformanceActionLoggerWrapper()) { ScreenContent = ScreenXml() };
@@ -67,6 +70,9 @@ namespace TordeNo.Tests.LightningFront
             Assert.Equal(("2", "Чизбургер", "150.00"), (position.Count, position.Name, position.Price));
             Assert.Equal("без лука", Assert.Single(position.Positions).Name);
             Assert.Equal("17", check.NumberOrder);
+            var texts = window.GetVisualDescendants().OfType<Avalonia.Controls.TextBlock>().Select(t => t.Text).ToList();
+            Assert.Contains("17", texts);
+            Assert.Contains("Кола", texts);
 
             var zoneC = (POS.ViewModels.Cash.Zones.ZoneCViewModel)viewModel.ZoneC;
             Assert.Equal("Иванова", ((CashierHeaderViewModel)zoneC.CashierHeaderViewModel).Employee);
@@ -77,7 +83,7 @@ namespace TordeNo.Tests.LightningFront
             buttons[0].Action();
             var input = Assert.IsType<NormalWindowInput>(agentModel.Agent.UserActionsComponent.Input);
             Assert.Equal("Чизбургер", input.blockInput.buttonId);
-            viewModel.OnClosed();
+            window.Close();
         }
     }
 }
