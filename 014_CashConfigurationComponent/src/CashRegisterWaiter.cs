@@ -4,6 +4,7 @@ using System.Threading;
 using NLog;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Device.Tasks;
+using Brarovo.Front.Api.Extensions;
 
 namespace CashConfigurationComponent
 {
@@ -44,7 +45,7 @@ namespace CashConfigurationComponent
                 TimeSpan.FromMinutes(cashRegisterGetStatusTimeoutInMinutes));
 
             if (!cashRegisterIsInit)
-                logger.Warn("Could not get cash register status. From: {0}, with id: {1}", cashRegister.Name,
+                logger.Warn("Could not get cash register status. From: {0}, with id: {1}", cashRegister.FriendlyName,
                     cashRegister.Id);
 
             return cashRegisterIsInit;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Configuration.Models;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
 using ComponentBase;
@@ -18,7 +19,7 @@ namespace Brarovo.Front.Api.TordeNo
     /// The class the host loads: reads and validates the configuration, builds the components,
     /// adds them to one scheduler and runs it until the host unloads the plugin.
     /// </summary>
-    public sealed class TordeNoPlugin : IFrontPlugin
+    public sealed partial class TordeNoPlugin : IFrontPlugin
     {
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
@@ -35,9 +36,10 @@ namespace Brarovo.Front.Api.TordeNo
         public TordeNoPlugin()
         {
             Logger.Info("TordeNo plugin is starting.");
+            ConfigurationValidationResult validationResult;
             try
             {
-                var validationResult = new ConfigurationValidationService(Logger).Validate();
+                validationResult = new ConfigurationValidationService(Logger).Validate();
                 if (validationResult.HasErrors)
                 {
                     Logger.Warn("Configuration warnings: {0}", validationResult.GetErrorMessages());
@@ -57,6 +59,7 @@ namespace Brarovo.Front.Api.TordeNo
             try
             {
                 Services = new PluginServices(Settings, PluginContext.Operations, Logger);
+                AddComponents(validationResult);
             }
             catch (Exception ex)
             {
