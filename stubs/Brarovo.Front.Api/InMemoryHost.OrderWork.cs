@@ -163,7 +163,7 @@ namespace Brarovo.Front.Api
                 order.Revision++;
             }
 
-            RaiseOrdersChanged(new[] { order });
+            RaiseOrderChanged(new[] { order });
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Brarovo.Front.Api
                     order.Revision++;
             }
 
-            RaiseOrdersChanged(result.Orders.Values);
+            RaiseOrderChanged(result.Orders.Values);
             return result;
         }
 

@@ -75,7 +75,7 @@ namespace TordeNo.Tests.Plugin
             settings.PluginSettings.LightningConfigManagerFeatureEnabled = true;
             var secondary = new CashConfiguration(false, CashTypes.Counter_WithCashRegister, host.Data.HostTerminal, "Касса 2", "Касса 1", 1);
             var scheduler = new Scheduler();
-            var components = TordeNoPlugin.AddComponents(scheduler, settings, new PluginServices(settings, host, TestHost.Logger), host, host, secondary, new LightningConfigManagerClient(),
+            var components = TordeNoPlugin.AddComponents(scheduler, settings, new Brarovo.Front.Api.TordeNo.PluginServices(settings, host, TestHost.Logger), host, host, secondary, new LightningConfigManagerClient(),
                 new ConfigurationValidationResult(new List<ValidationResult>()));
             scheduler.AddComponent(new Partner(new StartMailHealthCommandData()));
             scheduler.AddComponent(new Partner(new InitCommandProcessorData(), new CommandProcessorInitResultData { IsInitializedSuccess = true }));

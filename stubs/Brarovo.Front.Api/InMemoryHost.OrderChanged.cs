@@ -1,7 +1,7 @@
-// Stand-in for the cash-register host's API and the host itself: the notification of changed orders,
-// raised for each order a submitted edit session created or changed.
+// Stand-in for the cash-register host: the change notification it raises for each order a submit creates or changes.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reactive.Subjects;
 using Brarovo.Front.Api.Data.Common;
 using Brarovo.Front.Api.Data.Orders;
@@ -21,11 +21,12 @@ namespace Brarovo.Front.Api
         public IObservable<EntityChangedEventArgs<IOrder>> OrderChanged => orderChanged;
 
         /// <summary>
-        /// Called once the session's changes are applied: this terminal made them.
+        /// Called after a submit: the orders it touched were last changed on this terminal; an order at its
+        /// first revision was created by it.
         /// </summary>
-        private void RaiseOrdersChanged(IEnumerable<Order> submitted)
+        private void RaiseOrderChanged(IEnumerable<Order> changed)
         {
-            foreach (var order in submitted)
+            foreach (var order in changed)
             {
                 order.LastChangedTerminalId = Data.HostTerminal;
                 orderChanged.OnNext(new EntityChangedEventArgs<IOrder>(order, order.Revision == 1 ? EntityEventType.Created : EntityEventType.Updated));
@@ -38,9 +39,12 @@ namespace Brarovo.Front.Api.Data.Orders
 {
     public partial interface IOrder
     {
-        /// <summary>
-        /// The terminal whose submitted session changed the order last.
-        /// </summary>
+        DateTime? BillTime { get; }
+
+        DateTime? CloseTime { get; }
+
+        IReadOnlyList<IOrderItem> RemovedItems { get; }
+
         Guid LastChangedTerminalId { get; }
     }
 }
@@ -49,6 +53,10 @@ namespace Brarovo.Front.Api.Host
 {
     public partial class Order
     {
+        public DateTime? BillTime { get; internal set; }
+
+        public IReadOnlyList<IOrderItem> RemovedItems => ItemList.OfType<OrderProductItem>().Where(i => i.Deleted).ToList<IOrderItem>();
+
         public Guid LastChangedTerminalId { get; internal set; }
     }
 }
