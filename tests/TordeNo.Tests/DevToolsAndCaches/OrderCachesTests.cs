@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Front.Api;
 using Brarovo.Front.Api.Data.Common;
 using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.Data.Security;
 using Brarovo.Front.Api.TordeNo;
+using Brarovo.Front.Api.TordeNo.Common.ValueObjects;
+using Brarovo.Front.Api.TordeNo.Services;
+using InterComponentContracts.Dto.Order;
+using NLog;
 using CommandProcessorComponent;
 using InterComponentServices.Interfaces;
 using TordeNo.Tests.Services;
@@ -66,6 +71,30 @@ namespace TordeNo.Tests.DevToolsAndCaches
             host.DeleteOrder(cancelled, cashier);
             Assert.Empty(Ids(caches.MobileOrders));
             Assert.Equal(new[] { cancelledBefore.Id, cancelled.Id }.OrderBy(i => i), Ids(caches.CancelledMobileOrders).OrderBy(i => i));
+        }
+
+        private static OrderDto Opened(TimeSpan ago) => new OrderDto { Id = Guid.NewGuid(), OpenTime = DateTime.Now - ago };
+
+        [Fact]
+        public void Cancelled_mobile_cache_drops_orders_opened_before_its_max_age()
+        {
+            var fresh = Opened(TimeSpan.FromMinutes(5));
+            using var cache = new ExpiringOrderCacheRepository(new[] { Opened(TimeSpan.FromHours(3)), fresh }, TimeSpan.FromHours(2), LogManager.GetCurrentClassLogger());
+            var counts = new List<int>();
+            cache.OnOrderCountChanged.Subscribe(counts.Add);
+
+            Assert.Equal(new[] { fresh }, cache.GetAllOrders());
+
+            var late = Opened(TimeSpan.FromHours(2) + TimeSpan.FromMinutes(1));
+            cache.AddOrUpdate(new OrderId(late.Id), late);
+            cache.AddOrUpdate(new OrderId(fresh.Id), fresh with { OrderNumber = 7 });
+            Assert.Equal(1, cache.GetOrderCount());
+            Assert.Equal(7, cache.GetAllOrders()[0].OrderNumber);
+            Assert.Equal(new[] { 2, 1 }, counts);
+
+            cache.RemoveOrder(new OrderId(fresh.Id));
+            cache.RemoveOrder(new OrderId(fresh.Id));
+            Assert.Equal(new[] { 2, 1, 0 }, counts);
         }
     }
 }
