@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using Brarovo.Front.Api.TordeNo.Configuration.Models;
 using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using BusinessLogicComponent;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
@@ -36,9 +37,10 @@ namespace Brarovo.Front.Api.TordeNo
         public TordeNoPlugin()
         {
             Logger.Info("TordeNo plugin is starting.");
+            ConfigurationValidationResult validationResult;
             try
             {
-                var validationResult = new ConfigurationValidationService(Logger).Validate();
+                validationResult = new ConfigurationValidationService(Logger).Validate();
                 if (validationResult.HasErrors)
                 {
                     Logger.Warn("Configuration warnings: {0}", validationResult.GetErrorMessages());
@@ -59,6 +61,7 @@ namespace Brarovo.Front.Api.TordeNo
             {
                 Services = new PluginServices(Settings, PluginContext.Operations, Logger);
                 CashConfiguration = CreateCashConfiguration();
+                AddComponents(validationResult);
             }
             catch (Exception ex)
             {
