@@ -18,12 +18,12 @@ namespace Brarovo.Front.Api.TordeNo
     public sealed class CommandProcessorServices : IDisposable
     {
         public CommandProcessorServices(Settings settings, CashConfiguration cashConfiguration, PluginServices services,
-            IOperationService operations, INotificationService notifications, ILogger logger)
+            IOperationService operations, INotificationService notifications, LightningConfigManagerClient configManagerClient, ILogger logger)
         {
             CashSumService = new CashSumService(operations, cashConfiguration, logger);
             PrinterService = new PrinterService(operations, logger, cashConfiguration.IsConfigWithCashRegister);
             CashierService = new CashierService(operations, logger, settings.CashierPermissionCodes, CashSumService, PrinterService, cashConfiguration);
-            ConfigManagerClient = new LightningConfigManagerClient();
+            ConfigManagerClient = configManagerClient;
             KdsBalancerService = new KdsBalancerService(settings.PluginLicenseModuleIdentifiers.KdsPluginModuleId, logger, cashConfiguration.IsMainCashTerminal);
             OrderStorageManager = new OrderStorageManager(operations, logger, cashConfiguration, settings);
             OrderServiceReadonlyMethods = new OrderServiceReadonlyMethods(operations, settings);

@@ -25,7 +25,9 @@ namespace Brarovo.Front.Api.TordeNo
     {
         private void AddComponents(ConfigurationValidationResult validationResult)
         {
-            AddComponents(scheduler, Settings, Services, PluginContext.Operations, PluginContext.Notifications, CashConfiguration, new LightningConfigManagerClient(), validationResult,
+            ConfigManagerClient = new LightningConfigManagerClient();
+            BuildCommandProcessorServices();
+            AddComponents(scheduler, Settings, Services, PluginContext.Operations, PluginContext.Notifications, CashConfiguration, ConfigManagerClient, validationResult,
                 CommandProcessorServices?.OrderCaches.SavedOrders);
         }
 
@@ -34,8 +36,7 @@ namespace Brarovo.Front.Api.TordeNo
         /// where they pair by their messages' data types. Returns the components added.
         /// </summary>
         internal static List<Component> AddComponents(Scheduler scheduler, Settings settings, PluginServices services, IOperationService operations, INotificationService notifications,
-            CashConfiguration configuration, LightningConfigManagerClient configManager, ConfigurationValidationResult validationResult,
-            IOrderCacheRepository savedOrders = null)
+            CashConfiguration configuration, LightningConfigManagerClient configManager, ConfigurationValidationResult validationResult, IOrderCacheRepository savedOrders = null)
         {
             var added = new List<Component>();
             var agentEnabled = settings.PluginSettings.AgentEnabled;

@@ -61,7 +61,6 @@ namespace Brarovo.Front.Api.TordeNo
             {
                 Services = new PluginServices(Settings, PluginContext.Operations, Logger);
                 CashConfiguration = CreateCashConfiguration();
-                AddCommandProcessor();
                 AddComponents(validationResult);
             }
             catch (Exception ex)
@@ -79,6 +78,7 @@ namespace Brarovo.Front.Api.TordeNo
             var screensProvider = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), Logger);
             AddComponent(nameof(BusinessLogicControllerComponent), () => new BusinessLogicControllerComponent(Settings, perfActLog, screensProvider));
             AddComponent(nameof(ViewComponent), () => new ViewComponent.ViewComponent(Settings, perfActLog, screensProvider));
+            AddCommandProcessor();
 
             schedulerTask = Task.Run(() =>
             {

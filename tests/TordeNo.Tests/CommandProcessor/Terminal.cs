@@ -29,7 +29,7 @@ namespace TordeNo.Tests.CommandProcessor
             Config.SetRestaurantSection(new RestaurantConfigurationFactory(Settings.OrderOriginMappings, Host).BuildHostRestaurantSection(Settings.Common.OrderOrigin));
             Services = new Brarovo.Front.Api.TordeNo.PluginServices(Settings, Host, Logger);
             Services.ProductWithComboDataProvider.CreateData(); // as the product cache (032) does at its start
-            Processor = new CommandProcessorServices(Settings, Config, Services, Host, Host, Logger);
+            Processor = new CommandProcessorServices(Settings, Config, Services, Host, Host, new Brarovo.Front.Api.LightningConfigManager.Contracts.LightningConfigManagerClient(), Logger);
             Component = new CommandProcessorComponent.CommandProcessorComponent(Host, Logger, Settings, Config, Processor.CashierService,
                 Processor.PrinterService, Processor.CashSumService, Services.SharedOperationService, Processor.HandlerProviderFactory.Create());
             Component.InitDependency();
