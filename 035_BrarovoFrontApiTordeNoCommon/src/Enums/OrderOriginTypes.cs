@@ -33,25 +33,5 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         /// Мобильное приложение
         /// </summary>
         Mobile,
-        /// <summary>
-        /// Доставка
-        /// </summary>
-        Delivery,
-        /// <summary>
-        /// Самовывоз
-        /// </summary>
-        Pickup,
-        /// <summary>
-        /// Служба доставки: доставка
-        /// </summary>
-        DeliveryServiceDelivery,
-        /// <summary>
-        /// Служба доставки: самовывоз
-        /// </summary>
-        DeliveryServicePickup,
-        /// <summary>
-        /// Служба доставки: экспресс
-        /// </summary>
-        DeliveryServiceExpress,
     }
 }
