@@ -79,17 +79,19 @@ namespace TordeNo.Tests.CommandProcessor
         {
             using var t = new Terminal();
             var terminals = t.Ok<GetKitchenTerminalsResult>($"GetKitchenTerminals {Kitchen}").Terminals;
-            Assert.Equal(new[] { "K1", "K2", "DTR1" }, terminals.Select(k => k.Code));
-            Assert.True(t.Ok<GetKitchenStatusResult>("GetKitchenStatuses").Kitchens.Single().IsActive);
+            Assert.Equal(new[] { "KVS1", "KVS2", "KVS3", "KVS4" }, terminals.Select(k => k.Code));
+            Assert.True(t.Ok<GetKitchenStatusResult>("GetKitchenStatuses").Kitchens.First(k => k.Id == Kitchen).IsActive);
             var switched = t.Ok<SwitchTerminalResult>($"SwitchKitchen {Kitchen} false {terminals[0].Id}");
             Assert.False(switched.KitchenGroupIsActive);
             t.Ok($"SwitchKitchen {Kitchen} true {terminals[0].Id}");
-            Assert.Contains("TerminalCodeDTRunnerActive", t.Error("CallKdsBalancerPlugin TurnOn")); // the shipped codes are not KVS codes
+            t.Ok("CallKdsBalancerPlugin TurnOn"); // the DT runner's terminals on, the others off
+            Assert.Equal(new[] { "KVS3", "KVS4" }, t.Ok<BumpTerminalDto[]>("BumpTerminal МенюСбрВыбрТерм").Select(b => b.Code));
+            t.Ok("CallKdsBalancerPlugin TurnOff");
 
-            var bump = t.Ok<BumpTerminalDto[]>("BumpTerminal МенюСбрВыбрТерм").Single();
-            Assert.Equal("K1", bump.Code);
+            var bump = t.Ok<BumpTerminalDto[]>("BumpTerminal МенюСбрВыбрТерм").First();
+            Assert.Equal("KVS1", bump.Code);
             t.Ok($"BumpTerminal МенюСбрУстТерм {bump.RegisteredExternalOperation}");
-            RemoteController.ShowOrder("K1", "order 1");
+            RemoteController.ShowOrder("KVS1", "order 1");
             t.Ok("BumpTerminal МенюСбрСброс");
             Assert.Equal("Error", t.Error("BumpTerminal МенюСбрСброс")); // the screen is empty now
             Assert.StartsWith("Orders: 0", t.Ok("BumpTerminal МенюСбрСтатусЗагрузки"));

@@ -48,5 +48,14 @@ namespace TordeNo.Tests.Controller
             Assert.False(rig.Harness.Controller.CashTerminalData.IsCashierLogged);
             Assert.False(rig.Cashier.IsCashierRegistered());
         }
+
+        [Fact]
+        public void The_kitchen_menu_opens_on_the_kitchens_the_kds_balancer_reports()
+        {
+            using var rig = new ChainRig();
+            var view = rig.Press("МенюУпрКухн");
+            Assert.Equal((WindowState.Function, "МенюУпрКухн"), (view.WindowState, view.Screen));
+            Assert.True(rig.Harness.Controller.MultipleKitchenService.IsAllKitchenEnabled());
+        }
     }
 }

@@ -22,17 +22,17 @@ namespace TordeNo.Tests.Services
             _ = Attached;
             var kds = new KdsBalancerService(3, Logger, isHostTerminalMain: false);
 
-            var kitchen = Assert.Single(kds.GetKitchensStatuses().Kitchens);
+            var kitchen = kds.GetKitchensStatuses().Kitchens[0];
             Assert.Equal("Гриль", kitchen.Queues.Single().Name);
-            var k1 = kds.GetKitchenTerminals(kitchen.Id).Terminals.Single(t => t.Code == "K1");
+            var k1 = kds.GetKitchenTerminals(kitchen.Id).Terminals.Single(t => t.Code == "KVS1");
             var switched = kds.SwitchKitchenGroupAndTerminals(kitchen.Id, false, new[] { k1.Id });
-            Assert.Equal((false, "K1", false), (switched.KitchenGroupIsActive, switched.Terminals.Single().Code, switched.Terminals[0].IsActive));
-            Assert.False(kds.GetTerminals().Single(t => t.Code == "K1").Enabled);
+            Assert.Equal((false, "KVS1", false), (switched.KitchenGroupIsActive, switched.Terminals.Single().Code, switched.Terminals[0].IsActive));
+            Assert.False(kds.GetTerminals().Single(t => t.Code == "KVS1").Enabled);
 
-            Assert.Equal("ok", kds.SetBatchTerminalStatus(new[] { "K1", "K2" }, new[] { "DTR1", "DTR1" }, true).Status);
-            Assert.True(kds.GetTerminals().Single(t => t.Code == "K2").Enabled);
-            Assert.Contains("X9", kds.SetBatchTerminalStatus(new[] { "K1", "K2" }, new[] { "DTR1", "X9" }, false).Error.Description);
-            Assert.Throws<ArgumentException>(() => kds.SetBatchTerminalStatus(new[] { "K1" }, new[] { "K2", "DTR1" }, false));
+            Assert.Equal("Success", kds.SetBatchTerminalStatus(new[] { "KVS1", "KVS2" }, new[] { "KVS3", "KVS3" }, true).Status);
+            Assert.True(kds.GetTerminals().Single(t => t.Code == "KVS2").Enabled);
+            Assert.Contains("X9", kds.SetBatchTerminalStatus(new[] { "KVS1", "KVS2" }, new[] { "KVS3", "X9" }, false).Error.Description);
+            Assert.Throws<ArgumentException>(() => kds.SetBatchTerminalStatus(new[] { "KVS1" }, new[] { "KVS2", "KVS3" }, false));
             Assert.True(kds.GetKitchenTerminals(Guid.NewGuid()).Error);
             Assert.Throws<ExternalOperationFailedException>(() => new KdsBalancerService(9, Logger, true).GetTerminals());
         }

@@ -48,9 +48,9 @@ namespace Brarovo.Front.Api.Host.Plugins
                 var terminals = this.state.Kitchens.SelectMany(k => k.Terminals).ToList();
                 var unknown = batch.EnableTerminals.Concat(batch.DisableTerminals).Where(code => terminals.All(t => t.Code != code)).ToList();
                 if (unknown.Count > 0)
-                    return Json(new { Status = "error", Error = new { Description = "Unknown terminals: " + string.Join(", ", unknown) } });
+                    return Json(new { Status = "Fail", Error = new { Description = "Unknown terminals: " + string.Join(", ", unknown) } });
                 terminals.ForEach(t => t.Enabled = batch.EnableTerminals.Contains(t.Code) || (t.Enabled && !batch.DisableTerminals.Contains(t.Code)));
-                return Json(new { Status = "ok" });
+                return Json(new { Status = "Success" });
             }));
         }
 
