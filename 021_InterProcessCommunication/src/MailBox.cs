@@ -37,9 +37,13 @@ namespace InterProcessCommunication
             }
         }
 
+        /// <summary>
+        /// A cancelled wait answers null: no message.
+        /// </summary>
         public string WaitContent(CancellationToken cancellationToken)
         {
-            WaitOrCancel(fullSemaphore, cancellationToken);
+            if (WaitHandle.WaitAny(new[] { fullSemaphore, cancellationToken.WaitHandle }) != 0)
+                return null;
             return ReadAfterWait();
         }
 

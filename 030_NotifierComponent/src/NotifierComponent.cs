@@ -263,7 +263,7 @@ namespace NotifierComponent {
         /// skipped.
         /// </summary>
         private void ProcessMsrNotify() {
-            while (!cts.Token.IsCancellationRequested) {
+            while (!cts.IsCancellationRequested) {
                 var message = this.msrMail?.WaitContent(cts.Token);
                 if (message != null) {
                     var data = JsonConvert.DeserializeObject<MsrEventData>(message);

@@ -70,7 +70,9 @@ namespace Brarovo.Front.Api.TordeNo
                 return;
             }
 
-            devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
+            // Only card authorization reads the card reader (the Notifier opens its mailbox then).
+            if (Settings.ManagerAuthorization.ManagerAuthorizationMethod == Brarovo.Front.Api.TordeNo.Common.Enums.AuthorizationTypes.CardOposMode)
+                devicesService = StartDevicesService(Settings.ManagerAuthorization.MsrDeviceLogicalName);
             lightningFront = StartLightningFront();
             AddDevToolsButtons();
 

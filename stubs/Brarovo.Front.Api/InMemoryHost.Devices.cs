@@ -25,8 +25,8 @@ namespace Brarovo.Front.Api
             var register = RegisterOf(cashRegister);
             lock (sync)
             {
-                var status = cafeSession == null ? CashRegisterSessionStatus.Closed
-                    : DateTime.Now - cafeSession.OpenTime > TimeSpan.FromHours(24) ? CashRegisterSessionStatus.Exceeded
+                var status = registerDayOpenTime == null ? CashRegisterSessionStatus.Closed
+                    : DateTime.Now - registerDayOpenTime > TimeSpan.FromHours(24) ? CashRegisterSessionStatus.Exceeded
                     : CashRegisterSessionStatus.Opened;
                 return new CashRegisterResult { Success = true, SessionStatus = (int)status, Status = status.ToString(), Message = register.FriendlyName };
             }

@@ -19,6 +19,11 @@ namespace Brarovo.Front.Api
         private CafeSession cafeSession;
         private int lastCafeSessionNumber;
 
+        /// <summary>
+        /// The register's day (fiscal day), apart from the cafe session: the Z report alone closes it.
+        /// </summary>
+        private DateTime? registerDayOpenTime;
+
         public ITerminalsGroup GetHostTerminalsGroup() => Data.TerminalsGroup;
 
         public IReadOnlyList<IRestaurantSection> GetTerminalsGroupRestaurantSections(ITerminalsGroup terminalsGroup) =>
@@ -55,27 +60,52 @@ namespace Brarovo.Front.Api
             {
                 if (cafeSession != null)
                     throw new ExternalOperationFailedException($"Cafe session {cafeSession.Number} is already open.");
-                ForEachProcessor(p => p.BeforeOpenSession(register, user, null));
                 cafeSession = new CafeSession { Number = ++lastCafeSessionNumber, OpenTime = DateTime.Now, ResponsibleManager = user, CashRegister = register };
+            }
+
+            // The first cafe session opens the register's day when it is closed.
+            if (registerDayOpenTime == null)
+                OpenRegisterDay(user);
+        }
+
+        public void CloseCafeSession(ICredentials credentials)
+        {
+            UserOf(credentials);
+            lock (sync)
+            {
+                if (cafeSession == null)
+                    throw new ExternalOperationFailedException("The cafe session is not open.");
+                cafeSession = null;
+            }
+        }
+
+        private void OpenRegisterDay(User user)
+        {
+            var register = Data.CashRegister ?? throw new ExternalOperationFailedException("The terminal has no cash register.");
+            lock (sync)
+            {
+                if (registerDayOpenTime != null)
+                    throw new ExternalOperationFailedException("The register's day is already open.");
+                ForEachProcessor(p => p.BeforeOpenSession(register, user, null));
+                registerDayOpenTime = DateTime.Now;
             }
 
             ForEachProcessor(p => p.AfterOpenSession(register, new PostResult { Success = true }, null));
         }
 
-        public void CloseCafeSession(ICredentials credentials)
+        private void CloseRegisterDay(User user)
         {
-            var user = UserOf(credentials);
             decimal cashSum;
             lock (sync)
             {
-                if (cafeSession == null)
-                    throw new ExternalOperationFailedException("The cafe session is not open.");
-                cashSum = GetHostTerminalCafeSessionCashSum(cafeSession);
+                if (registerDayOpenTime == null)
+                    throw new ExternalOperationFailedException("The register's day is not open.");
+                cashSum = cafeSession == null ? 0 : GetHostTerminalCafeSessionCashSum(cafeSession);
             }
 
             ForEachProcessor(p => p.BeforeZReport(Data.CashRegister, cashSum, user, null));
             lock (sync)
-                cafeSession = null;
+                registerDayOpenTime = null;
             ForEachProcessor(p => p.AfterZReport(Data.CashRegister, new PostResult { Success = true }, user, null));
         }
     }

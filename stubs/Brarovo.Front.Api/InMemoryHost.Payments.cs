@@ -256,7 +256,7 @@ namespace Brarovo.Front.Api
             RegisterOf(cashRegister);
             try
             {
-                OpenCafeSession(credentials);
+                OpenRegisterDay(UserOf(credentials));
                 return new PostResult { Success = true };
             }
             catch (ExternalOperationFailedException ex)
@@ -271,7 +271,7 @@ namespace Brarovo.Front.Api
             try
             {
                 var report = printReport ? GetReportMarkupById("CAFE_SESSION_SUMMARY_REPORT", cashRegister) : null;
-                CloseCafeSession(credentials);
+                CloseRegisterDay(UserOf(credentials));
                 if (report != null)
                     lock (sync) Printed.Add((cashRegister.Id, report));
                 return new PostResult { Success = true, Message = "Z report printed." };
@@ -308,7 +308,7 @@ namespace Brarovo.Front.Api
 
         private void RequireOpenRegisterSession()
         {
-            if (cafeSession == null)
+            if (cafeSession == null || registerDayOpenTime == null)
                 throw new PaymentActionFailedException("Кассовая смена закрыта.");
         }
 

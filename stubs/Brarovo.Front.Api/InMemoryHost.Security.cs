@@ -19,7 +19,7 @@ namespace Brarovo.Front.Api
         public ICredentials AuthenticateByPin(string pin)
         {
             var user = Data.Users.FirstOrDefault(u => !u.Deleted && !string.IsNullOrEmpty(pin) && u.Pin == pin)
-                       ?? throw new ExternalOperationFailedException("Wrong PIN.");
+                       ?? throw new InvalidOperationException("Wrong PIN.");
             return new Credentials(user);
         }
 

@@ -1,7 +1,9 @@
 // Stand-in for the device API's magnetic-stripe reader: open, claim, enable, and Swipe reports a card
 // the way the reader does (data events, then data events off until the application enables them again).
+// Once the application listens to its data events, each line typed on the console is a swipe: "track1;track2".
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Threading;
 
 namespace Microsoft.PointOfService
@@ -32,7 +34,19 @@ namespace Microsoft.PointOfService
             }
         }
 
-        public event EventHandler<DataEventArgs> DataEvent;
+        private EventHandler<DataEventArgs> dataEvent;
+        private int consoleRead;
+
+        public event EventHandler<DataEventArgs> DataEvent
+        {
+            add
+            {
+                dataEvent += value;
+                if (Interlocked.Exchange(ref consoleRead, 1) == 0)
+                    new Thread(ReadConsole) { IsBackground = true }.Start();
+            }
+            remove => dataEvent -= value;
+        }
         public event EventHandler<DeviceErrorEventArgs> ErrorEvent;
 
         public void Open() { }
@@ -84,7 +98,20 @@ namespace Microsoft.PointOfService
                 if (AutoDisable)
                     DeviceEnabled = false;
             }
-            DataEvent?.Invoke(this, new DataEventArgs(Interlocked.Increment(ref lastEventId)));
+            dataEvent?.Invoke(this, new DataEventArgs(Interlocked.Increment(ref lastEventId)));
+        }
+
+        /// <summary>
+        /// The text before the first ';' is track 1, the rest track 2; the console's end stops the reading.
+        /// </summary>
+        private void ReadConsole()
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var tracks = line.Split(';', 2);
+                Swipe(Encoding.ASCII.GetBytes(tracks[0]), Encoding.ASCII.GetBytes(tracks.Length > 1 ? tracks[1] : string.Empty));
+            }
         }
     }
 

@@ -18,16 +18,15 @@ namespace TordeNo.Tests.CommandProcessor
         {
             using var t = new Terminal();
             var register = t.Host.Data.CashRegister;
-            Assert.Equal("Петров", t.Ok("GetCashierInfo B201"));
+            Assert.Equal("Петров", t.Ok("GetCashierInfo 201"));
             Assert.Equal(InternalMessage.InvalidCashierIdentifierRetry, t.Error("GetCashierInfo B999"));
             Assert.Equal("Incorrect combination of personal code and password or user not found!", t.Error("CheckManagerPermissions 201 1111"));
             t.ManagerLogin();
 
             t.Ok("CloseDayFr");
-            Assert.Null(t.Host.TryGetCafeSessionByCashRegister(register));
+            Assert.NotNull(t.Host.TryGetCafeSessionByCashRegister(register)); // the cashier stays on shift
             Assert.Equal(InternalMessage.CannotCreateOrderCashSessionClosed, t.Error("CreateOrder false"));
             t.Ok("OpenDayFr");
-            Assert.Equal("Петров", t.Host.TryGetCafeSessionByCashRegister(register).ResponsibleManager.Name);
             Assert.Contains("already open", t.Error("OpenDayFr"));
             // The automatic shift runs as the service manager, whom the host does not know.
             Assert.Equal(InternalMessage.AutoShiftReopenErrorServiceRequired, t.Error("AutoShiftCashRegisterSession"));
@@ -37,7 +36,7 @@ namespace TordeNo.Tests.CommandProcessor
             t.Host.CloseCashDrawer();
             t.Ok("UnregisterCashier");
             Assert.False(t.Processor.CashierService.IsCashierRegistered());
-            Assert.Equal("Иванова", t.Ok("RegisterCashier B101"));
+            Assert.Equal("Иванова", t.Ok("RegisterCashier 101"));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace TordeNo.Tests.CommandProcessor
         public void Closed_order_is_found_its_cash_memo_printed_and_refunded_once_by_a_cashier_with_the_right()
         {
             using var t = new Terminal();
-            t.Relogin("B201"); // Петров may refund
+            t.Relogin("201"); // Петров may refund
             var order = t.NewOrder();
             var other = t.NewOrder();
             foreach (var paid in new[] { order, other })
@@ -43,7 +43,7 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal(InternalMessage.OrderWasRefund, t.Error($"StornoPastOrderRefundIsWriteOff |{at}|False"));
             Assert.DoesNotContain(t.Ok<PastOrderDto[]>("OrdersHistory"), o => o.Number == order.Number);
 
-            t.Relogin("B101"); // Иванова may not
+            t.Relogin("101"); // Иванова may not
             Assert.Equal(InternalMessage.NoRightsForProductRefund, t.Error($"StornoCurrentOrderProducts {order.Id} false false"));
         }
 
@@ -51,7 +51,7 @@ namespace TordeNo.Tests.CommandProcessor
         public void Current_order_products_are_refunded_and_the_history_is_read_by_day_employee_and_terminal()
         {
             using var t = new Terminal();
-            t.Relogin("B201");
+            t.Relogin("201");
             var paid = t.NewOrder();
             t.Add(paid, ("1001", 2, ""));
             t.PayCash(paid);

@@ -34,7 +34,7 @@ namespace TordeNo.Tests.CommandProcessor
                 Processor.PrinterService, Processor.CashSumService, Services.SharedOperationService, Processor.HandlerProviderFactory.Create());
             Component.InitDependency();
             if (!Processor.CashierService.IsCashierRegistered())
-                Ok("RegisterCashier B101");
+                Ok("RegisterCashier 101");
         }
 
         public InMemoryHost Host { get; }

@@ -58,7 +58,7 @@ namespace TordeNo.Tests.Controller
         {
             var settings = TestHost.Settings();
             var logger = TestHost.Logger;
-            // The main terminal, without a cash register (the host's register needs a service PIN the code does not carry).
+            // The main terminal, without a cash register.
             var configuration = new CashConfiguration(true, Entities.Enums.CashTypes.Counter_WithoutCashRegister, Host.Data.HostTerminal, "Касса 1", "Касса 1", null);
             configuration.SetRestaurantSection(new RestaurantConfigurationFactory(settings.OrderOriginMappings, Host).BuildHostRestaurantSection(settings.Common.OrderOrigin));
             services = new Brarovo.Front.Api.TordeNo.PluginServices(settings, Host, logger);
@@ -83,7 +83,7 @@ namespace TordeNo.Tests.Controller
             processor.InitDependency();
             processor.AfterInitAction();
             // Иванова is on shift already (her badge is read by the card reader in the shop).
-            cashier.RegisterCashier(cashier.FindUserByBadgeNumber("B101"));
+            cashier.RegisterCashier(cashier.FindUserByBadgeNumber("101"));
 
             var mediator = new MediatorComponent.MediatorComponent(configuration, settings,
                 new CashTerminalDependencyTracker(logger, configuration, settings, null),

@@ -70,7 +70,6 @@ namespace TordeNo.Tests.Plugin
         public void The_plugin_components_run_the_start_up_against_the_host_and_a_stop_list_change_reaches_the_mediator()
         {
             var (host, _) = TestHost.FreshHost();
-            host.Data.Users.Add(new User { Id = Guid.NewGuid(), Name = "Сервис", Pin = "PIN_PLACEHOLDER" });
             var settings = TestHost.Settings();
             settings.PluginSettings.LightningConfigManagerFeatureEnabled = true;
             var secondary = new CashConfiguration(false, CashTypes.Counter_WithCashRegister, host.Data.HostTerminal, "Касса 2", "Касса 1", 1);

@@ -34,7 +34,7 @@ namespace TordeNo.Tests.Services
 
             Assert.True(user.IsSessionOpen);
             Assert.Equal(1, host.TryGetCafeSessionByCashRegister(host.Data.CashRegister).Number);
-            Assert.Equal("B101", host.TryGetCustomData(CashierKey(config.TerminalId)));
+            Assert.Equal("101", host.TryGetCustomData(CashierKey(config.TerminalId)));
             Assert.Equal("0", host.TryGetCustomData($"CashSumService_{config.TerminalId:D}_LastIncassationSum"));
             Assert.Throws<BusinessValidationException>(() => cashier.RegisterCashier(user));
 
@@ -46,7 +46,7 @@ namespace TordeNo.Tests.Services
             Assert.Null(host.TryGetCafeSessionByCashRegister(host.Data.CashRegister));
             Assert.Null(host.TryGetCustomData(CashierKey(config.TerminalId)));
             Assert.StartsWith("Кассовая смена 1", host.Printed.Single().Document.Markup.Value);
-            Assert.Equal(new int?[] { 1, 0 }, states);
+            Assert.Equal(new int?[] { 1 }, states); // the register's day stays open after the cashier leaves
             Assert.Throws<BusinessValidationException>(() => restarted.UnregisterCashier());
         }
 
@@ -59,10 +59,10 @@ namespace TordeNo.Tests.Services
             // no cashier permission: reported as not found, nothing opened
             Assert.Throws<BusinessValidationException>(() => cashier.RegisterCashier(host.GetUserById(Sidorov)));
             Assert.Null(host.TryGetCafeSessionByCashRegister(host.Data.CashRegister));
-            Assert.Equal("Петров", cashier.FindUserByBadgeNumber("B201").Name);
+            Assert.Equal("Петров", cashier.FindUserByBadgeNumber("201").Name);
 
             // a stored badge without an open cafe session is dropped on start
-            host.AddOrUpdateCustomData(CashierKey(config.TerminalId), "B101");
+            host.AddOrUpdateCustomData(CashierKey(config.TerminalId), "101");
             Assert.False(Cashier(host, config).IsCashierRegistered());
             Assert.Null(host.TryGetCustomData(CashierKey(config.TerminalId)));
 
