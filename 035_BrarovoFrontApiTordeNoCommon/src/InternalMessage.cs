@@ -46,6 +46,7 @@ namespace Brarovo.Front.Api.TordeNo.Common
         public static string ConfirmNonFiscalPaymentCancellation => ExceptionMessageProvider.GetInternalString(nameof(ConfirmNonFiscalPaymentCancellation));
         public static string ConfirmNonFiscalPaymentOrder => ExceptionMessageProvider.GetInternalString(nameof(ConfirmNonFiscalPaymentOrder));
         public static string ConfirmOpenDay => ExceptionMessageProvider.GetInternalString(nameof(ConfirmOpenDay));
+        public static string ConfirmOrderRefund => ExceptionMessageProvider.GetInternalString(nameof(ConfirmOrderRefund));
         public static string ConfirmPrintOrder => ExceptionMessageProvider.GetInternalString(nameof(ConfirmPrintOrder));
         public static string ConfirmProductsWriteOff => ExceptionMessageProvider.GetInternalString(nameof(ConfirmProductsWriteOff));
         public static string ConfirmReadTimeEntries => ExceptionMessageProvider.GetInternalString(nameof(ConfirmReadTimeEntries));

@@ -1,10 +1,12 @@
 using System;
 using Entities.Enums;
+using Brarovo.Front.Api.TordeNo.Common;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons
 {
   /// <summary>
-  /// Opens the refund confirmation screen for the selected order with an empty screen name.
+  /// Opens the refund confirmation screen for the selected order with an empty screen name; the
+  /// view has handed on the selected order's number.
   /// </summary>
   public class ButtonStornoOrderSelected : ButtonBase
   {
@@ -14,6 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
     public override void Action()
     {
+      Controller.ConfirmMsg = string.Format(InternalMessage.ConfirmOrderRefund, Controller.StornoOrderNum);
       Controller.ChangeScreen(String.Empty, WindowState.StornoConfirm);
     }
   }

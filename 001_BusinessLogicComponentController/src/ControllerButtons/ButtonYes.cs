@@ -271,6 +271,12 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
       {
         Controller.PayNonFiscalPaymentOrder();
       }
+      else if (Controller.WindowState == WindowState.StornoConfirm)
+      {
+        // The confirmed refund goes on to the choice of write-off, which sends the refund of the
+        // selected order; "Отмена" there goes back to the order list.
+        Controller.ChangeScreen(string.Empty, WindowState.StornoWriteoffModeSelection, false);
+      }
       else if (Controller.WindowState == WindowState.KitchenTurnOffConfirmation)
       {
         // Continues only when the function already holds a kitchen switch command; otherwise it

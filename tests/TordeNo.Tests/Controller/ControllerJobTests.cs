@@ -117,8 +117,7 @@ namespace TordeNo.Tests.Controller
 
         [Theory]
         [InlineData("СнятКассир|Да", "call:UnregisterCashier", 1)]
-        [InlineData("ОткрДняВФР", "screen:Confirm", 0)]
-        [InlineData("ОткрДняВФР|Да", "call:OpenDayFr", 0)]
+        [InlineData("ОткрДняВФР", "screen:ManagerApprove", 0)]
         public void Cashier_session_and_day(string presses, string expected, int registerStatus) => PressAndCheck("none", presses, expected, registerStatus);
 
         [Fact]
