@@ -2246,6 +2246,10 @@ namespace ViewComponent
                     modal = multipleKitchenMonitor.GetWindow(XmlSerializerHelper.Deserialize<KitchenMonitorSelectionData>(KitchenMonitorSelectionData));
                     break;
 
+                case WindowState.KitchenTurnOffConfirmation:
+                    modal = new ConfirmationWindowFactory(loadedScreens).Create(ConfirmMsg);
+                    break;
+
                 case WindowState.ExpiredKitchenOrders:
                     modal = new ExpiredKitchenOrdersWindowFactory(loadedScreens, ExpiredKitchenOrders).Create();
                     break;
@@ -3343,6 +3347,10 @@ namespace ViewComponent
 
                 case WindowState.MultipleKitchenMonitorConfiguration:
                     SetActionAndState(ProcessKitchenListInput.Process(input));
+                    break;
+
+                case WindowState.KitchenTurnOffConfirmation:
+                    SetActionAndState(new Input.ReturnsActionAndState.ProcessYesNoInput().Process(input));
                     break;
 
                 case WindowState.NonFiscalPaymentConfirmation:

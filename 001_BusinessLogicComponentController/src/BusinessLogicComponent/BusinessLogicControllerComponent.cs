@@ -1588,9 +1588,14 @@ namespace BusinessLogicComponent
 
 		public void HandleDTRunnerCommandChoice(string action)
 		{
-			if (action == Windows.Id.РаннерАр.ToString("G"))
+			// The choice's cancel comes back as the runner button itself (036), and closes the choice.
+			if (action == Windows.Id.РаннерАр.ToString("G") && WindowState == WindowState.DTRunnerCommandChoice)
 			{
-				ChangeScreen(Windows.ScreenSystemId.dtrunnercommandchoicepopup.ToString("G"), WindowState.Function, true);
+				ShowPreviousScreen();
+			}
+			else if (action == Windows.Id.РаннерАр.ToString("G"))
+			{
+				ChangeScreen(Windows.ScreenSystemId.dtrunnercommandchoicepopup.ToString("G"), WindowState.DTRunnerCommandChoice, true);
 			}
 			else if (action == Windows.Id.РаннерАрВкл.ToString("G"))
 			{

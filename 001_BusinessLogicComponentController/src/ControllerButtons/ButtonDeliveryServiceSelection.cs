@@ -39,7 +39,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             Controller.OrderNew.DeliveryInfo.State = DeliveryOrderStates.ServiceSelected;
             Controller.OrderNew.DeliveryInfo.SelectedServiceName = Controller.ControllerUserAction;
             Controller.OrderNew.DeliveryInfo.DeliveryOperator = deliveryOperator;
-            Controller.ChangeScreen("ДостВыборТипаЗаказаДоставки", WindowState.Products);
+            Controller.ChangeScreen("ДостВыборТипаЗаказаДоставки", WindowState.Function);
             Controller.ComponentState = ControllerStates.UpdateView;
         }
         //---------------------------------------------------------------------------

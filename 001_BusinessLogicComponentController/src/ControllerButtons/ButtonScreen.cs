@@ -93,6 +93,14 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 this.Controller.ChangeScreen(screenName, WindowState.Keyboard);
             }
+            else if (screenName == Id.ИнфПоQRкоду.ToString())
+            {
+                this.Controller.ChangeScreen(screenName, WindowState.ChooseInfoPromo, isBackExist);
+            }
+            else if (screenName == Id.ОтмQRкод.ToString())
+            {
+                this.Controller.ChangeScreen(screenName, WindowState.ChooseCancelPromo, isBackExist);
+            }
             else if (isFunction)
             {
                 if (screenName == Id.ЗагрИстЗакСотр.ToString())

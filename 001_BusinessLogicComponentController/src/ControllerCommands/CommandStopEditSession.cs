@@ -41,7 +41,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
             if (Controller.ControllerUserAction == Id.ИтогДоставка.ToString())
             {
-                Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Products);
+                Controller.ChangeScreen("ВыборСлужбыДоставки", WindowState.Function);
             }
             if (Controller.IsEmployeeFoodModeExitAfterEditSession)
             {
