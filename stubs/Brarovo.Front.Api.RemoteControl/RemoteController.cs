@@ -73,7 +73,14 @@ namespace Brarovo.Front.Api.RemoteControl.Server
         public IOperationResult<string> GetTerminalLoadingStatus(IPluginInfo t, int timeoutSeconds)
         {
             string status = null;
-            var result = Do(t, s => status = $"Orders: {s.Orders.Count}, parked: {s.Parked.Count}, served: {s.Served.Count}, plan: {s.GuestPlan}");
+            // The terminal answers its loading steps as JSON (StepName, StepText, StepColor, Message), as 001 and 036 read them.
+            var result = Do(t, s => status = System.Text.Json.JsonSerializer.Serialize(new[]
+            {
+                new { StepName = "Заказы", StepText = s.Orders.Count.ToString(), StepColor = "Green", Message = Array.Empty<string>() },
+                new { StepName = "Парковка", StepText = s.Parked.Count.ToString(), StepColor = "Green", Message = Array.Empty<string>() },
+                new { StepName = "Выдано", StepText = s.Served.Count.ToString(), StepColor = "Green", Message = Array.Empty<string>() },
+                new { StepName = "План", StepText = s.GuestPlan.ToString(), StepColor = "Green", Message = Array.Empty<string>() },
+            }));
             return new OperationResult<string> { Status = result.Status, ErrorMessage = result.ErrorMessage, Exception = result.Exception, Result = status };
         }
 

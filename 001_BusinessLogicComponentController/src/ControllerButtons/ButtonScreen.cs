@@ -87,7 +87,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             }
             else if (screenName == Id.УпрСтопЛистПрод.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.Products);
+                this.Controller.ChangeScreen(screenName, WindowState.Function);
             }
             else if (screenName == Id.CodeWindow.ToString())
             {

@@ -16,7 +16,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // Returns to Main only when the action came from stop-list management.
                 if (Controller.ControllerUserAction == "УпрСтопЛистПрод")
                 {
-                    Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.Products);
+                    Controller.ChangeScreen("УпрСтопЛистПрод", WindowState.Function);
                 }
                 Controller.ComponentState = ControllerStates.UpdateView;
             }

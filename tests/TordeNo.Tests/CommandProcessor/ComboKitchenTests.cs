@@ -94,7 +94,7 @@ namespace TordeNo.Tests.CommandProcessor
             RemoteController.ShowOrder("KVS1", "order 1");
             t.Ok("BumpTerminal МенюСбрСброс");
             Assert.Equal("Error", t.Error("BumpTerminal МенюСбрСброс")); // the screen is empty now
-            Assert.StartsWith("Orders: 0", t.Ok("BumpTerminal МенюСбрСтатусЗагрузки"));
+            Assert.Equal("0", Newtonsoft.Json.JsonConvert.DeserializeObject<BumpLoadStepDto[]>(t.Ok("BumpTerminal МенюСбрСтатусЗагрузки"))[0].StepText);
             Assert.Equal("BumpTerminal Неизвестно unknown action", t.Error("BumpTerminal Неизвестно"));
         }
     }
