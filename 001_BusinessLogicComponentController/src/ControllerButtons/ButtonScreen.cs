@@ -87,11 +87,19 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             }
             else if (screenName == Id.УпрСтопЛистПрод.ToString())
             {
-                this.Controller.ChangeScreen(screenName, WindowState.Products);
+                this.Controller.ChangeScreen(screenName, WindowState.Function);
             }
             else if (screenName == Id.CodeWindow.ToString())
             {
                 this.Controller.ChangeScreen(screenName, WindowState.Keyboard);
+            }
+            else if (screenName == Id.ИнфПоQRкоду.ToString())
+            {
+                this.Controller.ChangeScreen(screenName, WindowState.ChooseInfoPromo, isBackExist);
+            }
+            else if (screenName == Id.ОтмQRкод.ToString())
+            {
+                this.Controller.ChangeScreen(screenName, WindowState.ChooseCancelPromo, isBackExist);
             }
             else if (isFunction)
             {
