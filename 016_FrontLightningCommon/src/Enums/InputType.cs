@@ -93,6 +93,6 @@ namespace FrontLightning.Common.Enums
         InputParameter = 112,
         Click = 113,
         FreeSum = 117,
-        Exit = 118
+        Exit = ApplicationClosed
     }
 }

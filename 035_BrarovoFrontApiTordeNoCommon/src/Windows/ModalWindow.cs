@@ -43,7 +43,10 @@ namespace Brarovo.Front.Api.TordeNo.Common.Windows
 
         public int Columns { get; set; } = ColumnsOfScreenButtons;
 
-        public int Rows { get; set; } = 1;
+        private int rows = 1;
+
+        /// <summary>Строк не меньше, чем нужно кнопкам, как бы они ни были заданы.</summary>
+        public int Rows { get => Math.Max(rows, (Buttons.Count + Columns - 1) / Columns); set => rows = value; }
 
         public List<Button> Buttons { get; set; } = new List<Button>();
 

@@ -97,13 +97,22 @@ public partial class SubPositionControl : ReactiveUserControl<ICheckPositionView
 
     #region UI_Blocks
 
+    /// <summary>
+    /// A null or empty colour is no explicit colour: the text takes the check's ordinary colour.
+    /// </summary>
+    private static void SetTextColor(TextBlock textBlock, string color)
+    {
+        if (string.IsNullOrEmpty(color))
+            textBlock.ClearValue(TextBlock.ForegroundProperty);
+        else
+            textBlock.Foreground = new SolidColorBrush(Color.Parse(color));
+    }
+
     private void UI_SetPriceTextAndColor(ICheckPositionViewModel positionViewModel)
     {
         tbPrice.Text = positionViewModel.ShowOnlyName ? string.Empty : positionViewModel.Price + " ";
 
-        tbPrice.Foreground = string.IsNullOrEmpty(positionViewModel.TextColor)
-            ? new SolidColorBrush(Colors.Transparent)
-            : new SolidColorBrush(Color.Parse(positionViewModel.TextColor));
+        SetTextColor(tbPrice, positionViewModel.TextColor);
 
     }
 
@@ -153,10 +162,7 @@ public partial class SubPositionControl : ReactiveUserControl<ICheckPositionView
     {
         tbCount.Text = positionViewModel.Count;
 
-        // A null or empty TextColor makes the text transparent, so it is present but invisible.
-        tbCount.Foreground = string.IsNullOrEmpty(positionViewModel.TextColor)
-            ? new SolidColorBrush(Colors.Transparent)
-            : new SolidColorBrush(Color.Parse(positionViewModel.TextColor));
+        SetTextColor(tbCount, positionViewModel.TextColor);
     }
 
     private void UI_SetCountWidth(ICheckPositionViewModel positionViewModel)
@@ -200,9 +206,7 @@ public partial class SubPositionControl : ReactiveUserControl<ICheckPositionView
     {
         tbName.Text = positionViewModel.Name;
 
-        tbName.Foreground = string.IsNullOrEmpty(positionViewModel.TextColor)
-            ? new SolidColorBrush(Colors.Transparent)
-            : new SolidColorBrush(Color.Parse(positionViewModel.TextColor));
+        SetTextColor(tbName, positionViewModel.TextColor);
     }
 
     private void UI_ShiftNameByLevelAndCount(ICheckPositionViewModel positionViewModel)
