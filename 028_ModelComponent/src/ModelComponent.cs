@@ -31,8 +31,8 @@ namespace ModelComponent
             WaitForStartInitModel   = 0,
             SendInitModel           = 1,
             /// <summary>
-            /// Idle state; both notifications and command batches are accepted only here or right
-            /// after a notification.
+            /// Idle state; command batches are accepted only here, and a received notification is
+            /// handed to the controller only here.
             /// </summary>
             WaitForNotificationOrCall = 2,
             SendNotificationToController = 3,
@@ -93,6 +93,8 @@ namespace ModelComponent
         private bool initCommand;
         /// <summary>Передано ли уведомление контроллеру и не отправлено ли ещё об этом подтверждение.</summary>
         private bool notificationProcessed;
+        /// <summary>Получено ли уведомление, ещё не переданное контроллеру.</summary>
+        private bool notificationReceived;
 
         /// <summary>Идентификатор действия для логов производительности.</summary>
         public Guid ActionGuid = Guid.Empty;
@@ -223,8 +225,9 @@ namespace ModelComponent
         /// <returns>Выполнено ли условие.</returns>
         public bool InputNotificationContidion()
         {
-            // A notification is refused while a command is in flight (OneCommand not empty).
-            return ComponentState == States.WaitForNotificationOrCall && string.IsNullOrEmpty(OneCommand);
+            // Taken in any state, one at a time, also while a command is in flight: it waits in the model for its
+            // turn (OutputControllerNotificationCondition), so the mediator that hands it on can take the command's result.
+            return !notificationReceived;
         }
 
         /// <summary>Действия после получения сообщения с уведомлением.</summary>
@@ -232,21 +235,21 @@ namespace ModelComponent
         {
             Log.Trace("ModelComponent:InputNotificationMessage message with notification type '" + NotificationType + "' got");
 
-            ComponentState = States.SendNotificationToController;
+            notificationReceived = true;
         }
 
         /// <summary>Проверка условия отправки сообщения с уведомлением.</summary>
         /// <returns>Выполнено ли условие.</returns>
         public bool OutputControllerNotificationCondition()
         {
-            return ComponentState == States.SendNotificationToController && string.IsNullOrEmpty(OneCommand);
+            return notificationReceived && ComponentState == States.WaitForNotificationOrCall && string.IsNullOrEmpty(OneCommand);
         }
 
         /// <summary>Действия после отправки сообщения с уведомлением.</summary>
         public void OutputControllerNotificationAction()
         {
             Log.Trace("ModelComponent:OutputControllerNotificationMessage message with notification type '" + NotificationType + "' sent");
-            ComponentState = States.WaitForNotificationOrCall;
+            notificationReceived = false;
             notificationProcessed = true;
         }
 
@@ -267,8 +270,8 @@ namespace ModelComponent
         /// <returns>Выполнено ли условие.</returns>
         public bool InputCallModelCondition()
         {
-            // A batch may also arrive before a pending notification is forwarded; ProcessCommands
-            // then ends in SendCallResultAndNotify so the notification is not lost.
+            // A batch may also arrive before a pending notification is forwarded; the notification
+            // then waits until the batch's result is sent, so it is not lost.
             return (ComponentState == States.WaitForNotificationOrCall || ComponentState == States.SendNotificationToController) && string.IsNullOrEmpty(OneCommand);
         }
 

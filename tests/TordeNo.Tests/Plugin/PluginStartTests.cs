@@ -12,6 +12,7 @@ using ComponentBase;
 using Entities.Enums;
 using Entities.Models;
 using InterComponentContracts.Datas;
+using InterComponentContracts.Dto;
 using TordeNo.Tests.Services;
 using Xunit;
 
@@ -45,7 +46,7 @@ namespace TordeNo.Tests.Plugin
                 {
                     var partner = (Partner)Component;
                     partner.answering = partner.Messages.Count > 1;
-                    if (Data is NotificationData notification)
+                    if (Data is ControllerNotificationData notification)
                         lock (partner.Notifications) partner.Notifications.Add(notification.NotificationType + " " + notification.NotificationContent);
                 }
             }
@@ -79,9 +80,13 @@ namespace TordeNo.Tests.Plugin
                 new ConfigurationValidationResult(new List<ValidationResult>()));
             scheduler.AddComponent(new Partner(new StartMailHealthCommandData()));
             scheduler.AddComponent(new Partner(new InitCommandProcessorData(), new CommandProcessorInitResultData { IsInitializedSuccess = true }));
-            var controller = new Partner(new NotificationData(), new PluginMailContentProcessed());
+            scheduler.AddComponent(new Partner(new PluginCallModelData(), new PluginCallResultData { CallResult = Controller.ControllerHarness.Result("GetInitialData", new GetInitialDataCommandResult()) }));
+            scheduler.AddComponent(new Partner(new PluginData()));
+            var controller = new Partner(new ControllerNotificationData());
             scheduler.AddComponent(controller);
             var mediator = components.OfType<MediatorComponent.MediatorComponent>().Single();
+            // The controller's start of the model: the model hands on notifications once its initial data is in.
+            components.OfType<ModelComponent.ModelComponent>().Single().InputStartInitModelAction();
 
             // The mailbox components are refused on Linux and left out; the others run.
             Assert.DoesNotContain(components, c => c is MailHealthCommandComponent.MailHealthCommandComponent);
