@@ -34,7 +34,7 @@ namespace Brarovo.Front.Api.TordeNo
                 logger: logger,
                 settings: settings,
                 comboDataService: services.ComboDataService,
-                configUpdateStateService: new ConfigUpdateStateService(operations, logger, cashConfiguration),
+                configUpdateStateService: ConfigUpdateStateService = new ConfigUpdateStateService(operations, logger, cashConfiguration),
                 configuration: cashConfiguration,
                 kdsBalancerService: KdsBalancerService,
                 lightningConfigManagerClient: ConfigManagerClient,
@@ -63,6 +63,12 @@ namespace Brarovo.Front.Api.TordeNo
         public CashierService CashierService { get; }
 
         public LightningConfigManagerClient ConfigManagerClient { get; }
+
+        /// <summary>
+        /// The configuration update's state, shared with the configuration data worker (006): the revision it
+        /// downloads is the one StartConfigUpdate applies.
+        /// </summary>
+        public ConfigUpdateStateService ConfigUpdateStateService { get; }
 
         public KdsBalancerService KdsBalancerService { get; }
 

@@ -23,12 +23,20 @@ namespace Brarovo.Front.Api.TordeNo
 {
     public sealed partial class TordeNoPlugin
     {
+        /// <summary>
+        /// The cash register monitor's registration as the host's cheque task processor; disposing removes it.
+        /// </summary>
+        private IDisposable chequeTaskProcessor;
+
         private void AddComponents(ConfigurationValidationResult validationResult)
         {
             ConfigManagerClient = new LightningConfigManagerClient();
             BuildCommandProcessorServices();
+            var cashRegisterMonitor = new CashRegisterMonitor(Services.OrderExternalDataClient, Logger, CommandProcessorServices?.CashierService, Settings,
+                Services.SharedOperationService, Services.GtinHandler);
+            chequeTaskProcessor = PluginContext.Operations.RegisterChequeTaskProcessor(cashRegisterMonitor);
             AddComponents(scheduler, Settings, Services, PluginContext.Operations, PluginContext.Notifications, CashConfiguration, ConfigManagerClient, validationResult,
-                CommandProcessorServices?.OrderCaches.SavedOrders);
+                CommandProcessorServices?.OrderCaches.SavedOrders, cashRegisterMonitor, CommandProcessorServices?.ConfigUpdateStateService);
         }
 
         /// <summary>
@@ -36,7 +44,8 @@ namespace Brarovo.Front.Api.TordeNo
         /// where they pair by their messages' data types. Returns the components added.
         /// </summary>
         internal static List<Component> AddComponents(Scheduler scheduler, Settings settings, PluginServices services, IOperationService operations, INotificationService notifications,
-            CashConfiguration configuration, LightningConfigManagerClient configManager, ConfigurationValidationResult validationResult, IOrderCacheRepository savedOrders = null)
+            CashConfiguration configuration, LightningConfigManagerClient configManager, ConfigurationValidationResult validationResult, IOrderCacheRepository savedOrders = null,
+            CashRegisterMonitor cashRegisterMonitor = null, ConfigUpdateStateService configUpdateState = null)
         {
             var added = new List<Component>();
             var agentEnabled = settings.PluginSettings.AgentEnabled;
@@ -55,11 +64,11 @@ namespace Brarovo.Front.Api.TordeNo
             Add(added, () => new StopListCacheComponent.StopListCacheComponent(new StopListProvider(Logger, operations, services.StopListMapService), Logger));
             Add(added, () => new ProductCacheComponent.ProductCacheComponent(services.ProductWithComboDataProvider, Logger));
             Add(added, () => new ConfigurationDataComponent.ConfigurationDataComponent(Logger, configManager,
-                new ConfigurationDataWorker(Logger, configManager, new ConfigUpdateStateService(operations, Logger, configuration),
+                new ConfigurationDataWorker(Logger, configManager, configUpdateState ?? new ConfigUpdateStateService(operations, Logger, configuration),
                     settings.LightningConfigManagerIntegrationOptions.HealthChecksTimeoutInSeconds, ConfigurationHelper.GetConfigurationDirectoryPath(), downloads, ConfigurationHelper.XmlProductFileName),
                 settings));
             Add(added, () => new NotifierComponent.NotifierComponent(notifications, services.OrderMapService, configuration,
-                savedOrders ?? new OrderCacheRepositoryImpl(Array.Empty<InterComponentContracts.Dto.Order.OrderDto>()), settings, configManager, operations));
+                savedOrders ?? new OrderCacheRepositoryImpl(Array.Empty<InterComponentContracts.Dto.Order.OrderDto>()), settings, configManager, operations, cashRegisterMonitor));
             Add(added, () => new ModelComponent.ModelComponent(settings, new PerformanceActionLoggerWrapper()));
             Add(added, () => new ComboTimerComponent.ComboTimerComponent(settings.ComboService.CacheExpirationTimeoutInMinutes));
             Add(added, () => new PluginTickerComponent.PluginTickerComponent());
@@ -74,13 +83,14 @@ namespace Brarovo.Front.Api.TordeNo
 
         /// <summary>
         /// A component whose mailbox the platform refuses (mailboxes are Windows-only) is left out
-        /// and logged; the others go on.
+        /// and logged; the others go on. Each component added is logged.
         /// </summary>
         private static void Add<T>(List<Component> added, Func<T> create) where T : Component
         {
             try
             {
                 added.Add(create());
+                Logger.Info("Component {0} added.", typeof(T).Name);
             }
             catch (PlatformNotSupportedException ex)
             {

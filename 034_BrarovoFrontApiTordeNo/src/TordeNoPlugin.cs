@@ -167,6 +167,7 @@ namespace Brarovo.Front.Api.TordeNo
             if (devicesService != null && !devicesService.HasExited)
                 devicesService.Kill();
             devTools.Dispose();
+            chequeTaskProcessor?.Dispose();
             cts.Cancel();
             schedulerTask.Wait(TimeSpan.FromSeconds(5));
             scheduler.Dispose();

@@ -38,9 +38,9 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
         private const string XmlStopListRestrictionFileName = "StopListRestriction.xml";
         private const string XmlCashierHintsFileName = "CashierHints.xml";
 
-        private const string SystemAssetsRelativePath = @"Assets\SystemAssets";
-        private const string ProductAssetsRelativePath = @"Assets\ProductAssets";
-        private const string TemplateAssetsRelativePath = @"Assets\TemplateAssets";
+        private static readonly string SystemAssetsRelativePath = Path.Combine("Assets", "SystemAssets");
+        private static readonly string ProductAssetsRelativePath = Path.Combine("Assets", "ProductAssets");
+        private static readonly string TemplateAssetsRelativePath = Path.Combine("Assets", "TemplateAssets");
 
         public static string GetSystemAssetsDirectoryFullPath
         {
