@@ -146,11 +146,28 @@ namespace TordeNo.Tests.Plugin
             WaitFor(() => chain.Processor.Has(t => t == nameof(PluginCallModelData)));
             WaitFor(() => chain.Notifier.SerializedNotificationData == "OrdersCountChanged 0");
             Thread.Sleep(500);
+            // Two changes of an order of this terminal: the host raises each on the thread that submits it, which
+            // the Notifier's one-slot handoff holds until the mediator has taken the notification before.
+            var submits = Task.Run(() =>
+            {
+                var host = chain.Host;
+                var cashier = host.Login("1111");
+                var edit = host.CreateEditSession();
+                var stub = edit.CreateOrder();
+                var order = host.SubmitChanges(edit, cashier).Get(stub);
+                foreach (var key in new[] { "first", "second" })
+                {
+                    edit = host.CreateEditSession();
+                    edit.AddOrderExternalData(key, new Brarovo.Front.Api.Data.Common.ExternalDataItem(key), order);
+                    host.SubmitChanges(edit, cashier);
+                }
+            });
+            Assert.True(submits.Wait(TimeSpan.FromSeconds(30)));
             chain.Processor.Gate.Set();
 
-            WaitFor(() => chain.Controller.Has(t => t == "OrdersCountChanged 0"));
+            WaitFor(() => chain.Controller.Has(t => t == "OrderChanged ") && chain.Controller.Taken.Count == 4);
             lock (chain.Controller.Taken)
-                Assert.Equal(new[] { nameof(PluginData), "OrdersCountChanged 0" }, chain.Controller.Taken);
+                Assert.Equal(new[] { nameof(PluginData), "OrdersCountChanged 0", "OrderChanged ", "OrderChanged " }, chain.Controller.Taken);
         }
 
         [Fact]
