@@ -43,7 +43,7 @@ namespace CommandProcessorComponent
 			{
 				IsConfigWithCashRegister = configuration.IsConfigWithCashRegister,
 				CashType = configuration.CashType,
-				CashNumber = configuration.TerminalName,
+				CashNumber = TerminalNameParser.ParseTerminalNumber(configuration.TerminalName),
 				RestaurantSectionName = configuration.RestaurantSection.LinkedRestaurantSectionName,
 				HostRestaurantSections = configuration.RestaurantSection.AvailableForLinkingRestaurantSectionNames
 			};

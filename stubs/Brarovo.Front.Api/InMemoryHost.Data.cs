@@ -22,6 +22,11 @@ namespace Brarovo.Front.Api
         public InMemoryHost(string dataFile)
         {
             Data = HostData.Load(dataFile);
+            // The host runs as its data's hostTerminal, or as the terminal of the group named by INMEMORYHOST_TERMINAL;
+            // the data's cash register is the hostTerminal's point of sale, so another terminal has none.
+            var terminal = Environment.GetEnvironmentVariable("INMEMORYHOST_TERMINAL");
+            if (!string.IsNullOrEmpty(terminal) && Data.TerminalsGroup.Terminals.Single(t => t.Name == terminal).Id != Data.HostTerminal)
+                (Data.HostTerminal, Data.CashRegister) = (Data.TerminalsGroup.Terminals.Single(t => t.Name == terminal).Id, null);
             foreach (var table in Data.Tables)
                 table.RestaurantSection = Data.RestaurantSections.FirstOrDefault(s => s.Name == table.Section);
             Data.TerminalsGroup.DefaultTable = Data.Tables.FirstOrDefault(t => t.Id == Data.TerminalsGroup.DefaultTableId);

@@ -42,8 +42,10 @@ namespace Brarovo.Front.Api
         public Document GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             RegisterOf(cashRegister);
-            if (reportId != "CAFE_SESSION_SUMMARY_REPORT")
-                throw new ExternalOperationFailedException($"No report {reportId}.");
+            // The cafe session's summary, by its name or by the id the shipped report button
+            // (ОтчетСмены, ButtonsSystem.xml) gives it; any other report is refused.
+            if (reportId != "CAFE_SESSION_SUMMARY_REPORT" && reportId != "1")
+                throw new InvalidOperationException($"No report {reportId}.");
             lock (sync)
             {
                 if (cafeSession == null)

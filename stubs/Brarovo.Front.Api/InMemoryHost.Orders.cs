@@ -100,12 +100,14 @@ namespace Brarovo.Front.Api
         /// </summary>
         internal void SetOrderExternalData(Guid orderId, string key, string value)
         {
+            Order order;
             lock (sync)
             {
-                var order = orders.TryGetValue(orderId, out var stored) ? stored : throw new ExternalOperationFailedException($"No order {orderId}.");
+                order = orders.TryGetValue(orderId, out var stored) ? stored : throw new ExternalOperationFailedException($"No order {orderId}.");
                 order.ExternalData[key] = new ExternalDataItem(value, true);
                 order.Revision++;
             }
+            RaiseOrderChanged(new[] { order });
         }
 
         internal Order NewOrder(Guid id)

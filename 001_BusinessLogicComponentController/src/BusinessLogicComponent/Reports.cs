@@ -24,8 +24,7 @@ namespace BusinessLogicComponent
                 // minutes, with colons replaced so the name is valid. Two saves of the same name
                 // in one minute overwrite each other.
                 string fileNameDate = $"{currentTime:o}".Substring(0, 16).Replace(":", "-");
-                // The path is joined with a backslash, so it assumes Windows paths.
-                using (var sw = new StreamWriter(this.settings.Common.ReportsPath + @"\" + name + fileNameDate + ".txt", false, Encoding.Default))
+                using (var sw = new StreamWriter(this.settings.Common.ReportsPath + Path.DirectorySeparatorChar + name + fileNameDate + ".txt", false, Encoding.Default))
                 {
                     sw.WriteLine(text);
                 }

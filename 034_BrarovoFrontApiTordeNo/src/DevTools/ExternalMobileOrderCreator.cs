@@ -53,8 +53,8 @@ public static class ExternalMobileOrderCreator
 
         AddOrderMetadata(editSession, newOrder, isSavedToPay);
         SetOrderType(operationService, editSession, newOrder);
-        AddProductToOrder(operationService, editSession, newOrder, guest1, productNumber);
-        AddPayment(operationService, editSession, newOrder, productNumber);
+        var productSize = AddProductToOrder(operationService, editSession, newOrder, guest1, productNumber);
+        AddPayment(operationService, editSession, newOrder, productNumber, productSize);
         // Authentication happens right before submit, so a bad PIN fails after all edits are
         // staged and nothing is saved.
         var credentials = operationService.AuthenticateByPin("12344321");
@@ -92,7 +92,7 @@ public static class ExternalMobileOrderCreator
         editSession.SetOrderType(orderType, newOrder);
     }
 
-    private static void AddProductToOrder(IOperationService operationService, IEditSession editSession, INewOrderStub newOrder, 
+    private static Brarovo.Front.Api.Data.Assortment.IProductSize AddProductToOrder(IOperationService operationService, IEditSession editSession, INewOrderStub newOrder, 
         INewOrderGuestItemStub guest, string productNumber)
     {
         var productFromMenu = operationService.GetActiveProducts().First(p => p.Number == productNumber);
@@ -105,16 +105,17 @@ public static class ExternalMobileOrderCreator
         }
         
         editSession.AddOrderProductItem(1.0m, productFromMenu, newOrder, guest, productSize);
+        return productSize;
     }
 
     private static void AddPayment(IOperationService operationService, IEditSession editSession, 
-        INewOrderStub newOrder, string productNumber)
+        INewOrderStub newOrder, string productNumber, Brarovo.Front.Api.Data.Assortment.IProductSize productSize)
     {
         var product = operationService.GetActiveProducts().First(p => p.Number == productNumber);
         var paymentType = operationService.GetPaymentTypes().First(type => type.Name == OriginName);
         
-        // The payment equals the menu price of one unit, matching the single item added with
-        // amount 1.
-        editSession.AddExternalPaymentItem(product.Price, true, default, default, paymentType, newOrder);
+        // The payment equals the price of one unit of the size added, matching the single item
+        // added with amount 1.
+        editSession.AddExternalPaymentItem(operationService.GetPrice(product, productSize, null, DateTime.Now), true, default, default, paymentType, newOrder);
     }
 }

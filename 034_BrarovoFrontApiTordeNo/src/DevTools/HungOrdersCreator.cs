@@ -225,8 +225,10 @@ internal class HungOrdersCreator : DisposableImpl
         var editSession = Os.CreateEditSession();
         var products = Os.GetActiveProducts();
         var dish = products.First(i => i.Number == dishNumber);
-        // Five units of the dish go to the order's first guest, which CreateOrder always adds.
-        editSession.AddOrderProductItem(new decimal(5), dish, order, order.Guests.First());
+        // Five units of the dish go to the order's first guest, which CreateOrder always adds; a
+        // sized dish takes the same size as the delivery orders' first product.
+        editSession.AddOrderProductItem(new decimal(5), dish, order, order.Guests.First(),
+            dish.Scale != null ? dish.Scale.DefaultSize ?? Os.GetProductScaleSizes(dish.Scale)[0] : null);
 
         Sw.Restart();
 

@@ -71,7 +71,7 @@ namespace TordeNo.Tests.CommandProcessor
             t.Ok("PrintReport CAFE_SESSION_SUMMARY_REPORT", "PrintCloseSessionCheck");
             Assert.Equal(printed + 2, t.Host.Printed.Count);
             Assert.Equal(InternalMessage.NonFiscalReceiptPrintFailedRetry, t.Error($"PrintNonFiscalReceipt 1 {order.Id}"));
-            Assert.Equal(("Касса 1", 1), t.Ok<PointOfSale[]>("GetTerminalsWithCashRegister").Select(p => (p.Name, p.CashRegisterNumber)).Single());
+            Assert.Equal(("Касса 01", 1), t.Ok<PointOfSale[]>("GetTerminalsWithCashRegister").Select(p => (p.Name, p.CashRegisterNumber)).Single());
         }
 
         [Fact]

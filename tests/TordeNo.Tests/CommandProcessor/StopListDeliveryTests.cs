@@ -43,8 +43,7 @@ namespace TordeNo.Tests.CommandProcessor
             t.Ok($"SetDeliveryOperator {delivery.Number} {delivery.Id} ДостСлужбаКурьер", $"ChangeDeliveryComment 0 {delivery.Id} домофон",
                 $"ChangeDeliveryOrderExternalNumber 0 {delivery.Id} D000042");
             Assert.Equal(("Доставка", "домофон", "D000042"), (delivery.OriginName, delivery.DeliveryComment, delivery.ExternalNumber));
-            Assert.Contains("Could not found delivery payment type by name 'Наличные'", t.Error($"PayDeliveryOrder {delivery.Number} {delivery.Id} ДостСлужбаКурьер"));
-            t.Ok($"PayDeliveryOrder {delivery.Number} {delivery.Id} DefaultDeliveryParameters");
+            t.Ok($"PayDeliveryOrder {delivery.Number} {delivery.Id} ДостСлужбаКурьер");
             Assert.True(delivery.Payments.Single().IsProcessedExternally);
             t.Ok($"PayExternalOrder {delivery.Number} {delivery.Id}");
             Assert.Equal(OrderStatus.Closed, delivery.Status);

@@ -16,6 +16,7 @@ namespace Brarovo.Front.Api.Host.Plugins
         private readonly Options options;
         private readonly object sync = new object();
         private readonly Dictionary<Guid, OrderPromos> applied = new Dictionary<Guid, OrderPromos>();
+        private readonly Dictionary<Guid, decimal> menuPrices = new Dictionary<Guid, decimal>();
 
         public AdvPlugin(InMemoryHost host, Options options)
         {
@@ -41,13 +42,18 @@ namespace Brarovo.Front.Api.Host.Plugins
                 var promo = Promos(order.Id).Applied.FirstOrDefault(p => p.Promotion.Qr == r.Qr);
                 if (promo == null)
                     return Fail($"QR {r.Qr} is not applied to the order.");
+                Price(order, promo, false);
                 promo.OrderItems = r.OrderItems;
+                Price(order, promo, true);
                 return Save(order.Id);
             }));
             host.PublishOperation<string, string>(Name, "DeleteQr", json => Handle<QrRequest>(json, (order, r) =>
-                Promos(order.Id).Applied.RemoveAll(p => p.Promotion.Qr == r.Qr) == 0
+            {
+                Promos(order.Id).Applied.Where(p => p.Promotion.Qr == r.Qr).ToList().ForEach(p => Price(order, p, false));
+                return Promos(order.Id).Applied.RemoveAll(p => p.Promotion.Qr == r.Qr) == 0
                     ? Fail($"QR {r.Qr} is not applied to the order.")
-                    : Save(order.Id)));
+                    : Save(order.Id);
+            }));
             // Suggests the products of the promotions not yet applied to the order.
             host.PublishOperation<string, string>(Name, "GetOrderTips", json => Handle<QrRequest>(json, (order, r) => JsonSerializer.Serialize(new
             {
@@ -78,6 +84,24 @@ namespace Brarovo.Front.Api.Host.Plugins
             if (order == null)
                 return Fail($"No order {request.OrderId}.");
             lock (sync) return operation(order, request);
+        }
+
+        /// <summary>
+        /// The order items a promotion is given sell at its price; released, they sell at their price again.
+        /// </summary>
+        private void Price(Data.Orders.IOrder order, AppliedPromo promo, bool given)
+        {
+            foreach (var item in order.Items.OfType<OrderProductItem>().Where(i => promo.OrderItems.Any(x => Guid.TryParse(x, out var id) && id == i.Id)))
+            {
+                var product = promo.Promotion.Products.FirstOrDefault(p => Guid.Parse(p.ProductId) == item.Product.Id);
+                if (product != null && given)
+                {
+                    menuPrices.TryAdd(item.Id, item.Price);
+                    item.Price = product.Price;
+                }
+                else if (product != null && menuPrices.Remove(item.Id, out var price))
+                    item.Price = price;
+            }
         }
 
         private OrderPromos Promos(Guid orderId)
