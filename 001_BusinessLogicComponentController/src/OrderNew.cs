@@ -2701,20 +2701,19 @@ namespace BusinessLogicComponent.Controller
         }
 
         /// <summary>
-        /// This returns only the error text; the command built by ClearPromo is not returned. The
-        /// QR code is set to Error so that it can be scanned again.
+        /// Returns the commands that release the promo's dishes and delete its QR code; the QR code
+        /// is set to Deleted.
         /// </summary>
         public string ClearPromo(int promoNum)
         {
-            string command;
-            string errorMsg = string.Empty;
+            string command = string.Empty;
             if (State == OrderState.Sales)
             {
                 int promoId = InternalOrder.GetPromoId(promoNum);
                 if (promoId < InternalOrder.Promos.Count)
                 {
-                    InternalOrder.ClearPromo(IsPrintNeed(), promoId, out command,
-                        out errorMsg, ref NewComboSelected, ref NewSelected);
+                    InternalOrder.ClearPromo(IsPrintNeed(), promoId, out _,
+                        out command, ref NewComboSelected, ref NewSelected);
                     QrInfo info = SearchQr(InternalOrder.Promos[promoId].Code);
                     if (info != null)
                     {
@@ -2722,7 +2721,7 @@ namespace BusinessLogicComponent.Controller
                     }
                 }
             }
-            return errorMsg;
+            return command;
         }
 
         /// <summary>
