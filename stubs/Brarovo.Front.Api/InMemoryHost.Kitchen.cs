@@ -9,6 +9,7 @@ using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.Data.Security;
 using Brarovo.Front.Api.Exceptions;
 using Brarovo.Front.Api.Host;
+using Brarovo.Front.Api.Host.Plugins;
 
 namespace Brarovo.Front.Api
 {
@@ -38,6 +39,11 @@ namespace Brarovo.Front.Api
     {
         private readonly Dictionary<Guid, KitchenOrder> kitchenOrders = new Dictionary<Guid, KitchenOrder>();
 
+        /// <summary>
+        /// The KDS balancer the host runs (if any): it shows the kitchen orders on its enabled terminals.
+        /// </summary>
+        private KdsBalancerPlugin kdsBalancer;
+
         public void PrintOrderItems(IOrder order, IReadOnlyList<IOrderCookingItem> items, ICredentials credentials)
         {
             UserOf(credentials);
@@ -49,6 +55,7 @@ namespace Brarovo.Front.Api
                 var toPrint = items.Select(i => stored.ItemList.OfType<OrderProductItem>().FirstOrDefault(s => s.Id == i.Id && !s.Deleted)
                                                 ?? throw new InvalidOperationException($"Order {stored.Number} has no item {i.Id}.")).ToList();
                 var kitchenOrder = KitchenOrderOf(stored) ?? AddKitchenOrder(stored.Id, stored.Number, stored.OriginName, stored.ExternalNumber);
+                var onScreens = kitchenOrder.ItemIds.Count > 0 && !kitchenOrder.Served;
                 foreach (var item in toPrint.Where(i => i.PrintTime == null))
                 {
                     item.PrintTime = now;
@@ -56,6 +63,8 @@ namespace Brarovo.Front.Api
                 }
 
                 kitchenOrder.Served = false;
+                if (!onScreens)
+                    kdsBalancer?.ShowOrder(kitchenOrder.Number.ToString());
             });
         }
 

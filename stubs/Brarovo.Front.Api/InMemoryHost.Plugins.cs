@@ -41,7 +41,7 @@ namespace Brarovo.Front.Api
                 switch (plugin.Name)
                 {
                     case KdsBalancerPlugin.Name:
-                        new KdsBalancerPlugin(this, HostData.Read<KdsBalancerPlugin.State>(plugin.Data));
+                        kdsBalancer = new KdsBalancerPlugin(this, HostData.Read<KdsBalancerPlugin.State>(plugin.Data));
                         break;
                     case TimeRecorderPlugin.Name:
                         new TimeRecorderPlugin(this);

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Brarovo.Front.Api.Data.Kitchen;
 using Brarovo.Front.Api.Data.Orders;
-using Brarovo.Front.Api.RemoteControl.Server;
 using Brarovo.Front.Api.TordeNo.Common;
 using InterComponentContracts.Dto;
 using InterComponentContracts.Dto.Combo;
@@ -91,7 +90,9 @@ namespace TordeNo.Tests.CommandProcessor
             var bump = t.Ok<BumpTerminalDto[]>("BumpTerminal МенюСбрВыбрТерм").First();
             Assert.Equal("KVS1", bump.Code);
             t.Ok($"BumpTerminal МенюСбрУстТерм {bump.RegisteredExternalOperation}");
-            RemoteController.ShowOrder("KVS1", "order 1");
+            t.Ok("BumpTerminal МенюСбрСбросВсе"); // the orders other tests sent to the kitchen
+            var order = t.NewOrder();
+            t.Ok($"PrintOrderItems 1 {order.Id} - {t.Add(order, ("1003", 1, "Средний"))[0]} false"); // the kitchen shows it on KVS1
             t.Ok("BumpTerminal МенюСбрСброс");
             Assert.Equal("Error", t.Error("BumpTerminal МенюСбрСброс")); // the screen is empty now
             Assert.Equal("0", Newtonsoft.Json.JsonConvert.DeserializeObject<BumpLoadStepDto[]>(t.Ok("BumpTerminal МенюСбрСтатусЗагрузки"))[0].StepText);

@@ -1,9 +1,11 @@
 // Stand-in for the host's KDS balancer plugin: kitchens, their queues and kitchen display terminals,
-// switched on and off through the operations it publishes (JSON in, JSON out; a kitchen id comes as a JSON string).
+// switched on and off through the operations it publishes (JSON in, JSON out; a kitchen id comes as a JSON string);
+// the kitchen orders the host sends it are shown on the bump screens of its enabled terminals.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using Brarovo.Front.Api.RemoteControl.Server;
 
 namespace Brarovo.Front.Api.Host.Plugins
 {
@@ -53,6 +55,16 @@ namespace Brarovo.Front.Api.Host.Plugins
                 return Json(new { Status = "Success" });
             }));
         }
+
+        /// <summary>
+        /// The kitchen shows an order sent to it on the bump screen of each enabled terminal.
+        /// </summary>
+        public void ShowOrder(string order) => Locked(() =>
+        {
+            foreach (var terminal in state.Kitchens.SelectMany(k => k.Terminals).Where(t => t.Enabled))
+                RemoteController.ShowOrder(terminal.Code, order);
+            return order;
+        });
 
         private Kitchen FindKitchen(Guid id) => state.Kitchens.FirstOrDefault(k => k.Id == id);
 
