@@ -86,7 +86,7 @@ namespace Brarovo.Front.Api
         private void ForEachProcessor(Action<IChequeTaskProcessor> hook)
         {
             IChequeTaskProcessor[] current;
-            lock (sync) current = processors.ToArray();
+            lock (sync) current = processors.OrderBy(p => p.IsPrimary).ToArray(); // a primary processor's results win
             foreach (var processor in current)
                 hook(processor);
         }

@@ -82,14 +82,15 @@ namespace Brarovo.Front.Api
         };
 
         /// <summary>
-        /// The order an edit session change works on: a stored one, or one the session creates.
+        /// The order an edit session change works on: a stored one, or one the session creates. A closed order
+        /// still takes external data (e.g. a paid order's receipt data and the time its receipt was printed).
         /// </summary>
-        internal Order OrderForChange(Guid id, EditSessionResult result)
+        internal Order OrderForChange(Guid id, EditSessionResult result, bool externalData = false)
         {
             var order = result.Orders.TryGetValue(id, out var touched) ? touched
                 : orders.TryGetValue(id, out var stored) ? stored
                 : throw new ExternalOperationFailedException($"No order {id}.");
-            if (order.Status == OrderStatus.Closed || order.Status == OrderStatus.Deleted)
+            if (order.Status == OrderStatus.Closed && !externalData || order.Status == OrderStatus.Deleted)
                 throw new ExternalOperationFailedException($"Order {order.Number} is {order.Status} and cannot be changed.");
             result.Orders[id] = order;
             return order;

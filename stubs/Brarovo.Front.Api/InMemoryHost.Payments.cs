@@ -142,11 +142,12 @@ namespace Brarovo.Front.Api
                     payment.IsFiscalizedLocally = !payment.IsExternal;
                 }
 
+                if (!stored.IsFiscalizedBeforePayment) // its cheque is printed already
+                    PrintFiscalCheque(stored, () => PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo));
                 stored.Status = OrderStatus.Closed;
                 var now = DateTime.Now;
                 stored.CloseTime = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerMillisecond)); // the history keeps milliseconds
                 stored.Waiter ??= user;
-                PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo);
             });
         }
 
@@ -194,8 +195,11 @@ namespace Brarovo.Front.Api
                 foreach (var payment in payments)
                     payment.IsFiscalizedLocally = true;
                 stored.IsFiscalizedBeforePayment = true;
-                if (printReceipt)
-                    PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo);
+                PrintFiscalCheque(stored, () =>
+                {
+                    if (printReceipt)
+                        PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo);
+                });
             });
         }
 
@@ -318,6 +322,25 @@ namespace Brarovo.Front.Api
                 new XElement("line", $"{title} заказа {order.Number}"),
                 new XElement("line", $"Итого: {sum:0.00}"),
                 info == null ? null : new XElement("line", $"Чек отправлен: {info.Email}{info.PhoneOrCardNumber}")))));
+        }
+
+        /// <summary>
+        /// A fiscal sale cheque of the order (its lines those of the order's history view) on the register: each
+        /// registered cheque processor sees it before it is printed, the sales one returns replacing the cheque's
+        /// (a primary processor's last), and after it, the order still open.
+        /// </summary>
+        private void PrintFiscalCheque(Order order, Action print)
+        {
+            var register = RegisterOf(Data.CashRegister);
+            var task = new ChequeTask
+            {
+                OrderId = order.Id, IsRefund = false,
+                Sales = ToPastOrder(order).Items.Select(i => new ChequeSale { Code = i.Product.Number, Name = i.Product.Name, Amount = i.Amount }).ToList()
+            };
+            var extensions = new CashRegisterChequeExtensions(new List<XElement>(), new List<XElement>(), null, null);
+            ForEachProcessor(p => task.Sales = p.BeforeDoChequeAction(task, register, extensions, null)?.Sales ?? task.Sales);
+            print();
+            ForEachProcessor(p => p.AfterDoChequeAction(task, new PostResult { Success = true }, register, this, null));
         }
 
         private void AddRefund(Guid? orderId, IReadOnlyList<PastOrderItem> items, IPaymentType paymentType, IRemovalType removalType)

@@ -90,12 +90,12 @@ namespace Brarovo.Front.Api.Host
         public void AddOrderExternalData(string key, ExternalDataItem item, IOrderStub order)
         {
             if (string.IsNullOrEmpty(key)) throw new ArgumentException("The key is empty.", nameof(key));
-            Record(r => host.OrderForChange(order.Id, r).ExternalData[key] = item);
+            Record(r => host.OrderForChange(order.Id, r, true).ExternalData[key] = item);
         }
 
         public void DeleteOrderExternalData(string key, IOrderStub order)
         {
-            Record(r => host.OrderForChange(order.Id, r).ExternalData.Remove(key));
+            Record(r => host.OrderForChange(order.Id, r, true).ExternalData.Remove(key));
         }
 
         private sealed record NewOrderStub(Guid Id) : INewOrderStub;
