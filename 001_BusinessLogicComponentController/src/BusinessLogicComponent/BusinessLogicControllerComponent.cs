@@ -1100,7 +1100,7 @@ namespace BusinessLogicComponent
 			}
 			else if (IsNonFiscalPaymentMode)
 			{
-				ChangeScreen(string.Empty, WindowState.Tender, true);
+				ChangeScreen(string.Empty, WindowState.NonFiscalPaymentConfirmation, true);
 			}
 			else
 			{

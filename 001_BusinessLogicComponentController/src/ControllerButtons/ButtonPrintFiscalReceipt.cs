@@ -15,8 +15,8 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
         public override void Action()
         {
-            // Orders that are not paid are ignored without any message.
-            if (this.Controller.OrderNew.State != OrderState.Finished)
+            // Orders not at the subtotal (paying) are ignored without any message.
+            if (this.Controller.OrderNew.State != OrderState.SubTotal)
             {
                 return;
             }

@@ -22,8 +22,8 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 		}
 
 		/// <summary>
-		/// Moves an order out of a prepare state. Failure marks refund or sale error, and success
-		/// advances the state. A null order is skipped.
+		/// Moves an order out of a prepare state. Failure returns it to the state it was prepared
+		/// from (sales, or subtotal), and success advances the state. A null order is skipped.
 		/// </summary>
 		public void OrderStateHandler(CommandResult commandResult)
 		{
@@ -39,11 +39,11 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 				}
 			}
 
-			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.PrepareSubTotal)
+			if (this.Controller.OrderNew != null && this.Controller.OrderNew.State == OrderState.PrepareSales)
 			{
 				if (commandResult.CommandResultType != CommandResultTypes.Ok)
 				{
-					this.Controller.OrderNew.State = OrderState.Sales;
+					this.Controller.OrderNew.State = OrderState.SubTotal;
 				}
 				else
 				{

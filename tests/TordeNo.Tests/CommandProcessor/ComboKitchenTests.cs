@@ -30,11 +30,11 @@ namespace TordeNo.Tests.CommandProcessor
 
             t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний");
             var combo = order.Combos.Single();
-            Assert.Equal(("Обед", 210m, "Средний"), (combo.Name, combo.Price, combo.Size.Name));
+            Assert.Equal(("Обед", 190m, "Средний"), (combo.Name, combo.Price, combo.Size.Name));
             Assert.Equal(new[] { burger, fries }, combo.OrderRootItemsByGroups.Values);
 
             t.Ok($"ChangeComboAmount 0 {order.Id} - {combo.Id} 2", $"ChangeCombo 0 {order.Id} - {combo.Id} Большой 0,0,{burger},null;1,1,{fries},Большой");
-            Assert.Equal((2, 440m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
+            Assert.Equal((2, 420m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
             Assert.Contains("above zero", t.Error($"ChangeComboAmount 0 {order.Id} - {combo.Id} 0"));
 
             t.Ok($"CreateEditSession {order.Number} {order.Id}", $"DeleteCombo 0 {order.Id} - {combo.Id}", "StopEditSession");

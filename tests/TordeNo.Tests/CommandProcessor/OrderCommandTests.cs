@@ -24,15 +24,15 @@ namespace TordeNo.Tests.CommandProcessor
             var (burger, fries) = (t.Add(order, ("1001", 2, "")), t.Add(order, ("1002", 1, "Маленький")));
             var item = (OrderProductItem)order.Items.First(i => i.Id == burger[0]);
             Assert.Equal("Соусы=0/0/1;-", item.Comment.Comment);
-            Assert.Equal(2, item.AssignedModifiers.Single().Amount); // the default ketchup on each burger
-            Assert.Equal(2 * 150 + 2 * 20 + 60, order.ResultSum);
+            Assert.Equal(2, item.AssignedModifiers.Single().Amount); // the default "without sauce" on each burger
+            Assert.Equal(2 * 150 + 60, order.ResultSum);
 
             var dto = t.Ok<OrderDto>($"CreateEditSession {order.Number} {order.Id}",
                 $"ChangeOrderItemAmount 0 {order.Id} - {burger[0]} 3 false",
                 $"ChangeOrderItemSize 0 {order.Id} - {fries[0]} Средний false",
                 $"ChangeOrderItemComment 0 {order.Id} - {fries[0]} без соли",
                 $"AddGroupModifier 0 {order.Id} - {burger[0]} 2002 1 false",
-                $"RemoveModifier 0 {order.Id} - {burger[0]} 2001 1",
+                $"RemoveModifier 0 {order.Id} - {burger[0]} 2000 1",
                 "StopEditSession");
 
             Assert.Equal(order.Id, dto.Id);

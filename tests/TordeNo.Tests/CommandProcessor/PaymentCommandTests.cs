@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.Data.Payments;
@@ -24,12 +25,12 @@ namespace TordeNo.Tests.CommandProcessor
 
             t.Ok($"PrintFiscalReceipt 1 {cash.Id} Cash guest@mail.ru");
             Assert.True(cash.IsFiscalizedBeforePayment);
-            Assert.Equal(("Наличные", 170m, true), (cash.Payments.Single().Type.Name, cash.Payments.Single().Sum, cash.Payments.Single().IsFiscalizedLocally));
+            Assert.Equal(("Наличные", 150m, true), (cash.Payments.Single().Type.Name, cash.Payments.Single().Sum, cash.Payments.Single().IsFiscalizedLocally));
             Assert.Equal("Данный заказ был ранее фискализирован.", t.Error($"PrintFiscalReceipt 1 {cash.Id} Cash"));
             Assert.Equal(10000, t.Ok<AddTenderCommandResult>($"AddTender 1 {cash.Id} 10000").Paid);
             Assert.Equal(OrderStatus.New, cash.Status);
             var paid = t.Ok<AddTenderCommandResult>($"AddTender 1 {cash.Id} 10000");
-            Assert.Equal((20000, 3000), (paid.Paid, paid.Change));
+            Assert.Equal((20000, 5000), (paid.Paid, paid.Change));
             Assert.Equal((OrderStatus.Closed, PaymentStatus.Processed), (cash.Status, cash.Payments.Single().Status));
 
             var card = t.NewOrder();
@@ -47,7 +48,8 @@ namespace TordeNo.Tests.CommandProcessor
             t.Ok($"AddWriteOffTender 1 {meal.Id} Питание&сотрудников 201");
             Assert.Equal(OrderStatus.Closed, meal.Status);
             Assert.Equal("Питание сотрудников", t.Host.GetPastOrders(meal.Number, null, null, false).Single().WriteoffReason);
-            Assert.Equal("no types", t.Error("WriteOffGetPaymentTypes")); // employee meals are the only write-off type
+            // the write-off reasons are the write-off types other than employee meals
+            Assert.Equal(new[] { "Порча продукции", "Представительские расходы" }, t.Ok<List<string>>("WriteOffGetPaymentTypes"));
 
             var certificate = t.NewOrder();
             t.Add(certificate, ("1002", 1, "Маленький"));

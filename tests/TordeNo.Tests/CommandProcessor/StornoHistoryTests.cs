@@ -39,7 +39,7 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Contains(t.Ok<PastOrderDto[]>("OrdersHistory"), o => o.Number == order.Number);
 
             t.Ok($"StornoPastOrderRefundIsWriteOff |{at}|False");
-            Assert.Equal((order.Id, 170m), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum));
+            Assert.Equal((order.Id, 150m), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum));
             Assert.Equal(InternalMessage.OrderWasRefund, t.Error($"StornoPastOrderRefundIsWriteOff |{at}|False"));
             Assert.DoesNotContain(t.Ok<PastOrderDto[]>("OrdersHistory"), o => o.Number == order.Number);
 

@@ -59,7 +59,7 @@ namespace TordeNo.Tests.Services
             var burger = dto.Items[0];
             Assert.Equal(("1001", 11, 2, 30000, ""), (burger.Article, burger.FastCode, burger.Amount, burger.Cost, burger.Size));
             Assert.Equal("Маркировка", Assert.Single(burger.Properties).Id);
-            Assert.Equal(new[] { ("2001", 1, 0, 2000), ("2002", 0, 0, 2500) },
+            Assert.Equal(new[] { ("2000", 1, 0, 0), ("2001", 0, 0, 2000), ("2002", 0, 0, 2500) },
                 burger.PartGroups.Single(g => g.Name == "Соусы").Parts.Select(p => (p.Article, p.DefaultAmount, p.Amount, p.Price)));
             Assert.Equal("Средний", dto.Items[1].Size);
             Assert.Empty(dto.PrintedItems);
@@ -114,7 +114,7 @@ namespace TordeNo.Tests.Services
             var data = services.ProductWithComboDataProvider.CreateData();
 
             // the dish in no menu is left out; modifiers stay
-            Assert.Equal(new[] { "1001", "1002", "1003", "2001", "2002" }, data.Products.Select(p => p.Number).OrderBy(n => n));
+            Assert.Equal(new[] { "1001", "1002", "1003", "2000", "2001", "2002" }, data.Products.Select(p => p.Number).OrderBy(n => n));
             var fries = data.Products.Single(p => p.Number == "1002");
             Assert.Equal(new[] { "Маленький", "Средний" }, fries.SizeWithPrices.Select(s => s.ProductSizeName));
             var burger = data.Products.Single(p => p.Number == "1001");
