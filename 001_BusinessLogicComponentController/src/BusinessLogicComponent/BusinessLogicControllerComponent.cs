@@ -1092,7 +1092,7 @@ namespace BusinessLogicComponent
 			AdditionalScreen = string.Empty;
 			if (IsWriteOffMode)
 			{
-				ChangeScreen(string.Empty, WindowState.WriteOffSelectType, true);
+				ChangeScreen(string.Empty, WindowState.WriteOffFinishYesNo, true);
 			}
 			else if (IsEmployeeFoodMode)
 			{
