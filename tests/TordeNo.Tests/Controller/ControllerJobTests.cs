@@ -46,7 +46,7 @@ namespace TordeNo.Tests.Controller
             }
         };
 
-        private static ControllerHarness Start(string order, int registerStatus = 1)
+        internal static ControllerHarness Start(string order, int registerStatus = 1)
         {
             var harness = new ControllerHarness();
             harness.Start(new GetInitialDataCommandResult

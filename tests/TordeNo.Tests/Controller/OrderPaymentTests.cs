@@ -1,0 +1,99 @@
+using System.Linq;
+using System.Xml.Linq;
+using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
+using Brarovo.Front.Api.TordeNo.Common.Helpers;
+using BusinessLogicComponent.Controller.ControllerCommands;
+using Entities.Enums;
+using InterComponentContracts.Dto;
+using TordeNo.Tests.CommandProcessor;
+using Xunit;
+
+namespace TordeNo.Tests.Controller
+{
+    /// <summary>
+    /// Order entry and payment: the sauce choice on the host's data, the payment screen of each working
+    /// mode at the total, the tender buttons at the total, and the order states around the total.
+    /// </summary>
+    [Collection("Host")]
+    public class OrderPaymentTests
+    {
+        [Fact]
+        public void A_burgers_sauce_is_chosen_or_left_out_on_the_choice_panel()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+
+            var view = rig.Press("AddProduct 1001 0");
+            Assert.Equal(("Выбор", "Без соуса,Кетчуп,Сырный соус"), (view.AdditionalScreen, view.ChooseNames));
+            // "Без соуса" holds the burger's sauce place until a sauce takes it.
+            var burger = (IOrderProductItem)rig.HostOrder().Items.Single();
+            Assert.Equal("Без соуса", burger.AssignedModifiers.Single().Product.Name);
+
+            view = rig.Press("AddProduct 2002 0");
+            Assert.Contains("СЫРНЫЙ СОУС;25.00", view.ReceiptLines);
+            burger = (IOrderProductItem)rig.HostOrder().Items.Single();
+            Assert.Equal("Сырный соус", burger.AssignedModifiers.Single().Product.Name);
+
+            rig.Press("AddProduct 1001 0");
+            view = rig.Press("AddProduct 2000 0");
+            Assert.Contains("БЕЗ СОУСА", view.ReceiptLines);
+            Assert.NotEqual("Выбор", view.AdditionalScreen);
+            rig.Press("УдалЗаказ");
+        }
+
+        [Theory]
+        [InlineData(CashWorkingModes.Normal, WindowState.Tender, "Фискализация")]
+        [InlineData(CashWorkingModes.NonFiscalPayment, WindowState.NonFiscalPaymentConfirmation, null)]
+        [InlineData(CashWorkingModes.WriteOff, WindowState.WriteOffFinishYesNo, null)]
+        [InlineData(CashWorkingModes.EmployeeFood, WindowState.EmployeeTabNumber, null)]
+        public void The_total_opens_the_payment_screen_of_the_working_mode(CashWorkingModes mode, WindowState state, string tender)
+        {
+            var harness = ControllerJobTests.Start("sales");
+            harness.Controller.CashWorkingMode = mode;
+            harness.Controller.OrderNew.State = OrderState.PrepareSubTotal;
+            harness.Controller.SetTotalStateAfterPrepare();
+
+            Assert.Equal(state, harness.Controller.WindowState);
+            Assert.Equal(OrderState.SubTotal, harness.Controller.OrderNew.State);
+            if (tender != null)
+            {
+                // the tender screen the controller opens is one the shipped screens hold
+                Assert.Equal(tender, harness.Controller.Screen);
+                Assert.Contains(XElement.Load(ConfigurationHelper.GetScreenSystemFileFullPath()).Elements("tender"), t => (string)t.Attribute("name") == tender);
+            }
+        }
+
+        [Theory]
+        [InlineData("PrintFiscalReceipt Cash", "PrintFiscalReceipt 7 ")]
+        [InlineData("PrintFiscalReceipt Card", "PrintFiscalReceipt 7 ")]
+        [InlineData("PrintFiscalReceipt Sbp", "PrintFiscalReceipt 7 ")]
+        public void A_tender_at_the_total_fiscalizes_the_order_first(string press, string call)
+        {
+            var harness = ControllerJobTests.Start("total");
+            Assert.Equal(OrderState.SubTotal, harness.Controller.OrderNew.State);
+            harness.Press(press);
+            Assert.StartsWith(call, harness.Call());
+        }
+
+        [Theory]
+        [InlineData(OrderState.PrepareSales, CommandResultTypes.Ok, OrderState.Sales)]
+        [InlineData(OrderState.PrepareSales, CommandResultTypes.Error, OrderState.SubTotal)]
+        [InlineData(OrderState.PrepareSubTotal, CommandResultTypes.Error, OrderState.Sales)]
+        public void A_prepared_step_ends_in_its_state_or_goes_back_when_the_host_refuses(OrderState prepared, CommandResultTypes result, OrderState expected)
+        {
+            var harness = ControllerJobTests.Start("total");
+            harness.Controller.OrderNew.State = prepared;
+            new CommandPrintOrderItems(harness.Controller).OrderStateHandler(new CommandResult("PrintOrderItems") { CommandResultType = result });
+            Assert.Equal(expected, harness.Controller.OrderNew.State);
+        }
+
+        [Fact]
+        public void An_employee_with_the_meal_right_is_found_by_the_tab_number()
+        {
+            using var t = new Terminal();
+            var employee = t.Ok<EmployeeTabNumberResult>("EmployeeTabNumber 401");
+            Assert.Equal(("Кузнецова", "true"), (employee.Username, employee.IsMealAllowed));
+        }
+    }
+}
