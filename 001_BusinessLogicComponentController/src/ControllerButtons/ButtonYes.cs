@@ -132,10 +132,10 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
     private bool IsReturnToOrdersList()
     {
-      // Applies only to a combo order with some cash already paid on the unconfirmed order
-      // selection screen.
+      // Applies only to an order at its total with some cash already paid on the unconfirmed
+      // order selection screen.
       return Controller.WindowState == WindowState.DriveThru
-             && Controller.OrderNew.State == OrderState.Sales
+             && Controller.OrderNew.State == OrderState.SubTotal
              && Controller.OrderNew.CashPaid > 0;
     }
 
