@@ -32,7 +32,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 || this.Controller.WindowState == WindowState.Tender
                 || this.Controller.WindowState == WindowState.Function
                 || this.Controller.WindowState == WindowState.ChooseNonFiscalPayment
-                || this.Controller.WindowState == WindowState.Tender
+                || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
                 || (this.Controller.WindowState == WindowState.Function && this.Controller.Screen == "ЭкранПередачи")
                 || this.Controller.WindowState == WindowState.TobaccoMarkingMode)
             {
@@ -48,7 +48,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     || (this.Controller.WindowState == WindowState.Function && this.Controller.IsDeliveryMode
                         && this.Controller.Screen == "ВыборСлужбыДоставки")
                     || this.Controller.WindowState == WindowState.Tender
-                    || this.Controller.WindowState == WindowState.Tender
+                    || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
                     || this.Controller.WindowState == WindowState.Tender)
                     && this.Controller.OrderNew.State == OrderState.SubTotal)
                 {

@@ -5,6 +5,7 @@ using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using BusinessLogicComponent.Controller.ControllerCommands;
 using Entities.Enums;
+using InterComponentContracts.Datas;
 using InterComponentContracts.Dto;
 using TordeNo.Tests.CommandProcessor;
 using Xunit;
@@ -62,6 +63,20 @@ namespace TordeNo.Tests.Controller
                 Assert.Equal(tender, harness.Controller.Screen);
                 Assert.Contains(XElement.Load(ConfigurationHelper.GetScreenSystemFileFullPath()).Elements("tender"), t => (string)t.Attribute("name") == tender);
             }
+        }
+
+        [Fact]
+        public void A_non_fiscal_payment_refused_at_its_confirmation_takes_the_order_back_to_sales()
+        {
+            var harness = ControllerJobTests.Start("sales");
+            harness.Controller.CashWorkingMode = CashWorkingModes.NonFiscalPayment;
+            harness.Controller.OrderNew.State = OrderState.PrepareSubTotal;
+            harness.Controller.SetTotalStateAfterPrepare();
+            harness.Take<ViewData>();
+
+            harness.Press("Назад");
+            Assert.Equal(OrderState.Sales, harness.Controller.OrderNew.State);
+            Assert.Contains("ORDER_TOTAL_SCREEN", harness.Call());
         }
 
         [Theory]
