@@ -91,6 +91,17 @@ namespace TordeNo.Tests.Controller
             Assert.StartsWith(call, harness.Call());
         }
 
+        [Fact]
+        public void A_card_payment_the_bank_cancels_leaves_the_order_at_its_total_to_pay_again()
+        {
+            var harness = ControllerJobTests.Start("total");
+            harness.Press("AddTenderCard 15000");
+            Assert.StartsWith("AddTenderCard 7 ", harness.Call());
+            var view = harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("AddTenderCard") { ErrorMessage = "Операция отменена" }));
+            Assert.Equal(WindowState.Confirm, view.WindowState);
+            Assert.Equal((OrderState.SubTotal, 0), (harness.Controller.OrderNew.State, harness.Controller.OrderNew.CardPaid));
+        }
+
         [Theory]
         [InlineData(OrderState.PrepareSales, CommandResultTypes.Ok, OrderState.Sales)]
         [InlineData(OrderState.PrepareSales, CommandResultTypes.Error, OrderState.SubTotal)]
