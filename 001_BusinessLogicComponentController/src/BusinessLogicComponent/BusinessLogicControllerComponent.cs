@@ -1092,7 +1092,7 @@ namespace BusinessLogicComponent
 			AdditionalScreen = string.Empty;
 			if (IsWriteOffMode)
 			{
-				ChangeScreen(string.Empty, WindowState.WriteOffSelectType, true);
+				ChangeScreen(string.Empty, WindowState.WriteOffFinishYesNo, true);
 			}
 			else if (IsEmployeeFoodMode)
 			{
@@ -1100,7 +1100,7 @@ namespace BusinessLogicComponent
 			}
 			else if (IsNonFiscalPaymentMode)
 			{
-				ChangeScreen(string.Empty, WindowState.Tender, true);
+				ChangeScreen(string.Empty, WindowState.NonFiscalPaymentConfirmation, true);
 			}
 			else
 			{
