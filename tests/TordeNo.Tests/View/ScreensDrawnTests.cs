@@ -32,7 +32,7 @@ namespace TordeNo.Tests.View
         /// <summary>States the view shows as a wait over the current window, with no popup of their own.</summary>
         private static readonly HashSet<WindowState> Waits = new HashSet<WindowState> { WindowState.WaitForUpdate, WindowState.WaitForExternalProcess };
 
-        [Fact(Skip = "until issues 15/16 land: the tender screen Фискализация (ScreenSystem.xml, issue 15)")]
+        [Fact]
         public void Every_screen_name_and_window_state_the_controller_opens_is_drawn_by_the_view_from_the_shipped_files()
         {
             var screens = new XElement("screens",
