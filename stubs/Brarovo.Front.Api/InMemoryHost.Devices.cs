@@ -49,7 +49,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession == null)
-                    throw new ExternalOperationFailedException("The cafe session is not open.");
+                    throw new CafeSessionException("The cafe session is not open.");
                 return new Document(new XElement("doc",
                     new XElement("line", $"Кассовая смена {cafeSession.Number}"),
                     new XElement("line", $"Открыта: {cafeSession.OpenTime:dd.MM.yyyy HH:mm}, {cafeSession.ResponsibleManager.Name}"),

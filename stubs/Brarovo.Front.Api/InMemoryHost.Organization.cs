@@ -43,7 +43,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession == null || session?.Id != cafeSession.Id)
-                    throw new ExternalOperationFailedException("The cafe session is not open.");
+                    throw new CafeSessionException("The cafe session is not open.");
                 return orders.Values
                     .Where(o => o.Status == OrderStatus.Closed && o.CloseTime >= cafeSession.OpenTime)
                     .SelectMany(o => o.PaymentList)
@@ -59,7 +59,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession != null)
-                    throw new ExternalOperationFailedException($"Cafe session {cafeSession.Number} is already open.");
+                    throw new CafeSessionException($"Cafe session {cafeSession.Number} is already open.");
                 cafeSession = new CafeSession { Number = ++lastCafeSessionNumber, OpenTime = DateTime.Now, ResponsibleManager = user, CashRegister = register };
             }
 
@@ -74,7 +74,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession == null)
-                    throw new ExternalOperationFailedException("The cafe session is not open.");
+                    throw new CafeSessionException("The cafe session is not open.");
                 cafeSession = null;
             }
         }
@@ -85,7 +85,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (registerDayOpenTime != null)
-                    throw new ExternalOperationFailedException("The register's day is already open.");
+                    throw new CafeSessionException("The register's day is already open.");
                 ForEachProcessor(p => p.BeforeOpenSession(register, user, null));
                 registerDayOpenTime = DateTime.Now;
             }
@@ -99,7 +99,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (registerDayOpenTime == null)
-                    throw new ExternalOperationFailedException("The register's day is not open.");
+                    throw new CafeSessionException("The register's day is not open.");
                 cashSum = cafeSession == null ? 0 : GetHostTerminalCafeSessionCashSum(cafeSession);
             }
 
