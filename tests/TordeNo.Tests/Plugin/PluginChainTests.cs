@@ -126,14 +126,6 @@ namespace TordeNo.Tests.Plugin
             }
         }
 
-        private static void WaitFor(Func<bool> condition)
-        {
-            var until = DateTime.Now.AddSeconds(60);
-            while (!condition() && DateTime.Now < until)
-                Thread.Sleep(50);
-            Assert.True(condition());
-        }
-
         [Fact]
         public void A_notification_that_comes_while_a_command_is_in_flight_waits_for_the_result_and_blocks_nothing()
         {
@@ -143,8 +135,8 @@ namespace TordeNo.Tests.Plugin
 
             // GetInitialData is with the command processor when the Notifier, started at the end of the start-up,
             // hands on its first notification.
-            WaitFor(() => chain.Processor.Has(t => t == nameof(PluginCallModelData)));
-            WaitFor(() => chain.Notifier.SerializedNotificationData == "OrdersCountChanged 0");
+            PluginStartTests.WaitFor(() => chain.Processor.Has(t => t == nameof(PluginCallModelData)));
+            PluginStartTests.WaitFor(() => chain.Notifier.SerializedNotificationData == "OrdersCountChanged 0");
             Thread.Sleep(500);
             // Two changes of an order of this terminal: the host raises each on the thread that submits it, which
             // the Notifier's one-slot handoff holds until the mediator has taken the notification before.
@@ -165,7 +157,7 @@ namespace TordeNo.Tests.Plugin
             Assert.True(submits.Wait(TimeSpan.FromSeconds(30)));
             chain.Processor.Gate.Set();
 
-            WaitFor(() => chain.Controller.Has(t => t == "OrderChanged ") && chain.Controller.Taken.Count == 4);
+            PluginStartTests.WaitFor(() => chain.Controller.Has(t => t == "OrderChanged ") && chain.Controller.Taken.Count == 4);
             lock (chain.Controller.Taken)
                 Assert.Equal(new[] { nameof(PluginData), "OrdersCountChanged 0", "OrderChanged ", "OrderChanged " }, chain.Controller.Taken);
         }
@@ -175,12 +167,12 @@ namespace TordeNo.Tests.Plugin
         {
             using var chain = new Chain();
             chain.Start();
-            WaitFor(() => chain.Controller.Has(t => t == "OrdersCountChanged 0"));
+            PluginStartTests.WaitFor(() => chain.Controller.Has(t => t == "OrdersCountChanged 0"));
 
             chain.Host.OpenCafeSession(chain.Host.Login("2222"));
 
             const string type = "CashRegisterSessionStatusChanged ";
-            WaitFor(() => chain.Controller.Has(t => t.StartsWith(type)));
+            PluginStartTests.WaitFor(() => chain.Controller.Has(t => t.StartsWith(type)));
             string status;
             lock (chain.Controller.Taken)
                 status = chain.Controller.Taken.Single(t => t.StartsWith(type)).Substring(type.Length);

@@ -59,7 +59,7 @@ namespace TordeNo.Tests.Plugin
             }
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             var until = DateTime.Now.AddSeconds(60);
             while (!condition() && DateTime.Now < until)
