@@ -128,6 +128,10 @@ namespace Brarovo.Front.Api
         public void PayOrder(IOrder order, bool forceClose, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo)
         {
             var user = UserOf(credentials);
+            // an SBP payment waits for the customer's QR payment, outside the host's lock
+            if (sbpPlugin != null && GetOrderById(order.Id).Payments.Any(p => p.Status == PaymentStatus.New && p.Type.Name == sbpPlugin.PaymentOptions.PaymentTypeName)
+                && !sbpPlugin.WaitForPayment())
+                throw new PaymentActionFailedException("Оплата СБП отменена.");
             ChangeAtOnce(order.Id, stored =>
             {
                 RequireOpenRegisterSession();

@@ -11,6 +11,7 @@ namespace Brarovo.Front.Api
 {
     public sealed partial class InMemoryHost
     {
+        private AlfabankSbpPlugin sbpPlugin;
         private readonly Dictionary<(string Plugin, string Operation), Func<object, object>> operations = new Dictionary<(string, string), Func<object, object>>();
 
         public TResponse CallExternalOperation<TRequest, TResponse>(int moduleId, string pluginName, string operationName, TRequest request, ITerminal terminal = null)
@@ -48,6 +49,9 @@ namespace Brarovo.Front.Api
                         break;
                     case SberbankPlugin.Name:
                         new SberbankPlugin(this);
+                        break;
+                    case AlfabankSbpPlugin.Name:
+                        sbpPlugin = new AlfabankSbpPlugin(this, HostData.Read<AlfabankSbpPlugin.Options>(plugin.Data));
                         break;
                     case AdvPlugin.Name:
                         new AdvPlugin(this, HostData.Read<AdvPlugin.Options>(plugin.Data));

@@ -1,6 +1,7 @@
 // Stand-in for the client of the host's Alfabank SBP (fast payments system) plugin, which can't be had here.
-// It keeps the pending SBP payment in memory; a cancel ends it.
+// It asks the host's SBP plugin (stubs/Brarovo.Front.Api, Host/Plugins/AlfabankSbpPlugin) to cancel the pending payment.
 using System;
+using Brarovo.Front.Api;
 using NLog;
 
 namespace Integration.AlfabankSBPPlugin
@@ -17,17 +18,12 @@ namespace Integration.AlfabankSBPPlugin
         }
 
         /// <summary>
-        /// True while an SBP payment waits for the customer; the payment handler starts it.
-        /// </summary>
-        public bool IsPaymentPending { get; set; }
-
-        /// <summary>
         /// Cancels the SBP payment the customer has not yet made.
         /// </summary>
         public void CancelSBPPayment()
         {
-            logger.Info("SBP plugin {ModuleId}: cancel of the pending payment ({Pending}).", pluginModuleId, IsPaymentPending);
-            IsPaymentPending = false;
+            var answer = PluginContext.Operations.CallExternalOperation<string, string>(pluginModuleId, "Integration.AlfabankSBPPlugin", "CancelPayment", null);
+            logger.Info("SBP plugin {ModuleId}: {Answer}", pluginModuleId, answer);
         }
     }
 }

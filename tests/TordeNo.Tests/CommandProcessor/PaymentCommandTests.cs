@@ -40,7 +40,9 @@ namespace TordeNo.Tests.CommandProcessor
 
             var sbp = t.NewOrder();
             t.Add(sbp, ("1001", 1, ""));
-            t.Ok($"PrintFiscalReceipt 1 {sbp.Id} Sbp", $"AddTenderSbp 1 {sbp.Id} 17000");
+            var paying = System.Threading.Tasks.Task.Run(() => t.Ok($"PrintFiscalReceipt 1 {sbp.Id} Sbp", $"AddTenderSbp 1 {sbp.Id} 17000"));
+            Controller.OrderPaymentTests.Sbp(t, "PaymentReceived"); // the customer pays the QR
+            paying.Wait();
             Assert.Equal((OrderStatus.Closed, "СБП"), (sbp.Status, sbp.Payments.Single().Type.Name));
 
             var meal = t.NewOrder();

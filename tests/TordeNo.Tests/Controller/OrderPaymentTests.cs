@@ -1,6 +1,10 @@
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.Data.Payments;
+using Brarovo.Front.Api.Host.Plugins;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using BusinessLogicComponent.Controller.ControllerCommands;
@@ -120,6 +124,33 @@ namespace TordeNo.Tests.Controller
             using var t = new Terminal();
             var employee = t.Ok<EmployeeTabNumberResult>("EmployeeTabNumber 401");
             Assert.Equal(("Смирнова", "true"), (employee.Username, employee.IsMealAllowed));
+        }
+
+        [Fact]
+        public void An_sbp_payment_cancelled_before_the_customer_pays_leaves_the_order_unpaid_then_it_is_paid()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            t.Add(order, ("1001", 1, ""));
+            t.Ok($"PrintFiscalReceipt 1 {order.Id} Sbp");
+            var paying = Task.Run(() => t.Error($"AddTenderSbp 1 {order.Id} 15000"));
+            Sbp(t, "CancelPayment");
+            Assert.Contains("Оплата СБП отменена", paying.Result);
+            Assert.Equal((OrderStatus.New, PaymentStatus.New), (order.Status, order.Payments.Single().Status));
+
+            var paid = Task.Run(() => t.Ok<AddTenderCommandResult>($"AddTenderSbp 1 {order.Id} 15000"));
+            Sbp(t, "PaymentReceived");
+            Assert.Equal(15000, paid.Result.Paid);
+            Assert.Equal(OrderStatus.Closed, order.Status);
+        }
+
+        /// <summary>
+        /// Asks the host's SBP plugin once its payment is pending (the cashier's cancel, the bank's notice).
+        /// </summary>
+        internal static void Sbp(Terminal t, string operation)
+        {
+            while (t.Host.CallExternalOperation<string, string>(2, AlfabankSbpPlugin.Name, operation, null) == "Нет ожидающей оплаты СБП.")
+                Thread.Sleep(10);
         }
     }
 }
