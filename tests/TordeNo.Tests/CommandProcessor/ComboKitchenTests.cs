@@ -25,15 +25,15 @@ namespace TordeNo.Tests.CommandProcessor
             using var t = new Terminal();
             Assert.Equal("C1", t.Ok<ComboDto[]>("GetAvailableCombo").Single().Code);
             var order = t.NewOrder();
-            var (burger, fries) = (t.Add(order, ("1001", 1, ""))[0], t.Add(order, ("1002", 1, "Средний"))[0]);
+            var (burger, fries, cola) = (t.Add(order, ("1001", 1, ""))[0], t.Add(order, ("1002", 1, "Средний"))[0], t.Add(order, ("1003", 1, "Средний"))[0]);
 
-            t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний");
+            t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний;2,2,{cola},Средний");
             var combo = order.Combos.Single();
-            Assert.Equal(("Обед", 190m, "Средний"), (combo.Name, combo.Price, combo.Size.Name));
-            Assert.Equal(new[] { burger, fries }, combo.OrderRootItemsByGroups.Values);
+            Assert.Equal(("Обед", 260m, "Средний"), (combo.Name, combo.Price, combo.Size.Name));
+            Assert.Equal(new[] { burger, fries, cola }, combo.OrderRootItemsByGroups.Values);
 
-            t.Ok($"ChangeComboAmount 0 {order.Id} - {combo.Id} 2", $"ChangeCombo 0 {order.Id} - {combo.Id} Большой 0,0,{burger},null;1,1,{fries},Большой");
-            Assert.Equal((2, 420m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
+            t.Ok($"ChangeComboAmount 0 {order.Id} - {combo.Id} 2", $"ChangeCombo 0 {order.Id} - {combo.Id} Большой 0,0,{burger},null;1,1,{fries},Большой;2,2,{cola},Большой");
+            Assert.Equal((2, 600m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
             Assert.Contains("above zero", t.Error($"ChangeComboAmount 0 {order.Id} - {combo.Id} 0"));
 
             t.Ok($"CreateEditSession {order.Number} {order.Id}", $"DeleteCombo 0 {order.Id} - {combo.Id}", "StopEditSession");

@@ -144,6 +144,20 @@ namespace TordeNo.Tests.Controller
             Assert.Equal(OrderStatus.Closed, order.Status);
         }
 
+        [Fact]
+        public void A_sized_combo_is_entered_with_its_burger_its_side_and_its_drink()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            rig.Press("AddCombo C1 Средний");
+            var order = rig.HostOrder();
+            var combo = order.Combos.Single();
+            Assert.Equal(("Средний", 260m), (combo.Size.Name, combo.Price));
+            Assert.Equal(new[] { "Бургер", "Картофель фри", "Кола" },
+                combo.OrderRootItemsByGroups.Values.Select(id => ((IOrderProductItem)order.Items.Single(i => i.Id == id)).Product.Name));
+            rig.Press("УдалЗаказ");
+        }
+
         /// <summary>
         /// Asks the host's SBP plugin once its payment is pending (the cashier's cancel, the bank's notice).
         /// </summary>

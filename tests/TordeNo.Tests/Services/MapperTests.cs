@@ -103,7 +103,7 @@ namespace TordeNo.Tests.Services
 
             var combo = services.ComboSpecificationProvider.FindComboSpecificationByCode("C1");
             var products = Attached.GetActiveProducts();
-            Assert.Equal(190m, services.PriceService.GetDefaultComboPrice(combo, "Средний", products));
+            Assert.Equal(260m, services.PriceService.GetDefaultComboPrice(combo, "Средний", products));
             // a product the combo offers first is missing: no partial price
             Assert.Equal(-1m, services.PriceService.GetDefaultComboPrice(combo, "Средний", products.Where(p => p.Number != "1002").ToList()));
         }
@@ -123,7 +123,7 @@ namespace TordeNo.Tests.Services
             Assert.Equal(InternalProductTypes.Modifier, data.Products.Single(p => p.Number == "2001").ProductTypes);
 
             var combo = Assert.Single(data.Combos);
-            Assert.Equal(new[] { ("Средний", 19000), ("Большой", 21000) }, combo.ComboSizeWithPrice.Select(s => (s.ComboSizeName, s.ExternalCalculatedPrice)));
+            Assert.Equal(new[] { ("Средний", 26000), ("Большой", 30000) }, combo.ComboSizeWithPrice.Select(s => (s.ComboSizeName, s.ExternalCalculatedPrice)));
             Assert.Equal(new[] { "2002" }, combo.VariableGroups[0].Products[0].ForbiddenModifiersCodes);
             Assert.Equal(13000, combo.VariableGroups[0].Products[0].SizeMap[0].Price);
 
