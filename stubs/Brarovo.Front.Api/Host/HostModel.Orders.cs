@@ -114,7 +114,12 @@ namespace Brarovo.Front.Api.Host
 
         public IReadOnlyList<IPaymentItem> Payments => PaymentList;
 
-        public decimal ResultSum => ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted).Sum(i => i.ResultSum) - DiscountList.Sum(d => d.Sum);
+        /// <summary>
+        /// A combo's items are charged at the combo's price (the combo server's, for all its amount), the others at theirs.
+        /// </summary>
+        public decimal ResultSum =>
+            ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted && !ComboList.OfType<OrderCombo>().Any(c => c.Items.ContainsValue(i.Id))).Sum(i => i.ResultSum)
+            + ComboList.Sum(c => c.Price) - DiscountList.Sum(d => d.Sum);
 
         public IReadOnlyDictionary<string, string> GetOrderAllExternalData() =>
             ExternalData.ToDictionary(p => p.Key, p => p.Value.Value);
