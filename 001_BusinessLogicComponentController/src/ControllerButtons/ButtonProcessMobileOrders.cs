@@ -42,7 +42,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     {
                         this.Controller.ShowError(this.Controller.GetSalesErrorMessage());
                     }
-                    else if (orderNew.State == OrderState.Sales || orderNew.State == OrderState.Finished)
+                    else if (orderNew.State == OrderState.Sales || orderNew.State == OrderState.SubTotal)
                     {
                         this.Controller.ShowError(InternalMessage.ActiveOrderExistsCompleteFirst);
                     }

@@ -63,7 +63,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 Controller.FinishOrder();
                 Controller.MultiOrder = false;
             }
-            else if (Controller.ControllerUserAction.StartsWith(Id.МобЗаказ.ToString()))
+            else if (Controller.ControllerUserAction.StartsWith(Id.СохранМобЗак.ToString()))
             {
                 Controller.ShowPreviousScreen(false);
                 Controller.ShowPreviousScreen(false);

@@ -1,0 +1,61 @@
+using System.Linq;
+using System.Reflection;
+using Brarovo.Front.Api.Data.Orders;
+using Brarovo.Front.Api.TordeNo;
+using Brarovo.Front.Api.TordeNo.DevTools;
+using Entities.Enums;
+using InterComponentContracts.Datas;
+using TordeNo.Tests.Services;
+using Xunit;
+
+namespace TordeNo.Tests.Controller
+{
+    /// <summary>
+    /// Orders a terminal without a cash register hands on (transfer, mobile order save) are finished
+    /// there, so the cashier can take the next one.
+    /// </summary>
+    [Collection("Host")]
+    public class HandedOnOrderTests
+    {
+        [Fact]
+        public void A_transferred_order_is_saved_for_payment_and_finished_on_the_order_terminal()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            rig.Press("AddProduct 1003 0 Средний");
+            var order = rig.HostOrder();
+            rig.Press("ИтогЗл");
+
+            rig.Press("ПЕРЕДАЧА");
+            Assert.Equal("Saved", order.TryGetOrderExternalDataByKey("AUTO_ORDER_STATUS"));
+            Assert.Equal(OrderState.Finished, rig.Harness.Controller.OrderNew.State);
+            Assert.Equal(WindowState.Products, rig.Press("Назад").WindowState);
+        }
+
+        [Fact]
+        public void A_saved_mobile_order_leaves_its_screen_and_the_mobile_orders_open_again()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            typeof(ExternalMobileOrderCreator).GetMethod("CreateExternalMobileOrder", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { rig.Host, "1003", false });
+            var mobile = rig.Host.GetOrders(false).Where(o => o.OriginName == "MOP" && o.Status == OrderStatus.New).OrderBy(o => o.Number).Last();
+            using var services = new PluginServices(TestHost.Settings(), rig.Host, TestHost.Logger);
+
+            // The list as the mobile order cache would answer it (the rig's caches are empty), this order chosen and called.
+            rig.Harness.Controller.MobileOrdersService.ProcessMobileOrdersResult(new[] { services.OrderMapService.Create(mobile) });
+            rig.Harness.Controller.MobileOrdersService.SelectOrder(0);
+            var view = rig.Press("МобЗакВыз");
+            Assert.Equal((WindowState.Function, "ЭкранСохранМоб"), (view.WindowState, view.Screen));
+
+            Assert.Equal(WindowState.Products, rig.Press("СохранМобЗак").WindowState);
+            Assert.Equal("Saved", mobile.TryGetOrderExternalDataByKey("AUTO_ORDER_STATUS"));
+            // The saved order comes back as the Notifier hands on the host's change.
+            rig.Harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = services.OrderMapService.Create(mobile) });
+            rig.Pump();
+            Assert.Equal(OrderState.Finished, rig.Harness.Controller.OrderNew.State);
+            // The next press asks the host for the list again (empty here) rather than refusing an open order.
+            Assert.Equal("Нет доступных мобильных заказов.", rig.Press("МобЗаказ").ErrorMsg);
+        }
+    }
+}
