@@ -4,7 +4,7 @@ using Entities.Enums;
 namespace BusinessLogicComponent.Controller.ControllerButtons
 {
     /// <summary>
-    /// Builds the order send command from three external data entries: auto status Saved (handed on for payment),
+    /// Builds the order send command from three external data entries: auto status reset to none,
     /// the save time and whether a payment terminal is used.
     /// </summary>
     public class ButtonSend : ButtonBase
@@ -18,7 +18,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
         {
             this.Controller.Function = this.Controller.OrderNew.InternalOrder.SetOrderExternalData(
                 "AUTO_ORDER_STATUS",
-                AutoOrderStatusTypes.Saved.ToString());
+                AutoOrderStatusTypes.Undefined.ToString());
             this.Controller.Function += this.Controller.OrderNew.InternalOrder.SetOrderExternalData(
                 "SaveTime",
                 DateTime.Now.ToString("O"));

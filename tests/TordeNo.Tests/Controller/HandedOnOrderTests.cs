@@ -11,27 +11,12 @@ using Xunit;
 namespace TordeNo.Tests.Controller
 {
     /// <summary>
-    /// Orders a terminal without a cash register hands on (transfer, mobile order save) are finished
-    /// there, so the cashier can take the next one.
+    /// A mobile order a terminal without a cash register saves is finished there, so the cashier can
+    /// take the next one.
     /// </summary>
     [Collection("Host")]
     public class HandedOnOrderTests
     {
-        [Fact]
-        public void A_transferred_order_is_saved_for_payment_and_finished_on_the_order_terminal()
-        {
-            using var rig = new ChainRig();
-            rig.SendProducts();
-            rig.Press("AddProduct 1003 0 Средний");
-            var order = rig.HostOrder();
-            rig.Press("ИтогЗл");
-
-            rig.Press("ПЕРЕДАЧА");
-            Assert.Equal("Saved", order.TryGetOrderExternalDataByKey("AUTO_ORDER_STATUS"));
-            Assert.Equal(OrderState.Finished, rig.Harness.Controller.OrderNew.State);
-            Assert.Equal(WindowState.Products, rig.Press("Назад").WindowState);
-        }
-
         [Fact]
         public void A_saved_mobile_order_leaves_its_screen_and_the_mobile_orders_open_again()
         {
