@@ -254,7 +254,7 @@ namespace BusinessLogicComponent.Controller
                     else
                     {
                         // перемещение элемента в конец очереди
-                        info.State = QrInfo.QrState.Added;
+                        info.State = QrInfo.QrState.Adding;
                         // A code that failed before is reused rather than duplicated, and it is
                         // moved to the end of the list. SearchQr always returns the first match,
                         // so the list never holds two entries for one code.
@@ -986,7 +986,7 @@ namespace BusinessLogicComponent.Controller
             bool result = false;
             for (int i = 0; i < QrCodes.Count; i++)
             {
-                if (QrCodes[i].State == QrInfo.QrState.Added)
+                if (QrCodes[i].State == QrInfo.QrState.Adding)
                 {
                     result = true;
                     log.Info($"QR код добавляется.");
@@ -997,7 +997,7 @@ namespace BusinessLogicComponent.Controller
                 for (int i = 0; i < InternalOrder.Promos.Count; i++)
                 {
                     QrInfo info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
+                    if ((info != null) && (info.State == QrInfo.QrState.Added) && info.Wait)
                     {
                         int j = 0;
                         while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1845,7 +1845,7 @@ namespace BusinessLogicComponent.Controller
             while (i < InternalOrder.Promos.Count)
             {
                 info = SearchQr(InternalOrder.Promos[i].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Adding) && info.Wait)
+                if ((info != null) && (info.State == QrInfo.QrState.Added) && info.Wait)
                 {
                     int j = 0;
                     while (j < InternalOrder.Promos[i].PromoItems.Count &&
@@ -1907,9 +1907,9 @@ namespace BusinessLogicComponent.Controller
             while ((i < InternalOrder.Promos.Count) && !result)
             {
                 info = SearchQr(InternalOrder.Promos[i].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Added))
+                if ((info != null) && (info.State == QrInfo.QrState.Adding))
                 {
-                    info.State = QrInfo.QrState.Adding;
+                    info.State = QrInfo.QrState.Added;
                     result = ProcessAddedPromo(info, i, total, out command);
                 }
                 i++;
@@ -1931,7 +1931,7 @@ namespace BusinessLogicComponent.Controller
                     (InternalOrder.Promos[i].PromoItems[0] == -1))
                 {
                     info = SearchQr(InternalOrder.Promos[i].Code);
-                    if ((info != null) && (info.State == QrInfo.QrState.Adding))
+                    if ((info != null) && (info.State == QrInfo.QrState.Added))
                     {
                         SplitOrAddProducts(i, false, out command);
                         if (!string.IsNullOrEmpty(command))
@@ -1955,7 +1955,7 @@ namespace BusinessLogicComponent.Controller
             while ((promoId < InternalOrder.Promos.Count) && !result)
             {
                 info = SearchQr(InternalOrder.Promos[promoId].Code);
-                if ((info != null) && (info.State == QrInfo.QrState.Adding) && (InternalOrder.Promos[promoId].MinSum > 0)
+                if ((info != null) && (info.State == QrInfo.QrState.Added) && (InternalOrder.Promos[promoId].MinSum > 0)
                      && (InternalOrder.Promos[promoId].PromoGroups.Count > 0))
                 {
                     result = true;
@@ -2066,7 +2066,7 @@ namespace BusinessLogicComponent.Controller
                             foreach (var orderPromo in orderDto.LoyaltyData.OrderPromos)
                             {
                                 var qr = new QrInfo(orderPromo.QrCode);
-                                qr.State = QrInfo.QrState.Adding;
+                                qr.State = QrInfo.QrState.Added;
                                 qr.SetInfo(orderPromo, false);
                                 QrCodes.Add(qr);
                             }
@@ -2610,7 +2610,7 @@ namespace BusinessLogicComponent.Controller
             {
                 for (int i = 0; i < QrCodes.Count; i++)
                 {
-                    if (QrCodes[i].State == QrInfo.QrState.Adding)
+                    if (QrCodes[i].State == QrInfo.QrState.Added)
                     {
                         promoDto.Add(XmlSerializerHelper.Serialize<QrInfo>(QrCodes[i]));
                     }

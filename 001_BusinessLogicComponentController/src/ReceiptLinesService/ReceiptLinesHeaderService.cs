@@ -282,7 +282,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
             {
                 // An ensured code counts as "being added" until a promo with the same code appears
                 // in the order. Case is ignored in that comparison.
-                if (orderNew.QrCodes[i].State == QrInfo.QrState.Added)
+                if (orderNew.QrCodes[i].State == QrInfo.QrState.Adding)
                 {
                     int j = 0;
                     for (; j < orderNew.InternalOrder.Promos.Count && !string.Equals(orderNew.InternalOrder.Promos[j].Code, orderNew.QrCodes[i].Code, StringComparison.OrdinalIgnoreCase); j++)
@@ -349,7 +349,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService
                     st.Append("WholeReceiptLine;Black;  Акция применяется\n");
                 }
             }
-            else if (info.State == QrInfo.QrState.Added || (info.Wait && !info.Empty))
+            else if (info.State == QrInfo.QrState.Adding || (info.Wait && !info.Empty))
             {
                 st.Append("WholeReceiptLine;Black;  Акция применяется\n");
             }
