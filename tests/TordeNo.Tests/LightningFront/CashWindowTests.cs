@@ -16,7 +16,6 @@ using NLog;
 using POS;
 using POS.Models;
 using POS.Models.Interfaces;
-using POS.ViewModels.Cash.Components;
 using POS.ViewModels.Interfaces;
 using POS.Views;
 using Xunit;
@@ -73,9 +72,9 @@ namespace TordeNo.Tests.LightningFront
             var texts = window.GetVisualDescendants().OfType<Avalonia.Controls.TextBlock>().Select(t => t.Text).ToList();
             Assert.Contains("17", texts);
             Assert.Contains("Кола", texts);
+            Assert.Contains("Иванова", texts); // the cashier header
 
             var zoneC = (POS.ViewModels.Cash.Zones.ZoneCViewModel)viewModel.ZoneC;
-            Assert.Equal("Иванова", ((CashierHeaderViewModel)zoneC.CashierHeaderViewModel).Employee);
             var buttons = zoneC.MainBtnsViewModels.BtnsViewModels.SelectMany(b => b.ControlInfos).OfType<IButtonViewModel>().Where(b => b.IsVisible).ToList();
             Assert.Equal(new[] { "Чизбургер", "Кола" }, buttons.Select(b => b.Command));
             Assert.Equal((0, 1), (buttons[1].Row, buttons[1].Column));
