@@ -852,7 +852,7 @@ namespace MediatorComponent
                 this.IsMainTerminalAvailable.ToString(), result.ToString("G"));
 
             if (this.IsMainTerminalAvailable
-                && (result == InitializationStageStatus.InProgress || result == InitializationStageStatus.ProcessingTimeout))
+                && (result == InitializationStageStatus.InProgress || result == InitializationStageStatus.Error))
             {
                 this.initTracker.MarkAsCompleted(InitializableStageId.WaitingForTheMainTerminal);
                 this.ComponentState = States.WaitForStartInitDependency;
@@ -909,7 +909,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.Error;
             }
 
             return nextState;
@@ -924,7 +924,7 @@ namespace MediatorComponent
         #region CashRegisterInitIsOverMsg
 
         /// <summary>
-        /// Also accepts ProcessingTimeout, so a late reply from the fiscal register can still
+        /// Also accepts Error, so a late reply from the fiscal register can still
         /// complete the stage.
         /// </summary>
         public bool CashRegisterInitIsOverMsgCondition()
@@ -938,7 +938,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.Error;
             }
 
             return nextState;
@@ -1086,7 +1086,7 @@ namespace MediatorComponent
         #region WaitCustomDataService
 
         /// <summary>
-        /// Retries on ProcessingTimeout, so a slow data storage service is asked again instead of
+        /// Retries on Error, so a slow data storage service is asked again instead of
         /// failing at once.
         /// </summary>
         public bool WaitCustomDataServiceMsgCondition()
@@ -1099,7 +1099,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.Error;
             }
 
             return nextState;
@@ -1116,7 +1116,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.NotRunning || result == InitializationStageStatus.Error;
             }
 
             return nextState;
@@ -1146,7 +1146,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.Error;
             }
 
             return nextState;
@@ -1163,7 +1163,7 @@ namespace MediatorComponent
             var nextState = this.ComponentState == States.WaitForStartInitDependency;
             if (nextState)
             {
-                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.ProcessingTimeout;
+                nextState = result == InitializationStageStatus.InProgress || result == InitializationStageStatus.Error;
             }
             return nextState;
         }

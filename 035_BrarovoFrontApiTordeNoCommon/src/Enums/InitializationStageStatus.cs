@@ -29,10 +29,5 @@ namespace Brarovo.Front.Api.TordeNo.Common.Enums
         /// Этап завершился ошибкой
         /// </summary>
         Error,
-
-        /// <summary>
-        /// Время ожидания этапа истекло, этап можно запустить снова
-        /// </summary>
-        ProcessingTimeout,
     }
 }

@@ -39,7 +39,6 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
                 // A stage finished with warnings is shown with the same label as a failed stage.
                 case InitializationStageStatus.CompletedWithWarnings: return "Ошибка";
                 case InitializationStageStatus.Error: return "Ошибка";
-                case InitializationStageStatus.ProcessingTimeout: return "Ожидание";
                 // Unlike order types, an unknown status throws, so every new status value needs a
                 // case here.
                 default: throw new ArgumentOutOfRangeException(nameof(initializationStageStatus), initializationStageStatus, null);

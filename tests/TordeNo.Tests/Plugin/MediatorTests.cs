@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Configuration.OptionModels;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
@@ -124,6 +125,33 @@ namespace TordeNo.Tests.Plugin
                 s => Assert.Equal(InitializationStageStatus.NotRunning, s.Status));
             Assert.False(mediator.WaitCustomDataServiceMsgCondition());
             Assert.True(mediator.MainTerminalWaitIsOverMsgCondition());
+        }
+
+        [Fact]
+        public void A_failed_stage_stays_reported_and_completes_when_its_part_comes_back()
+        {
+            var (mediator, tracker) = Mediator(Configuration(false, false), Settings());
+            mediator.OutputMailHealthCommandStartAction();
+            mediator.WaitMainTerminalStatusChangedMsgAction();
+            mediator.ProcessMainTerminalWaitIsOverResult();
+            mediator.ProcessMainTerminalWaitIsOverResult();
+            Assert.Equal(CriticalMessages.MainCashRegisterTimeout,
+                tracker.GetCurrentStatus().Single(s => s.Status == InitializationStageStatus.Error).ResultMessage);
+            Assert.False(mediator.WaitCustomDataServiceMsgCondition());
+
+            mediator.IsMainTerminalAvailable = true;
+            mediator.ProcessMainTerminalWaitIsOverResult();
+            Assert.Equal(InitializationStageStatus.Completed, tracker.GetComponentState(InitializableStageId.WaitingForTheMainTerminal));
+
+            // A failed custom data stage is asked again, and a later answer completes it.
+            mediator.WaitCustomDataServiceMsgAction();
+            mediator.ProcessCustomDataServiceWaitIsOverResult();
+            Assert.True(mediator.WaitCustomDataServiceMsgCondition());
+            mediator.WaitCustomDataServiceMsgAction();
+            mediator.IsCustomDataServiceAvailable = true;
+            Assert.True(mediator.CustomDataServiceWaitIsOverMsgCondition());
+            mediator.ProcessCustomDataServiceWaitIsOverResult();
+            Assert.True(mediator.InitCommandProcessorComponentMsgCondition());
         }
 
         [Fact]
