@@ -24,9 +24,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             {
                 // Screens are reset even when the order state below blocks the switch.
                 this.Controller.ResetScreens();
-                // The switch happens only for a new sale or new return; in any other state nothing
-                // else happens.
-                if (this.Controller.OrderNew.State == OrderState.New
+                // The switch happens only with no order open (none yet, or the last one paid); in any
+                // other state nothing else happens.
+                if (this.Controller.OrderNew.State == OrderState.Finished
                     || this.Controller.OrderNew.State == OrderState.New)
                 {
                     this.Controller.CashWorkingMode = CashWorkingModes.Refund;

@@ -14,7 +14,8 @@ namespace TordeNo.Tests.Controller
 {
     /// <summary>
     /// The register's day opened by a manager from its own button, and the refund of a past order
-    /// through its confirmation: the presses go to the controller as the view sends them.
+    /// through its confirmation, and the refund by product after a sale: the presses go to the
+    /// controller as the view sends them.
     /// </summary>
     public class DayAndRefundTests
     {
@@ -87,6 +88,22 @@ namespace TordeNo.Tests.Controller
             Assert.Equal("StornoPastOrderRefundIsWriteOff |5|13/12/2026 20:14:47|False", harness.Call());
             view = harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("StornoPastOrderRefundIsWriteOff") { CommandResultType = CommandResultTypes.Ok }));
             Assert.Equal(string.Format(InternalMessage.OrderRefundedSuccessfully, "5"), view.ErrorMsg);
+        }
+
+        [Fact]
+        public void A_refund_by_product_right_after_a_paid_order_puts_the_till_in_refund_mode()
+        {
+            var harness = ControllerJobTests.Start("total");
+            harness.Press("AddTender 15000");
+            harness.Call();
+            harness.Answer(ControllerHarness.Result("AddTender", new AddTenderCommandResult { Paid = 15000 }));
+            Assert.Equal(OrderState.Finished, harness.Controller.OrderNew.State);
+
+            Assert.Equal(WindowState.ManagerApprove, harness.Press("ВозмПоПрод").WindowState);
+            ApproveManager(harness);
+            // The next order is the refund's: the host is asked for it marked as one.
+            Assert.Equal(CashWorkingModes.Refund, harness.Controller.CashWorkingMode);
+            Assert.Contains("IsStornoProductMode=True", harness.Call());
         }
     }
 }
