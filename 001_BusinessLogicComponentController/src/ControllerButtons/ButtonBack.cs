@@ -27,7 +27,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             }
 
             if ((this.Controller.WindowState == WindowState.Tender && this.Controller.OrderNew.CashPaid == 0)
-                || this.Controller.WindowState == WindowState.Tender
+                || this.Controller.WindowState == WindowState.EmployeeTabNumber
                 || this.Controller.WindowState == WindowState.Function
                 || this.Controller.WindowState == WindowState.Tender
                 || this.Controller.WindowState == WindowState.Function
@@ -47,7 +47,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 if (((this.Controller.WindowState == WindowState.Function && !this.Controller.IsDeliveryMode)
                     || (this.Controller.WindowState == WindowState.Function && this.Controller.IsDeliveryMode
                         && this.Controller.Screen == "ВыборСлужбыДоставки")
-                    || this.Controller.WindowState == WindowState.Tender
+                    || this.Controller.WindowState == WindowState.EmployeeTabNumber
                     || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
                     || this.Controller.WindowState == WindowState.Tender)
                     && this.Controller.OrderNew.State == OrderState.SubTotal)

@@ -69,11 +69,13 @@ namespace TordeNo.Tests.Controller
             }
         }
 
-        [Fact]
-        public void A_non_fiscal_payment_refused_at_its_confirmation_takes_the_order_back_to_sales()
+        [Theory]
+        [InlineData(CashWorkingModes.NonFiscalPayment)]
+        [InlineData(CashWorkingModes.EmployeeFood)]
+        public void A_non_fiscal_payment_or_employee_meal_cancelled_at_the_total_takes_the_order_back_to_sales(CashWorkingModes mode)
         {
             var harness = ControllerJobTests.Start("sales");
-            harness.Controller.CashWorkingMode = CashWorkingModes.NonFiscalPayment;
+            harness.Controller.CashWorkingMode = mode;
             harness.Controller.OrderNew.State = OrderState.PrepareSubTotal;
             harness.Controller.SetTotalStateAfterPrepare();
             harness.Take<ViewData>();

@@ -66,6 +66,7 @@ namespace TordeNo.Tests.View
         [InlineData(WindowState.Tender, "Наличные", "Руб500", "", "AddTender 50000")]
         [InlineData(WindowState.Confirm, "Обед", "", "Да", "Да")]
         [InlineData(WindowState.StornoSearchChoice, "Обед", "", "ПоДате", "StornoSelectDate")]
+        [InlineData(WindowState.EmployeeTabNumber, "Обед", "", "ПинОчист", "EmployeeTabNumber ")]
         public void Presses_on_function_tender_and_popup_screens_reach_their_jobs(WindowState state, string screen, string button, string modal, string action)
         {
             var rig = new ViewRig().Show(ViewRig.Screen(state, screen)).Press(button, modal).Run();
