@@ -606,6 +606,8 @@ namespace BusinessLogicComponent
 			OrderNew.SavedNewSelected = OrderNew.NewSelected;
 			OrderNew.SavedNewComboSelected = OrderNew.NewComboSelected;
 			OrderNew.SavedOrder = orderDto;
+			// Kept with an empty Revision: CommandAddPromoProducts writes the saved revision into it.
+			OrderNew.SavedOrderString = orderDto.Serialize().Replace($"<Revision>{orderDto.Revision}<", "<Revision><");
 			OrderNew.SavedRevisionNumber = orderDto.Revision;
 		}
 

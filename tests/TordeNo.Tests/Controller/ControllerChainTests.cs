@@ -1,4 +1,7 @@
+using Brarovo.Front.Api.TordeNo;
 using Entities.Enums;
+using InterComponentContracts.Datas;
+using TordeNo.Tests.Services;
 using Xunit;
 
 namespace TordeNo.Tests.Controller
@@ -47,6 +50,28 @@ namespace TordeNo.Tests.Controller
             rig.Press("Да");
             Assert.False(rig.Harness.Controller.CashTerminalData.IsCashierLogged);
             Assert.False(rig.Cashier.IsCashierRegistered());
+        }
+
+        [Fact]
+        public void A_promo_scanned_on_an_open_order_gives_the_fries_on_it_free()
+        {
+            using var rig = new ChainRig();
+            using var services = new PluginServices(TestHost.Settings(), rig.Host, TestHost.Logger);
+            rig.SendProducts();
+            rig.Press("AddProduct 1001 0");
+            rig.Press("AddProduct 2002 0");
+            rig.Press("AddProduct 1002 0 Маленький");
+            rig.Press("AddQRScan ADV-FRIES");
+            var order = rig.HostOrder();
+
+            // The promo comes with the order as the notifier hands on the host's change. It takes the fries already
+            // on the order: its products are sent without an edit session, and their result carries no order.
+            rig.Harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = services.OrderMapService.Create(order) });
+            rig.Pump();
+            Assert.Equal(175, order.ResultSum);
+            rig.Harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = services.OrderMapService.Create(order) });
+            Assert.Contains("КАРТОФЕЛЬ ФРИ МАЛ;0.00", rig.Pump().ReceiptLines);
+            rig.Press("УдалЗаказ");
         }
 
         [Fact]
