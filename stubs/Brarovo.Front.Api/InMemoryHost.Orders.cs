@@ -35,6 +35,10 @@ namespace Brarovo.Front.Api
             }
 
             RaiseOrderChanged(result.Orders.Values);
+            // An order a terminal hands on (ПЕРЕДАЧА resets its AUTO_ORDER_STATUS) the host takes on for payment:
+            // it is made available on the front, Saved, the status the terminal that took the order waits for.
+            foreach (var order in result.Orders.Values.Where(o => o.TryGetOrderExternalDataByKey("AUTO_ORDER_STATUS") == "Undefined").ToList())
+                SetOrderExternalData(order.Id, "AUTO_ORDER_STATUS", "Saved");
             return result;
         }
 

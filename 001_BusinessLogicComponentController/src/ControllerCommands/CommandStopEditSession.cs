@@ -56,7 +56,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             Controller.ComponentState = ControllerStates.WaitForOrderUpdate;
 
             // Особые действия в зависимости от действия пользователя
-            if (Controller.ControllerUserAction.StartsWith(Id.ОтменОплМоб.ToString()))
+            if (Controller.ControllerUserAction.StartsWith(Id.ОтменОплМоб.ToString()) || Controller.ControllerUserAction == Id.ОтменМобЗак.ToString())
             {
                 Controller.ShowPreviousScreen(true);
                 Controller.SaveOrderIdForMultiOrder();
@@ -67,6 +67,14 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             {
                 Controller.ShowPreviousScreen(false);
                 Controller.ShowPreviousScreen(false);
+                // Saved, the order is handed on: finished here also on a terminal that takes payment,
+                // where OrderNew.Load keeps a saved order open to be paid.
+                Controller.FinishOrder();
+            }
+            else if (Controller.ControllerUserAction == Id.ПЕРЕДАЧА.ToString())
+            {
+                // Handed on, the order is finished here once the host takes it on (OrderNew.Load).
+                Controller.ShowPreviousScreen(true);
             }
             else if (Controller.ControllerUserAction == Id.Печать.ToString())
             {

@@ -54,12 +54,14 @@ namespace TordeNo.Tests.Controller
         private readonly InterComponentServices.ProductWithComboDataProvider products;
         private readonly Brarovo.Front.Api.TordeNo.PluginServices services;
 
-        public ChainRig()
+        public ChainRig(bool withCashRegister = false)
         {
             var settings = TestHost.Settings();
             var logger = TestHost.Logger;
-            // The main terminal, without a cash register.
-            var configuration = new CashConfiguration(true, Entities.Enums.CashTypes.Counter_WithoutCashRegister, Host.Data.HostTerminal, "Касса 1", "Касса 1", null);
+            // The main terminal, without a cash register unless the test asks for one (register 1, as Касса 01).
+            var configuration = withCashRegister
+                ? new CashConfiguration(true, Entities.Enums.CashTypes.Counter_WithCashRegister, Host.Data.HostTerminal, "Касса 01", "Касса 01", 1)
+                : new CashConfiguration(true, Entities.Enums.CashTypes.Counter_WithoutCashRegister, Host.Data.HostTerminal, "Касса 1", "Касса 1", null);
             configuration.SetRestaurantSection(new RestaurantConfigurationFactory(settings.OrderOriginMappings, Host).BuildHostRestaurantSection(settings.Common.OrderOrigin));
             services = new Brarovo.Front.Api.TordeNo.PluginServices(settings, Host, logger);
             products = services.ProductWithComboDataProvider;
@@ -82,8 +84,10 @@ namespace TordeNo.Tests.Controller
             processor.InitComponent();
             processor.InitDependency();
             processor.AfterInitAction();
-            // Иванова is on shift already (her badge is read by the card reader in the shop).
-            cashier.RegisterCashier(cashier.FindUserByBadgeNumber("101"));
+            // Иванова is on shift already (her badge is read by the card reader in the shop), unless the register's
+            // open day has kept a cashier on this terminal.
+            if (!cashier.IsCashierRegistered())
+                cashier.RegisterCashier(cashier.FindUserByBadgeNumber("101"));
 
             var mediator = new MediatorComponent.MediatorComponent(configuration, settings,
                 new CashTerminalDependencyTracker(logger, configuration, settings, null),

@@ -1,4 +1,7 @@
+using Brarovo.Front.Api.TordeNo;
 using Entities.Enums;
+using InterComponentContracts.Datas;
+using TordeNo.Tests.Services;
 using Xunit;
 
 namespace TordeNo.Tests.Controller
@@ -27,8 +30,20 @@ namespace TordeNo.Tests.Controller
             Assert.Equal((WindowState.Function, "ЭкранПередачи"), (view.WindowState, view.Screen));
             Assert.Equal("True", order.TryGetOrderExternalDataByKey("ORDER_TOTAL_SCREEN"));
 
-            rig.Press("ПЕРЕДАЧА");
+            Assert.Equal(WindowState.Products, rig.Press("ПЕРЕДАЧА").WindowState);
             Assert.False(string.IsNullOrEmpty(order.TryGetOrderExternalDataByKey("SaveTime")));
+            // Handed on, the order takes no more products; once the host has taken it on for payment (Saved) and
+            // the Notifier hands on that change, it is finished here and the next product starts a new order.
+            rig.Press("AddProduct 1003 0 Средний");
+            Assert.Single(order.Items);
+            Assert.Equal("Saved", order.TryGetOrderExternalDataByKey("AUTO_ORDER_STATUS"));
+            using var services = new PluginServices(TestHost.Settings(), rig.Host, TestHost.Logger);
+            rig.Harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = services.OrderMapService.Create(order) });
+            rig.Pump();
+            Assert.Equal(OrderState.Finished, rig.Harness.Controller.OrderNew.State);
+            rig.Press("AddProduct 1003 0 Средний");
+            Assert.NotEqual(order.Id, rig.HostOrder().Id);
+            Assert.Single(order.Items);
         }
     
         [Fact]
