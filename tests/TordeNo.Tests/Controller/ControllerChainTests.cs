@@ -44,6 +44,7 @@ namespace TordeNo.Tests.Controller
             rig.Press("AddProduct 1003 0 Средний");
             Assert.NotEqual(order.Id, rig.HostOrder().Id);
             Assert.Single(order.Items);
+            rig.Press("УдалЗаказ");
         }
     
         [Fact]
