@@ -45,11 +45,11 @@ namespace Brarovo.Front.Api
             // The cafe session's summary, by its name or by the id the shipped report button
             // (ОтчетСмены, ButtonsSystem.xml) gives it; any other report is refused.
             if (reportId != "CAFE_SESSION_SUMMARY_REPORT" && reportId != "1")
-                throw new InvalidOperationException($"No report {reportId}.");
+                throw new InvalidOperationException($"Отчёт {reportId} не найден.");
             lock (sync)
             {
                 if (cafeSession == null)
-                    throw new CafeSessionException("The cafe session is not open.");
+                    throw new CafeSessionException("Кассовая смена не открыта.");
                 return new Document(new XElement("doc",
                     new XElement("line", $"Кассовая смена {cafeSession.Number}"),
                     new XElement("line", $"Открыта: {cafeSession.OpenTime:dd.MM.yyyy HH:mm}, {cafeSession.ResponsibleManager.Name}"),

@@ -43,7 +43,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession == null || session?.Id != cafeSession.Id)
-                    throw new CafeSessionException("The cafe session is not open.");
+                    throw new CafeSessionException("Кассовая смена не открыта.");
                 return orders.Values
                     .Where(o => o.Status == OrderStatus.Closed && o.CloseTime >= cafeSession.OpenTime)
                     .SelectMany(o => o.PaymentList)
@@ -59,7 +59,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession != null)
-                    throw new CafeSessionException($"Cafe session {cafeSession.Number} is already open.");
+                    throw new CafeSessionException($"Кассовая смена {cafeSession.Number} уже открыта.");
                 cafeSession = new CafeSession { Number = ++lastCafeSessionNumber, OpenTime = DateTime.Now, ResponsibleManager = user, CashRegister = register };
             }
 
@@ -74,7 +74,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (cafeSession == null)
-                    throw new CafeSessionException("The cafe session is not open.");
+                    throw new CafeSessionException("Кассовая смена не открыта.");
                 cafeSession = null;
             }
         }
@@ -85,7 +85,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (registerDayOpenTime != null)
-                    throw new CafeSessionException("The register's day is already open.");
+                    throw new CafeSessionException("День в фискальном регистраторе уже открыт.");
                 ForEachProcessor(p => p.BeforeOpenSession(register, user, null));
                 registerDayOpenTime = DateTime.Now;
             }
@@ -99,7 +99,7 @@ namespace Brarovo.Front.Api
             lock (sync)
             {
                 if (registerDayOpenTime == null)
-                    throw new CafeSessionException("The register's day is not open.");
+                    throw new CafeSessionException("День в фискальном регистраторе не открыт.");
                 cashSum = cafeSession == null ? 0 : GetHostTerminalCafeSessionCashSum(cafeSession);
             }
 

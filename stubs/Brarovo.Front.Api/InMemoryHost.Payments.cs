@@ -282,7 +282,7 @@ namespace Brarovo.Front.Api
                 CloseRegisterDay(UserOf(credentials));
                 if (report != null)
                     lock (sync) Printed.Add((cashRegister.Id, report));
-                return new PostResult { Success = true, Message = "Z report printed." };
+                return new PostResult { Success = true, Message = report != null ? "Z-отчёт напечатан, день в фискальном регистраторе закрыт." : "День в фискальном регистраторе закрыт, Z-отчёт не печатался." };
             }
             catch (ExternalOperationFailedException ex)
             {

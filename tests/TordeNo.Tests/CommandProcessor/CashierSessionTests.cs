@@ -27,7 +27,7 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.NotNull(t.Host.TryGetCafeSessionByCashRegister(register)); // the cashier stays on shift
             Assert.Equal(InternalMessage.CannotCreateOrderCashSessionClosed, t.Error("CreateOrder false"));
             t.Ok("OpenDayFr");
-            Assert.Contains("already open", t.Error("OpenDayFr"));
+            Assert.Contains("уже открыт", t.Error("OpenDayFr"));
             // The automatic shift runs as the service manager, whom the host does not know.
             Assert.Equal(InternalMessage.AutoShiftReopenErrorServiceRequired, t.Error("AutoShiftCashRegisterSession"));
 

@@ -62,7 +62,7 @@ namespace TordeNo.Tests.CommandProcessor
         {
             using var t = new Terminal();
             Assert.Contains("Кассовая смена", t.Ok("ReportMarkup 1"));
-            Assert.Equal("No report 7.", t.Error("ReportMarkup 7"));
+            Assert.Equal("Отчёт 7 не найден.", t.Error("ReportMarkup 7"));
 
             var settings = TestHost.Settings();
             settings.Common.ReportsPath = Directory.CreateTempSubdirectory().FullName;

@@ -30,14 +30,14 @@ namespace TordeNo.Tests.CommandProcessor
 
             t.Ok($"AddQR 1 {order.Id} ADV-FRIES", $"AddPromoProducts 1 {order.Id} ADV-FRIES - {burger}");
             Assert.Contains(burger.ToString(), order.TryGetOrderExternalDataByKey("Brarovo.Front.Api.AdvPlugin.AdvData"));
-            Assert.Equal("QR ADV-FRIES is already applied.", t.Error($"AddQR 1 {order.Id} ADV-FRIES"));
+            Assert.Equal("QR-код ADV-FRIES уже применён.", t.Error($"AddQR 1 {order.Id} ADV-FRIES"));
             Assert.Equal($"{InternalMessage.QrCodeLocalizedError} QR Code: XYZ", t.Error($"AddQR 1 {order.Id} XYZ"));
             Assert.Empty(t.Ok<GetOrderTipsDto>($"GetOrderTips {order.Number} {order.Id}").OrderTipSuggestion.ProductIds);
 
             Assert.Equal("ok", t.Ok<ApplyLoyaltyPointsDto>($"ApplyLoyaltyPoints 1 {order.Id}").Code);
             Assert.Equal("ok", t.Ok<ApplyLoyaltyPointsDto>($"CancelApplyLoyaltyPoints 0 {order.Id}").Code);
             t.Ok($"DeleteQR 1 {order.Id} ADV-FRIES");
-            Assert.Equal("QR ADV-FRIES is not applied to the order.", t.Error($"DeleteQR 1 {order.Id} ADV-FRIES"));
+            Assert.Equal("QR-код ADV-FRIES не применён к заказу.", t.Error($"DeleteQR 1 {order.Id} ADV-FRIES"));
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace TordeNo.Tests.CommandProcessor
             t.Ok("CloseDayFr");
             var status = (CashRegisterResult)t.Host.GetCashRegisterData(register, t.Host.AuthenticateByPin("2222"));
             Assert.Equal((int)CashRegisterSessionStatus.Closed, status.SessionStatus);
-            Assert.Contains("not open", t.Error("CloseDayFr"));
+            Assert.Contains("не открыт", t.Error("CloseDayFr"));
 
             t.Ok("OpenDayFr");
             Assert.Equal("Иванова", t.Ok("RegisterCashier 101"));

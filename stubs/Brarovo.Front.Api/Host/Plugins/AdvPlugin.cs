@@ -28,12 +28,12 @@ namespace Brarovo.Front.Api.Host.Plugins
                     return Fail($"{this.options.PrefixError}: {r.Qr}");
                 var promotion = this.options.Promotions.FirstOrDefault(p => p.Qr == r.Qr);
                 if (promotion == null)
-                    return Fail($"No promotion for QR {r.Qr}.");
+                    return Fail($"Нет акции по QR-коду {r.Qr}.");
                 if (order.ResultSum < promotion.MinSum)
-                    return Fail($"The order sum is under {promotion.MinSum}.");
+                    return Fail($"Сумма заказа меньше {promotion.MinSum:0.00}.");
                 var promos = Promos(order.Id);
                 if (promos.Applied.Any(p => p.Promotion.Qr == r.Qr))
-                    return Fail($"QR {r.Qr} is already applied.");
+                    return Fail($"QR-код {r.Qr} уже применён.");
                 promos.Applied.Add(new AppliedPromo { Promotion = promotion });
                 return Save(order.Id);
             }));
@@ -41,7 +41,7 @@ namespace Brarovo.Front.Api.Host.Plugins
             {
                 var promo = Promos(order.Id).Applied.FirstOrDefault(p => p.Promotion.Qr == r.Qr);
                 if (promo == null)
-                    return Fail($"QR {r.Qr} is not applied to the order.");
+                    return Fail($"QR-код {r.Qr} не применён к заказу.");
                 Price(order, promo, false);
                 promo.OrderItems = r.OrderItems;
                 Price(order, promo, true);
@@ -51,7 +51,7 @@ namespace Brarovo.Front.Api.Host.Plugins
             {
                 Promos(order.Id).Applied.Where(p => p.Promotion.Qr == r.Qr).ToList().ForEach(p => Price(order, p, false));
                 return Promos(order.Id).Applied.RemoveAll(p => p.Promotion.Qr == r.Qr) == 0
-                    ? Fail($"QR {r.Qr} is not applied to the order.")
+                    ? Fail($"QR-код {r.Qr} не применён к заказу.")
                     : Save(order.Id);
             }));
             // Suggests the products of the promotions not yet applied to the order.
@@ -82,7 +82,7 @@ namespace Brarovo.Front.Api.Host.Plugins
             var request = JsonSerializer.Deserialize<T>(json);
             var order = host.TryGetOrderById(request.OrderId);
             if (order == null)
-                return Fail($"No order {request.OrderId}.");
+                return Fail($"Заказ {request.OrderId} не найден.");
             lock (sync) return operation(order, request);
         }
 
