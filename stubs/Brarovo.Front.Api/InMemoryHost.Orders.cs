@@ -73,7 +73,7 @@ namespace Brarovo.Front.Api
             OrderType = order.OrderType,
             CashRegister = Data.CashRegister,
             Items = order.ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted)
-                .SelectMany(i => new[] { new PastOrderItem { Product = i.Product, ProductSize = i.Size, Amount = i.Amount, SumWithDiscounts = i.Cost, IsMainDish = true } }
+                .SelectMany(i => new[] { new PastOrderItem { Product = i.Product, ProductSize = i.Size, Amount = i.Amount, SumWithDiscounts = order.ItemSum(i), IsMainDish = true } }
                     .Concat(i.ModifierList.Where(m => !m.Deleted).Select(m => new PastOrderItem { Product = m.Product, Amount = m.Amount, SumWithDiscounts = m.Cost })))
                 .ToList(),
             Payments = order.PaymentList.Where(p => p.Status == PaymentStatus.Processed)

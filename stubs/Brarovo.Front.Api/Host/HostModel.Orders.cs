@@ -115,11 +115,21 @@ namespace Brarovo.Front.Api.Host
         public IReadOnlyList<IPaymentItem> Payments => PaymentList;
 
         /// <summary>
-        /// A combo's items are charged at the combo's price (the combo server's, for all its amount), the others at theirs.
+        /// Each item at what it is charged (ItemSum) with its modifiers at theirs, less the discounts.
         /// </summary>
         public decimal ResultSum =>
-            ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted && !ComboList.OfType<OrderCombo>().Any(c => c.Items.ContainsValue(i.Id))).Sum(i => i.ResultSum)
-            + ComboList.Sum(c => c.Price) - DiscountList.Sum(d => d.Sum);
+            ItemList.OfType<OrderProductItem>().Where(i => !i.Deleted).Sum(i => ItemSum(i) + i.ModifierList.Where(m => !m.Deleted).Sum(m => m.Cost))
+            - DiscountList.Sum(d => d.Sum);
+
+        /// <summary>
+        /// What an item itself is charged: its cost; in a combo, its first item carries the combo's price (the combo
+        /// server's, for one combo) times its amount, as the receipt shows it, and the others nothing.
+        /// </summary>
+        internal decimal ItemSum(OrderProductItem item)
+        {
+            var combo = ComboList.OfType<OrderCombo>().FirstOrDefault(c => c.Items.ContainsValue(item.Id));
+            return combo == null ? item.Cost : combo.Items.Values.First() == item.Id ? combo.Price * combo.Amount : 0;
+        }
 
         public IReadOnlyDictionary<string, string> GetOrderAllExternalData() =>
             ExternalData.ToDictionary(p => p.Key, p => p.Value.Value);
@@ -157,7 +167,10 @@ namespace Brarovo.Front.Api.Host
 
         public decimal Cost => Price * Amount;
 
-        public decimal ResultSum => Cost + ModifierList.Where(m => !m.Deleted).Sum(m => m.Cost);
+        /// <summary>
+        /// The item's own sum; its modifiers have theirs.
+        /// </summary>
+        public decimal ResultSum => Cost;
 
         public IItemComment Comment { get; internal set; }
 

@@ -33,7 +33,8 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal(new[] { burger, fries, cola }, combo.OrderRootItemsByGroups.Values);
 
             t.Ok($"ChangeComboAmount 0 {order.Id} - {combo.Id} 2", $"ChangeCombo 0 {order.Id} - {combo.Id} Большой 0,0,{burger},null;1,1,{fries},Большой;2,2,{cola},Большой");
-            Assert.Equal((2, 600m, "Большой"), (combo.Amount, combo.Price, combo.Size.Name));
+            // the combo server prices one combo; the order charges it for its amount
+            Assert.Equal((2, 300m, "Большой", 600m), (combo.Amount, combo.Price, combo.Size.Name, order.ResultSum));
             Assert.Contains("above zero", t.Error($"ChangeComboAmount 0 {order.Id} - {combo.Id} 0"));
 
             t.Ok($"CreateEditSession {order.Number} {order.Id}", $"DeleteCombo 0 {order.Id} - {combo.Id}", "StopEditSession");

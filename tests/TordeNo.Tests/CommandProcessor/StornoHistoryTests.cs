@@ -56,10 +56,12 @@ namespace TordeNo.Tests.CommandProcessor
             t.Add(paid, ("1001", 2, ""));
             t.PayCash(paid);
             var refund = t.NewOrder();
-            t.Add(refund, ("1002", 1, "Маленький"));
+            var burger = t.Add(refund, ("1001", 1, ""), ("1003", 1, "Средний"))[0];
+            t.Ok($"CreateEditSession {refund.Number} {refund.Id}", $"AddGroupModifier 0 {refund.Id} - {burger} 2001 1 false", "StopEditSession");
 
+            // the burger's own sum, its ketchup's and the cola's: each sold sum once
             t.Ok($"StornoCurrentOrderProducts {refund.Id} true false");
-            Assert.Equal((null, 60m, "Наличные"), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum, t.Host.Refunds.Last().PaymentType.Name));
+            Assert.Equal((null, 150m + 20 + 90, "Наличные"), (t.Host.Refunds.Last().OrderId, t.Host.Refunds.Last().Sum, t.Host.Refunds.Last().PaymentType.Name));
             Assert.Equal("В денежном ящике\nнедостаточно наличных", t.Error($"StornoCurrentOrderProducts {paid.Id} true false"));
 
             var byDay = t.Ok<PastOrderDto[]>($"GetPastOrdersByParams {DateTime.Now:yyyy-MM-dd} 1 0 1000000");

@@ -145,16 +145,26 @@ namespace TordeNo.Tests.Controller
         }
 
         [Fact]
-        public void A_sized_combo_is_entered_with_its_burger_its_side_and_its_drink()
+        public void A_sized_combo_is_entered_with_its_burger_its_side_and_its_drink_and_charged_as_the_receipt_shows()
         {
             using var rig = new ChainRig();
             rig.SendProducts();
-            rig.Press("AddCombo C1 Средний");
+            rig.Press("Два");
+            var view = rig.Press("AddCombo C1 Большой");
             var order = rig.HostOrder();
             var combo = order.Combos.Single();
-            Assert.Equal(("Средний", 260m), (combo.Size.Name, combo.Price));
-            Assert.Equal(new[] { "Бургер", "Картофель фри", "Кола" },
-                combo.OrderRootItemsByGroups.Values.Select(id => ((IOrderProductItem)order.Items.Single(i => i.Id == id)).Product.Name));
+            // the combo server prices one big combo (130 + 80 + 90); the receipt and the order charge two
+            Assert.Equal(("Большой", 2, 300m), (combo.Size.Name, combo.Amount, combo.Price));
+            Assert.Equal(new[] { "Бургер", "Картофель фри Большой", "Кола Большой" },
+                combo.OrderRootItemsByGroups.Values.Select(id => (IOrderProductItem)order.Items.Single(i => i.Id == id)).Select(i => $"{i.Product.Name} {i.Size?.Name}".Trim()));
+            Assert.Contains("2;БУРГЕР;600.00", view.ReceiptLines);
+            Assert.Equal(600m, order.ResultSum);
+
+            // a sauce chosen on one combo's burger splits it off; the order charges the sauce the receipt shows
+            view = rig.Press("AddProduct 2001 0");
+            Assert.Equal(new[] { (1, 300m), (1, 300m) }, rig.HostOrder().Combos.Select(c => (c.Amount, c.Price)));
+            Assert.Contains("КЕТЧУП;20.00", view.ReceiptLines);
+            Assert.Equal(2 * 300m + 20, rig.HostOrder().ResultSum);
             rig.Press("УдалЗаказ");
         }
 

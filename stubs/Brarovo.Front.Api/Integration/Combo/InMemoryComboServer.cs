@@ -10,7 +10,8 @@ namespace Brarovo.Front.Api.Integration.Combo
 {
     /// <summary>
     /// Stand-in for the combo server: keeps the combo specifications of the host's data file and
-    /// prices a combo as the sum of its chosen lines, after checking them against the combo.
+    /// prices one combo as the sum of its chosen products (their modifiers are charged on their
+    /// items), after checking them against the combo.
     /// </summary>
     public sealed class InMemoryComboServer
     {
@@ -54,7 +55,8 @@ namespace Brarovo.Front.Api.Integration.Combo
                 {
                     if (item.ItemType == 0 && comboGroup.Products.All(p => p.Code != item.ProductCode))
                         throw new ExternalOperationFailedException($"Product {item.ProductCode} is not offered in group {comboGroup.Name}.");
-                    price += item.SumAfterAllDiscounts * item.Amount;
+                    if (item.ItemType == 0)
+                        price += item.SumAfterAllDiscounts;
                 }
             }
 
