@@ -140,14 +140,16 @@ namespace Brarovo.Front.Api
                     throw new PaymentActionFailedException($"Order {stored.Number} has no payments.");
                 if (!forceClose && payments.Sum(p => p.Sum) < stored.ResultSum)
                     throw new PaymentActionFailedException($"The payments of order {stored.Number} do not cover its sum {stored.ResultSum:0.00}.");
+                var fiscal = payments.Where(p => (p.Type as PaymentType)?.Fiscal != false).ToList();
                 foreach (var payment in payments)
                 {
                     payment.Status = PaymentStatus.Processed;
-                    payment.IsFiscalizedLocally = !payment.IsExternal;
+                    payment.IsFiscalizedLocally = !payment.IsExternal && fiscal.Contains(payment);
                 }
 
-                if (!stored.IsFiscalizedBeforePayment) // its cheque is printed already
-                    PrintFiscalCheque(stored, () => PrintCheque("Кассовый чек", stored, payments.Sum(p => p.Sum), chequeAdditionalInfo));
+                // a fiscal cheque for what fiscal payment types pay, unless it is printed already
+                if (!stored.IsFiscalizedBeforePayment && fiscal.Count > 0)
+                    PrintFiscalCheque(stored, () => PrintCheque("Кассовый чек", stored, fiscal.Sum(p => p.Sum), chequeAdditionalInfo));
                 stored.Status = OrderStatus.Closed;
                 var now = DateTime.Now;
                 stored.CloseTime = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerMillisecond)); // the history keeps milliseconds

@@ -2030,7 +2030,8 @@ namespace BusinessLogicComponent
 
 		private void ProcessOrderPayments(List<PaymentDto> payments, List<PaymentDto> fiscalizedPayments)
 		{
-			// Totals are rebuilt from scratch on every load. Cash and disposable card count only
+			// Totals are rebuilt from scratch on every load. Cash, and the write-off and non-fiscal
+			// payments that a write-off, employee meal or non-fiscal order shows as paid, count only
 			// from unfiscalized payments; card and SBP sums add both unfiscalized and locally
 			// fiscalized payments.
 			OrderNew.CashPaid = 0;
@@ -2043,7 +2044,9 @@ namespace BusinessLogicComponent
 				foreach (PaymentDto payment in payments)
 				{
 					if (payment.Type == PaymentTypes.Cash
-					    || payment.Type == PaymentTypes.VirtualCash)
+					    || payment.Type == PaymentTypes.VirtualCash
+					    || payment.Type == PaymentTypes.WriteOff
+					    || payment.Type == PaymentTypes.NonFiscalPayment)
 					{
 						OrderNew.CashPaid += payment.Value;
 					}

@@ -220,6 +220,11 @@ namespace Brarovo.Front.Api.Host
     public sealed partial class PaymentType : Named, IPaymentType
     {
         public PaymentTypeKind Kind { get; set; }
+
+        /// <summary>
+        /// Paid by it, an order is fiscalized on the register (a write-off or a certificate is not).
+        /// </summary>
+        public bool Fiscal { get; set; } = true;
     }
 
     public sealed partial class DiscountType : Named, IDiscountType

@@ -45,6 +45,7 @@ namespace TordeNo.Tests.CommandProcessor
             paying.Wait();
             Assert.Equal((OrderStatus.Closed, "СБП"), (sbp.Status, sbp.Payments.Single().Type.Name));
 
+            var printed = t.Host.Printed.Count;
             var meal = t.NewOrder();
             t.Add(meal, ("1002", 1, "Маленький"));
             t.Ok($"AddWriteOffTender 1 {meal.Id} Питание&сотрудников 201");
@@ -57,6 +58,9 @@ namespace TordeNo.Tests.CommandProcessor
             t.Add(certificate, ("1002", 1, "Маленький"));
             t.Ok($"AddNonFiscalTender 1 {certificate.Id} Сертификат");
             Assert.Equal(("Сертификат", OrderStatus.Closed), (certificate.Payments.Single().Type.Name, certificate.Status));
+            // a write-off and a certificate are not fiscal payment types: no fiscal cheque, nothing fiscalized
+            Assert.Equal(printed, t.Host.Printed.Count);
+            Assert.DoesNotContain(meal.Payments.Concat(certificate.Payments), p => p.IsFiscalizedLocally);
         }
 
         [Fact]

@@ -84,6 +84,23 @@ namespace TordeNo.Tests.Controller
         }
 
         [Theory]
+        [InlineData("AddWriteOffTender 1 {0} Порча&продукции", "Порча продукции")]
+        [InlineData("AddNonFiscalTender 1 {0} Сертификат", "Сертификат")]
+        public void A_write_off_or_a_non_fiscal_payment_stays_on_the_receipt_at_the_sum_the_host_holds(string pay, string payment)
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            t.Add(order, ("1001", 1, ""));
+            t.Ok(string.Format(pay, order.Id));
+            var harness = ControllerJobTests.Start("total");
+            harness.Controller.OrderNew.WriteOffReason = payment;
+
+            // the paid order comes back as the Notifier hands on the host's change (here as the harness's order 7)
+            harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = t.Services.OrderMapService.Create(order) with { OrderNumber = 7, Revision = 9 } });
+            Assert.Contains($"{payment};150.00", harness.Take<ViewData>().ReceiptLines);
+        }
+
+        [Theory]
         [InlineData("PrintFiscalReceipt Cash", "PrintFiscalReceipt 7 ")]
         [InlineData("PrintFiscalReceipt Card", "PrintFiscalReceipt 7 ")]
         [InlineData("PrintFiscalReceipt Sbp", "PrintFiscalReceipt 7 ")]
