@@ -111,12 +111,16 @@ namespace TordeNo.Tests.Services
         [Fact]
         public void Product_and_combo_data_is_built_from_the_menu_products()
         {
+            // a size the host has disabled is left out
+            var disabled = Attached.Data.Products.Single(p => p.Id == Fries).DisabledSizes;
+            disabled.Add("Большой");
             var data = services.ProductWithComboDataProvider.CreateData();
+            disabled.Remove("Большой");
 
             // the dish in no menu is left out; modifiers stay
             Assert.Equal(new[] { "1001", "1002", "1003", "2000", "2001", "2002" }, data.Products.Select(p => p.Number).OrderBy(n => n));
             var fries = data.Products.Single(p => p.Number == "1002");
-            Assert.Equal(new[] { "Маленький", "Средний", "Большой" }, fries.SizeWithPrices.Select(s => s.ProductSizeName));
+            Assert.Equal(new[] { "Маленький", "Средний" }, fries.SizeWithPrices.Select(s => s.ProductSizeName));
             var burger = data.Products.Single(p => p.Number == "1001");
             Assert.Equal(("2", InternalProductTypes.Dish, "Маркировка"), (fries.ParentFastCode, burger.ProductTypes, burger.Properties.Single().Id));
             Assert.Equal((1, 1), (burger.ModifiersData[0].Parts[0].DefaultAmount, burger.ModifiersData[0].Parts[0].Amount));
