@@ -103,6 +103,40 @@ namespace TordeNo.Tests.View
             Assert.Equal(expected, view.WindowState);
         }
 
+        [Fact]
+        public void The_screen_a_made_combo_opens_is_a_products_screen_the_cashier_goes_on_from()
+        {
+            using var rig = new Controller.ChainRig();
+            rig.SendProducts();
+            rig.Press("AddProduct 1001 0");
+            rig.Press("AddProduct 2001 0");
+            rig.Press("Selected 0");
+            // СделБлКомбо makes the middle combo of the selected burger and opens the standard combo screen.
+            var view = rig.Press("СделБлКомбо");
+            Assert.Equal(("СтКомбо/Обед", "Средний"), (view.Screen, rig.HostOrder().Combos.Single().Size.Name));
+
+            Assert.Equal("ИтогЗл", Assert.Single(new ViewRig().Show(view).Press("ИтогЗл").Run().Actions));
+            rig.Press("УдалЗаказ");
+        }
+
+        [Fact]
+        public void The_dessert_hints_ok_opens_its_panel_over_the_products()
+        {
+            using var rig = new Controller.ChainRig();
+            rig.SendProducts();
+            rig.Press("AddCombo C1 Средний");
+            rig.Press("AddProduct 2001 0");
+            Assert.Equal("Предложите десерт", rig.Press("Подсказка").ErrorMsg);
+            // With a combo and no dessert the hint hands on its panel (CashierHints.xml screenToGo); ОК draws it.
+            var view = rig.Press("ОК");
+
+            var drawn = new ViewRig().Show(view).Press("Выход").Run();
+            Assert.Null(drawn.Last.Modal);
+            Assert.Contains(((NormalWindow)drawn.Last.Window).Above.Buttons, b => b.Id == "Выход");
+            Assert.Equal("Screen screenName: 0 0 1", Assert.Single(drawn.Actions));
+            rig.Press("УдалЗаказ");
+        }
+
         /// <summary>
         /// The (screen name, state) of each ChangeScreen call of 001; the name is null where the call
         /// names no screen of the Par files (an expression, an empty name or a popup's text).
