@@ -224,6 +224,7 @@ namespace Brarovo.Front.Api.Host
                 o.ItemList.Add(new OrderProductItem
                 {
                     Id = id,
+                    Order = o,
                     Product = product,
                     Size = productSize,
                     Amount = amount,
@@ -285,7 +286,7 @@ namespace Brarovo.Front.Api.Host
                     throw new InvalidOperationException($"Cannot split {amount} off an item of {stored.Amount}.");
                 var part = new OrderProductItem
                 {
-                    Id = stub.Id, Product = stored.Product, Size = stored.Size, Amount = amount, Price = stored.Price, Comment = stored.Comment,
+                    Id = stub.Id, Order = o, Product = stored.Product, Size = stored.Size, Amount = amount, Price = stored.Price, Comment = stored.Comment,
                     GuestId = stored.GuestId, PrintTime = stored.PrintTime, FixedGroupModifiers = stored.FixedGroupModifiers
                 };
                 part.ModifierList.AddRange(stored.ModifierList.Select(m => new OrderModifierItem { Id = Guid.NewGuid(), Product = m.Product, Amount = m.Amount / stored.Amount * amount, Price = m.Price, Deleted = m.Deleted }));

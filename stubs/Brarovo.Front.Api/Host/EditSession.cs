@@ -65,6 +65,7 @@ namespace Brarovo.Front.Api.Host
                 target.ItemList.Add(new OrderProductItem
                 {
                     Id = stub.Id,
+                    Order = target,
                     Product = product,
                     Size = productSize,
                     Amount = amount,

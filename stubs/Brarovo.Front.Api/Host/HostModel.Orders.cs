@@ -168,9 +168,12 @@ namespace Brarovo.Front.Api.Host
         public decimal Cost => Price * Amount;
 
         /// <summary>
-        /// The item's own sum; its modifiers have theirs.
+        /// The item's own sum, what its order charges for it (ItemSum: in a combo, the combo's price on its first item);
+        /// its modifiers have theirs.
         /// </summary>
-        public decimal ResultSum => Cost;
+        public decimal ResultSum => Order.ItemSum(this);
+
+        internal Order Order { get; init; }
 
         public IItemComment Comment { get; internal set; }
 

@@ -73,5 +73,28 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal("user_not_found:999", t.Error("EmployeeTabNumber 999"));
             Assert.Equal(refund.Id, t.Ok<OrderDto>("FindLastOrderOnTerminal").Id);
         }
+
+        [Fact]
+        public void A_combo_is_refunded_by_product_at_what_was_paid_for_it()
+        {
+            using var t = new Terminal();
+            t.Relogin("201");
+            void Combo(Brarovo.Front.Api.Data.Orders.IOrder order)
+            {
+                var items = t.Add(order, ("1001", 1, ""), ("1002", 1, "Средний"), ("1003", 1, "Средний"));
+                t.Ok($"CreateEditSession {order.Number} {order.Id}", $"AddGroupModifier 0 {order.Id} - {items[0]} 2001 1 false",
+                    $"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{items[0]},null;1,1,{items[1]},Средний;2,2,{items[2]},Средний", "StopEditSession");
+            }
+            var paid = t.NewOrder();
+            Combo(paid);
+            t.PayCash(paid);
+            var refund = t.NewOrder();
+            Combo(refund);
+
+            // the combo's price on its burger, nothing on its side and drink, and the ketchup: 260 + 20, not their list prices
+            t.Ok($"StornoCurrentOrderProducts {refund.Id} true false");
+            Assert.Equal((280m, 280m), (paid.Payments.Single().Sum, t.Host.Refunds.Last().Sum));
+            t.Ok($"DeleteLastOrder 0 {refund.Id}");
+        }
     }
 }
