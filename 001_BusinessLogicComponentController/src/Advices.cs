@@ -864,7 +864,9 @@ namespace BusinessLogicComponent.Controller
 
             for (; i < ComboVariants.Count; i++)
             {
-                if (TakeItemsBiggerSize(ComboVariants[i], out parentId))
+                // A combo the receipt makes as it is names no smaller product: its items stay
+                // reserved and the search goes on for one that needs a size change.
+                if (TakeItemsBiggerSize(ComboVariants[i], out parentId) && parentId >= 0)
                 {
                     break;
                 }

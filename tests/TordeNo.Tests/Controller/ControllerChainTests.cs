@@ -88,6 +88,20 @@ namespace TordeNo.Tests.Controller
         }
 
         [Fact]
+        public void The_hint_on_a_burger_fries_and_cola_entered_one_by_one_asks_no_size_change_and_goes_on_to_the_dessert()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            rig.Press("AddProduct 1001 0");
+            rig.Press("AddProduct 1002 0 Средний");
+            rig.Press("AddProduct 1003 0 Средний");
+            // They make the middle combo as they are, so no size change is asked: the hint goes on to the dessert.
+            var view = rig.Press("Подсказка");
+            Assert.Equal((WindowState.Error, rig.Harness.Controller.Advices.ForthAdvice()), (view.WindowState, view.ErrorMsg));
+            rig.Press("УдалЗаказ");
+        }
+
+        [Fact]
         public void The_kitchen_menu_opens_on_the_kitchens_the_kds_balancer_reports()
         {
             using var rig = new ChainRig();
