@@ -72,6 +72,7 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal(("Петров", "Менеджер"), (employee.Username, employee.Role));
             Assert.Equal("user_not_found:999", t.Error("EmployeeTabNumber 999"));
             Assert.Equal(refund.Id, t.Ok<OrderDto>("FindLastOrderOnTerminal").Id);
+            t.Ok($"DeleteLastOrder 0 {refund.Id}");
         }
 
         [Fact]

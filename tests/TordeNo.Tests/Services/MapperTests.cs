@@ -111,11 +111,15 @@ namespace TordeNo.Tests.Services
         [Fact]
         public void Product_and_combo_data_is_built_from_the_menu_products()
         {
-            // a size the host has disabled is left out
+            // a size the host has disabled is left out, and so is a dish the host has taken out of the menu
             var disabled = Attached.Data.Products.Single(p => p.Id == Fries).DisabledSizes;
+            var pie = Attached.Data.Products.Single(p => p.Number == "1004");
+            var menu = pie.Menu;
             disabled.Add("Большой");
+            pie.Menu = new Dictionary<string, List<string>>();
             var data = services.ProductWithComboDataProvider.CreateData();
             disabled.Remove("Большой");
+            pie.Menu = menu;
 
             // the dish in no menu is left out; modifiers stay
             Assert.Equal(new[] { "1001", "1002", "1003", "2000", "2001", "2002" }, data.Products.Select(p => p.Number).OrderBy(n => n));
