@@ -33,6 +33,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                 || this.Controller.WindowState == WindowState.Function
                 || this.Controller.WindowState == WindowState.ChooseNonFiscalPayment
                 || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
+                || this.Controller.WindowState == WindowState.WriteOffFinishYesNo
                 || (this.Controller.WindowState == WindowState.Function && this.Controller.Screen == "ЭкранПередачи")
                 || this.Controller.WindowState == WindowState.TobaccoMarkingMode)
             {
@@ -49,6 +50,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                         && this.Controller.Screen == "ВыборСлужбыДоставки")
                     || this.Controller.WindowState == WindowState.EmployeeTabNumber
                     || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
+                    || this.Controller.WindowState == WindowState.WriteOffFinishYesNo
                     || this.Controller.WindowState == WindowState.Tender)
                     && this.Controller.OrderNew.State == OrderState.SubTotal)
                 {

@@ -72,7 +72,8 @@ namespace TordeNo.Tests.Controller
         [Theory]
         [InlineData(CashWorkingModes.NonFiscalPayment)]
         [InlineData(CashWorkingModes.EmployeeFood)]
-        public void A_non_fiscal_payment_or_employee_meal_cancelled_at_the_total_takes_the_order_back_to_sales(CashWorkingModes mode)
+        [InlineData(CashWorkingModes.WriteOff)]
+        public void A_non_fiscal_payment_employee_meal_or_write_off_cancelled_at_the_total_takes_the_order_back_to_sales(CashWorkingModes mode)
         {
             var harness = ControllerJobTests.Start("sales");
             harness.Controller.CashWorkingMode = mode;
