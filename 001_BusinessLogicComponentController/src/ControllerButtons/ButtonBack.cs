@@ -51,7 +51,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
                     || this.Controller.WindowState == WindowState.EmployeeTabNumber
                     || this.Controller.WindowState == WindowState.NonFiscalPaymentConfirmation
                     || this.Controller.WindowState == WindowState.WriteOffFinishYesNo
-                    || this.Controller.WindowState == WindowState.Tender)
+                    || (this.Controller.WindowState == WindowState.Tender && this.Controller.Screen != "Наличные"))
                     && this.Controller.OrderNew.State == OrderState.SubTotal)
                 {
                     if (this.Controller.WindowState == WindowState.Function && !this.Controller.IsDeliveryMode)

@@ -102,7 +102,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
     private void RemoveCashYes()
     {
       Controller.ShowPreviousScreen();
-      if (Controller.WindowState == WindowState.Confirm)
+      if (Controller.WindowState == WindowState.Tender)
       {
         if (Controller.Screen == "Наличные")
         {
@@ -132,9 +132,9 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
     private bool IsReturnToOrdersList()
     {
-      // Applies only to an order at its total with some cash already paid on the unconfirmed
-      // order selection screen.
-      return Controller.WindowState == WindowState.DriveThru
+      // Applies only to an order at its total with some cash already paid, at the confirmation
+      // that going back clears the payments.
+      return Controller.WindowState == WindowState.Confirm
              && Controller.OrderNew.State == OrderState.SubTotal
              && Controller.OrderNew.CashPaid > 0;
     }

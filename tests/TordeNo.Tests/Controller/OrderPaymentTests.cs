@@ -5,6 +5,8 @@ using System.Xml.Linq;
 using Brarovo.Front.Api.Data.Orders;
 using Brarovo.Front.Api.Data.Payments;
 using Brarovo.Front.Api.Host.Plugins;
+using Brarovo.Front.Api.TordeNo;
+using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using BusinessLogicComponent.Controller.ControllerCommands;
@@ -12,6 +14,7 @@ using Entities.Enums;
 using InterComponentContracts.Datas;
 using InterComponentContracts.Dto;
 using TordeNo.Tests.CommandProcessor;
+using TordeNo.Tests.Services;
 using Xunit;
 
 namespace TordeNo.Tests.Controller
@@ -124,6 +127,36 @@ namespace TordeNo.Tests.Controller
             var view = harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("AddTenderCard") { ErrorMessage = "Операция отменена" }));
             Assert.Equal(WindowState.Confirm, view.WindowState);
             Assert.Equal((OrderState.SubTotal, 0), (harness.Controller.OrderNew.State, harness.Controller.OrderNew.CardPaid));
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(10000)]
+        public void Going_back_from_the_cash_screen_leaves_the_order_at_its_total_without_the_cash_taken_to_pay_again(int cash)
+        {
+            using var rig = new ChainRig(withCashRegister: true);
+            using var services = new PluginServices(TestHost.Settings(), rig.Host, TestHost.Logger);
+            rig.SendProducts();
+            rig.Press("AddProduct 1004 0");
+            rig.Press("AddProduct 1003 0 Средний");
+            rig.Press("ИтогЗл");
+            Assert.Equal("Наличные", rig.Press("PrintFiscalReceipt Cash").Screen);
+            // the printed cheque comes back as the Notifier hands on the host's change
+            rig.Harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = services.OrderMapService.Create(rig.HostOrder()) });
+            rig.Pump();
+            if (cash > 0)
+            {
+                rig.Press($"AddTender {cash}");
+                // cash taken: going back asks first, as it removes the payments
+                Assert.Equal(InternalMessage.ReturnToOrderClearPaymentsConfirmation, rig.Press("Назад").ConfirmMsg);
+            }
+
+            var view = rig.Press(cash > 0 ? "Да" : "Назад");
+            Assert.Equal((WindowState.Tender, "Фискализация", OrderState.SubTotal), (view.WindowState, view.Screen, rig.Harness.Controller.OrderNew.State));
+            Assert.Null(rig.HostOrder().TryGetOrderExternalDataByKey("VirtualCashSum"));
+            Assert.Equal("Наличные", rig.Press("PrintFiscalReceipt Cash").Screen);
+            rig.Press("AddTender 14000");
+            Assert.Equal(OrderStatus.Closed, rig.HostOrder().Status);
         }
 
         [Theory]
