@@ -96,7 +96,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
             }
             else if (this.Controller.WindowState == WindowState.Tender)
             {
-                // Not reached for this state, since OrderModePayment is handled above.
+                // Not reached for this state, since Tender is handled above.
                 this.Controller.ShowPreviousScreen(true);
                 this.Controller.Function = this.Controller.OrderNew.SetSalesStateBack();
             }
