@@ -881,7 +881,7 @@ namespace BusinessLogicComponent.Controller
                     name = adcvm.HintToChangeSize;
                     // Every "%" in the configured hint is replaced with the name of the smaller
                     // product the upsize would replace.
-                    name = name.Replace("%", parent);
+                    name = name?.Replace("%", parent);
                 }
             }
 
