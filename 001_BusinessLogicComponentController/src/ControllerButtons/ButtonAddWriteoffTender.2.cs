@@ -2,7 +2,7 @@ using BusinessLogicComponent.Controller;
 using Brarovo.Front.Api.TordeNo.Common;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using System;
-using static Entities.Enums;
+using Entities.Enums;
 
 namespace BusinessLogicComponent.Controller.ControllerButtons
 {
