@@ -38,7 +38,7 @@ namespace BusinessLogicComponent.Controller.ControllerButtons
 
                 SaveState(state);
 
-                Controller.ChangeScreen(state);
+                Controller.ChangeScreen(state ?? lastState);
                 return;
             }
 
