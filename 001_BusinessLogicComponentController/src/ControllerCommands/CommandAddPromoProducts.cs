@@ -40,10 +40,13 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 			if (string.IsNullOrEmpty(orderAsString))
 			{
 				orderAsString = this.Controller.OrderNew.SavedOrderString;
-				int rIndex = orderAsString.IndexOf("<Revision>");
-				orderAsString = orderAsString.Substring(0, rIndex + "<Revision>".Length) +
-				                this.Controller.OrderNew.SavedRevisionNumber +
-				                orderAsString.Substring(rIndex + "<Revision>".Length);
+				int rIndex = string.IsNullOrEmpty(orderAsString) ? -1 : orderAsString.IndexOf("<Revision>");
+				if (rIndex >= 0)
+				{
+					orderAsString = orderAsString.Substring(0, rIndex + "<Revision>".Length) +
+					                this.Controller.OrderNew.SavedRevisionNumber +
+					                orderAsString.Substring(rIndex + "<Revision>".Length);
+				}
 			}
 
 			if (!string.IsNullOrWhiteSpace(orderAsString))
