@@ -23,7 +23,8 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                 // boolean, or is false, shows nothing.
                 if (bool.TryParse(commandResult.Value.ToLower(), out bool printResult) && printResult)
                 {
-                    Controller.ShowPreviousScreen(false);
+                    if (Controller.WindowState != WindowState.Products && Controller.ScreenNames.Count > 0)
+                        Controller.ShowPreviousScreen(false);
                     Controller.ShowError(String.Format(InternalMessage.OrderPrintedSuccessfully, Controller.PrintChequeOrderNum));
                 }
             }

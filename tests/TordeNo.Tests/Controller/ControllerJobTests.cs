@@ -157,6 +157,19 @@ namespace TordeNo.Tests.Controller
         [InlineData("ПечКопЧек", "screen:PrintChequeSearchChoice")]
         public void Reports_and_printing(string presses, string expected) => PressAndCheck("none", presses, expected);
 
+        [Fact]
+        public void A_printed_copy_of_a_cheque_goes_back_to_the_product_screen_it_was_asked_from()
+        {
+            var harness = Start("none");
+            harness.Press("ОбедЗавтр");
+            harness.Press("ПечКопЧек");
+            harness.Press("PrintCashMemoChequeOrderProducts |5|13/12/2026 20:14:47|False");
+            Assert.Equal("PrintCashMemoChequeOrderProducts |5|13/12/2026 20:14:47|False", harness.Call());
+            harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("PrintCashMemoChequeOrderProducts") { CommandResultType = CommandResultTypes.Ok, Value = "True" }));
+            var view = harness.Press("ОК");
+            Assert.Equal((WindowState.Products, "Завтр"), (view.WindowState, view.Screen));
+        }
+
         [Theory]
         [InlineData("ПоверхВсехОкон", "screen:SelectAlwaysOnTop")]
         [InlineData("НазначГлавЭкр", "screen:ChooseMainDisplay")]
