@@ -19,6 +19,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         private void StopEditSessionOk(CommandResult commandResult)
         {
+            var deleteOrderCalled = false;
             // Если был запрос на удаление заказа, то удаляем активный заказ
             if (Controller.ControllerUserAction == Id.УдалЗаказ.ToString())
             {
@@ -29,6 +30,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
                     Controller.FinishOrder();
                     Controller.Function = Controller.OrderNew.DeleteOrder();
                     Controller.ComponentState = ControllerStates.CallModel;
+                    deleteOrderCalled = true;
                 }
                 else
                 {
@@ -52,8 +54,9 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
             DeletionCountHelper.FinishDeletion();
             Controller.BeforeAuthFunction = String.Empty;
             // The returned order is applied at the end only if the steps below leave this state
-            // unchanged.
-            Controller.ComponentState = ControllerStates.WaitForOrderUpdate;
+            // unchanged. An order being deleted is not applied: its delete goes to the model, also
+            // after leaving delivery mode has redrawn the screens.
+            Controller.ComponentState = deleteOrderCalled ? ControllerStates.CallModel : ControllerStates.WaitForOrderUpdate;
 
             // Особые действия в зависимости от действия пользователя
             if (Controller.ControllerUserAction.StartsWith(Id.ОтменОплМоб.ToString()) || Controller.ControllerUserAction == Id.ОтменМобЗак.ToString())

@@ -66,6 +66,17 @@ namespace TordeNo.Tests.Controller
         }
 
         [Fact]
+        public void Deleting_the_order_deletes_it_on_the_host_once_its_products_are_gone()
+        {
+            using var rig = new ChainRig();
+            rig.SendProducts();
+            rig.Press("AddProduct 1003 0 Средний");
+            var order = rig.HostOrder();
+            rig.Press("УдалЗаказ");
+            Assert.Equal(Brarovo.Front.Api.Data.Orders.OrderStatus.Deleted, order.Status);
+        }
+
+        [Fact]
         public void A_promo_scanned_on_an_open_order_gives_the_fries_on_it_free()
         {
             using var rig = new ChainRig();
