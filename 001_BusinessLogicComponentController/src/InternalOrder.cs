@@ -319,7 +319,7 @@ namespace BusinessLogicComponent.Controller
 						combosByGroup.Add(-1);
 						combosByGroupNew.Add(-1);
 					}
-					for (i = 0; i < comboGroups.Count; i++)
+					for (i = 0; i < comboGroups.Count && i < internalCombo.ComboItems.Count; i++)
 					{
 						combosByGroup[comboGroups[i]] = internalCombo.ComboItems[i];
 						combosByGroupNew[comboGroups[i]] = internalCombo.ComboItems[i];
@@ -582,6 +582,7 @@ namespace BusinessLogicComponent.Controller
 			CookingPriority = orderDto.CookingPriority;
 
 			UpdateExecStopEditSessionAsManager(isStornoProducts, isWriteOff);
+			IsDeliveryOrder = isDeliveryOrder;
 
 			// An external number marks a mobile order, except for delivery orders, which also
 			// carry one.
@@ -1479,7 +1480,7 @@ namespace BusinessLogicComponent.Controller
 		private bool IsExistingStandardProductWithSize(string productId, bool isHappyHour, string sizeType)
 		{
 			int i = 0;
-			for ( ; i < Items.Count && (Items[i].Hidden || productId != Items[i].Article || isHappyHour != Items[i].IsDiscountApplied || !IsStandardWithSize(i, sizeType)); i++) { }
+			for ( ; i < Items.Count && (Items[i].Hidden || productId != Items[i].Article || isHappyHour != Items[i].IsDiscountApplied || !IsStandardWithSize(i + PrintedItems.Count, sizeType)); i++) { }
 			return i != Items.Count && (Items.Count > 0);
 		}
         
@@ -1933,7 +1934,7 @@ namespace BusinessLogicComponent.Controller
 		{
 			int i = 0;
 			for ( ; i < Items.Count && (Items[i].Hidden || !(productId == Items[i].Article) || isHappyHour != Items[i].IsDiscountApplied || 
-				!IsStandardWithSize(i, sizeType)); i++) { }
+				!IsStandardWithSize(i + PrintedItems.Count, sizeType)); i++) { }
 			var item = new InternalItem(Items[i])
 			{
 				Create = true,

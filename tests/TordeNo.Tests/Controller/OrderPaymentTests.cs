@@ -50,6 +50,22 @@ namespace TordeNo.Tests.Controller
             rig.Press("УдалЗаказ");
         }
 
+        [Fact]
+        public void A_plain_product_entered_twice_after_the_kitchen_has_the_order_is_one_line_of_two()
+        {
+            using var rig = new ChainRig(withCashRegister: true);
+            rig.SendProducts();
+            rig.Press("AddProduct 1001 0");
+            rig.Press("AddProduct 2002 0");
+            // At the total the kitchen gets the burger with its sauce: its line is printed.
+            rig.Press("ИтогЗл");
+            rig.Press("Назад");
+            rig.Press("AddProduct 1003 0 Средний");
+            var view = rig.Press("AddProduct 1003 0 Средний");
+            Assert.Contains("2;КОЛА СР;180.00", view.ReceiptLines);
+            rig.Press("УдалЗаказ");
+        }
+
         [Theory]
         [InlineData(CashWorkingModes.Normal, WindowState.Tender, "Фискализация")]
         [InlineData(CashWorkingModes.NonFiscalPayment, WindowState.NonFiscalPaymentConfirmation, null)]
