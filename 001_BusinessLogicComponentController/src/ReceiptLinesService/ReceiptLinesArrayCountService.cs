@@ -93,8 +93,7 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService {
             int hiddenNormalItems = 0;
             int hiddenRemovedItems = 0;
 
-            // Printed items drop out when deleted or hidden, while normal and removed items drop
-            // out only when hidden.
+            // Printed, normal and removed items drop out when deleted or hidden.
             for (int i = 0; i < printedCount; i++) {
                 if (internalPrintedItems[i].Deleted || internalPrintedItems[i].Hidden) {
                     deletedPrintedItems++;
@@ -102,22 +101,23 @@ namespace BusinessLogicComponent.Controller.ReceiptLinesService {
             }
 
             for (int i = 0; i < normalCount; i++) {
-                if (internalNormalItems[i].Hidden) {
+                if (internalNormalItems[i].Deleted || internalNormalItems[i].Hidden) {
                     hiddenNormalItems++;
                 }
             }
 
             for (int i = 0; i < removedCount; i++) {
-                if (internalRemovedItems[i].Hidden) {
+                if (internalRemovedItems[i].Deleted || internalRemovedItems[i].Hidden) {
                     hiddenRemovedItems++;
                 }
             }
 
             int deliveryItemsCount = 0;
-            // Delivery stubs are looked for only in printed and normal items, through FindItem,
-            // and only when not deleted.
-            for (int i = 0; i < printedCount + normalCount; i++) {
+            // Delivery stubs are looked for in printed, normal and removed items, through FindItem,
+            // and only when neither deleted nor hidden.
+            for (int i = 0; i < printedCount + normalCount + removedCount; i++) {
                 if (orderNew.FindItem(i).Deleted == false
+                    && orderNew.FindItem(i).Hidden == false
                     && orderNew.FindItem(i).Article == settings.Common.DeliveryDefaultProductStubCode) {
                     deliveryItemsCount++;
                 }
