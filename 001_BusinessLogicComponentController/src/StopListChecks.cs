@@ -166,7 +166,8 @@ namespace BusinessLogicComponent.Controller
             bool result = true;
             for (int i = 0; i < order.FindCombo(comboId).ComboItems.Count; i++)
             {
-                if (!CheckProduct(order, order.FindCombo(comboId).ComboItems[i], ref notActive))
+                if (order.FindCombo(comboId).ComboItems[i] != -1
+                     && !CheckProduct(order, order.FindCombo(comboId).ComboItems[i], ref notActive))
                 {
                     result = false;
                 }
@@ -429,7 +430,7 @@ namespace BusinessLogicComponent.Controller
             // item and size; later stages report components or add-ons individually.
             if (!result)
             {
-                if (combo.ComboItems.Count  > 0)
+                if (combo.ComboItems.Count  > 0 && combo.ComboItems[0] != -1)
                 {
                     string currentSize = order.GetOldComboSize(combo);
                     var item1 = order.FindItem(combo.ComboItems[0]);
