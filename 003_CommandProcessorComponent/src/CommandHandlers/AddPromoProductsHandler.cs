@@ -54,8 +54,11 @@ namespace CommandProcessorComponent.CommandHandlers
 					commandResult.Error(result.ErrorMessage);
 				}
 			}
+			else
+			{
+				commandResult.Ok();
+			}
 
-			commandResult.Ok();
 			return commandResult;
 		}
 

@@ -58,6 +58,16 @@ namespace TordeNo.Tests.CommandProcessor
         }
 
         [Fact]
+        public void Promo_products_the_adv_plugin_refuses_are_reported_as_an_error()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            var fries = t.Add(order, ("1002", 1, "Маленький"))[0];
+            Assert.Equal("QR-код ADV-FRIES не применён к заказу.", t.Error($"AddPromoProducts 1 {order.Id} ADV-FRIES 0 {fries}"));
+            t.Ok($"DeleteLastOrder 0 {order.Id}");
+        }
+
+        [Fact]
         public void The_shift_report_button_names_a_known_report_and_an_unknown_one_is_refused_not_lost()
         {
             using var t = new Terminal();
