@@ -113,7 +113,7 @@ namespace CommandProcessorComponent.CommandHandlers
 			{
 				case PayOrderStatus.PaidSuccess:
 				case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
-					paymentResult.NonFiscalReceiptPrintedError = true;
+					paymentResult.NonFiscalReceiptPrintedError = status == PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt;
 					commandResult.Ok(XmlSerializerHelper.Serialize(paymentResult));
 					break;
 				case PayOrderStatus.Failed:

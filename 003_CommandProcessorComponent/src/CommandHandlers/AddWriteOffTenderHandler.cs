@@ -125,7 +125,7 @@ namespace CommandProcessorComponent.CommandHandlers
             switch (result)
             {
                 case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.PaidSuccess:
-                    resultDto.NonFiscalReceiptPrintedError = true;
+                    resultDto.NonFiscalReceiptPrintedError = false;
                     commandResult.Ok(resultDto.Serialize());
                     break;
                 case Brarovo.Front.Api.TordeNo.Common.Enums.PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:
