@@ -41,7 +41,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
         private static ChangeDeliveryComment CreateCommand(string command)
         {
-            var args = command.Split(' ');
+            var args = command.Split(new[] { ' ' }, 4);
             var cookingPlaceType = int.Parse(args[1]);
             var orderId = OrderId.CreateFromCommandArgument(args[2]);
             var comment = args[3];
