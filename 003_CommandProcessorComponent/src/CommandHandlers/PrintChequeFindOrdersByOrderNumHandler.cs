@@ -37,10 +37,10 @@ namespace CommandProcessorComponent.CommandHandlers
 				// as invalid.
 				if (int.TryParse(command.OrderNumber, out var orderNum) && (orderNum != 0 || command.SearchByPartialNumber))
 				{
-					// A period of N days reaches back N-1 days from now, so a value of 1 searches
-					// only the last 24 hours.
+					// A period of N days covers today and the N-1 days before it, so a value of 1
+					// searches only today.
 					var daysCount = settings.Common.ReceiptCopyPeriodInDays - 1;
-					DateTime? from = DateTime.Now.AddDays(-daysCount);
+					DateTime? from = DateTime.Now.Date.AddDays(-daysCount);
 
 					IReadOnlyCollection<Brarovo.Front.Api.Data.Orders.PastOrder> pastOrders;
 
@@ -96,7 +96,7 @@ namespace CommandProcessorComponent.CommandHandlers
 		{
 			var commandList = serializedCommandWithArguments.Split(' ');
 			// A missing or unparsable flag means exact-number search.
-			var isSearchByPartialNumber = bool.TryParse(commandList[2], out var isParsed) && isParsed;
+			var isSearchByPartialNumber = commandList.Length > 2 && bool.TryParse(commandList[2], out var isParsed) && isParsed;
 
 			return new PrintChequeFindOrdersByOrderNum
 			{
