@@ -25,6 +25,11 @@ namespace CommandProcessorComponent.CommandHandlers
             var order = ctx.ScopedOperationService.GetOrderById(command.OrderId.Value);
 
             var kitchenOrder = ctx.ScopedOperationService.TryGetKitchenOrderByOrder(order);
+            if (kitchenOrder == null)
+            {
+                result.Ok();
+                return result;
+            }
 
             ctx.ScopedOperationService.AddOrUpdateKitchenOrderExternalData(kitchenOrder, command.Key, new Brarovo.Front.Api.Data.Common.ExternalDataItem(command.Value, command.IsPublic));
 
