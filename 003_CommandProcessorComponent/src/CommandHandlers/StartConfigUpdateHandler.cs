@@ -151,13 +151,15 @@ namespace CommandProcessorComponent.CommandHandlers
             {
                 var tries = 0;
                 var wasCopied = false;
-                var fileName = Path.Combine(target.FullName, fileInfo.Name);
+                var relativePath = fileInfo.FullName.Substring(source.FullName.TrimEnd(Path.DirectorySeparatorChar).Length + 1);
+                var fileName = Path.Combine(target.FullName, relativePath);
 
                 while (tries < maxTries && !wasCopied)
                 {
                     try
                     {
                         ++tries;
+                        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                         fileInfo.CopyTo(fileName, true);
                         wasCopied = true;
                     }
@@ -227,6 +229,12 @@ namespace CommandProcessorComponent.CommandHandlers
                         continue;
                     }
 
+                    if (string.IsNullOrEmpty(entry.Name))
+                    {
+                        // Directory entries carry no data; their folders are created with the files.
+                        continue;
+                    }
+
                     var tries = 0;
                     var wasExtracted = false;
 
@@ -289,6 +297,7 @@ namespace CommandProcessorComponent.CommandHandlers
                     if (!wasExtracted)
                     {
                         this.log.Warn("Could not unzip entry: {@Entry} to: {@DestFileName}", entry, pathToSave);
+                        throw new IOException("Could not unzip entry: " + entry.FullName);
                     }
                 }
 

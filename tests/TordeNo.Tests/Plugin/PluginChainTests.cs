@@ -222,5 +222,49 @@ namespace TordeNo.Tests.Plugin
                 scheduler.Dispose();
             }
         }
+
+        [Fact]
+        public void A_revision_with_folder_entries_is_applied_over_a_tree_backed_up_whole_and_one_it_cannot_lay_out_fails()
+        {
+            using var terminal = new CommandProcessor.Terminal();
+            var manager = terminal.Processor.ConfigManagerClient;
+            var revision = new Random().Next(100000, 200000);
+            var folders = new[] { "a", "b" }.Select(f => Path.Combine(ConfigurationHelper.GetProductAssetsDirectoryFullPath, f + revision)).ToList();
+            var backup = Path.Combine(ConfigurationHelper.GetLightningFrontApplicationDirectoryPath(), "backup-config");
+            string Zip(int context, params string[] entries)
+            {
+                var path = Path.Combine(Path.GetTempPath(), "TordeNo", $"{context}.zip");
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                using (var archive = ZipFile.Open(path, ZipArchiveMode.Create))
+                    foreach (var entry in entries)
+                        archive.CreateEntry(entry);
+                terminal.Processor.ConfigUpdateStateService.SetState(true, context);
+                return path;
+            }
+
+            var zips = new List<string>();
+            try
+            {
+                folders.ForEach(f => File.WriteAllText(Path.Combine(Directory.CreateDirectory(f).FullName, "logo.png"), f));
+                zips.Add(Zip(revision, "Assets/", "Assets/ProductAssets/", $"Assets/ProductAssets/a{revision}/new.png"));
+                terminal.Ok("StartConfigUpdate");
+                Assert.Equal(ConsumerReportTypeDto.Succeeded, manager.Reports.Last().ReportType);
+                Assert.True(File.Exists(Path.Combine(folders[0], "new.png")));
+                foreach (var f in folders)
+                    Assert.Equal(f, File.ReadAllText(Path.Combine(backup, revision.ToString(), "ProductAssets", Path.GetFileName(f), "logo.png")));
+
+                // a file stands where the entry needs a folder
+                zips.Add(Zip(revision + 1, $"Assets/ProductAssets/a{revision}/logo.png/new.png"));
+                terminal.Error("StartConfigUpdate");
+                Assert.Equal(ConsumerReportTypeDto.Failed, manager.Reports.Last().ReportType);
+            }
+            finally
+            {
+                terminal.Processor.ConfigUpdateStateService.SetState(false, 0);
+                folders.Concat(new[] { Path.Combine(backup, revision.ToString()), Path.Combine(backup, (revision + 1).ToString()) })
+                    .Where(Directory.Exists).ToList().ForEach(d => Directory.Delete(d, true));
+                zips.ForEach(File.Delete);
+            }
+        }
     }
 }
