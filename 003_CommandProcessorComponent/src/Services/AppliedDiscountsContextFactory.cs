@@ -42,12 +42,12 @@ namespace CommandProcessorComponent.Services
                 return new AppliedDiscountsContext(orderContext, new Dictionary<Guid, decimal>());
             }
 
-            // ToDictionary throws on a duplicate key. If two applied happy-hour discounts cover
-            // the same order item, this fails instead of summing the amounts.
+            // If two applied happy-hour discounts cover the same order item, their amounts are summed.
             var result = orderContext.AppliedDiscounts
                 .Where(ax => ax.Discount.DiscountType.Id == discountType.Id)
                 .SelectMany(bx => bx.DiscountSumByOrderItemId)
-                .ToDictionary(dx => dx.Key, ex => ex.Value);
+                .GroupBy(dx => dx.Key)
+                .ToDictionary(gx => gx.Key, gx => gx.Sum(ex => ex.Value));
 
             return new AppliedDiscountsContext(orderContext, result);
         }
