@@ -74,10 +74,8 @@ namespace CommandProcessorComponent.Services
                     continue;
                 }
 
-                // Compares only the time of day, in seconds, without the date. With a limit of 600
-                // at 00:05 (300 s), the threshold is -300, so an order shown at 23:58 the previous
-                // day is not treated as expired.
-                if (dateShown.Value.TimeOfDay.TotalSeconds > DateTime.Now.TimeOfDay.TotalSeconds - miniOrbExpiredOrderTime)
+                // Compares the full shown date and time, in UTC, with the current time less the limit.
+                if (dateShown.Value.ToUniversalTime() > DateTime.UtcNow.AddSeconds(-miniOrbExpiredOrderTime))
                 {
                     logger.Debug("Order {@OrderId} not expired. Total seconds for order {@TotalSeconds}", order.Id, dateShown.Value.TimeOfDay.TotalSeconds);
                     continue;

@@ -75,6 +75,19 @@ namespace TordeNo.Tests.CommandProcessor
         }
 
         [Fact]
+        public void A_mobile_order_shown_since_yesterday_is_expired()
+        {
+            using var t = new Terminal();
+            var mobile = t.NewOrder();
+            var session = t.Host.CreateEditSession();
+            session.ChangeOrderOriginName("MOP", mobile);
+            t.Host.SubmitChanges(session, t.Processor.CashierService.GetRegisteredCashierCredentials());
+            t.Ok($"CreateEmptyKitchenOrder 0 {mobile.Id}", $"SetKitchenOrderExternalData 0 {mobile.Id} true MINIORB_DATE_SHOWN {DateTime.Now.AddDays(-1).AddSeconds(1):O}");
+            Assert.Contains(t.Ok<ExpiredKitchenOrderDto[]>("GetExpiredKitchenOrders"), k => k.OrderNumber == mobile.Number);
+            t.Host.DeleteOrder(mobile, t.Processor.CashierService.GetRegisteredCashierCredentials());
+        }
+
+        [Fact]
         public void Kitchen_terminals_are_listed_switched_and_bumped()
         {
             using var t = new Terminal();
