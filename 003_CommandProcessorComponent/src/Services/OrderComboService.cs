@@ -88,6 +88,7 @@ namespace CommandProcessorComponent.Services
 
                 List<(IProduct product, int amount)> modifiers;
                 IProduct orderProduct;
+                string actualProductSize;
                 if (argIndex >= args.Count)
                 {
                     // The existing item is picked by position: the step index is used as an index
@@ -101,6 +102,8 @@ namespace CommandProcessorComponent.Services
                     var comboGroupKey = new ComboGroupIdAndName(comboStep.Id, comboStep.Name);
                     orderRootItemsByGroups.Add(comboGroupKey, currentItem);
                     orderProduct = currentItem.Product;
+                    // A kept item keeps its own size.
+                    actualProductSize = currentItem.Size?.Name;
                     // Modifier amounts are cast to int, so any fractional part is dropped, for
                     // example 1.5 becomes 1.
                     modifiers = currentItem.AssignedModifiers.Select(ax => (ax.Product, (int)ax.Amount)).ToList();
@@ -122,17 +125,13 @@ namespace CommandProcessorComponent.Services
                     var orderItemData = order.GetOrderItemById(createdProductsList, args[argIndex].OrderItemId);
 
                     orderProduct = orderItemData.Product;
+                    actualProductSize = args[argIndex].ProductSize;
 
                     modifiers = orderItemData.AddedModifiersData.Select(ax => (ax.Modifier, ax.Amount)).ToList();
 
                     var comboGroupKey = new Brarovo.Front.Api.Data.Orders.ComboGroupIdAndName(comboStep.Id, comboStep.Name);
                     orderRootItemsByGroups.Add(comboGroupKey, orderItemData.Item);
                 }
-
-                // When no argument matched, argIndex equals args.Count, so this indexing throws,
-                // and for an empty args list it always throws. Only steps with an argument get a
-                // size here.
-                var actualProductSize = args[argIndex].ProductSize;
 
                 // The price lookup returns null if the group, the product code or the size is
                 // missing. A null price is passed on to the mapper.

@@ -43,6 +43,20 @@ namespace TordeNo.Tests.CommandProcessor
         }
 
         [Fact]
+        public void A_combo_step_left_out_of_a_change_keeps_its_item_at_its_size()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            var (burger, fries, cola) = (t.Add(order, ("1001", 1, ""))[0], t.Add(order, ("1002", 1, "Средний"))[0], t.Add(order, ("1003", 1, "Средний"))[0]);
+            t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний;2,2,{cola},Средний");
+            var combo = order.Combos.Single();
+
+            t.Ok($"ChangeCombo 0 {order.Id} - {combo.Id} Средний 0,0,{burger},null;1,1,{fries},Средний"); // no drink step: the cola stays
+            Assert.Equal((260m, cola), (combo.Price, combo.OrderRootItemsByGroups.Values.Last()));
+            t.Host.DeleteOrder(order, t.Processor.CashierService.GetRegisteredCashierCredentials());
+        }
+
+        [Fact]
         public void Items_are_sent_to_the_kitchen_printed_items_removed_and_the_reports_printed()
         {
             using var t = new Terminal();
