@@ -208,7 +208,7 @@ namespace CommandProcessorComponent.Services
                         // matched only when it is queued later than this AddProduct command.
                         for (; i < commands.Count; i++)
                         {
-                            if (commands[i].IndexOf(increaseString, StringComparison.Ordinal) == 0 || commands[i].IndexOf(decreaseString, StringComparison.Ordinal) == 0)
+                            if (commands[i].IndexOf(increaseString + " ", StringComparison.Ordinal) == 0 || commands[i].IndexOf(decreaseString + " ", StringComparison.Ordinal) == 0)
                             {
                                 break;
                             }
