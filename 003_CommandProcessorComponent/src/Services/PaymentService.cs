@@ -362,6 +362,8 @@ namespace CommandProcessorComponent.Services
 						scopedOperationService.UnprocessPayment(order, payment,
 							cashierService.GetRegisteredCashierCredentials());
 					}
+
+					order = scopedOperationService.GetOrderById(order.Id);
 				}
 
 				DeleteAllNewPaymentItems(es, order);
