@@ -6,7 +6,7 @@ namespace CommandProcessorComponent
 	public static class TerminalNameParser
 	{
 		/// <summary>
-		/// Takes the last two characters and, if they match a digit followed by any character,
+		/// Takes the last two characters and, if they end in one or more digits,
 		/// strips leading zeros. For example, "Cash07" gives "7". A short name or no match gives an
 		/// empty string, and "00" also gives an empty string.
 		/// </summary>
@@ -18,9 +18,9 @@ namespace CommandProcessorComponent
 			if (terminalName.Length >= maxboundary)
 			{
 				var suffix = terminalName.Substring( terminalName.Length - maxboundary ); // Получаем 2 последних символа суффикса.
-				// The final character can be anything, so "A1x" takes "1x" from the suffix and
-				// returns it unchanged.
-				const string pattern = @"\d+.$";
+				// The suffix must end in digits, so "A1x" gives an empty string and "A1"
+				// gives "1".
+				const string pattern = @"\d+$";
 				var match = Regex.Match( suffix, pattern, RegexOptions.IgnoreCase, TimeSpan.FromSeconds(5) );
 				if (match.Success)
 				{
