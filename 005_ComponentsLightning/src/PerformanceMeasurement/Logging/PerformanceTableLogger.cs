@@ -19,7 +19,7 @@ namespace ComponentsLightning.PerformanceMeasurement.Logging
             labelValues.AddLabelValue("ActionType", pd.ActionType.ToString());
             labelValues.AddLabelValue("Elapsed", pd.ElapsedMs.ToString());
 
-            labelValues.AddLabelValue("OrderNumber", pd.OrderNumber.ToString());
+            labelValues.AddLabelValue("OrderNumber", pd.OrderNumber?.ToString());
             labelValues.AddLabelValue("ViewUserAction", pd.ViewUserAction);
             labelValues.AddLabelValue("ControllerAction", pd.ControllerUserAction);
             labelValues.AddLabelValue("IsEmployeeFoodMode", pd.IsEmployeeFoodMode);
@@ -28,8 +28,8 @@ namespace ComponentsLightning.PerformanceMeasurement.Logging
             labelValues.AddLabelValue("ModalAction", pd.ModalAction);
             labelValues.AddLabelValue("PluginCallResult", pd.PluginCallResult);
 
-            labelValues.AddLabelValue("LastRender Ms", pd.LastRenderMs.ToString());
-            labelValues.AddLabelValue("LastRender Proc Ms", pd.LastRenderProcMs.ToString());
+            labelValues.AddLabelValue("LastRender Ms", pd.LastRenderMs?.ToString());
+            labelValues.AddLabelValue("LastRender Proc Ms", pd.LastRenderProcMs?.ToString());
 
             labelValues.AddLabelValue("Summary Time Ms", pd.SummaryTime.ToString());
 
