@@ -240,9 +240,9 @@ namespace ComponentsLightning
         /// </summary>
         public void OutputStartHealthCheckSenderAction()
         {
-            // The state is left as is; the start output stays ready and keeps re-sending the start
-            // message.
+            // The state moves to Wait, so the start message is sent once.
             Log.Debug("Сообщение StartHealthCheckSenderMessage отправлено в HealthCheckSender.");
+            ComponentState = UIControllerStates.Wait;
         }
 
         /// <summary>
