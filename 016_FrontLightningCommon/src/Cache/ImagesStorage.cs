@@ -55,11 +55,16 @@ namespace FrontLightning.Common.Cache
                         value = $"{value}{color.Value.R}-{color.Value.G}-{color.Value.B}";
                     }
                 }
-                // This read is done outside the lock; the check is repeated inside the lock before
+                // This read is done under the lock; the check is repeated inside the lock before
                 // adding.
-                if (_images.ContainsKey(value))
+                Bitmap cachedImage;
+                lock (_locker)
                 {
-                    image = _images[value];
+                    _images.TryGetValue(value, out cachedImage);
+                }
+                if (cachedImage != null)
+                {
+                    image = cachedImage;
                 }
                 else
                 {
