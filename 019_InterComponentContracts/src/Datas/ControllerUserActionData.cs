@@ -31,8 +31,8 @@ namespace InterComponentContracts.Datas
         public Dictionary<int, string> additionalComboScreenSteps = new Dictionary<int, string>();
 
         /// <summary>
-        /// Copy leaves additionalComboScreenSteps untouched, so the target keeps its own dictionary
-        /// instead of the source's steps.
+        /// Copy takes additionalComboScreenSteps into a new dictionary of its own, holding the
+        /// source's steps.
         /// </summary>
         public override void Copy(ComponentBase.Data data)
         {
@@ -50,6 +50,7 @@ namespace InterComponentContracts.Datas
             // The selected write-off payment type is carried as a string id; an empty string is
             // its default.
             WriteOffPaymentTypeSelected = ((ControllerUserActionData)data).WriteOffPaymentTypeSelected;
+            additionalComboScreenSteps = new Dictionary<int, string>(((ControllerUserActionData)data).additionalComboScreenSteps);
         }
     }
 }
