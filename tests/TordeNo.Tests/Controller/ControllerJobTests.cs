@@ -102,6 +102,16 @@ namespace TordeNo.Tests.Controller
         [InlineData("sales", "ИтогЗл", "call:PrintOrderItems 7 ")]
         public void Order_entry(string order, string presses, string expected) => PressAndCheck(order, presses, expected);
 
+        [Fact]
+        public void A_newer_revision_of_the_open_order_with_the_same_content_is_not_loaded_again()
+        {
+            var harness = Start("sales");
+            var saved = harness.Controller.OrderNew.SavedOrder;
+            harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = saved with { Revision = 3 } });
+            Assert.Null(harness.Take<ViewData>());
+            Assert.Equal(2, harness.Controller.OrderNew.SavedRevisionNumber);
+        }
+
         [Theory]
         [InlineData("AddTender 15000", "call:AddTender 7 ")]
         [InlineData("AddTenderCard 15000", "call:AddTenderCard 7 ")]

@@ -90,7 +90,9 @@ public sealed record OrderDto
 
 
     /// <summary>
-    /// A field added to the record is ignored here until it gets its own check.
+    /// A field added to the record is ignored here until it gets its own check. Revision is not
+    /// compared, so the controller skips a newer revision whose content is unchanged; the hash
+    /// leaves it out too.
     /// </summary>
     public bool Equals(OrderDto? other)
     {
@@ -283,7 +285,7 @@ public sealed record OrderDto
             // binds tighter than ^. For example, OrderNumber 2 with an Id hash of 5 gives 2*397 =
             // 794, and 794 ^ 5 = 799. Null references add 0, as does an empty Nullable<DateTime>.
             // Enums enter as their int values.
-            return ((((((((((((((((((((((((((((((OrderNumber * 397 ^ Id.GetHashCode()) * 397 ^
+            return (((((((((((((((((((((((((((((OrderNumber * 397 ^ Id.GetHashCode()) * 397 ^
                                                      Items.GetListHashCode()) * 397 ^
                                                     RemovedItems.GetListHashCode()) * 397 ^
                                                    Combos.GetListHashCode()) * 397 ^
@@ -305,7 +307,6 @@ public sealed record OrderDto
                                         (SkipCar != null ? SkipCar.GetHashCode() : 0)) * 397 ^
                                         (ExternalNumber != null ? ExternalNumber.GetHashCode() : 0)) * 397 ^
                                         (OriginName != null ? OriginName.GetHashCode() : 0)) * 397 ^
-                                        Revision) * 397 ^ 
                                         (int)OrderType) * 397 ^ 
                                         (int)Status) * 397 ^ 
                                         CookingPriority) * 397 ^ 
