@@ -178,14 +178,18 @@ public class InternalItem
                     {
                         ComboSize = inner[1];
                     }
-                    else
+                    else if (inner.Length > 1)
                     {
                         //выбор блюда подмены или размер четверти пиццы
-                        ChooseName = inner[0].Replace("%20", " ");
                         var data = inner[1].Split('/');
-                        MinChoose = int.Parse(data[0]);
-                        CurrentChoose = int.Parse(data[1]);
-                        MaxChoose = int.Parse(data[2]);
+                        if (data.Length >= 3 && int.TryParse(data[0], out var min) &&
+                            int.TryParse(data[1], out var current) && int.TryParse(data[2], out var max))
+                        {
+                            ChooseName = inner[0].Replace("%20", " ");
+                            MinChoose = min;
+                            CurrentChoose = current;
+                            MaxChoose = max;
+                        }
                     }
                 }
             }
