@@ -125,8 +125,8 @@ namespace InterComponentServices
         #endregion
 
         /// <summary>
-        /// Only non-refund corrections are saved, and only when the alternate operation service
-        /// exists, because this callback receives no operation service.
+        /// Only non-refund corrections that printed are saved, and only when the alternate operation
+        /// service exists, because this callback receives no operation service.
         /// </summary>
         public void AfterDoFfd11CorrectionOnPaymentOrderAction(Ffd11CorrectionTask correctionTask, PostResult result, ICashRegisterInfo device, IViewManager viewManager)
         {
@@ -135,6 +135,7 @@ namespace InterComponentServices
                 // IsRefund is nullable here if compared with false. A null value skips saving,
                 // just like a refund does.
                 if (correctionTask.IsRefund == false                        
+                    && result.Success
                     && settings.Common.NonFiscalChequePrintEnabled
                     && sharedOperationService.BadOperationService != null)
                 {
@@ -158,6 +159,7 @@ namespace InterComponentServices
             try
             {
                 if (chequeTask.IsRefund == false
+                    && result.Success
                     && settings.Common.NonFiscalChequePrintEnabled)
                 {
                     logger.Trace("ChequeTask: {@ChequeTask}", chequeTask);
