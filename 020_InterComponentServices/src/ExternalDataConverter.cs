@@ -96,9 +96,9 @@ namespace InterComponentServices
             if (externalData == null) throw new ArgumentNullException(nameof(externalData));
             if (string.IsNullOrWhiteSpace(key)) throw new ArgumentException(CriticalMessages.ValueCannotBeNullOrWhitespace, nameof(key));
 
-            // Prefix matching also picks up keys of other names that start with this key, and they
-            // are counted as parts.
-            var relevantKeysInExternalData = externalData.Keys.Where(ax => ax.StartsWith(key)).ToArray();
+            // Only keys of the form "<key>.part<number>" are taken as parts.
+            var relevantKeysInExternalData = externalData.Keys.Where(ax => ax.StartsWith(key + ".part", StringComparison.Ordinal)
+                && ax.Length > key.Length + 5 && ax.Skip(key.Length + 5).All(char.IsDigit)).ToArray();
             if (!relevantKeysInExternalData.Any()) return null;
 
             var foundDictionary = new Dictionary<string, string>();
