@@ -157,8 +157,8 @@ namespace InterComponentServices
                 : assignedModifiers?.LastOrDefault(ax => !ax.Deleted && ax.Product.Number == modiferNumber);
 
             // This is the amount per one unit of product, using integer division: a total of 5 for
-            // 2 products gives 2. A product amount of 0 throws DivideByZeroException.
-            return (int) (resultModifier?.Amount ?? decimal.Zero) / productAmount;
+            // 2 products gives 2. A product amount below one unit is counted as one unit.
+            return (int) (resultModifier?.Amount ?? decimal.Zero) / Math.Max(productAmount, 1);
         }
     }
 }
