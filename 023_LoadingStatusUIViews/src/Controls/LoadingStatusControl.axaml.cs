@@ -95,9 +95,12 @@ namespace LoadingStatus.UI.Views.Controls
                             DataContext = component,
                             Width = ErrorWindowWidth,
                             Height = ErrorWindowHeight,
-                            FontSize = ErrorWindowFontSize,
                             Topmost = mainWindow.Topmost
                         };
+                        if (!double.IsNaN(ErrorWindowFontSize))
+                        {
+                            window.FontSize = ErrorWindowFontSize;
+                        }
                         window.ShowDialog(mainWindow);
                     }
                 }
