@@ -328,7 +328,7 @@ namespace ModelComponent
                 // The commands after the session stay in the joined line until the first
                 // AddPromoProducts, DeleteQR, DeleteLastOrder or CancelNewDelivery; from there on
                 // each runs on its own line.
-                for (j = stopEditSessionIndex+1; j < resultCommands.Length && (resultCommands[j].IndexOf("AddPromoProducts ") == -1 && resultCommands[j].IndexOf("DeleteQR ") == -1
+                for (j = stopEditSessionIndex == -1 ? j + 1 : stopEditSessionIndex+1; j < resultCommands.Length && (resultCommands[j].IndexOf("AddPromoProducts ") == -1 && resultCommands[j].IndexOf("DeleteQR ") == -1
                  && resultCommands[j].IndexOf("DeleteLastOrder ") == -1 && resultCommands[j].IndexOf("CancelNewDelivery ") == -1); j++)
                 {
                     if (!string.IsNullOrEmpty(resultCommands[j]))
