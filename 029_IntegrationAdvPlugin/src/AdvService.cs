@@ -186,7 +186,7 @@ namespace Integration.AdvPlugin
             if (!resp.Success)
             {
                 log.Info("{0} failed, orderId: {1}, qr: {2}, error message: {3}", operationName, orderId, qrCode, resp.Error);
-                if (TryGetInternalError(resp, qrCode, out string internalError))
+                if (resp.Error != null && TryGetInternalError(resp, qrCode, out string internalError))
                     return new AdvResult()
                     {
                         Result = resp.Success,
