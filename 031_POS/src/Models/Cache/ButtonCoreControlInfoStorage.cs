@@ -22,9 +22,11 @@ namespace POS.Models.Cache
             IButtonCoreControlInfo button;
 
             {
-                // Fast path without the lock: an existing entry is returned at once. A null key
+                // Fast path: an existing entry is read under the lock and returned at once. A null key
                 // throws ArgumentNullException.
-                _buttons.TryGetValue(key, out var buttonTmp);
+                IButtonCoreControlInfo buttonTmp;
+                lock (_locker)
+                    _buttons.TryGetValue(key, out buttonTmp);
                 if (buttonTmp is null)
                     lock (_locker)
                     {
