@@ -70,11 +70,12 @@ public static class ControlInfoExtension
         var list = new List<IControlInfo>();
 
         // One position is queued per button in button order and dequeued in the same order below,
-        // so the queue must hold at least as many entries as there are buttons.
+        // so buttons left without a position once the queue is empty get no control.
         var positions = GenPositionsForControlsByButtons(entity.Buttons, entity.Rows, entity.Columns);
         foreach (var button in entity.Buttons)
         {
-            var pos = positions.Dequeue();
+            if (!positions.TryDequeue(out var pos))
+                break;
 
             button.RowSpan = pos.RowSpan;
             button.ColumnSpan = pos.ColumnSpan;
