@@ -489,7 +489,7 @@ namespace POS.Models
                                 InfoLeft = employeeTabNumberWindow.HistoryOrders.InfoLeft,
                                 InfoCenter = employeeTabNumberWindow.HistoryOrders.InfoCenter,
                                 InfoRight = employeeTabNumberWindow.HistoryOrders.InfoRight,
-                                Orders = employeeTabNumberWindow.HistoryOrders.OrderItems.Select(
+                                Orders = employeeTabNumberWindow.HistoryOrders.OrderItems?.Select(
                                     (PastOrderDto info) =>
                                         new PastOrderInfo(info)).ToArray(),
                                 IsHidden = employeeTabNumberWindow.HistoryOrders.IsHiddenInUnderCheckArea,
