@@ -31,9 +31,9 @@ namespace POS.ViewModels.Cash.Components
 
         public void ManualUpdate(IWindowInfo window)
         {
-            // The null check is on AdditionalButtons, but the top buttons passed on are
-            // AdditionalTopButtons.
-            if (window.AdditionalButtons != null)
+            // The null check is on AdditionalTopButtons, the same top buttons that are
+            // passed on.
+            if (window.AdditionalTopButtons != null)
             {
                 BtnsViewModel.ManualUpdate(window.AdditionalTopButtons, rows, columns, InputType.MainHeader, window);
                 IsVisible = BtnsViewModel.IsVisible;
