@@ -196,6 +196,7 @@ namespace POS.ViewModels.Cash.Components
                 }
                 else
                 {
+                    limitOperationTimer = DateTime.MaxValue;
                     isActiveOperationTime = false;
                 }
 
