@@ -79,8 +79,9 @@ namespace POS.ViewModels.Cash.Components.Simple.ForGrid
         }
         else
         {
-          // Only the field is cleared; Number keeps its previous value and the panel still shows.
-          positions = null!;
+          // Number and positions are cleared; the panel still shows.
+          Number = null!;
+          Positions = Array.Empty<ICheckPositionViewModel>();
         }
 
         IsVisible = true;
