@@ -217,7 +217,7 @@ namespace POS.ViewModels.Cash.Popups
 			if (!isVisible)
 			{
 				ActionType = null;
-				btnsViewModels = new List<IMainBtnsViewModel>();
+				BtnsViewModels = new List<IMainBtnsViewModel>();
 			}
 
 			// Changes on every call, even when nothing else changed, so a view bound to it can
