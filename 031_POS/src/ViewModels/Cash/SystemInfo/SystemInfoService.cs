@@ -30,12 +30,12 @@ namespace POS.ViewModels.Cash.SystemInfo
 
         private string GetIp()
         {
-            // First throws InvalidOperationException when no host address matches. Each match may
+            // An empty string is returned when no host address matches. Each match may
             // run for up to five minutes before it times out.
             var host = Dns.GetHostEntry(Dns.GetHostName());
             return host.AddressList
-                .First(x => Regex.IsMatch(x.ToString(), IpRegex, RegexOptions.None, TimeSpan.FromMinutes(5)))
-                .ToString();
+                .FirstOrDefault(x => Regex.IsMatch(x.ToString(), IpRegex, RegexOptions.None, TimeSpan.FromMinutes(5)))
+                ?.ToString() ?? string.Empty;
         }
     }
 }
