@@ -48,8 +48,8 @@ public class ExpiredKitchenOrdersViewModel : ControlViewModelBase, IExpiredKitch
             expiredKitchenOrderViewModel.Fill(window.ExpiredKitchenOrdersInfo.KitchenOrders[i]);
             expiredKitchenOrderViewModels.Add(expiredKitchenOrderViewModel); 
         }
-        // The backing field is set directly rather than through the KitchenOrderViewModels setter,
-        // so RaiseAndSetIfChanged is not called here.
-        kitchenOrderViewModels = expiredKitchenOrderViewModels.ToArray();    
+        // The array is assigned through the KitchenOrderViewModels setter,
+        // so RaiseAndSetIfChanged is called here.
+        KitchenOrderViewModels = expiredKitchenOrderViewModels.ToArray();    
     }
 }
