@@ -194,7 +194,7 @@ public partial class CashWindow : ReactiveWindow<ICashWindowViewModel>, IStylesW
         pnlAdditionalBtns.Width = pnlCheck.Width = dockPnlCheckAndAdditBtns.Width;
 
         pnlCheck.Height = unit * 5.5;
-        pnlAdditionalBtns.Height = pnlAdditionalBtns.Height - pnlCheck.Height;
+        pnlAdditionalBtns.Height = dockPnlCheckAndAdditBtns.Height - pnlCheck.Height;
         ZoneB.adtBtns.Height = ZoneB.adtBtns.Width = buttons;
 
         cntrlDriveThru.Height = unit * 9;
