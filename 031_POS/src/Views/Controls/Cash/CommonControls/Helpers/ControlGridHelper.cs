@@ -38,11 +38,11 @@ internal static class ControlGridHelper
 
 	/// <summary>
 	/// Compares the last occupied index with the count, e.g. Row 3 with RowSpan 2 ends at 4, so it
-	/// counts as outside only when countRows is below 4.
+	/// counts as outside only when countRows is 4 or less.
 	/// </summary>
 	public static bool IsControlOutsideGrid(ControlGridPosition controlPosition, int countRows, int countColumns)
 	{
-		return controlPosition.Row + (controlPosition.RowSpan - 1) > countRows || controlPosition.Column + (controlPosition.ColumnSpan - 1) > countColumns;
+		return controlPosition.Row + (controlPosition.RowSpan - 1) >= countRows || controlPosition.Column + (controlPosition.ColumnSpan - 1) >= countColumns;
 	}
 
 	public static void SetControlDefaultPosition(int countRows, int countColumns, Control cntrl,
