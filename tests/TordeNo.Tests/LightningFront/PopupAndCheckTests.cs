@@ -11,6 +11,7 @@ using Brarovo.Front.Api.TordeNo.Common.Perfromance;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
 using ComponentsLightning;
 using WindowState = Entities.Enums.WindowState;
+using WindowButton = Brarovo.Front.Api.TordeNo.Common.Windows.Button;
 using NLog;
 using POS;
 using POS.Models;
@@ -18,6 +19,7 @@ using POS.ViewModels.Cash;
 using POS.ViewModels.Cash.Popups;
 using POS.ViewModels.Interfaces;
 using POS.Views;
+using POS.Views.Controls.Cash.CommonControls.Simple;
 using TordeNo.Tests.View;
 using Xunit;
 
@@ -29,16 +31,19 @@ namespace TordeNo.Tests.LightningFront
     [Collection(nameof(ViewComponentTests))]
     public class PopupAndCheckTests
     {
-        private static CashWindow Show(string screenXml, out CashWindowViewModel viewModel, out PosAgentModel agentModel)
+        private static CashWindow Show(string screenXml, out CashWindowViewModel viewModel, out PosAgentModel agentModel, params string[] laterScreenXmls)
         {
             viewModel = App.CreateViewModel(out agentModel);
             var window = new CashWindow { DataContext = viewModel };
             window.Show();
             var screens = new ScreensProvider(ConfigurationHelper.GetScreenSystemFileFullPath(), ConfigurationHelper.GetScreenProductFileFullPath(), LogManager.GetLogger("test"));
-            var viewAction = new ViewActionComponent(agentModel.DataResiver, screens, new PerformanceActionLoggerWrapper()) { ScreenContent = screenXml };
-            viewAction.Init();
-            viewAction.InputAction();
-            Dispatcher.UIThread.RunJobs();
+            foreach (var xml in laterScreenXmls.Prepend(screenXml))
+            {
+                var viewAction = new ViewActionComponent(agentModel.DataResiver, screens, new PerformanceActionLoggerWrapper()) { ScreenContent = xml };
+                viewAction.Init();
+                viewAction.InputAction();
+                Dispatcher.UIThread.RunJobs();
+            }
             return window;
         }
 
@@ -60,6 +65,27 @@ namespace TordeNo.Tests.LightningFront
 
             window.Close();
             Assert.IsType<GraphicClosing>(agentModel.Agent.UserActionsComponent.Input);
+        }
+
+        [AvaloniaFact]
+        public void A_shorter_page_of_mobile_orders_shows_only_its_orders_and_a_longer_one_all_of_its()
+        {
+            string Page(params string[] titles) => XmlSerializerHelper.Serialize(new TwoWindows
+            {
+                ActionGuid = Guid.NewGuid(),
+                Window = new NormalWindow { Above = new CashierInfo(), Block = new Block9X10(), Under = new UnderReceipt() },
+                Modal = new MobileOrdersWindow
+                {
+                    Columns = 2,
+                    Buttons = { new WindowButton { Id = "Заказы", SpecificType = "MobileOrders" }, new WindowButton { Id = "НазадМобЗаказ" } },
+                    Orders = titles.Select((t, i) => new MobileOrdes { Number = i.ToString(), Title = t }).ToArray()
+                }
+            });
+
+            var window = Show(Page("M1", "M2", "M3", "M4", "M5", "M6"), out _, out _, Page("M7", "M8"), Page("M1", "M2", "M3"));
+            var tiles = window.OwnedWindows.Single().GetVisualDescendants().OfType<MobileOrderControl>().Where(t => t.IsEffectivelyVisible);
+            Assert.Equal(new[] { "M1", "M2", "M3" }, tiles.Select(t => t.FindControl<Label>("lbTitle").Content));
+            window.Close();
         }
 
         [AvaloniaFact]

@@ -50,32 +50,44 @@ namespace POS.Views.Controls.Cash.CommonControls
                             if (vm.Orders != null)
                             {
                                 // There are only six rows, so only Orders[0] to Orders[5] are
-                                // shown. An index at or past Count leaves that slot's DataContext
-                                // as it was.
+                                // shown, each slot showing again when it gets an order. An index at
+                                // or past Count clears that slot's DataContext and hides the slot.
                                 if (vm.Orders.Count > 0 && mocOrder0.DataContext != vm.Orders[0])
                                 {
                                     mocOrder0.DataContext = vm.Orders[0];
+                                    mocOrder0.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 0) { mocOrder0.DataContext = null; mocOrder0.IsVisible = false; }
                                 if (vm.Orders.Count > 1 && mocOrder1.DataContext != vm.Orders[1])
                                 {
                                     mocOrder1.DataContext = vm.Orders[1];
+                                    mocOrder1.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 1) { mocOrder1.DataContext = null; mocOrder1.IsVisible = false; }
                                 if (vm.Orders.Count > 2 && mocOrder2.DataContext != vm.Orders[2])
                                 {
                                     mocOrder2.DataContext = vm.Orders[2];
+                                    mocOrder2.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 2) { mocOrder2.DataContext = null; mocOrder2.IsVisible = false; }
                                 if (vm.Orders.Count > 3 && mocOrder3.DataContext != vm.Orders[3])
                                 {
                                     mocOrder3.DataContext = vm.Orders[3];
+                                    mocOrder3.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 3) { mocOrder3.DataContext = null; mocOrder3.IsVisible = false; }
                                 if (vm.Orders.Count > 4 && mocOrder4.DataContext != vm.Orders[4])
                                 {
                                     mocOrder4.DataContext = vm.Orders[4];
+                                    mocOrder4.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 4) { mocOrder4.DataContext = null; mocOrder4.IsVisible = false; }
                                 if (vm.Orders.Count > 5 && mocOrder5.DataContext != vm.Orders[5])
                                 {
                                     mocOrder5.DataContext = vm.Orders[5];
+                                    mocOrder5.IsVisible = true;
                                 }
+                                else if (vm.Orders.Count <= 5) { mocOrder5.DataContext = null; mocOrder5.IsVisible = false; }
                             }
                             // The message and the order grid share column 0, so only one of them
                             // is visible at a time.
