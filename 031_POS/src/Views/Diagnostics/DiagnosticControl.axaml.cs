@@ -183,14 +183,22 @@ public partial class DiagnosticControl : UserControl
                             // on any button panel.
                             result.AppendLine("\"Ingridients\": [");
 
+                            var isFirstIngredient = true;
                             foreach (var viewModel in ingredientsViewModel.Ingredients)
                             {
+                                if (!isFirstIngredient)
+                                {
+                                    result.AppendLine(value: ",");
+                                }
+
+                                isFirstIngredient = false;
                                 result.AppendLine($"\t{{\"Title\": \"{viewModel.Title}\",");
                                 result.AppendLine($"\t\"Cost\": \"{viewModel.Cost}\",");
                                 result.AppendLine($"\t\"PlusButtonCommand\": \"{viewModel.PlusButton?.Command}\",");
-                                result.AppendLine($"\t\"MinusButtonCommand\": \"{viewModel.MinusButton?.Command}\"}},");
+                                result.Append($"\t\"MinusButtonCommand\": \"{viewModel.MinusButton?.Command}\"}}");
                             }
 
+                            result.AppendLine();
                             result.AppendLine("],");
                         }
                     }
@@ -486,9 +494,16 @@ public partial class DiagnosticControl : UserControl
         {
             try
             {
-                // The cast needs the value to be a TImplementation. Any exception here is
-                // swallowed, and nothing is written for that value.
-                JsonSerializer.Serialize(writer: writer, value: (TImplementation)value, options: options);
+                // A value that is not a TImplementation is written with its own runtime type.
+                // Any other exception here is swallowed.
+                if (value is TImplementation implementation)
+                {
+                    JsonSerializer.Serialize(writer: writer, value: implementation, options: options);
+                }
+                else
+                {
+                    JsonSerializer.Serialize(writer, value, value!.GetType(), options);
+                }
             }
             catch (Exception)
             {
