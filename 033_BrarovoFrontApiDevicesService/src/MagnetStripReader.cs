@@ -37,16 +37,23 @@ namespace Brarovo.Front.Api.DevicesService
 
         public MagnetStripReader(string deviceLogicalName, ILogger log)
         {
-            // A missing device leaves subject null, so reading MagnetStripCardReaded would throw;
-            // only log is required.
+            // A missing device leaves a stream that never emits; only log is required.
             this.log = log ?? throw new ArgumentNullException(nameof(log));
+            subject = new Subject<MsrEventData>();
             log.Info($"Try to get DeviceInfo by logicalName: '{deviceLogicalName}'.");
             var deviceInfo = new PosExplorer().GetDevice("Msr", deviceLogicalName);
             if (deviceInfo != null)
             {
-                subject = new Subject<MsrEventData>();
                 log.Info($"Device info: '{JsonConvert.SerializeObject(deviceInfo, jsonSerializerSettings)}'.", deviceInfo);
-                Initialize(deviceInfo);
+                try
+                {
+                    Initialize(deviceInfo);
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
             }
         }
 
