@@ -38,7 +38,7 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
             // set: an order with no items keeps its old OrderSumAsString, and null Items throws.
             for (var idx = 0; idx < orderDto.Items.Count; idx++)
             {
-                orderDto.OrderSumAsString = orderDto.ResultSum.ToPriceText();
+                orderDto.OrderSumAsString = orderDto.ResultSum.ToPriceText(emptyPriceIfZero);
             }
 
             return orderDto;
