@@ -41,9 +41,9 @@ namespace ViewComponent.Helpers
                         log.Warn("Не найдено значение IsModal для кнопки {0}.", nameBtn);
                     }
 
-                    // Warnings above do not skip the entry, so a missing name makes Add throw and
-                    // a duplicate name aborts the whole read into the catch, returning an empty
-                    // map.
+                    // Entries without a button name are skipped, and for a duplicate name the
+                    // first (product) entry is kept.
+                    if (string.IsNullOrWhiteSpace(nameBtn) || commands.ContainsKey(nameBtn)) continue;
                     if (bool.TryParse(isModal, out _))
                     {
                         commands.Add(nameBtn, $"{path} {isModal}");
@@ -84,8 +84,9 @@ namespace ViewComponent.Helpers
                         log.Warn("Не найден код для кнопки отчетов {0}.", btnName);
                     }
 
-                    // A missing or duplicate button name throws and the whole result is discarded
-                    // in the catch.
+                    // Entries without a button name are skipped, and for a duplicate name the
+                    // first (product) entry is kept.
+                    if (string.IsNullOrWhiteSpace(btnName) || result.ContainsKey(btnName)) continue;
                     result.Add(btnName, code);
                 }
 
