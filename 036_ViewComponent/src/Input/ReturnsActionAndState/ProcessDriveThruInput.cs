@@ -30,7 +30,9 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 }
 
                 result.ControllerUserAction = userAction;
-                if (userAction.StartsWith("DriveThru"))
+                if (userAction.StartsWith("DriveThru")
+                    && userAction.Length > 10
+                    && userAction[10] >= '0' && userAction[10] <= '9')
                 {
                     // The character at index 10 is read as one decimal digit. For example, in
                     // "DriveThru_3..." the '3' selects title 3. Only indices 0 to 9 can be
