@@ -42,7 +42,7 @@ namespace ViewComponent.Input.ReturnsActionAndState
                 actionAndState.ControllerUserAction += new ShowPaymentWaitModal().Process(amount, "Идет возмещение заказа", ref waitingMsg, ref paymentSum);
                 actionAndState.ControllerUserAction +=
                     "StornoPastOrderRefundIsWriteOff " +
-                    string.Format("|{0}", storno.SelectedOrder.Number) 
+                    string.Format("|{0}", storno.SelectedOrder?.Number) 
                     + "|" + 
                     storno.SelectedOrder?.CloseTime.ToString(
                             "dd/MM/yyyy HH:mm:ss",
