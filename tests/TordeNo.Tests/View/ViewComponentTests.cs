@@ -3,6 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Brarovo.Front.Api.TordeNo.Common.Configuration;
+using Brarovo.Front.Api.TordeNo.Common.Enums;
 using Brarovo.Front.Api.TordeNo.Common.Helpers;
 using Brarovo.Front.Api.TordeNo.Common.Windows;
 using Brarovo.Front.Api.TordeNo.Configuration.Validators;
@@ -72,6 +73,20 @@ namespace TordeNo.Tests.View
             var rig = new ViewRig().Show(ViewRig.Screen(state, screen)).Press(button, modal).Run();
 
             Assert.StartsWith(action, Assert.Single(rig.Actions));
+        }
+
+        [Fact]
+        public void In_delivery_mode_a_combo_button_shows_the_combo_price_of_the_delivery_category()
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(WindowState.Products, set: d =>
+            {
+                d.CashWorkingMode = CashWorkingModes.Delivery;
+                d.AllowedPriceCategoriesCombosLists[PriceCategory.Delivery] = "C1 Средний 280\n";
+                d.AllowedStopListCombosList = "C1 Средний 260\n";
+            })).Press("ЦеныОфОн").Run();
+
+            var block = Assert.IsType<NormalWindow>(rig.Last.Window).Block;
+            Assert.Equal((280m).ToPriceText(), block.Prices[block.Buttons.FindIndex(b => b.Id == "КомбоОбед")]);
         }
 
         [Fact]

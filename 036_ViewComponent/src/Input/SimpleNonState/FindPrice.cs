@@ -43,8 +43,8 @@ namespace ViewComponent.Input.SimpleNonState
 			var currentPrice = string.Empty;
 			productNumberCode = string.Empty;
 
-			// Throws on a null buttonName, because StartsWith runs before the null check below.
-			var isSpecial = buttonName.StartsWith("_");
+			// A null or empty buttonName is not special and gets no price.
+			var isSpecial = !string.IsNullOrEmpty(buttonName) && buttonName.StartsWith("_");
 
 			if (!string.IsNullOrEmpty(buttonName) && !isSpecial)
 			{
@@ -104,13 +104,15 @@ namespace ViewComponent.Input.SimpleNonState
 						var comboCodeAndSize = $"{code.Value} {comboSize}";
 
 						// Throws KeyNotFoundException if the dictionary has no entry for priceCat.
-						// currentPrice is overwritten by the stop-list call below, so the price
-						// returned comes from the stop list.
+						// The price comes from the category list, or from the stop list when the
+						// combo is not in the category list.
 						bool isInList = IsAllowedInListOrHappyHour(allowedPriceCategoriesCombosLists[priceCat],
 							isHappyHour, comboCodeAndSize, out currentPrice);
 
 						bool isInStopList = IsAllowedInListOrHappyHour(allowedStopListCombosList,
-							isHappyHour, comboCodeAndSize, out currentPrice);
+							isHappyHour, comboCodeAndSize, out var stopListPrice);
+						if (!isInList)
+							currentPrice = stopListPrice;
 
 						// A combo is inactive only when it is on the stop list and not in the
 						// category list.
