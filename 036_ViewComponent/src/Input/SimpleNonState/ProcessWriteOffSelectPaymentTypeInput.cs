@@ -16,9 +16,9 @@ namespace ViewComponent.Input.SimpleNonState
 				cancelled = true;
 
 
-			if (int.TryParse(input, out var userInputIndex))
+			if (int.TryParse(input, out var userInputIndex) && userInputIndex >= 0 && userInputIndex < writeOffPaymentTypes.Count)
 			{
-				// Any integer input indexes the list directly, so an out-of-range number throws.
+				// Only an integer within the list's range selects a payment type.
 				selectedPaymentType = writeOffPaymentTypes[userInputIndex];
 			}
 		}
