@@ -57,7 +57,7 @@ namespace ViewComponent.View
             // same item keeps the open tab.
             if(receiptSelected != selectedLine)
             {
-                selectedModificators = 0;
+                ResetTab();
                 selectedLine = receiptSelected;
             }
             modifs.Clear();
