@@ -72,6 +72,10 @@ namespace ViewComponent.View
             {
                 Selection = 0;
             }
+            if (promosToShow.Count == 0)
+            {
+                return windowpromo;
+            }
             var active = promosToShow[Selection];
             windowpromo.SelectedPosition = Selection;
             windowpromo.ReportName = "Описание";

@@ -104,6 +104,16 @@ namespace TordeNo.Tests.View
         }
 
         [Fact]
+        public void A_promo_still_being_added_opens_an_empty_info_popup_that_OK_closes()
+        {
+            var rig = new ViewRig().Show(ViewRig.Screen(WindowState.ChooseInfoPromo, "ИнфПоQRкоду",
+                d => d.PromoDto.Add(XmlSerializerHelper.Serialize(new QrInfo { Name = "Акция" })))).Press("", "ОК").Run();
+
+            Assert.Empty(Assert.IsType<PromoChoiceInfoWindow>(rig.Last.Modal).Choices);
+            Assert.Equal("Назад", Assert.Single(rig.Actions));
+        }
+
+        [Fact]
         public void The_screen_a_made_combo_opens_is_a_products_screen_the_cashier_goes_on_from()
         {
             using var rig = new Controller.ChainRig();
