@@ -43,6 +43,20 @@ namespace TordeNo.Tests.CommandProcessor
         }
 
         [Fact]
+        public void A_combo_step_left_out_of_a_change_keeps_its_item_at_its_size()
+        {
+            using var t = new Terminal();
+            var order = t.NewOrder();
+            var (burger, fries, cola) = (t.Add(order, ("1001", 1, ""))[0], t.Add(order, ("1002", 1, "Средний"))[0], t.Add(order, ("1003", 1, "Средний"))[0]);
+            t.Ok($"MakeCombo {order.Number} {order.Id} C1 1 Средний 0,0,{burger},null;1,1,{fries},Средний;2,2,{cola},Средний");
+            var combo = order.Combos.Single();
+
+            t.Ok($"ChangeCombo 0 {order.Id} - {combo.Id} Средний 0,0,{burger},null;1,1,{fries},Средний"); // no drink step: the cola stays
+            Assert.Equal((260m, cola), (combo.Price, combo.OrderRootItemsByGroups.Values.Last()));
+            t.Host.DeleteOrder(order, t.Processor.CashierService.GetRegisteredCashierCredentials());
+        }
+
+        [Fact]
         public void Items_are_sent_to_the_kitchen_printed_items_removed_and_the_reports_printed()
         {
             using var t = new Terminal();
@@ -72,6 +86,19 @@ namespace TordeNo.Tests.CommandProcessor
             Assert.Equal(printed + 2, t.Host.Printed.Count);
             Assert.Equal(InternalMessage.NonFiscalReceiptPrintFailedRetry, t.Error($"PrintNonFiscalReceipt 1 {order.Id}"));
             Assert.Equal(("Касса 01", 1), t.Ok<PointOfSale[]>("GetTerminalsWithCashRegister").Select(p => (p.Name, p.CashRegisterNumber)).Single());
+        }
+
+        [Fact]
+        public void A_mobile_order_shown_since_yesterday_is_expired()
+        {
+            using var t = new Terminal();
+            var mobile = t.NewOrder();
+            var session = t.Host.CreateEditSession();
+            session.ChangeOrderOriginName("MOP", mobile);
+            t.Host.SubmitChanges(session, t.Processor.CashierService.GetRegisteredCashierCredentials());
+            t.Ok($"CreateEmptyKitchenOrder 0 {mobile.Id}", $"SetKitchenOrderExternalData 0 {mobile.Id} true MINIORB_DATE_SHOWN {DateTime.Now.AddDays(-1).AddSeconds(1):O}");
+            Assert.Contains(t.Ok<ExpiredKitchenOrderDto[]>("GetExpiredKitchenOrders"), k => k.OrderNumber == mobile.Number);
+            t.Host.DeleteOrder(mobile, t.Processor.CashierService.GetRegisteredCashierCredentials());
         }
 
         [Fact]

@@ -102,6 +102,16 @@ namespace TordeNo.Tests.Controller
         [InlineData("sales", "ИтогЗл", "call:PrintOrderItems 7 ")]
         public void Order_entry(string order, string presses, string expected) => PressAndCheck(order, presses, expected);
 
+        [Fact]
+        public void A_newer_revision_of_the_open_order_with_the_same_content_is_not_loaded_again()
+        {
+            var harness = Start("sales");
+            var saved = harness.Controller.OrderNew.SavedOrder;
+            harness.Give(new ControllerNotificationData { NotificationType = "OrderChanged", NotificationOrderData = saved with { Revision = 3 } });
+            Assert.Null(harness.Take<ViewData>());
+            Assert.Equal(2, harness.Controller.OrderNew.SavedRevisionNumber);
+        }
+
         [Theory]
         [InlineData("AddTender 15000", "call:AddTender 7 ")]
         [InlineData("AddTenderCard 15000", "call:AddTenderCard 7 ")]
@@ -156,6 +166,19 @@ namespace TordeNo.Tests.Controller
         [InlineData("ReportMarkup X", "call:ReportMarkup X")]
         [InlineData("ПечКопЧек", "screen:PrintChequeSearchChoice")]
         public void Reports_and_printing(string presses, string expected) => PressAndCheck("none", presses, expected);
+
+        [Fact]
+        public void A_printed_copy_of_a_cheque_goes_back_to_the_product_screen_it_was_asked_from()
+        {
+            var harness = Start("none");
+            harness.Press("ОбедЗавтр");
+            harness.Press("ПечКопЧек");
+            harness.Press("PrintCashMemoChequeOrderProducts |5|13/12/2026 20:14:47|False");
+            Assert.Equal("PrintCashMemoChequeOrderProducts |5|13/12/2026 20:14:47|False", harness.Call());
+            harness.Answer(XmlSerializerHelper.Serialize(new CommandResult("PrintCashMemoChequeOrderProducts") { CommandResultType = CommandResultTypes.Ok, Value = "True" }));
+            var view = harness.Press("ОК");
+            Assert.Equal((WindowState.Products, "Завтр"), (view.WindowState, view.Screen));
+        }
 
         [Theory]
         [InlineData("ПоверхВсехОкон", "screen:SelectAlwaysOnTop")]
