@@ -136,7 +136,7 @@ namespace BusinessLogicComponent.Controller
 					MobileScreenData.Selected = i;
 					// Pages hold six orders, so the offset snaps down to a multiple of six; for
 					// example, index 13 gives offset 12.
-					MobileScreenData.Offset = (MobileScreenData.Selected / 6) * 6;
+					MobileScreenData.Offset = (MobileScreenData.Selected / MobileScreenData.ItemsOnPage) * MobileScreenData.ItemsOnPage;
 					MobileOrderToReceiptLines();
 					controller.ShowPreviousScreen(false);
 				}

@@ -406,7 +406,7 @@ public class InternalItem
 
         Sauces.Sort((x, y) => Compare(x, y));
         Components.Sort((x, y) => Compare(x, y));
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < OtherAmount; i++)
             Other[i].Sort((x, y) => Compare(x, y));
 
         Properties = productDto.Properties.ToList();

@@ -40,7 +40,7 @@ namespace ViewComponent.Factories
                 // count shows none.
                 if (mobileScreenData.Orders.Length - mobileScreenData.Offset > 0)
                 {
-                    var itemsCount = Math.Min(6, mobileScreenData.Orders.Length - mobileScreenData.Offset);
+                    var itemsCount = Math.Min(MobileScreenData.ItemsOnPage, mobileScreenData.Orders.Length - mobileScreenData.Offset);
                     window.Orders = new MobileOrdes[itemsCount];
                     for (int i = 0; i < itemsCount; i++)
                     {
