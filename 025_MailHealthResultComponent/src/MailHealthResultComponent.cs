@@ -82,7 +82,7 @@ namespace MailHealthResultComponent
             {
                 try { cts.Cancel(); } catch { }
                 finally { try { cts.Dispose(); } catch { } }
-                try { ((IDisposable)mail).Dispose(); } catch { }
+                try { mail.Dispose(); } catch { }
             }
 
             base.Dispose(disposing);

@@ -44,7 +44,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
 			var credentials = command.AsManager
 				? ManagerCredentialsWorker.GetManagerCredentials()
-				: (ICredentials)cashierService.GetRegisteredCashierCredentials();
+				: cashierService.GetRegisteredCashierCredentials();
 
 			if (!ctx.SessionOpened && editSession.HasChanges)
 			{

@@ -33,7 +33,7 @@ namespace CommandProcessorComponent.CommandHandlers
 
 			var credentials = command.AsManager
 				? ManagerCredentialsWorker.GetManagerCredentials()
-				: (ICredentials) cashierService.GetRegisteredCashierCredentials();
+				: cashierService.GetRegisteredCashierCredentials();
 
 			var editor = ctx.GlobalEditSession ?? ctx.ScopedOperationService.CreateEditSession();
 			var currentCommandNumber = ctx.Commands.IndexOf(serializedCommandWithArguments);

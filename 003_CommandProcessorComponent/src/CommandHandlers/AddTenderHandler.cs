@@ -162,7 +162,7 @@ namespace CommandProcessorComponent.CommandHandlers
                 case PayOrderStatus.PaidSuccess:
                     // Cash collection is checked only after a completed payment, not on a partial
                     // tender.
-                    resultDto.NeedIncassation = payOrderStatus == PayOrderStatus.PaidSuccess && cashSumService.NeedCashCollection((decimal)settings.Common.CashSumLimit);
+                    resultDto.NeedIncassation = payOrderStatus == PayOrderStatus.PaidSuccess && cashSumService.NeedCashCollection(settings.Common.CashSumLimit);
                     commandResult.Ok(resultDto.Serialize());
                     break;
                 case PayOrderStatus.PaidSuccessButNotPrintedNonFiscalReceipt:

@@ -26,7 +26,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var result = new CommandResult("PrintReport");
 
             var posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
-            var cashRegister = posArray.FirstOrDefault()?.CashRegister as ICashRegisterInfo;
+            var cashRegister = posArray.FirstOrDefault()?.CashRegister;
 
             if (cashRegister != null)
             {

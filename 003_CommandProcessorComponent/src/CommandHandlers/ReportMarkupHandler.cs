@@ -21,7 +21,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var result = new CommandResult("ReportMarkup");
 
             var posArray = ctx.ScopedOperationService.GetHostTerminalPointsOfSale();
-            var cashRegister = posArray.FirstOrDefault()?.CashRegister as ICashRegisterInfo;
+            var cashRegister = posArray.FirstOrDefault()?.CashRegister;
             
             var markup = ctx.ScopedOperationService.GetReportMarkupById(reportId, cashRegister);
 

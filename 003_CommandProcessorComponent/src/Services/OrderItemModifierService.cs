@@ -65,7 +65,7 @@ namespace CommandProcessorComponent.Services
                 // The stored modifier amount covers all units of the item, so it is divided by the
                 // item amount to get a per-unit amount, then truncated. For example, 6 on an item
                 // of amount 3 gives 2. A result of 0 is treated as not assigned.
-                addedModifierAmount = (int)((decimal)(assignedModifier.Amount / currentItemData.Amount));
+                addedModifierAmount = (int)(assignedModifier.Amount / currentItemData.Amount);
             }
 
             // The request alone must fit within the maximum. When the modifier is already present,
@@ -144,7 +144,7 @@ namespace CommandProcessorComponent.Services
 
             // This is a per-unit amount, truncated the same way as when adding. Because of this, a
             // decrease is compared per unit of the item.
-            var currentModifierAmount = (int)((decimal)(assignedModifier.Amount / currentItemData.Amount));
+            var currentModifierAmount = (int)(assignedModifier.Amount / currentItemData.Amount);
 
             // Removing the exact current amount deletes the modifier instead of setting it to
             // zero.

@@ -60,8 +60,8 @@ namespace InterComponentContracts.Dto
                 var commandArgs = command.Split(' ');
                 SelectedDate = DateTime.Parse(commandArgs[1]);
                 SelectedCashRegisterNum = Int32.Parse(commandArgs[2]);
-                OrderMinSum = string.IsNullOrEmpty(commandArgs[3]) ? (int?)null : Int32.Parse(commandArgs[3]);
-                OrderMaxSum = string.IsNullOrEmpty(commandArgs[4]) ? (int?)null : Int32.Parse(commandArgs[4]);
+                OrderMinSum = string.IsNullOrEmpty(commandArgs[3]) ? null : Int32.Parse(commandArgs[3]);
+                OrderMaxSum = string.IsNullOrEmpty(commandArgs[4]) ? null : Int32.Parse(commandArgs[4]);
             }
             catch (Exception e)
             {

@@ -56,8 +56,8 @@ namespace InterComponentContracts.Dto
                 var commandArgs = command.Split(' ');
                 StornoSelectedDate = DateTime.Parse(commandArgs[1]);
                 StornoSelectedCashRegisterNum = Int32.Parse(commandArgs[2]);
-                StornoOrderMinSum = string.IsNullOrEmpty(commandArgs[3]) ? (int?)null : Int32.Parse(commandArgs[3]);
-                StornoOrderMaxSum = string.IsNullOrEmpty(commandArgs[4]) ? (int?)null : Int32.Parse(commandArgs[4]);
+                StornoOrderMinSum = string.IsNullOrEmpty(commandArgs[3]) ? null : Int32.Parse(commandArgs[3]);
+                StornoOrderMaxSum = string.IsNullOrEmpty(commandArgs[4]) ? null : Int32.Parse(commandArgs[4]);
             }
             catch (Exception e)
             {
