@@ -592,9 +592,7 @@ namespace BusinessLogicComponent.Controller
             
             RecSearchCombos(0);
 
-            var result = CheckComboAndSumItems();
-
-            return result;
+            return CheckComboAndSumItems();
         }
 
         public int GetSplitAmount(InternalItem item)

@@ -5748,8 +5748,7 @@ namespace BusinessLogicComponent.Controller
 
 		public string SetKitchenOrderExternalData(string key, string value, bool isPublic = false)
 		{
-			var command = string.Format("SetKitchenOrderExternalData {0} {1} {2} {3} {4}\n", OrderNum, Guid, isPublic, key, value);
-			return command;
+			return string.Format("SetKitchenOrderExternalData {0} {1} {2} {3} {4}\n", OrderNum, Guid, isPublic, key, value);
 		}
 	}
 }

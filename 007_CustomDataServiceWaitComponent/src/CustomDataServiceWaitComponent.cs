@@ -196,9 +196,7 @@ namespace CustomDataServiceWaitComponent
 	    public bool WaitIsOverOutMsgCondition()
 	    {
 		    // The result message becomes eligible only after WaitAction has finished.
-		    bool res = state == States.WaitingIsOver;
-
-		    return res;
+		    return state == States.WaitingIsOver;
 	    }
 
 	    public void AfterWaitIsOverAction()
@@ -231,8 +229,7 @@ namespace CustomDataServiceWaitComponent
 			    
 			    public override bool CalculateCondition()
 		    {
-			    bool res = ((CustomDataServiceWaitComponent)Component).WaitIsOverOutMsgCondition();
-			    return res;
+			    return ((CustomDataServiceWaitComponent)Component).WaitIsOverOutMsgCondition();
 		    }
 
 		    /// <summary>
@@ -259,8 +256,7 @@ namespace CustomDataServiceWaitComponent
 			    
 			    public override bool CalculateCondition()
 		    {
-			    bool res = ((CustomDataServiceWaitComponent)Component).InputMessageCondition();
-			    return res;
+			    return ((CustomDataServiceWaitComponent)Component).InputMessageCondition();
 		    }
 
 		    public override void Work()

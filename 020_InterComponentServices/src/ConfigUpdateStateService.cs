@@ -68,8 +68,7 @@ namespace InterComponentServices
         /// </summary>
         public int GetContextData()
         {
-            var revision = this.configurationDataContext;
-            return revision;
+            return this.configurationDataContext;
         }
 
         private readonly IOperationService operationService;

@@ -44,9 +44,7 @@ namespace InterComponentServices
             {
                 try
                 {
-                    var result = func();
-
-                    return result;
+                    return func();
                 }
                 catch (Exception ex)
                 {

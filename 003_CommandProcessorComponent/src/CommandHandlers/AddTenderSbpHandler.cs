@@ -135,8 +135,7 @@ namespace CommandProcessorComponent.CommandHandlers
             var tenderValue = (decimal)int.Parse(args[3]) / 100.0m;
             string chequeDataArgument = null;
             if (args.Length > 4) chequeDataArgument = args[4];
-            var addTenderCommand = new AddTenderSbp(terminalId, orderId, tenderValue, chequeDataArgument);
-            return addTenderCommand;
+            return new AddTenderSbp(terminalId, orderId, tenderValue, chequeDataArgument);
         }
     }
 }

@@ -92,8 +92,7 @@ namespace Brarovo.Front.Api.TordeNo.Services
             // Expiry is lazy: it runs only on reads, so the count stream can lag until the next
             // read.
             RemoveExpiredOrders();
-            var list = orders.Values.ToList();
-            return list;
+            return orders.Values.ToList();
         }
 
         /// <inheritdoc />

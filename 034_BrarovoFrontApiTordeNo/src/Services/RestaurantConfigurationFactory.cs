@@ -67,8 +67,7 @@ namespace Brarovo.Front.Api.TordeNo.Services
             var restaurants = restaurantSections.Select(a => a.Name)
                                                 .Where(a => OrderOriginMapper.TryGetOrderOrigin(a, mappings, out _))
                                                 .ToArray();
-            var restaurantSection = new RestaurantSection(restaurant.Name, restaurants);
-            return restaurantSection;
+            return new RestaurantSection(restaurant.Name, restaurants);
         }
     }
 }

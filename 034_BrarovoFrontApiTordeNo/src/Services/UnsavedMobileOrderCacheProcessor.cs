@@ -83,8 +83,7 @@ namespace Brarovo.Front.Api.TordeNo.Services
         private static bool IsOrderOpen(IOrder order)
         {
             var orderStatus = order.Status;
-            var isOrderOpen = orderStatus == OrderStatus.Bill || orderStatus == OrderStatus.New;
-            return isOrderOpen;
+            return orderStatus == OrderStatus.Bill || orderStatus == OrderStatus.New;
         }
 
         /// <inheritdoc />

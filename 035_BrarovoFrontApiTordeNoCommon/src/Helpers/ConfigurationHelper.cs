@@ -311,9 +311,7 @@ namespace Brarovo.Front.Api.TordeNo.Common.Helpers
         /// </summary>
         private static string GetFileFullPath(string fileName)
         {
-            string fileFullPath = Path.Combine(GetConfigurationDirectoryPath(), fileName);
-
-            return fileFullPath;
+            return Path.Combine(GetConfigurationDirectoryPath(), fileName);
         }
     }
 }

@@ -34,8 +34,7 @@ namespace ViewComponent.Factories
             // serializedStatus must be a JSON array of steps; "null" yields null and then a
             // NullReferenceException in Select.
             var deserializedStatus = JsonConvert.DeserializeObject<System.Collections.Generic.List<BumpLoadStepDto>>(serializedStatus);
-            var protoSteps = deserializedStatus.Select(x => LoadStepFromStatus(x)).ToList();
-            return protoSteps;
+            return deserializedStatus.Select(x => LoadStepFromStatus(x)).ToList();
         }
 
         private LoadProgressStep LoadStepFromStatus(BumpLoadStepDto step)
