@@ -45,7 +45,7 @@ namespace BusinessLogicComponent.Controller
       }
     }
     /// <summary>
-    /// Анализирует комбо кнопки вида <btn comboSize="" isCombo="1"> <code>КодКомбо</code> <additional step="1">как записать доп позицию 1</additional> </btn>
+    /// Анализирует комбо кнопки вида <btn> <code comboSize="" isCombo="1">КодКомбо</code> <additional step="1">как записать доп позицию 1</additional> </btn>
     /// </summary>
     /// <param name="comboElement"></param>
     private void ProcessComboButton(XElement comboElement, string comboCode, string comboSize)
