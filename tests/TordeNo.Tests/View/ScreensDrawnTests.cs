@@ -159,7 +159,7 @@ namespace TordeNo.Tests.View
             var call = new Regex(@"ChangeScreen\(\s*(?<name>[^;]*?),\s*(?:Entities\.Enums\.)?WindowState\.(?<state>\w+)");
             foreach (var file in Directory.GetFiles(Path.Combine(root.FullName, "001_BusinessLogicComponentController", "src"), "*.cs", SearchOption.AllDirectories))
             {
-                if (file.EndsWith(".2.cs"))
+                if (file.EndsWith("ButtonAddWriteoffTender.AddTender.cs")) // out of the build
                     continue;
                 foreach (Match m in call.Matches(File.ReadAllText(file)))
                 {
