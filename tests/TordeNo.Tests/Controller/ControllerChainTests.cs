@@ -58,22 +58,12 @@ namespace TordeNo.Tests.Controller
 
             rig.Press("УдалЗаказ");
             Assert.Empty(order.Items);
+            Assert.Equal(Brarovo.Front.Api.Data.Orders.OrderStatus.Deleted, order.Status);
 
             Assert.Equal(WindowState.Confirm, rig.Press("СнятКассир").WindowState);
             rig.Press("Да");
             Assert.False(rig.Harness.Controller.CashTerminalData.IsCashierLogged);
             Assert.False(rig.Cashier.IsCashierRegistered());
-        }
-
-        [Fact]
-        public void Deleting_the_order_deletes_it_on_the_host_once_its_products_are_gone()
-        {
-            using var rig = new ChainRig();
-            rig.SendProducts();
-            rig.Press("AddProduct 1003 0 Средний");
-            var order = rig.HostOrder();
-            rig.Press("УдалЗаказ");
-            Assert.Equal(Brarovo.Front.Api.Data.Orders.OrderStatus.Deleted, order.Status);
         }
 
         [Fact]
