@@ -10,8 +10,7 @@ namespace BusinessLogicComponent.Controller.ControllerCommands
 
         public override void CallResult(CommandResult commandResult)
         {
-            // Only PermanentError counts as a failure. Every other result type, including other
-            // errors, is treated as a completed refund.
+            // Only Error counts as a failure. Ok and Warning are treated as a completed refund.
             switch (commandResult.CommandResultType)
             {
                 case CommandResultTypes.Error:

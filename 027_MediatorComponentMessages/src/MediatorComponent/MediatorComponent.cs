@@ -841,9 +841,10 @@ namespace MediatorComponent
         }
 
         /// <summary>
-        /// There are three outcomes. Available while the stage is pending means startup goes on.
+        /// There are four outcomes. Available while the stage is pending means startup goes on.
         /// Unavailable after the stage was Completed means everything is reset and startup starts
-        /// over from WaitMainTerminal. Anything else marks the stage failed with a timeout message.
+        /// over from WaitMainTerminal. Available again after the stage was Completed changes nothing;
+        /// anything else marks the stage failed with a timeout message.
         /// </summary>
         public void ProcessMainTerminalWaitIsOverResult()
         {
@@ -880,7 +881,7 @@ namespace MediatorComponent
 
                 this.ComponentState = States.WaitMainTerminal;
             }
-            else
+            else if (result != InitializationStageStatus.Completed)
             {
                 this.initTracker.MarkAsFailed(InitializableStageId.WaitingForTheMainTerminal, CriticalMessages.MainCashRegisterTimeout);
                 

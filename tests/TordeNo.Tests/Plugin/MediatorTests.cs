@@ -101,6 +101,9 @@ namespace TordeNo.Tests.Plugin
             mediator.IsMainTerminalAvailable = true;
             mediator.ProcessMainTerminalWaitIsOverResult();
             Assert.True(mediator.InitCashRegisterComponentMsgCondition());
+            // A repeated report of an available terminal leaves its completed stage as it is.
+            mediator.ProcessMainTerminalWaitIsOverResult();
+            Assert.Equal(InitializationStageStatus.Completed, tracker.GetComponentState(InitializableStageId.WaitingForTheMainTerminal));
             Assert.True(mediator.WaitCustomDataServiceMsgCondition());
             Assert.True(mediator.WaitLightningConfigurationManagerCondition());
             // The command processor waits for the custom data service.
